@@ -1,0 +1,51 @@
+using WelroLio.Core.Interop;
+
+namespace WelroLio.Core.ColorUtility
+{
+    /// <summary>
+    /// Creates profile handles and transforms for resource, file and display profiles.
+    /// </summary>
+    public interface IProfileUtility
+    {
+        /// <summary>
+        /// Opens the resource profile of the given type, with its path resolved through a user
+        /// override or the default.
+        /// </summary>
+        IXRProfileHandle CreateResourceProfileHandle(ResourceProfileTypes resourceProfileType);
+
+        /// <summary>
+        /// Opens the profile at the given path.
+        /// </summary>
+        IXRProfileHandle CreateProfileHandle(string profilePath);
+
+        /// <summary>
+        /// Transform from LAB into the profile's device space.
+        /// </summary>
+        IXRTransform CreateFromLabTransform(IXRProfileHandle profileHandle);
+
+        /// <summary>
+        /// Transform from the profile's device space into LAB.
+        /// </summary>
+        IXRTransform CreateToLabTransform(IXRProfileHandle profileHandle);
+
+        /// <summary>
+        /// Transform from LAB through the profile and back to LAB.
+        /// </summary>
+        IXRTransform CreateLabRoundtripTransform(IXRProfileHandle profileHandle);
+
+        /// <summary>
+        /// Transform from device values through LAB and back to device values.
+        /// </summary>
+        IXRTransform CreateRoundtripViaLabTransform(IXRProfileHandle profileHandle);
+
+        /// <summary>
+        /// Handle for the profile of the display at that index.
+        /// </summary>
+        IXRProfileHandle GetProfileHandleForDisplay(int displayIndex);
+
+        /// <summary>
+        /// Folder path where system profiles are installed.
+        /// </summary>
+        string SystemProfilePath { get; }
+    }
+}

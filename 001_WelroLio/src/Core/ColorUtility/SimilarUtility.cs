@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using WelroLio.Core.Config;
+using WelroLio.Core.ColorObjects;
+
+
+namespace WelroLio.Core.ColorUtility
+{
+    [InjectedSingleton]
+    public class SimilarUtility : ISimilarUtility
+    {
+        private readonly IDeltaEUtility _deltaEUtility;
+
+        public SimilarUtility(IDeltaEUtility deltaEUtility)
+        {
+            _deltaEUtility = deltaEUtility;
+        }
+
+        public IColor GetClosestColor(IColor sourceColor, IList<IPalette> palettes, IDeltaETolerance deltaETolerance, IColorSpec lightingSpec)
+        {
+            IColor closestColor;
+            IPalette closestColorPalette;
+            double lowestDeltaE;
+
+            GetClosestColor(sourceColor, palettes, deltaETolerance, lightingSpec, out closestColor, out closestColorPalette, out lowestDeltaE);
+
+            return closestColor;
+        }
+
+        /// <summary>
+        /// Searches every palette. On a tie the first palette wins, because a later one must be
+        /// strictly lower to replace it.
+        /// </summary>
+        public void GetClosestColor(IColor sourceColor, IList<IPalette> palettes, IDeltaETolerance deltaETolerance, IColorSpec lightingSpec, out IColor closestColor, out IPalette closestColorPalette, out double lowestDeltaE)
+        {
+            closestColor = null;
+            closestColorPalette = null;
+            lowestDeltaE = double.MaxValue;
+
+            // A source colour with no values leaves the outputs null with MaxValue.
+            if (!sourceColor.HasColorValues)
+            {
+                return;
+            }
+
+            foreach (var palette in palettes)
+            {
+                double deltaE;
+                var color = GetClosestColor(sourceColor, palette.Colors, deltaETolerance, lightingSpec, out deltaE);
+                if (color != null && deltaE < lowestDeltaE)
+                {
+                    closestColor = color;
+                    closestColorPalette = palette;
+                    lowestDeltaE = deltaE;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Colours without values are skipped; if none have values the result is null with
+        /// MaxValue.
+        /// </summary>
+        private IColor GetClosestColor(IColor sourceColor, IEnumerable<IColor> colors, IDeltaETolerance deltaETolerance, IColorSpec lightingSpec, out double lowestDeltaE)
+        {
+            lowestDeltaE = double.MaxValue;
+            IColor closestColor = null;
+            foreach (var color in colors)
+            {
+                if (color.HasColorValues)
+                {
+                    var deltaE = _deltaEUtility.GetColorDeltaE(sourceColor, color, deltaETolerance, lightingSpec);
+                    if (deltaE < lowestDeltaE)
+                    {
+                        closestColor = color;
+                        lowestDeltaE = deltaE;
+                    }
+                }
+            }
+            return closestColor;
+        }
+    }
+}

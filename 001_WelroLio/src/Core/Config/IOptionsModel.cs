@@ -1,0 +1,75 @@
+namespace WelroLio.Core.Config
+{
+    /// <summary>
+    /// Interface for model that accepts, stores, and persists UI options
+    /// regarding the preferences window.
+    /// </summary>
+    public interface IOptionsModel : IColorGridViewOptions
+    {
+        /// <summary>
+        /// UI culture name chosen by the user.
+        /// </summary>
+        string UICultureName { get; set; }
+
+        /// <summary>
+        /// True if a UI culture name was set.
+        /// </summary>
+        bool IsUICultureNameSpecified { get; }
+
+        /// <summary>
+        /// URL used for auto update.
+        /// </summary>
+        string AutoUpdateUrl { get; }
+
+        /// <summary>
+        /// URL used for activation.
+        /// </summary>
+        string ActivationUrl { get; }
+
+        /// <summary>
+        /// Last palette data path the user selected.
+        /// </summary>
+        string LastSelectedPaletteDataPath { get; set; }
+
+        /// <summary>
+        /// Last device the user selected.
+        /// </summary>
+        string LastSelectedDeviceName { get; set; }
+
+        /// <summary>
+        /// Last lighting the user selected.
+        /// </summary>
+        string LastSelectedLightingName { get; set; }
+
+        /// <summary>
+        /// ObjectId of the last delta E tolerance the user selected.
+        /// </summary>
+        string LastSelectedDeltaEToleranceId { get; set; }
+
+        /// <summary>
+        /// Whether the standard activation mode is used.
+        /// </summary>
+        bool UseStandardActivationMode { get; set; }
+
+        /// <summary>
+        /// Whether the intermediate export file is kept.
+        /// </summary>
+        bool ShouldSaveIntermediateExportFile { get; }
+
+        /// <summary>
+        /// Whether unsigned SSL certificates are accepted.
+        /// </summary>
+        bool AllowUnsignedSslCertificates { get; }
+
+        /// <summary>
+        /// Whether fan decks are saved unencrypted.
+        /// </summary>
+        bool ShouldSaveUnencryptedFanDecks { get; set; }
+
+        /// <summary>
+        /// Whether saving is done externally.
+        /// </summary>
+        bool ShouldUseExternalSave { get; set; }
+
+    }
+}

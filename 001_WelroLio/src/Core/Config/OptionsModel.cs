@@ -1,0 +1,286 @@
+using WelroLio.Core.Utility;
+
+namespace WelroLio.Core.Config
+{
+	/// <summary>
+	/// Options are held in two stores: a per-user local store from the base class, and a common
+	/// store for items flagged ShouldStoreInCommonLocation.
+	/// </summary>
+	[InjectedSingleton]
+	public class OptionsModel : BaseOptionsModel, IOptionsModel
+	{
+	    public OptionsModel(
+            IFileUtility fileUtility, 
+            IDelegateHelper delegateHelper, 
+            ILogger logger,
+            IAppFileUtility appFileUtility,
+            ICommonOptionsModel commonOptionsModel) :
+            base(fileUtility, delegateHelper, logger, appFileUtility.GetUserOptionsFilePath())
+	    {
+	        _commonOptionsModel = commonOptionsModel;
+            // Load and save events from the common store are re-raised as this model's own events.
+            _commonOptionsModel.OptionsLoaded += FireOptionsLoaded;
+            _commonOptionsModel.OptionsSaved += FireOptionsSaved;
+	    }
+
+	    public override void Load()
+	    {
+            base.Load();
+
+            // Load common options as well
+            if (_commonOptionsModel != null)
+            {
+                _commonOptionsModel.Load();
+            }
+	    }
+
+        public override void Save()
+        {
+            // Save the local options
+            base.Save();
+
+            // Save the common options as well
+            _commonOptionsModel.Save();
+        }
+
+	    public override T GetValue<T>(OptionItem<T> optionItem)
+	    {
+	        // A local value wins even for a common-location item, so a stale local copy would hide
+	        // the common one.
+	        if (base.HasValueFor(optionItem) || !optionItem.ShouldStoreInCommonLocation)
+	        {
+	            return base.GetValue(optionItem);
+	        }
+
+            // Not there in the local location, check the common location
+	        return _commonOptionsModel.GetValue(optionItem);
+	    }
+
+	    /// <summary>
+	    /// Common-location items are removed locally first so GetValue then reads the common store.
+	    /// </summary>
+	    public override void SetValue<T>(OptionItem<T> optionItem, T value)
+	    {
+	        if (!optionItem.ShouldStoreInCommonLocation)
+	        {
+	            base.SetValue(optionItem, value);
+	            return;
+	        }
+
+	        // Make sure the option does not exist in the local location, if it should be stored in the common location
+            base.RemoveOption(optionItem);
+
+	        _commonOptionsModel.SetValue(optionItem, value);
+	    }
+
+	    public override bool HasValueFor<T>(OptionItem<T> optionItem)
+	    {
+	        return
+                base.HasValueFor(optionItem) ||
+	            (optionItem.ShouldStoreInCommonLocation && _commonOptionsModel.HasValueFor(optionItem));
+	    }
+
+	    public override bool RemoveOption<T>(OptionItem<T> optionItem)
+	    {
+	        // Non-short-circuit | so the option is removed from both stores, even when the local
+	        // removal succeeds.
+	        return base.RemoveOption(optionItem) | _commonOptionsModel.RemoveOption(optionItem);
+	    }
+
+	    #region ColorGridViewOptionsModel props
+
+        public string UICultureName
+        {
+            get { return GetValue(Options.UICultureName); }
+            set { SetValue(Options.UICultureName, value); }
+        }
+
+        public bool IsUICultureNameSpecified
+        {
+            get { return HasValueFor(Options.UICultureName); }
+        }
+
+	    public string AutoUpdateUrl
+	    {
+	        get { return GetValue(Options.AutoUpdateUrl); }
+	    }
+
+	    public string ActivationUrl
+	    {
+	        get { return GetValue(Options.ActivationUrl); }
+	    }
+
+		public bool IsBridgeSplitColorVisible
+		{
+			get { return GetValue(Options.IsBridgeSplitColorVisible); }
+			set { SetValue(Options.IsBridgeSplitColorVisible, value); }
+		}
+
+        public bool CanShowDisplayGamutWarnings
+        {
+            get { return GetValue(Options.CanShowDisplayGamutWarnings); }
+            set { SetValue(Options.CanShowDisplayGamutWarnings, value); }
+        }
+
+        public bool CanShowBridgeGamutWarnings
+        {
+            get { return GetValue(Options.CanShowBridgeGamutWarnings); }
+            set { SetValue(Options.CanShowBridgeGamutWarnings, value); }
+        }
+
+        public bool CanShowHiddenColorValues
+        {
+            get { return GetValue(Options.CanShowHiddenColorValues); }
+        }
+
+        public string LastSelectedPaletteDataPath
+        {
+            get { return GetValue(Options.LastSelectedPaletteDataPath); }
+            set { SetValue(Options.LastSelectedPaletteDataPath, value); }
+        }
+
+        public string LastSelectedDeviceName
+	    {
+            get { return GetValue(Options.LastSelectedDeviceName); }
+            set { SetValue(Options.LastSelectedDeviceName, value); }
+        }
+
+	    public string LastSelectedLightingName
+	    {
+            get { return GetValue(Options.LastSelectedLightingName); }
+            set { SetValue(Options.LastSelectedLightingName, value); }
+	    }
+
+	    public string LastSelectedDeltaEToleranceId
+	    {
+	        get { return GetValue(Options.LastSelectedDeltaEToleranceId); }
+            set { SetValue(Options.LastSelectedDeltaEToleranceId, value); }
+	    }
+
+        public bool UseStandardActivationMode
+	    {
+            get { return GetValue(Options.UseStandardActivationMode); }
+            set { SetValue(Options.UseStandardActivationMode, value); }
+	    }
+
+        public bool ShouldSaveIntermediateExportFile
+        {
+            get { return GetValue(Options.ShouldSaveIntermediateExportFile); }
+        }
+
+	    public bool AllowUnsignedSslCertificates
+	    {
+	        get { return GetValue(Options.AllowUnsignedSslCertificates); }
+	    }
+
+	    public bool ShouldSaveUnencryptedFanDecks
+	    {
+	        get { return GetValue(Options.ShouldSaveUnencryptedFanDecks); }
+            set { SetValue(Options.ShouldSaveUnencryptedFanDecks, value); }
+	    }
+
+        public bool ShouldUseExternalSave
+        {
+            get { return GetValue(Options.ShouldUseExternalSave); }
+            set { SetValue(Options.ShouldUseExternalSave, value); }
+        }
+
+	    #endregion // ColorGridViewOptionsModel props
+		
+	    /// <summary>
+	    /// The constructor arguments after name and default are passed as two booleans; only the
+	    /// first can be told from this file as ShouldStoreInCommonLocation, as the pattern in
+	    /// GetValue and SetValue shows.
+	    /// </summary>
+	    private static class Options
+	    {
+	        public static readonly OptionItem<string> UICultureName = new OptionItem<string>(
+                "UICultureName",
+                null,
+                false,
+                false);
+	        public static readonly OptionItem<string> AutoUpdateUrl = new OptionItem<string>(
+	            "AutoUpdateUrl",
+	            "https://updates.example/colormanager/win/feed/feed.xml",
+	            false,
+	            true);
+	        public static readonly OptionItem<string> ActivationUrl = new OptionItem<string>(
+	            "ActivationUrl",
+	            "https://registration.example/registrationwebservice.asmx",
+	            false,
+                true);
+
+            public static readonly OptionItem<bool> IsBridgeSplitColorVisible = new OptionItem<bool>(
+                "IsBridgeSplitColorVisible",
+                true,
+                true,
+                false);
+            public static readonly OptionItem<bool> CanShowDisplayGamutWarnings = new OptionItem<bool>(
+                "CanShowDisplayGamutWarnings",
+                true,
+                true,
+                false);
+            public static readonly OptionItem<bool> CanShowBridgeGamutWarnings = new OptionItem<bool>(
+                "CanShowBridgeGamutWarnings",
+                true,
+                true,
+                false);
+            public static readonly OptionItem<bool> CanShowHiddenColorValues = new OptionItem<bool>(
+                "CanShowHiddenColorValues", 
+                false,
+                false,
+                false);
+            public static readonly OptionItem<string> LastSelectedPaletteDataPath = new OptionItem<string>(
+                "LastSelectedPaletteDataPath",
+                null,
+                true,
+                false);
+            public static readonly OptionItem<string> LastSelectedDeviceName = new OptionItem<string>(
+                "LastSelectedDeviceName",
+                null,
+                true,
+                false);
+	        public static readonly OptionItem<string> LastSelectedLightingName = new OptionItem<string>(
+	            "LastSelectedLightingName",
+                null,
+                true,
+                false);
+            public static readonly OptionItem<string> LastSelectedDeltaEToleranceId = new OptionItem<string>(
+                "LastSelectedDeltaEToleranceId",
+                null,
+                true,
+                false);
+	        /// <summary>
+	        /// The stored key differs from the property name; renaming it would drop values already
+	        /// saved under it.
+	        /// </summary>
+	        public static readonly OptionItem<bool> UseStandardActivationMode = new OptionItem<bool>(
+                "DeviceMunkiControl",
+	            true,
+                false,
+                false);
+			public static readonly OptionItem<bool> ShouldSaveIntermediateExportFile = new OptionItem<bool>(
+                "ShouldSaveIntermediateExportFile",
+                false,
+                false,
+                false);
+	        public static readonly OptionItem<bool> AllowUnsignedSslCertificates = new OptionItem<bool>(
+	            "AllowUnsignedSslCertificates",
+	            false,
+                false,
+                false);
+	        public static readonly OptionItem<bool> ShouldSaveUnencryptedFanDecks = new OptionItem<bool>(
+	            "ShouldSaveUnencryptedFanDecks",
+	            false,
+                false,
+                false);
+	        public static readonly OptionItem<bool> ShouldUseExternalSave = new OptionItem<bool>(
+	            "ShouldUseExternalSave",
+	            true,
+                false,
+                false);
+        }
+
+	    private readonly ICommonOptionsModel _commonOptionsModel;
+	}
+}

@@ -1,0 +1,25 @@
+namespace WelroLio.Core.Config
+{
+    /// <summary>
+    /// Well-known app folders; no explicit numbers, so inserting a member renumbers all later ones.
+    /// </summary>
+    public enum SpecialAppFolder
+    {
+        /// <summary>
+        /// Common data root for the company.
+        /// </summary>
+        CompanyDataRootCommon,
+        AppDataRootCommon,
+        AppDataRootUser,
+        SystemPalettes,
+        BridgePalettes,
+        UserPalettes,
+        DownloadedPalettes,
+        Images,
+        IlluminantFolderWatcher,
+        Logs,
+        ZenviraLive,
+        ZenviraLiveCache,
+        ConflictPalettes,
+    }
+}

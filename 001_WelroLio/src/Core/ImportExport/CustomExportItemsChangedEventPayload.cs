@@ -1,0 +1,7 @@
+namespace WelroLio.Core.ImportExport
+{
+    [IsImmutable]
+    public class CustomExportItemsChangedEventPayload
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace WelroLio.Core.ImportExport
+{
+    public interface IDefaultFileExtensionProvider
+    {
+        string DefaultSaveExtension { get; }
+    }
+}

@@ -1,0 +1,17 @@
+namespace WelroLio.Core.ImportExport
+{
+    public interface IFilePathChecker
+    {
+        /// <summary>
+        /// The variants differ only in whether special characters are kept, replaced or removed.
+        /// </summary>
+        string GetSafeFileName(string fileName);
+        string GetNameWithSubstitutedSpecialChars(string fileName);
+        string GetSafeFileNameWithoutSpecialChars(string fileName);
+        /// <summary>
+        /// filterIndex is the dialog's selected filter, used to choose the extension to append.
+        /// </summary>
+        string EnsureDialogPathEndsWithExtension(string filePath, string filter, int filterIndex);
+        string EnsureDialogPathEndsWithExtension(string filePath, string chosenFileExt);
+    }
+}

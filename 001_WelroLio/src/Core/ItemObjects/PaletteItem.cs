@@ -1,0 +1,69 @@
+using WelroLio.Core.ColorObjects;
+using WelroLio.UI.Core;
+
+
+namespace WelroLio.Core.ItemObjects
+{
+    /// <summary>
+    /// A class that is a singular UI item that wraps a palette (domain) object
+    /// that was loaded by the importer.
+    /// </summary>
+	public class PaletteItem : SelectableItem<IPalette>, IPaletteItem
+	{
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PaletteItem"/> class.
+        /// </summary>
+        /// <param name="palette">The palette object this item wraps.</param>
+        /// <param name="delegateHelper">Utility object to help create common delegate functionality.</param>
+	    public PaletteItem(IPalette palette, WelroLio.Core.Utility.IDelegateHelper delegateHelper)
+            : base(palette, delegateHelper)
+        {
+            // Once selected, a palette cannot be unselected through the property, so another
+            // palette has to be chosen instead.
+            CanBeUnselectedViaProperty = false;
+        }
+
+
+        /// <summary>
+        /// Gets the name of this item, as shown in the UI.
+        /// </summary>
+        /// <value>The name.</value>
+        public override string Name
+        {
+            // A name set on the item takes priority. Otherwise the palette's own bridge name is
+            // used.
+            get { return HasName ? base.Name : Palette.NameWithBridgeToItem; }
+            set
+            {
+                base.Name = value;
+            }
+        }
+        
+        /// <summary>
+        /// Gets the palette.
+        /// </summary>
+        /// <value>The palette.</value>
+        public IPalette Palette
+	    {
+	        get { return DataItem; }
+	    }
+
+        /// <summary>
+        /// Gets a value indicating whether this instance is palette.
+        /// </summary>
+        /// <value><c>true</c> if this instance is palette; otherwise, <c>false</c>.</value>
+	    public bool IsPalette
+	    {
+	        // An item with no palette is a label, so IsPalette and IsLabel are always opposite.
+	        get { return DataItem != null; }
+	    }
+        /// <summary>
+        /// Gets a value indicating whether this instance is label.
+        /// </summary>
+        /// <value><c>true</c> if this instance is label; otherwise, <c>false</c>.</value>
+	    public bool IsLabel
+	    {
+	        get { return DataItem == null; }
+	    }
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+using System.ComponentModel;
+
+namespace WelroLio.Core.UI
+{
+    /// <summary>
+    /// View model that receives its view after construction; dispose it when the view goes away.
+    /// </summary>
+    public interface IViewInjectedViewModel<T> : IDisposable, INotifyPropertyChanged where T : IFrameworkElement
+    {
+        T View { get; set; }
+    }
+}

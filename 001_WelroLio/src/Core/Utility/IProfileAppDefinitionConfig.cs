@@ -1,0 +1,7 @@
+namespace WelroLio.Core.Utility
+{
+	public interface IProfileAppDefinitionConfig
+	{
+		ProfileAppDefinition[] ProfileAppDefinitions { get; set; }
+	}
+}

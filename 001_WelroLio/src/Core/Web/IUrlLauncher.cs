@@ -1,0 +1,7 @@
+namespace WelroLio.Core.Web
+{
+	public interface IUrlLauncher
+	{
+		void LaunchUrl(string url);
+	}
+}

@@ -1,0 +1,29 @@
+using System;
+
+namespace JetBrains.Annotations
+{
+  [Flags]
+  public enum ImplicitUseKindFlags
+  {
+    /// <summary>
+    /// Default combines 1, 2 and 4 into 7. Any new member needs its own unused bit.
+    /// </summary>
+    Default = Access | Assign | InstantiatedWithFixedConstructorSignature,
+    Access = 1,
+    Assign = 2,
+    InstantiatedWithFixedConstructorSignature = 4,
+    InstantiatedNoFixedConstructorSignature = 8,
+  }
+
+    [Flags]
+    public enum ImplicitUseTargetFlags
+    {
+        Default = Itself,
+        Itself = 1,
+        Members = 2,
+        /// <summary>
+        /// WithMembers is Itself | Members, which equals 3.
+        /// </summary>
+        WithMembers = Itself | Members
+    }
+}

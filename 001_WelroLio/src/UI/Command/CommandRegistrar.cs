@@ -1,0 +1,48 @@
+using WelroLio.Core.Config;
+
+namespace WelroLio.UI.Command
+{
+    public interface ICommandRegistrar
+    {
+        /// <summary>Registers CommandListeners in <paramref name="window"/>.</summary>
+        /// <param name="window">The window.</param>
+        void RegisterAllCommands(System.Windows.Window window);
+        void RegisterRelationCommands(System.Windows.Window window);
+        void RegisterBrowseWindowCommands(System.Windows.Window window);
+    }
+
+    [InjectedSingleton]
+    public class CommandRegistrar : ICommandRegistrar
+    {
+        public void RegisterAllCommands(System.Windows.Window window)
+        {
+            // Each handler is resolved with the window as its constructor argument and adds its
+            // bindings to that window while being built, so the returned instance is deliberately
+            // discarded.
+            InjectionContainer.GetInstanceWith<PaletteCommandHandler, System.Windows.Window>(window);
+            InjectionContainer.GetInstanceWith<DeviceCommandHandler, System.Windows.Window>(window);
+            InjectionContainer.GetInstanceWith<ItemCommandHandler, System.Windows.Window>(window);
+            InjectionContainer.GetInstanceWith<FilterCommandHandler, System.Windows.Window>(window);
+            InjectionContainer.GetInstanceWith<UICommandHandler, System.Windows.Window>(window);
+        }
+
+        /// <summary>
+        /// Relation windows get only palette and item commands; device, filter and UI bindings are
+        /// not added there.
+        /// </summary>
+        public void RegisterRelationCommands(System.Windows.Window window)
+        {
+            InjectionContainer.GetInstanceWith<PaletteCommandHandler, System.Windows.Window>(window);
+            InjectionContainer.GetInstanceWith<ItemCommandHandler, System.Windows.Window>(window);
+        }
+
+        /// <summary>
+        /// Browse windows get the same reduced set as relation windows.
+        /// </summary>
+        public void RegisterBrowseWindowCommands(System.Windows.Window window)
+        {
+            InjectionContainer.GetInstanceWith<PaletteCommandHandler, System.Windows.Window>(window);
+            InjectionContainer.GetInstanceWith<ItemCommandHandler, System.Windows.Window>(window);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace WelroLio.UI.Controls
+{
+	public enum BalloonCalloutImageButtonStyles
+	{
+		Normal,
+		BackButton,
+		WizardButtonSmall,
+		WizardButtonLarge
+	}
+}

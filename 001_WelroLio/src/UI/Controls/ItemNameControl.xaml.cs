@@ -1,0 +1,43 @@
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+using WelroLio.Core.ItemObjects;
+using WelroLio.Core.UI;
+
+namespace WelroLio.UI.Controls
+{
+	/// <summary>
+	/// Interaction logic for ItemNameControl.xaml
+	/// </summary>
+	public partial class ItemNameControl
+	{
+		public ItemNameControl()
+		{
+			InitializeComponent();
+
+			DataContextChanged += OnDataContextChanged;
+		}
+
+		/// <summary>
+		/// Subscribes to the new item but never unsubscribes the old one, so earlier items keep
+		/// raising icon updates. A null new value throws.
+		/// </summary>
+		private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+		{
+			var item = ((IItem) e.NewValue);
+			item.PropertyChanged += OnItemDataChanged;
+		}
+
+		/// <summary>
+		/// A change to Icon makes the image binding read its source again, and the dispatch runs
+		/// that refresh on the control's own thread.
+		/// </summary>
+		private void OnItemDataChanged(object sender, PropertyChangedEventArgs e)
+		{
+			if (e.PropertyName == "Icon")
+			{
+				Dispatcher.SafeDispatch(() => _image.GetBindingExpression(Image.SourceProperty).UpdateTarget());
+			}
+		}
+	}
+}

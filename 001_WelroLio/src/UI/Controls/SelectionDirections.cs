@@ -1,0 +1,14 @@
+namespace WelroLio.UI.Controls
+{
+    public enum SelectionDirections
+    {
+        /// <summary>
+        /// None means no direction key is held.
+        /// </summary>
+        None = 0,
+        Left,
+        Up,
+        Right,
+        Down
+    }
+}

@@ -1,0 +1,13 @@
+namespace WelroLio.UI.Core
+{
+    public interface IFocusManager
+    {
+        /// <summary>
+        /// Read-only; this interface offers no way to change focus.
+        /// </summary>
+        bool IsFocused
+        {
+            get;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace WelroLio.UI.Dialogs
+{
+    public enum HelpLinkSetTypes
+    {
+        /// <summary>
+        /// Which set of help links is shown.
+        /// </summary>
+        NotSet = 0,
+        Create,
+        Design
+    }
+}

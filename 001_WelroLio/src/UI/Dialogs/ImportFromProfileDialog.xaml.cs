@@ -1,0 +1,17 @@
+using System.Windows;
+using WelroLio.Core.ColorObjects;
+using WelroLio.Diagnostics;
+using StructureMap;
+
+namespace WelroLio.UI.Dialogs
+{
+    /// <summary>
+    /// Outcome of checking a color profile chosen for import.
+    /// </summary>
+    enum ProfileState
+    {
+        ValidProfile,
+        InvalidProfile,
+        WrongColorSpace,
+    }
+}

@@ -1,0 +1,17 @@
+namespace WelroLio.UI.Dialogs
+{
+    using Core.ColorObjects;
+    using Core.Config;
+    using Core.ImportExport;
+
+    [InjectedSingleton]
+    public class PaletteExportViewModelFactory : IPaletteExportViewModelFactory
+    {
+        public IPaletteExportViewModel Create(Palette palette, FileImportExportTypes fileType)
+        {
+            // The named fileType argument matches the constructor parameter name; renaming that
+            // parameter breaks this lookup.
+            return InjectionContainer.With("fileType").EqualTo(fileType).With(palette).GetInstance<PaletteExportViewModel>();
+        }
+    }
+}

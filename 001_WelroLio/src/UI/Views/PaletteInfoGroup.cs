@@ -1,0 +1,11 @@
+using WelroLio.UI.Core;
+
+namespace WelroLio.UI.Views
+{
+	/// <summary>
+	/// Group of PaletteInfoItem entries with no members of its own.
+	/// </summary>
+	public class PaletteInfoGroup : ListInfoGroup<PaletteInfoItem>
+	{
+	}
+}

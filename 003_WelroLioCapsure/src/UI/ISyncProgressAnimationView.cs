@@ -1,0 +1,13 @@
+using WelroLio.Core.UI;
+
+namespace WelroLio.Capsure.UI
+{
+    /// <summary>
+    /// A view element that can start and stop the sync animation.
+    /// </summary>
+    public interface ISyncProgressAnimationView : IFrameworkElement
+    {
+        void StartProgressAnimation();
+        void StopProgressAnimation();
+    }
+}
