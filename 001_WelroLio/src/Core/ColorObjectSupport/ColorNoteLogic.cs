@@ -1,7 +1,7 @@
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
 using WelroLio.Core.Models;
-using WelroLio.Core.Properties;
+using WelroLio.Properties;
 using WelroLio.Core.Utility;
 
 namespace WelroLio.Core.ColorObjectSupport

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using WelroLio.Core.Config;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.StateTrackers;
+using WelroLio.Core.Utility;
 
 namespace WelroLio.Core.ColorObjectSupport
 {

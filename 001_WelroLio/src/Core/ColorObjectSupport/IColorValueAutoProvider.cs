@@ -9,7 +9,7 @@ namespace WelroLio.Core.ColorObjectSupport
     /// Disposable because it raises property changes; dispose it to detach it from its illuminant
     /// provider.
     /// </summary>
-    public interface IColorValueAutoProvider : IColorValueProvider, INotifyPropertyChanged, IDisposable
+    public interface IColorValueAutoProvider : ColorObjects.IColorValueProvider, INotifyPropertyChanged, IDisposable
     {
         ISelectedIlluminantProvider IlluminantProvider { get; set; }
 

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
-using WelroLio.Core.App;
 using WelroLio.Core.Config;
-using WelroLio.Core.Contracts;
 using WelroLio.Core.Utility;
 using WelroLio.Core.ColorUtility;
 
@@ -395,7 +393,7 @@ namespace WelroLio.Core.ColorObjects
         /// </summary>
         public ColorList Clone(IBridgedColorConditionsProvider colorConditionsProvider, bool retainId)
         {
-            var colorListClone = InjectionContainer.GetInstanceWith<ColorList, IBridgedColorConditionsProvider>(colorConditionsProvider);
+            var colorListClone = InjectionContainerHolder.GetInstance<ColorList, IBridgedColorConditionsProvider>(colorConditionsProvider);
 
 			foreach (var color in this)
             {
@@ -425,7 +423,7 @@ namespace WelroLio.Core.ColorObjects
         [System.Runtime.Serialization.OnDeserialized]
         void SetDeserializationDefaults(System.Runtime.Serialization.StreamingContext sc)
         {
-            _similarUtility = InjectionContainer.GetInstance<ISimilarUtility>();
+            _similarUtility = InjectionContainerHolder.GetInstance<ISimilarUtility>();
         }
 		#endregion
 

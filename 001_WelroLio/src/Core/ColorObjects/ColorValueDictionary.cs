@@ -21,6 +21,8 @@ namespace WelroLio.Core.ColorObjects
         [NonSerialized]
         private readonly IColorValueKeyProvider _colorValueKeyProvider;
 
+        public bool HasValues => Count > 0;
+
         public ColorValueDictionary(IColorValueKeyProvider colorValueKeyProvider)
         {
             _colorValueKeyProvider = colorValueKeyProvider;

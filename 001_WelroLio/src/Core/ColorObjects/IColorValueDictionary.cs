@@ -10,6 +10,7 @@ namespace WelroLio.Core.ColorObjects {
         /// Lock SyncRoot for compound updates, because the dictionary is shared.
         /// </summary>
         object SyncRoot { get; }
+        bool HasValues { get; }
         /// <summary>
         /// This overload takes no key, so the key must come from the value itself, for example its
         /// DefaultKey.

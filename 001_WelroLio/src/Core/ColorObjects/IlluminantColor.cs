@@ -1,6 +1,7 @@
 using System;
 using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.Config;
+using WelroLio.Core.Utility;
 
 namespace WelroLio.Core.ColorObjects
 {
@@ -53,8 +54,8 @@ namespace WelroLio.Core.ColorObjects
 
 		public bool IsTristimulusIlluminant
 		{
-			// None counts as neither spectral nor tristimulus.
-			get { return IlluminantType != IlluminantTypes.None && !IsSpectralIlluminant; }
+			// NotSet counts as neither spectral nor tristimulus.
+			get { return IlluminantType != IlluminantTypes.NotSet && !IsSpectralIlluminant; }
 		}
 
 		#region IAttributeContainer Implementation
@@ -68,7 +69,7 @@ namespace WelroLio.Core.ColorObjects
 
 		private string GenerateKey()
 		{
-			return InjectionContainer.GetInstance<IIlluminantColorKeyProvider>().GenerateKey(this);
+			return InjectionContainerHolder.GetInstance<IIlluminantColorKeyProvider>().GenerateKey(this);
 		}
 
 		/// <summary>
@@ -83,7 +84,7 @@ namespace WelroLio.Core.ColorObjects
 
 		private IAttributeDictionary GenerateAttributes()
 		{
-			return _attributes = InjectionContainer.GetInstance<IAttributeDictionary>();
+			return _attributes = InjectionContainerHolder.GetInstance<IAttributeDictionary>();
 		}
 
 		public bool HasAttributes

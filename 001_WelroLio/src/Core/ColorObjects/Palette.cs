@@ -293,7 +293,7 @@ namespace WelroLio.Core.ColorObjects
 
 		public string ContextPaletteObjectId
 		{
-			get => _attributes.GetValueOrDefaultWithNullCheck(PaletteAttributes.ContextPaletteObjectId);
+			get => _attributes.GetValueOrDefaultWithNullCheck<string>(PaletteAttributes.ContextPaletteObjectId, null);
 			set => Attributes.SetValueOrRemoveIfDefault(PaletteAttributes.ContextPaletteObjectId, value);
 		}
 
@@ -555,7 +555,7 @@ namespace WelroLio.Core.ColorObjects
 
 		public string UpdateDescription
 		{
-			get => _attributes.GetValueOrDefaultWithNullCheck(PaletteAttributes.UpdateDescription);
+			get => _attributes.GetValueOrDefaultWithNullCheck<string>(PaletteAttributes.UpdateDescription, null);
 			set => Attributes.SetValueOrRemoveIfDefault(PaletteAttributes.UpdateDescription, value);
 		}
 
@@ -567,7 +567,7 @@ namespace WelroLio.Core.ColorObjects
 
 		public string UpdateDescriptionCulture
 		{
-			get => _attributes.GetValueOrDefaultWithNullCheck(PaletteAttributes.UpdateDescriptionCulture);
+			get => _attributes.GetValueOrDefaultWithNullCheck<string>(PaletteAttributes.UpdateDescriptionCulture, null);
 			set => Attributes.SetValueOrRemoveIfDefault(PaletteAttributes.UpdateDescriptionCulture, value);
 		}
 		#endregion

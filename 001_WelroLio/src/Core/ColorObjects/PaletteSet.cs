@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using WelroLio.Core.ColorObjects.Readers;
 using WelroLio.Core.Utility;
 using WelroLio.Core.Config;
 
@@ -53,15 +52,12 @@ namespace WelroLio.Core.ColorObjects
             get { return BridgeToModes.PaletteSet; }
         }
 
-        ItemFileLocations INamedBridgeItem.FileLocation
-        {
-            get { return ItemFileLocations.NotSet; }
-        }
+        bool INamedBridgeItem.IsMissingOnLocalSystem { get; set; }
 
         /// <summary>
         /// A palette set has no backing file, so its file name and version are null.
         /// </summary>
-        string INamedBridgeItem.FileName
+        string INamedBridgeItem.FilePath
         {
             get { return null; }
         }

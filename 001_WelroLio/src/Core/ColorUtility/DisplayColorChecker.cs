@@ -2,15 +2,10 @@ using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
 using WelroLio.Core.Interop;
 using WelroLio.Core.ColorObjectSupport;
+using IColorValueProvider = WelroLio.Core.ColorObjectSupport.IColorValueProvider;
 
 namespace WelroLio.Core.ColorUtility
 {
-	public interface IDisplayColorChecker
-	{
-		void CheckForDisplayValues(IColor color, DisplayGamutConditionsSet displayGamutConditionsSet);
-	}
-
-
 	[InjectedSingleton] // For thread handling simplicity, stick with injected singleton
 	public class DisplayColorChecker : IDisplayColorChecker
 	{

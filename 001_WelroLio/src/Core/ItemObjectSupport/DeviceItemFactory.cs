@@ -6,7 +6,7 @@ using WelroLio.Core.ItemObjects;
 namespace WelroLio.Core.ItemObjectSupport
 {
     [InjectedSingleton]
-    public class DeviceItemFactory : IDeviceItemFactory
+    public class DeviceItemFactory : IDeviceItemBuilder
     {
         private readonly IItemObjectFactory _itemObjectFactory;
         private readonly ICustomDeviceItemBuilder _customDeviceItemBuilder;

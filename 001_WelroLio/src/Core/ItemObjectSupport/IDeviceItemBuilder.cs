@@ -9,7 +9,7 @@ namespace WelroLio.Core.ItemObjectSupport
     /// <summary>
     /// When no explicit binding exists, resolves through the device item factory.
     /// </summary>
-    [InjectByDefaultUsing(typeof(IDeviceItemFactory))]
+    [InjectByDefaultUsing(typeof(DeviceItemFactory))]
     public interface IDeviceItemBuilder
     {
         /// <summary>

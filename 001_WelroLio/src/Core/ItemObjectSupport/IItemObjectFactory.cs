@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Windows.Media.Imaging;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
+using WelroLio.Core.Device;
 using WelroLio.Core.ItemObjects;
 using WelroLio.Core.ItemObjectSupport;
 

@@ -216,7 +216,7 @@ namespace WelroLio.Core.Utility
         /// Accepts "0" and "1" besides the text accepted by bool.Parse. Anything else, including
         /// null, throws.
         /// </summary>
-        public static bool ParseSupportingInt(string stringToParse)
+        public static bool ParseSupportingInt(this string stringToParse)
         {
             if (string.Equals(stringToParse, "0"))
             {
