@@ -66,6 +66,126 @@ namespace WelroLio.Properties {
             }
         }
         
+        public static string AboutDialog_Title {
+            get {
+                return ResourceManager.GetString("AboutDialog_Title", resourceCulture);
+            }
+        }
+        
+        public static string ActivationModel_ActivateAndRegister {
+            get {
+                return ResourceManager.GetString("ActivationModel_ActivateAndRegister", resourceCulture);
+            }
+        }
+        
+        public static string ActivationModel_Activated {
+            get {
+                return ResourceManager.GetString("ActivationModel_Activated", resourceCulture);
+            }
+        }
+        
+        public static string ActivationModel_ActivateOnly {
+            get {
+                return ResourceManager.GetString("ActivationModel_ActivateOnly", resourceCulture);
+            }
+        }
+        
+        public static string ActivationModel_Activation_Status {
+            get {
+                return ResourceManager.GetString("ActivationModel_Activation_Status", resourceCulture);
+            }
+        }
+        
+        public static string ActivationModel_Activation_was_successful {
+            get {
+                return ResourceManager.GetString("ActivationModel_Activation_was_successful", resourceCulture);
+            }
+        }
+        
+        public static string ActivationModel_ActivationErrorMessage {
+            get {
+                return ResourceManager.GetString("ActivationModel_ActivationErrorMessage", resourceCulture);
+            }
+        }
+        
+        public static string ActivationModel_ActivationInstructionText_Device {
+            get {
+                return ResourceManager.GetString("ActivationModel_ActivationInstructionText_Device", resourceCulture);
+            }
+        }
+        
+        public static string ActivationModel_ActivationInstructionText_UserEntered {
+            get {
+                return ResourceManager.GetString("ActivationModel_ActivationInstructionText_UserEntered", resourceCulture);
+            }
+        }
+        
+        public static string ActivationModel_ActivationLimitedLicenseText {
+            get {
+                return ResourceManager.GetString("ActivationModel_ActivationLimitedLicenseText", resourceCulture);
+            }
+        }
+        
+        public static string ActivationModel_ActivationSingleLicenseText {
+            get {
+                return ResourceManager.GetString("ActivationModel_ActivationSingleLicenseText", resourceCulture);
+            }
+        }
+        
+        public static string ActivationModel_ActivationTrialContinueText_Device {
+            get {
+                return ResourceManager.GetString("ActivationModel_ActivationTrialContinueText_Device", resourceCulture);
+            }
+        }
+        
+        public static string ActivationModel_ActivationTrialContinueText_UserEntered {
+            get {
+                return ResourceManager.GetString("ActivationModel_ActivationTrialContinueText_UserEntered", resourceCulture);
+            }
+        }
+        
+        public static string ActivationModel_ActivationUnlimitedLicenseText {
+            get {
+                return ResourceManager.GetString("ActivationModel_ActivationUnlimitedLicenseText", resourceCulture);
+            }
+        }
+        
+        public static string ActivationModel_Connected {
+            get {
+                return ResourceManager.GetString("ActivationModel_Connected", resourceCulture);
+            }
+        }
+        
+        public static string ActivationModel_Disconnected {
+            get {
+                return ResourceManager.GetString("ActivationModel_Disconnected", resourceCulture);
+            }
+        }
+        
+        public static string ActivationModel_RegistrationText {
+            get {
+                return ResourceManager.GetString("ActivationModel_RegistrationText", resourceCulture);
+            }
+        }
+        
+        public static string ActivationModel_RegistrationText_WithZenvira {
+            get {
+                return ResourceManager.GetString("ActivationModel_RegistrationText_WithZenvira", resourceCulture);
+            }
+        }
+        
+        public static string ActivationModel_Trial_mode__0__days_remaining {
+            get {
+                return ResourceManager.GetString("ActivationModel_Trial_mode__0__days_remaining", resourceCulture);
+            }
+        }
+        
+        public static string ActivationModel_Wrong_Device {
+            get {
+                return ResourceManager.GetString("ActivationModel_Wrong_Device", resourceCulture);
+            }
+        }
+        
         public static string ActivityCancelled {
             get {
                 return ResourceManager.GetString("ActivityCancelled", resourceCulture);
@@ -174,6 +294,30 @@ namespace WelroLio.Properties {
             }
         }
         
+        public static string AppUpdatePromptViewModel_NoUpdateFound {
+            get {
+                return ResourceManager.GetString("AppUpdatePromptViewModel_NoUpdateFound", resourceCulture);
+            }
+        }
+        
+        public static string AppUpdatePromptViewModel_UpdateError {
+            get {
+                return ResourceManager.GetString("AppUpdatePromptViewModel_UpdateError", resourceCulture);
+            }
+        }
+        
+        public static string AppUpdatePromptViewModel_UpdateFound {
+            get {
+                return ResourceManager.GetString("AppUpdatePromptViewModel_UpdateFound", resourceCulture);
+            }
+        }
+        
+        public static string AppUpdatePromptViewModel_UpdateTitle {
+            get {
+                return ResourceManager.GetString("AppUpdatePromptViewModel_UpdateTitle", resourceCulture);
+            }
+        }
+        
         public static string BaseAppExportFilePlugin_LoadingColorFileDataMessage {
             get {
                 return ResourceManager.GetString("BaseAppExportFilePlugin_LoadingColorFileDataMessage", resourceCulture);
@@ -210,6 +354,24 @@ namespace WelroLio.Properties {
             }
         }
         
+        public static string BridgeUtility_Bridge_To_ {
+            get {
+                return ResourceManager.GetString("BridgeUtility_Bridge_To_", resourceCulture);
+            }
+        }
+        
+        public static string Bridging_Bridges {
+            get {
+                return ResourceManager.GetString("Bridging_Bridges", resourceCulture);
+            }
+        }
+        
+        public static string Bridging_None {
+            get {
+                return ResourceManager.GetString("Bridging_None", resourceCulture);
+            }
+        }
+        
         public static string Cgats_Quark_export_comment {
             get {
                 return ResourceManager.GetString("Cgats_Quark_export_comment", resourceCulture);
@@ -219,6 +381,36 @@ namespace WelroLio.Properties {
         public static string Cgats_Quark_export_copyright_format {
             get {
                 return ResourceManager.GetString("Cgats_Quark_export_copyright_format", resourceCulture);
+            }
+        }
+        
+        public static string ColorGridBaseControl_ContextMenu_Copy {
+            get {
+                return ResourceManager.GetString("ColorGridBaseControl_ContextMenu_Copy", resourceCulture);
+            }
+        }
+        
+        public static string ColorGridBaseControl_ContextMenu_Cut {
+            get {
+                return ResourceManager.GetString("ColorGridBaseControl_ContextMenu_Cut", resourceCulture);
+            }
+        }
+        
+        public static string ColorGridBaseControl_ContextMenu_Delete {
+            get {
+                return ResourceManager.GetString("ColorGridBaseControl_ContextMenu_Delete", resourceCulture);
+            }
+        }
+        
+        public static string ColorGridBaseControl_ContextMenu_GoToBridgedColor {
+            get {
+                return ResourceManager.GetString("ColorGridBaseControl_ContextMenu_GoToBridgedColor", resourceCulture);
+            }
+        }
+        
+        public static string ColorGridBaseControl_ContextMenu_Paste {
+            get {
+                return ResourceManager.GetString("ColorGridBaseControl_ContextMenu_Paste", resourceCulture);
             }
         }
         
@@ -255,6 +447,12 @@ namespace WelroLio.Properties {
         public static string ColorGridEditViewModel_InaccessibleContextPaletteMsg {
             get {
                 return ResourceManager.GetString("ColorGridEditViewModel_InaccessibleContextPaletteMsg", resourceCulture);
+            }
+        }
+        
+        public static string ColorGridPreviewControl_ColorDrillDownInstructions {
+            get {
+                return ResourceManager.GetString("ColorGridPreviewControl_ColorDrillDownInstructions", resourceCulture);
             }
         }
         
@@ -297,6 +495,60 @@ namespace WelroLio.Properties {
         public static string ColorInfoItemConverter_ProfileHeader {
             get {
                 return ResourceManager.GetString("ColorInfoItemConverter_ProfileHeader", resourceCulture);
+            }
+        }
+        
+        public static string ColorInfoPanelViewModel_NoSelection {
+            get {
+                return ResourceManager.GetString("ColorInfoPanelViewModel_NoSelection", resourceCulture);
+            }
+        }
+        
+        public static string ColorMixer_bluer {
+            get {
+                return ResourceManager.GetString("ColorMixer_bluer", resourceCulture);
+            }
+        }
+        
+        public static string ColorMixer_darker {
+            get {
+                return ResourceManager.GetString("ColorMixer_darker", resourceCulture);
+            }
+        }
+        
+        public static string ColorMixer_greener {
+            get {
+                return ResourceManager.GetString("ColorMixer_greener", resourceCulture);
+            }
+        }
+        
+        public static string ColorMixer_less_vibrant {
+            get {
+                return ResourceManager.GetString("ColorMixer_less_vibrant", resourceCulture);
+            }
+        }
+        
+        public static string ColorMixer_lighter {
+            get {
+                return ResourceManager.GetString("ColorMixer_lighter", resourceCulture);
+            }
+        }
+        
+        public static string ColorMixer_redder {
+            get {
+                return ResourceManager.GetString("ColorMixer_redder", resourceCulture);
+            }
+        }
+        
+        public static string ColorMixer_yellower {
+            get {
+                return ResourceManager.GetString("ColorMixer_yellower", resourceCulture);
+            }
+        }
+        
+        public static string ColorPainter_Drag_Colors_Here {
+            get {
+                return ResourceManager.GetString("ColorPainter_Drag_Colors_Here", resourceCulture);
             }
         }
         
@@ -354,15 +606,219 @@ namespace WelroLio.Properties {
             }
         }
         
+        public static string ColorTagsDialog_Read_Only {
+            get {
+                return ResourceManager.GetString("ColorTagsDialog_Read_Only", resourceCulture);
+            }
+        }
+        
+        public static string ColorTagsDialog_Title {
+            get {
+                return ResourceManager.GetString("ColorTagsDialog_Title", resourceCulture);
+            }
+        }
+        
+        public static string Container_BridgePalettesRootItemName {
+            get {
+                return ResourceManager.GetString("Container_BridgePalettesRootItemName", resourceCulture);
+            }
+        }
+        
+        public static string Container_BridgePalettesRootItemToolTip {
+            get {
+                return ResourceManager.GetString("Container_BridgePalettesRootItemToolTip", resourceCulture);
+            }
+        }
+        
+        public static string Container_DevicePalettesRootItemName {
+            get {
+                return ResourceManager.GetString("Container_DevicePalettesRootItemName", resourceCulture);
+            }
+        }
+        
+        public static string Container_DevicePalettesRootItemToolTip {
+            get {
+                return ResourceManager.GetString("Container_DevicePalettesRootItemToolTip", resourceCulture);
+            }
+        }
+        
+        public static string Container_FilterResultsRootItemName {
+            get {
+                return ResourceManager.GetString("Container_FilterResultsRootItemName", resourceCulture);
+            }
+        }
+        
+        public static string Container_FilterResultsRootItemToolTip {
+            get {
+                return ResourceManager.GetString("Container_FilterResultsRootItemToolTip", resourceCulture);
+            }
+        }
+        
+        public static string Container_ResourcePalettesRootItemName {
+            get {
+                return ResourceManager.GetString("Container_ResourcePalettesRootItemName", resourceCulture);
+            }
+        }
+        
+        public static string Container_ResourcePalettesRootItemToolTip {
+            get {
+                return ResourceManager.GetString("Container_ResourcePalettesRootItemToolTip", resourceCulture);
+            }
+        }
+        
+        public static string Container_SystemPalettesRootItemToolTip {
+            get {
+                return ResourceManager.GetString("Container_SystemPalettesRootItemToolTip", resourceCulture);
+            }
+        }
+        
+        public static string Container_UserPalettesRootItemToolTip {
+            get {
+                return ResourceManager.GetString("Container_UserPalettesRootItemToolTip", resourceCulture);
+            }
+        }
+        
         public static string CreatePaletteViewModel_PlaceholderText {
             get {
                 return ResourceManager.GetString("CreatePaletteViewModel_PlaceholderText", resourceCulture);
             }
         }
         
+        public static string CurrentItemBasedTitleFormat {
+            get {
+                return ResourceManager.GetString("CurrentItemBasedTitleFormat", resourceCulture);
+            }
+        }
+        
+        public static string CurrentSubItemCount_Color {
+            get {
+                return ResourceManager.GetString("CurrentSubItemCount_Color", resourceCulture);
+            }
+        }
+        
+        public static string CurrentSubItemCount_Colors_Format {
+            get {
+                return ResourceManager.GetString("CurrentSubItemCount_Colors_Format", resourceCulture);
+            }
+        }
+        
+        public static string CurrentSubItemCount_Item {
+            get {
+                return ResourceManager.GetString("CurrentSubItemCount_Item", resourceCulture);
+            }
+        }
+        
+        public static string CurrentSubItemCount_Items_Format {
+            get {
+                return ResourceManager.GetString("CurrentSubItemCount_Items_Format", resourceCulture);
+            }
+        }
+        
+        public static string CurrentSubItemSelectedCount_Format {
+            get {
+                return ResourceManager.GetString("CurrentSubItemSelectedCount_Format", resourceCulture);
+            }
+        }
+        
+        public static string CxF_Error_Bad_Bridge_File_Color {
+            get {
+                return ResourceManager.GetString("CxF_Error_Bad_Bridge_File_Color", resourceCulture);
+            }
+        }
+        
+        public static string CxF_Error_Bad_Bridge_File_Palette {
+            get {
+                return ResourceManager.GetString("CxF_Error_Bad_Bridge_File_Palette", resourceCulture);
+            }
+        }
+        
+        public static string CxF_Error_Invalid_Object {
+            get {
+                return ResourceManager.GetString("CxF_Error_Invalid_Object", resourceCulture);
+            }
+        }
+        
+        public static string CxF_Error_LMX_Error {
+            get {
+                return ResourceManager.GetString("CxF_Error_LMX_Error", resourceCulture);
+            }
+        }
+        
+        public static string CxF_Error_No_ColorSets {
+            get {
+                return ResourceManager.GetString("CxF_Error_No_ColorSets", resourceCulture);
+            }
+        }
+        
+        public static string CxF_Error_No_Palettes {
+            get {
+                return ResourceManager.GetString("CxF_Error_No_Palettes", resourceCulture);
+            }
+        }
+        
+        public static string CxF_Error_No_Valid_Colorspace {
+            get {
+                return ResourceManager.GetString("CxF_Error_No_Valid_Colorspace", resourceCulture);
+            }
+        }
+        
+        public static string CxF_Error_No_Valid_Specification {
+            get {
+                return ResourceManager.GetString("CxF_Error_No_Valid_Specification", resourceCulture);
+            }
+        }
+        
+        public static string CxF_Warning_Illuminant_Not_Found {
+            get {
+                return ResourceManager.GetString("CxF_Warning_Illuminant_Not_Found", resourceCulture);
+            }
+        }
+        
+        public static string CxF_Warning_Wrong_Device_Filter_Type {
+            get {
+                return ResourceManager.GetString("CxF_Warning_Wrong_Device_Filter_Type", resourceCulture);
+            }
+        }
+        
+        public static string CxF_Warning_Wrong_Device_Polarization {
+            get {
+                return ResourceManager.GetString("CxF_Warning_Wrong_Device_Polarization", resourceCulture);
+            }
+        }
+        
+        public static string CxF_Warning_Wrong_FoV {
+            get {
+                return ResourceManager.GetString("CxF_Warning_Wrong_FoV", resourceCulture);
+            }
+        }
+        
+        public static string CxF_Warning_Wrong_Geometry_Angle {
+            get {
+                return ResourceManager.GetString("CxF_Warning_Wrong_Geometry_Angle", resourceCulture);
+            }
+        }
+        
+        public static string CxF_Warning_Wrong_Illuminant {
+            get {
+                return ResourceManager.GetString("CxF_Warning_Wrong_Illuminant", resourceCulture);
+            }
+        }
+        
+        public static string CxF_Warning_Wrong_Spectrum_Type {
+            get {
+                return ResourceManager.GetString("CxF_Warning_Wrong_Spectrum_Type", resourceCulture);
+            }
+        }
+        
         public static string DefaultPaletteName {
             get {
                 return ResourceManager.GetString("DefaultPaletteName", resourceCulture);
+            }
+        }
+        
+        public static string DeltaECommandHandler_User_Tolerance {
+            get {
+                return ResourceManager.GetString("DeltaECommandHandler_User_Tolerance", resourceCulture);
             }
         }
         
@@ -444,6 +900,54 @@ namespace WelroLio.Properties {
             }
         }
         
+        public static string DeviceStateTracker_Uncalibrated_Device_Detected {
+            get {
+                return ResourceManager.GetString("DeviceStateTracker_Uncalibrated_Device_Detected", resourceCulture);
+            }
+        }
+        
+        public static string DeviceStateTracker_Uncalibrated_Device_Detected_Prompt {
+            get {
+                return ResourceManager.GetString("DeviceStateTracker_Uncalibrated_Device_Detected_Prompt", resourceCulture);
+            }
+        }
+        
+        public static string DeviceStatusViewModel_CalibratedNotReadyToMeasure {
+            get {
+                return ResourceManager.GetString("DeviceStatusViewModel_CalibratedNotReadyToMeasure", resourceCulture);
+            }
+        }
+        
+        public static string DeviceStatusViewModel_Calibrating {
+            get {
+                return ResourceManager.GetString("DeviceStatusViewModel_Calibrating", resourceCulture);
+            }
+        }
+        
+        public static string DeviceStatusViewModel_NotCalibratedNotReady {
+            get {
+                return ResourceManager.GetString("DeviceStatusViewModel_NotCalibratedNotReady", resourceCulture);
+            }
+        }
+        
+        public static string DeviceStatusViewModel_ReadyAndAvailable {
+            get {
+                return ResourceManager.GetString("DeviceStatusViewModel_ReadyAndAvailable", resourceCulture);
+            }
+        }
+        
+        public static string DeviceStatusViewModel_ReadyButAppNotInFocus {
+            get {
+                return ResourceManager.GetString("DeviceStatusViewModel_ReadyButAppNotInFocus", resourceCulture);
+            }
+        }
+        
+        public static string DeviceStatusViewModel_ReadyButColorListIsReadOnly {
+            get {
+                return ResourceManager.GetString("DeviceStatusViewModel_ReadyButColorListIsReadOnly", resourceCulture);
+            }
+        }
+        
         public static string DroppedFilesRequestWatcher_CannotAddColorsErrorMsg {
             get {
                 return ResourceManager.GetString("DroppedFilesRequestWatcher_CannotAddColorsErrorMsg", resourceCulture);
@@ -453,6 +957,30 @@ namespace WelroLio.Properties {
         public static string DroppedFilesRequestWatcher_DragImageTitle {
             get {
                 return ResourceManager.GetString("DroppedFilesRequestWatcher_DragImageTitle", resourceCulture);
+            }
+        }
+        
+        public static string EditColorViewModel_Display_Lab_Description {
+            get {
+                return ResourceManager.GetString("EditColorViewModel_Display_Lab_Description", resourceCulture);
+            }
+        }
+        
+        public static string EditColorViewModel_Display_Lch_Description {
+            get {
+                return ResourceManager.GetString("EditColorViewModel_Display_Lch_Description", resourceCulture);
+            }
+        }
+        
+        public static string EditColorViewModel_Display_RGB {
+            get {
+                return ResourceManager.GetString("EditColorViewModel_Display_RGB", resourceCulture);
+            }
+        }
+        
+        public static string EditColorViewModel_sRGB {
+            get {
+                return ResourceManager.GetString("EditColorViewModel_sRGB", resourceCulture);
             }
         }
         
@@ -468,9 +996,123 @@ namespace WelroLio.Properties {
             }
         }
         
+        public static string ExportPaletteViewModel_Both {
+            get {
+                return ResourceManager.GetString("ExportPaletteViewModel_Both", resourceCulture);
+            }
+        }
+        
+        public static string ExportPaletteViewModel_Bridged {
+            get {
+                return ResourceManager.GetString("ExportPaletteViewModel_Bridged", resourceCulture);
+            }
+        }
+        
+        public static string ExportPaletteViewModel_CMYK {
+            get {
+                return ResourceManager.GetString("ExportPaletteViewModel_CMYK", resourceCulture);
+            }
+        }
+        
+        public static string ExportPaletteViewModel_HTML {
+            get {
+                return ResourceManager.GetString("ExportPaletteViewModel_HTML", resourceCulture);
+            }
+        }
+        
+        public static string ExportPaletteViewModel_Original {
+            get {
+                return ResourceManager.GetString("ExportPaletteViewModel_Original", resourceCulture);
+            }
+        }
+        
+        public static string ExportPaletteViewModel_Spectral {
+            get {
+                return ResourceManager.GetString("ExportPaletteViewModel_Spectral", resourceCulture);
+            }
+        }
+        
         public static string FileImportExportOptionProvider_FileOption_All_Files {
             get {
                 return ResourceManager.GetString("FileImportExportOptionProvider_FileOption_All_Files", resourceCulture);
+            }
+        }
+        
+        public static string FilterColorTextDescription {
+            get {
+                return ResourceManager.GetString("FilterColorTextDescription", resourceCulture);
+            }
+        }
+        
+        public static string FilterColorTextLabel {
+            get {
+                return ResourceManager.GetString("FilterColorTextLabel", resourceCulture);
+            }
+        }
+        
+        public static string FilterCustomerTextDescription {
+            get {
+                return ResourceManager.GetString("FilterCustomerTextDescription", resourceCulture);
+            }
+        }
+        
+        public static string FilterCustomerTextLabel {
+            get {
+                return ResourceManager.GetString("FilterCustomerTextLabel", resourceCulture);
+            }
+        }
+        
+        public static string FilterPaletteDateDescription {
+            get {
+                return ResourceManager.GetString("FilterPaletteDateDescription", resourceCulture);
+            }
+        }
+        
+        public static string FilterPaletteDateLabel {
+            get {
+                return ResourceManager.GetString("FilterPaletteDateLabel", resourceCulture);
+            }
+        }
+        
+        public static string FilterPaletteTextDescription {
+            get {
+                return ResourceManager.GetString("FilterPaletteTextDescription", resourceCulture);
+            }
+        }
+        
+        public static string FilterPaletteTextLabel {
+            get {
+                return ResourceManager.GetString("FilterPaletteTextLabel", resourceCulture);
+            }
+        }
+        
+        public static string HarmonyUtility_Analogous {
+            get {
+                return ResourceManager.GetString("HarmonyUtility_Analogous", resourceCulture);
+            }
+        }
+        
+        public static string HarmonyUtility_Complement {
+            get {
+                return ResourceManager.GetString("HarmonyUtility_Complement", resourceCulture);
+            }
+        }
+        
+        public static string HarmonyUtility_Monochromatic {
+            get {
+                return ResourceManager.GetString("HarmonyUtility_Monochromatic", resourceCulture);
+            }
+        }
+        
+        public static string HarmonyUtility_Split_Complement {
+            get {
+                return ResourceManager.GetString("HarmonyUtility_Split_Complement", resourceCulture);
+            }
+        }
+        
+        public static string HarmonyUtility_Triadic {
+            get {
+                return ResourceManager.GetString("HarmonyUtility_Triadic", resourceCulture);
             }
         }
         
@@ -483,6 +1125,108 @@ namespace WelroLio.Properties {
         public static string HelpDocLauncher_InstallationErrorTitle {
             get {
                 return ResourceManager.GetString("HelpDocLauncher_InstallationErrorTitle", resourceCulture);
+            }
+        }
+        
+        public static string HelpDocShower_InstallationError {
+            get {
+                return ResourceManager.GetString("HelpDocShower_InstallationError", resourceCulture);
+            }
+        }
+        
+        public static string HelpDocShower_InstallationError_Help {
+            get {
+                return ResourceManager.GetString("HelpDocShower_InstallationError_Help", resourceCulture);
+            }
+        }
+        
+        public static string Illuminant_Daylight__D65_ {
+            get {
+                return ResourceManager.GetString("Illuminant_Daylight__D65_", resourceCulture);
+            }
+        }
+        
+        public static string Illuminant_Home__Tungsten_ {
+            get {
+                return ResourceManager.GetString("Illuminant_Home__Tungsten_", resourceCulture);
+            }
+        }
+        
+        public static string Illuminant_Store__Fluorescent_ {
+            get {
+                return ResourceManager.GetString("Illuminant_Store__Fluorescent_", resourceCulture);
+            }
+        }
+        
+        public static string Illuminant_Viewing_Booth__D50_ {
+            get {
+                return ResourceManager.GetString("Illuminant_Viewing_Booth__D50_", resourceCulture);
+            }
+        }
+        
+        public static string ImageViewerModel_No_Selection {
+            get {
+                return ResourceManager.GetString("ImageViewerModel_No_Selection", resourceCulture);
+            }
+        }
+        
+        public static string ImportLauncher_Select_folder_to_import {
+            get {
+                return ResourceManager.GetString("ImportLauncher_Select_folder_to_import", resourceCulture);
+            }
+        }
+        
+        public static string ItemCommandHandler_Delete___0___ {
+            get {
+                return ResourceManager.GetString("ItemCommandHandler_Delete___0___", resourceCulture);
+            }
+        }
+        
+        public static string ItemCommandHandler_Deleting_this_item_will_permanently_remove_it_and_its_contents___This_action_cannot_be_undone_ {
+            get {
+                return ResourceManager.GetString("ItemCommandHandler_Deleting_this_item_will_permanently_remove_it_and_its_contents___This_action_cannot_be_undone_", resourceCulture);
+            }
+        }
+        
+        public static string ItemCommandHandler_Import_Palette_File {
+            get {
+                return ResourceManager.GetString("ItemCommandHandler_Import_Palette_File", resourceCulture);
+            }
+        }
+        
+        public static string ItemImporter_Finding_all_files_to_import____ {
+            get {
+                return ResourceManager.GetString("ItemImporter_Finding_all_files_to_import____", resourceCulture);
+            }
+        }
+        
+        public static string ItemImporter_Found_no_valid_files_to_import_ {
+            get {
+                return ResourceManager.GetString("ItemImporter_Found_no_valid_files_to_import_", resourceCulture);
+            }
+        }
+        
+        public static string ItemImporter_Importing_file__0_____ {
+            get {
+                return ResourceManager.GetString("ItemImporter_Importing_file__0_____", resourceCulture);
+            }
+        }
+        
+        public static string ItemNamer_Untitled_Folder {
+            get {
+                return ResourceManager.GetString("ItemNamer_Untitled_Folder", resourceCulture);
+            }
+        }
+        
+        public static string ItemNamer_Untitled_Palette {
+            get {
+                return ResourceManager.GetString("ItemNamer_Untitled_Palette", resourceCulture);
+            }
+        }
+        
+        public static string Library3DViewModel_Title {
+            get {
+                return ResourceManager.GetString("Library3DViewModel_Title", resourceCulture);
             }
         }
         
@@ -540,9 +1284,51 @@ namespace WelroLio.Properties {
             }
         }
         
+        public static string OptionsDialogModel_Add_Synchronization_Location {
+            get {
+                return ResourceManager.GetString("OptionsDialogModel_Add_Synchronization_Location", resourceCulture);
+            }
+        }
+        
+        public static string OptionsDialogModel_ShowColorCategoryOptionText_FanDeck {
+            get {
+                return ResourceManager.GetString("OptionsDialogModel_ShowColorCategoryOptionText_FanDeck", resourceCulture);
+            }
+        }
+        
+        public static string OptionsDialogModel_ShowColorCategoryOptionText_Standard {
+            get {
+                return ResourceManager.GetString("OptionsDialogModel_ShowColorCategoryOptionText_Standard", resourceCulture);
+            }
+        }
+        
+        public static string OptionsDialogModel_ShowColorNameOptionText_FanDeck {
+            get {
+                return ResourceManager.GetString("OptionsDialogModel_ShowColorNameOptionText_FanDeck", resourceCulture);
+            }
+        }
+        
+        public static string OptionsDialogModel_ShowColorNameOptionText_Standard {
+            get {
+                return ResourceManager.GetString("OptionsDialogModel_ShowColorNameOptionText_Standard", resourceCulture);
+            }
+        }
+        
         public static string PaletteColorSpaceUtility_VariableWavelengthsLabel {
             get {
                 return ResourceManager.GetString("PaletteColorSpaceUtility_VariableWavelengthsLabel", resourceCulture);
+            }
+        }
+        
+        public static string PaletteCommandHandler_Export_Palette_File {
+            get {
+                return ResourceManager.GetString("PaletteCommandHandler_Export_Palette_File", resourceCulture);
+            }
+        }
+        
+        public static string PaletteCommandHandler_Palette_print_error_caption {
+            get {
+                return ResourceManager.GetString("PaletteCommandHandler_Palette_print_error_caption", resourceCulture);
             }
         }
         
@@ -606,6 +1392,138 @@ namespace WelroLio.Properties {
             }
         }
         
+        public static string PaletteImportValidator_DuplicateColorID {
+            get {
+                return ResourceManager.GetString("PaletteImportValidator_DuplicateColorID", resourceCulture);
+            }
+        }
+        
+        public static string PaletteItemBuilder_Failed_to_import_file_0 {
+            get {
+                return ResourceManager.GetString("PaletteItemBuilder_Failed_to_import_file_0", resourceCulture);
+            }
+        }
+        
+        public static string PaletteItemBuilder_Failed_to_import_files_0 {
+            get {
+                return ResourceManager.GetString("PaletteItemBuilder_Failed_to_import_files_0", resourceCulture);
+            }
+        }
+        
+        public static string PaletteItemBuilder_Import_file_warning {
+            get {
+                return ResourceManager.GetString("PaletteItemBuilder_Import_file_warning", resourceCulture);
+            }
+        }
+        
+        public static string PaletteItemBuilder_Import_files_warning {
+            get {
+                return ResourceManager.GetString("PaletteItemBuilder_Import_files_warning", resourceCulture);
+            }
+        }
+        
+        public static string PaletteNamer_PaletteSearchResultFormat {
+            get {
+                return ResourceManager.GetString("PaletteNamer_PaletteSearchResultFormat", resourceCulture);
+            }
+        }
+        
+        public static string PaletteNamer_result {
+            get {
+                return ResourceManager.GetString("PaletteNamer_result", resourceCulture);
+            }
+        }
+        
+        public static string PaletteNamer_results {
+            get {
+                return ResourceManager.GetString("PaletteNamer_results", resourceCulture);
+            }
+        }
+        
+        public static string PalettePaginator_Printed_palette_footer_text {
+            get {
+                return ResourceManager.GetString("PalettePaginator_Printed_palette_footer_text", resourceCulture);
+            }
+        }
+        
+        public static string PaletteUploadModel_Error_uploading_palette {
+            get {
+                return ResourceManager.GetString("PaletteUploadModel_Error_uploading_palette", resourceCulture);
+            }
+        }
+        
+        public static string PaletteUploadModel_Invalid_palette_submitted {
+            get {
+                return ResourceManager.GetString("PaletteUploadModel_Invalid_palette_submitted", resourceCulture);
+            }
+        }
+        
+        public static string PaletteUploadModel_Invalid_username_and_password_entered {
+            get {
+                return ResourceManager.GetString("PaletteUploadModel_Invalid_username_and_password_entered", resourceCulture);
+            }
+        }
+        
+        public static string PaletteUploadModel_Palette__0__was_successfully_uploaded {
+            get {
+                return ResourceManager.GetString("PaletteUploadModel_Palette__0__was_successfully_uploaded", resourceCulture);
+            }
+        }
+        
+        public static string PaletteUploadModel_Palette_must_contain_less_than__0__colors {
+            get {
+                return ResourceManager.GetString("PaletteUploadModel_Palette_must_contain_less_than__0__colors", resourceCulture);
+            }
+        }
+        
+        public static string PaletteUploadModel_Unknown_error_occurred {
+            get {
+                return ResourceManager.GetString("PaletteUploadModel_Unknown_error_occurred", resourceCulture);
+            }
+        }
+        
+        public static string PaletteUploadModel_Upload_success {
+            get {
+                return ResourceManager.GetString("PaletteUploadModel_Upload_success", resourceCulture);
+            }
+        }
+        
+        public static string ProfileChooserDialog_Device_Profiles {
+            get {
+                return ResourceManager.GetString("ProfileChooserDialog_Device_Profiles", resourceCulture);
+            }
+        }
+        
+        public static string ProfileChooserDialog_Print_Invalid_ColorSpace_Message {
+            get {
+                return ResourceManager.GetString("ProfileChooserDialog_Print_Invalid_ColorSpace_Message", resourceCulture);
+            }
+        }
+        
+        public static string ProfileChooserDialog_Print_Invalid_ColorSpace_Title {
+            get {
+                return ResourceManager.GetString("ProfileChooserDialog_Print_Invalid_ColorSpace_Title", resourceCulture);
+            }
+        }
+        
+        public static string ProfileChooserDialog_Print_Invalid_Profile_Message {
+            get {
+                return ResourceManager.GetString("ProfileChooserDialog_Print_Invalid_Profile_Message", resourceCulture);
+            }
+        }
+        
+        public static string ProfileChooserDialog_Print_Invalid_Profile_Title {
+            get {
+                return ResourceManager.GetString("ProfileChooserDialog_Print_Invalid_Profile_Title", resourceCulture);
+            }
+        }
+        
+        public static string ProfileChooserDialog_Select_printer_profile {
+            get {
+                return ResourceManager.GetString("ProfileChooserDialog_Select_printer_profile", resourceCulture);
+            }
+        }
+        
         public static string ProfileUtility_GamutWarningWarning {
             get {
                 return ResourceManager.GetString("ProfileUtility_GamutWarningWarning", resourceCulture);
@@ -642,9 +1560,105 @@ namespace WelroLio.Properties {
             }
         }
         
+        public static string PromptDialog_OK {
+            get {
+                return ResourceManager.GetString("PromptDialog_OK", resourceCulture);
+            }
+        }
+        
+        public static string PromptDialog_Yes {
+            get {
+                return ResourceManager.GetString("PromptDialog_Yes", resourceCulture);
+            }
+        }
+        
+        public static string PropertyFilterGroupView_ApplyButton_Content {
+            get {
+                return ResourceManager.GetString("PropertyFilterGroupView_ApplyButton_Content", resourceCulture);
+            }
+        }
+        
+        public static string PropertyFilterGroupView_ApplyButton_Tooltip {
+            get {
+                return ResourceManager.GetString("PropertyFilterGroupView_ApplyButton_Tooltip", resourceCulture);
+            }
+        }
+        
+        public static string PropertyFilterGroupView_CloseButton_Content {
+            get {
+                return ResourceManager.GetString("PropertyFilterGroupView_CloseButton_Content", resourceCulture);
+            }
+        }
+        
+        public static string PropertyFilterGroupView_CloseButton_Tooltip {
+            get {
+                return ResourceManager.GetString("PropertyFilterGroupView_CloseButton_Tooltip", resourceCulture);
+            }
+        }
+        
+        public static string PropertyFilterGroupView_ShowFoldersCheckBoxContent {
+            get {
+                return ResourceManager.GetString("PropertyFilterGroupView_ShowFoldersCheckBoxContent", resourceCulture);
+            }
+        }
+        
         public static string ResourceWriter_Missing_application_resource_Message {
             get {
                 return ResourceManager.GetString("ResourceWriter_Missing_application_resource_Message", resourceCulture);
+            }
+        }
+        
+        public static string ShutdownLoadModel_Failed_to_export_file___0_ {
+            get {
+                return ResourceManager.GetString("ShutdownLoadModel_Failed_to_export_file___0_", resourceCulture);
+            }
+        }
+        
+        public static string ShutdownLoadModel_Shutting_down_application____ {
+            get {
+                return ResourceManager.GetString("ShutdownLoadModel_Shutting_down_application____", resourceCulture);
+            }
+        }
+        
+        public static string ShutdownLoadModel_Storing_library_and_folder_structure____ {
+            get {
+                return ResourceManager.GetString("ShutdownLoadModel_Storing_library_and_folder_structure____", resourceCulture);
+            }
+        }
+        
+        public static string ShutdownLoadModel_Synchronizing_library {
+            get {
+                return ResourceManager.GetString("ShutdownLoadModel_Synchronizing_library", resourceCulture);
+            }
+        }
+        
+        public static string SimpleItemLaunchModel_DisplayDetailedInstructions {
+            get {
+                return ResourceManager.GetString("SimpleItemLaunchModel_DisplayDetailedInstructions", resourceCulture);
+            }
+        }
+        
+        public static string SimpleItemLaunchModel_DisplayDetailedInstructions_NoDevice {
+            get {
+                return ResourceManager.GetString("SimpleItemLaunchModel_DisplayDetailedInstructions_NoDevice", resourceCulture);
+            }
+        }
+        
+        public static string SimpleItemLaunchModel_PrinterDetailedInstructions {
+            get {
+                return ResourceManager.GetString("SimpleItemLaunchModel_PrinterDetailedInstructions", resourceCulture);
+            }
+        }
+        
+        public static string SimpleItemLaunchModel_PrinterDetailedInstructions_NoDevice {
+            get {
+                return ResourceManager.GetString("SimpleItemLaunchModel_PrinterDetailedInstructions_NoDevice", resourceCulture);
+            }
+        }
+        
+        public static string SimulationStateTracker_Simulation {
+            get {
+                return ResourceManager.GetString("SimulationStateTracker_Simulation", resourceCulture);
             }
         }
         
@@ -672,9 +1686,129 @@ namespace WelroLio.Properties {
             }
         }
         
+        public static string SplashDialog_Error {
+            get {
+                return ResourceManager.GetString("SplashDialog_Error", resourceCulture);
+            }
+        }
+        
+        public static string StartupLoadModel_Display {
+            get {
+                return ResourceManager.GetString("StartupLoadModel_Display", resourceCulture);
+            }
+        }
+        
+        public static string StartupLoadModel_Finding_applications_to_synchronize_with____ {
+            get {
+                return ResourceManager.GetString("StartupLoadModel_Finding_applications_to_synchronize_with____", resourceCulture);
+            }
+        }
+        
+        public static string StartupLoadModel_Initializing_Application {
+            get {
+                return ResourceManager.GetString("StartupLoadModel_Initializing_Application", resourceCulture);
+            }
+        }
+        
+        public static string StartupLoadModel_Loaded_library___0______ {
+            get {
+                return ResourceManager.GetString("StartupLoadModel_Loaded_library___0______", resourceCulture);
+            }
+        }
+        
+        public static string StartupLoadModel_Loaded_palette___0______ {
+            get {
+                return ResourceManager.GetString("StartupLoadModel_Loaded_palette___0______", resourceCulture);
+            }
+        }
+        
+        public static string StartupLoadModel_Loading_default_images____ {
+            get {
+                return ResourceManager.GetString("StartupLoadModel_Loading_default_images____", resourceCulture);
+            }
+        }
+        
+        public static string StartupLoadModel_Loading_library_structure____ {
+            get {
+                return ResourceManager.GetString("StartupLoadModel_Loading_library_structure____", resourceCulture);
+            }
+        }
+        
+        public static string StartupLoadModel_Portal {
+            get {
+                return ResourceManager.GetString("StartupLoadModel_Portal", resourceCulture);
+            }
+        }
+        
+        public static string StartupLoadModel_Printer {
+            get {
+                return ResourceManager.GetString("StartupLoadModel_Printer", resourceCulture);
+            }
+        }
+        
+        public static string UpdateCheckModel_Checking_for_updates {
+            get {
+                return ResourceManager.GetString("UpdateCheckModel_Checking_for_updates", resourceCulture);
+            }
+        }
+        
+        public static string UpdateCheckModel_New_updates_detected {
+            get {
+                return ResourceManager.GetString("UpdateCheckModel_New_updates_detected", resourceCulture);
+            }
+        }
+        
+        public static string UpdateCheckModel_No_new_updates_found {
+            get {
+                return ResourceManager.GetString("UpdateCheckModel_No_new_updates_found", resourceCulture);
+            }
+        }
+        
+        public static string VariationUtility_Towards__0_ {
+            get {
+                return ResourceManager.GetString("VariationUtility_Towards__0_", resourceCulture);
+            }
+        }
+        
         public static string Warning {
             get {
                 return ResourceManager.GetString("Warning", resourceCulture);
+            }
+        }
+        
+        public static string WelcomeWindow_HELP_LINK_Creating {
+            get {
+                return ResourceManager.GetString("WelcomeWindow_HELP_LINK_Creating", resourceCulture);
+            }
+        }
+        
+        public static string WelcomeWindow_HELP_LINK_Getting_CREATE {
+            get {
+                return ResourceManager.GetString("WelcomeWindow_HELP_LINK_Getting_CREATE", resourceCulture);
+            }
+        }
+        
+        public static string WelcomeWindow_HELP_LINK_Getting_DESIGN {
+            get {
+                return ResourceManager.GetString("WelcomeWindow_HELP_LINK_Getting_DESIGN", resourceCulture);
+            }
+        }
+        
+        public static string WelcomeWindow_HELP_LINK_Making {
+            get {
+                return ResourceManager.GetString("WelcomeWindow_HELP_LINK_Making", resourceCulture);
+            }
+        }
+        
+        public static string WelcomeWindow_HELP_LINK_Using {
+            get {
+                return ResourceManager.GetString("WelcomeWindow_HELP_LINK_Using", resourceCulture);
+            }
+        }
+        
+        public static string WelcomeWindow_WelcomeToLabel {
+            get {
+                return ResourceManager.GetString("WelcomeWindow_WelcomeToLabel", resourceCulture);
             }
         }
         
@@ -759,6 +1893,18 @@ namespace WelroLio.Properties {
         public static string WorkflowRunTrigger_AnyPaletteUpdated_DisplayName {
             get {
                 return ResourceManager.GetString("WorkflowRunTrigger_AnyPaletteUpdated_DisplayName", resourceCulture);
+            }
+        }
+        
+        public static string XRPrint_Could_not_begin_printing {
+            get {
+                return ResourceManager.GetString("XRPrint_Could_not_begin_printing", resourceCulture);
+            }
+        }
+        
+        public static string XRPrint_Generic_Printing_Error {
+            get {
+                return ResourceManager.GetString("XRPrint_Generic_Printing_Error", resourceCulture);
             }
         }
     }
