@@ -14,7 +14,7 @@ namespace WelroLio.Core.ColorObjectSupport
         /// </summary>
         public Color FindByName(Palette palette, string name)
         {
-            return palette.Colors.FirstOrDefault(color => color.Name.Equals(name));
+            return (Color)palette.Colors.FirstOrDefault(color => color.Name.Equals(name));
         }
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace WelroLio.Core.ColorObjectSupport
 
             try
             {
-                return palette.Colors.First(color => color.Name.StartsWith(namePortionToMatch));
+                return (Color)palette.Colors.First(color => color.Name.StartsWith(namePortionToMatch));
             }
             catch (InvalidOperationException)
             {

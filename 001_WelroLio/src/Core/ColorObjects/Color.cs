@@ -133,6 +133,14 @@ namespace WelroLio.Core.ColorObjects
 
         public string Tags { get; set; }
 
+        [field: OptionalField]
+        public string ShortName { get; set; }
+
+        [field: OptionalField]
+        public string Category { get; set; }
+
+        public bool NameHasZenviraPrefix => Name.NameHasZenviraPrefix();
+
         /// <summary>
         /// Gets the color values.
         /// </summary>

@@ -393,7 +393,7 @@ namespace WelroLio.Core.ColorObjects
         /// </summary>
         public ColorList Clone(IBridgedColorConditionsProvider colorConditionsProvider, bool retainId)
         {
-            var colorListClone = InjectionContainerHolder.GetInstance<ColorList, IBridgedColorConditionsProvider>(colorConditionsProvider);
+            var colorListClone = InjectionContainerHolder.GetInstanceWith<ColorList, IBridgedColorConditionsProvider>(colorConditionsProvider);
 
 			foreach (var color in this)
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Windows.Media;
 using WelroLio.Core.Bridging;
 using WelroLio.Core.Utility;
@@ -63,6 +64,8 @@ namespace WelroLio.Core.ColorObjects
 
 		public string ShortName { get; set; }
 
+		public bool NameHasZenviraPrefix => Name.NameHasZenviraPrefix();
+
 		#endregion
 
 		public string Description { get; set; }
@@ -81,6 +84,12 @@ namespace WelroLio.Core.ColorObjects
 		}
 
 		public int Columns { get; set; }
+
+		// Column limits read from the palette file; the palette view shows Columns within them.
+		[field: OptionalField]
+		public int MinColumns { get; set; }
+		[field: OptionalField]
+		public int MaxColumns { get; set; }
 
 		public int VersionNumber { get; set; }
 

@@ -36,7 +36,7 @@ namespace WelroLio.Core.ItemObjectSupport
 
         public PaletteItem CreatePaletteItem(Palette palette)
         {
-            var item = InjectionContainerHolder.GetInstance<PaletteItem, Palette>(palette);
+            var item = InjectionContainerHolder.GetInstanceWith<PaletteItem, Palette>(palette);
             return item;
         }
 
@@ -56,7 +56,7 @@ namespace WelroLio.Core.ItemObjectSupport
         public ImagePaletteItem CreateImagePaletteItem(Palette palette, System.Windows.Media.Imaging.BitmapImage paletteImage,
                                                        string imagePath)
         {
-            var item = InjectionContainerHolder.GetInstance<ImagePaletteItem, Palette, System.Windows.Media.Imaging.BitmapImage>(palette, paletteImage);
+            var item = InjectionContainerHolder.GetInstanceWith<ImagePaletteItem, Palette, System.Windows.Media.Imaging.BitmapImage>(palette, paletteImage);
             item.ImagePath = imagePath;
             return item;
         }
@@ -73,7 +73,7 @@ namespace WelroLio.Core.ItemObjectSupport
 
         public DevicePaletteItem CreateDevicePaletteItem(Palette palette, IDeviceInfo deviceInfo)
         {
-            var item = InjectionContainerHolder.GetInstance<DevicePaletteItem, Palette, IDeviceInfo>(palette, deviceInfo);
+            var item = InjectionContainerHolder.GetInstanceWith<DevicePaletteItem, Palette, IDeviceInfo>(palette, deviceInfo);
             return item;
         }
 
@@ -83,7 +83,7 @@ namespace WelroLio.Core.ItemObjectSupport
         /// </summary>
         public DeviceContainerItem CreateDeviceContainerItem(Palette palette, IDeviceInfo deviceInfo)
         {
-            var container = InjectionContainerHolder.GetInstance<DeviceContainerItem, IDeviceInfo>(deviceInfo);
+            var container = InjectionContainerHolder.GetInstanceWith<DeviceContainerItem, IDeviceInfo>(deviceInfo);
 
             container.ContainerType = ContainerTypes.Device;
             var item = CreatePaletteItem(palette);
