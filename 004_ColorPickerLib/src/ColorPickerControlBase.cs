@@ -568,8 +568,7 @@ namespace ColorPickerLib {
 			base.OnPaint(e);
 
 			if(!DesignMode) {
-                // The HDC is taken so the outline font can be built on every paint. It is not
-                // released here.
+                // The HDC is taken so the outline font can be built on every paint.
                 IntPtr hDC = e.Graphics.GetHdc();
 
 				if(_textPrinter == null) {
@@ -577,6 +576,7 @@ namespace ColorPickerLib {
 				}
 
 				this._textPrinter.MakeOutlineFont(hDC, false);
+				e.Graphics.ReleaseHdc(hDC);
 
                 RenderFrame();
 			}

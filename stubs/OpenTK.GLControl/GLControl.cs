@@ -23,6 +23,8 @@ namespace OpenTK
 
         public GLControl(GraphicsMode mode)
         {
+            // A native backend, since SDL2 cannot draw on a window made elsewhere.
+            Toolkit.Init(new ToolkitOptions { Backend = PlatformBackend.PreferNative });
             _mode = mode;
             SetStyle(ControlStyles.Opaque | ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint, true);
             DoubleBuffered = false;
