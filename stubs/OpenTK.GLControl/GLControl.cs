@@ -13,19 +13,13 @@ namespace OpenTK
 {
     public class GLControl : UserControl
     {
-        readonly GraphicsMode _mode;
         IGraphicsContext _context;
         IWindowInfo _windowInfo;
 
-        public GLControl() : this(GraphicsMode.Default)
-        {
-        }
-
-        public GLControl(GraphicsMode mode)
+        public GLControl()
         {
             // A native backend, since SDL2 cannot draw on a window made elsewhere.
             Toolkit.Init(new ToolkitOptions { Backend = PlatformBackend.PreferNative });
-            _mode = mode;
             SetStyle(ControlStyles.Opaque | ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint, true);
             DoubleBuffered = false;
         }
@@ -34,11 +28,6 @@ namespace OpenTK
         public float AspectRatio
         {
             get { return ClientSize.Width / (float)ClientSize.Height; }
-        }
-
-        public IGraphicsContext Context
-        {
-            get { return _context; }
         }
 
         protected override CreateParams CreateParams
@@ -60,7 +49,7 @@ namespace OpenTK
                 _windowInfo = CreateWindowInfo();
                 if (_windowInfo != null)
                 {
-                    _context = new GraphicsContext(_mode, _windowInfo);
+                    _context = new GraphicsContext(GraphicsMode.Default, _windowInfo);
                     _context.MakeCurrent(_windowInfo);
                     ((IGraphicsContextInternal)_context).LoadAll();
                 }
