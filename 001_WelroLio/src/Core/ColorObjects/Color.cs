@@ -538,6 +538,21 @@ namespace WelroLio.Core.ColorObjects
         }
 
         /// <summary>
+        /// Deep copy that keeps this color's ObjectId when retainId is true and takes a new one
+        /// otherwise.
+        /// </summary>
+        public Color Clone(bool retainId)
+        {
+            var newInstance = (Color)this.Clone();
+            if (!retainId)
+            {
+                newInstance.GenerateObjectId();
+            }
+
+            return newInstance;
+        }
+
+        /// <summary>
         /// Creates a deep copy of the current instance.
         /// </summary>
         /// <returns></returns>
