@@ -6,6 +6,7 @@ using IColorValueProvider = WelroLio.Core.ColorObjectSupport.IColorValueProvider
 
 namespace WelroLio.Core.ColorUtility
 {
+
 	[InjectedSingleton] // For thread handling simplicity, stick with injected singleton
 	public class DisplayColorChecker : IDisplayColorChecker
 	{

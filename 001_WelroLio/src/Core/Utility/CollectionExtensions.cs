@@ -6,8 +6,7 @@ using System.Linq;
 namespace WelroLio.Core.Utility
 {
     /// <summary>
-    /// Helpers on lists, collections and sequences (dictionaries included, as collections of
-    /// key/value pairs).
+    /// Collection helpers the code calls on lists, observable collections, arrays and the project's dictionaries.
     /// </summary>
     public static class CollectionExtensions
     {
@@ -24,41 +23,41 @@ namespace WelroLio.Core.Utility
         }
 
         /// <summary>
-        /// A null collection counts as empty.
-        /// </summary>
-        public static bool IsNullOrEmpty<T>(this ICollection<T> collection)
-        {
-            return collection == null || collection.Count == 0;
-        }
-
-        /// <summary>
-        /// Element-by-element equality in order; two nulls are equal, a null and a non-null are not.
+        /// True when both are null, or both hold equal items in the same order.
         /// </summary>
         public static bool EqualsEnumerable<T>(this IEnumerable<T> first, IEnumerable<T> second)
         {
-            if (ReferenceEquals(first, second))
-                return true;
             if (first == null || second == null)
-                return false;
+                return first == null && second == null;
             return first.SequenceEqual(second);
         }
 
-        /// <summary>
-        /// A new list holding the same items typed as the base type TOut.
-        /// </summary>
+        public static bool IsNullOrEmpty<T>(this IEnumerable<T> items)
+        {
+            return items == null || !items.Any();
+        }
+
         public static IList<TOut> DowncastList<TOut, TIn>(this IList<TIn> list) where TIn : TOut
         {
-            return list.Cast<TOut>().ToList();
+            return list.Select(item => (TOut)item).ToList();
         }
 
+        /// <summary>
+        /// The items as text in the current culture, separated by ", " (for display and log lines).
+        /// </summary>
         public static string ToCsvList<T>(this IEnumerable<T> items)
         {
-            return string.Join(", ", items);
+            return ToCsvList(items, CultureInfo.CurrentCulture);
         }
 
-        public static string ToCsvListInvariantCulture<T>(this IEnumerable<T> items) where T : IFormattable
+        public static string ToCsvListInvariantCulture<T>(this IEnumerable<T> items)
         {
-            return string.Join(", ", items.Select(item => item.ToString(null, CultureInfo.InvariantCulture)));
+            return ToCsvList(items, CultureInfo.InvariantCulture);
+        }
+
+        private static string ToCsvList<T>(IEnumerable<T> items, IFormatProvider formatProvider)
+        {
+            return string.Join(", ", items.Select(item => Convert.ToString(item, formatProvider)));
         }
     }
 }
