@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Windows.Media;
@@ -14,7 +15,7 @@ namespace WelroLio.Core.ColorObjects
 	/// Attributes dictionary so they persist under fixed key names.
 	/// </summary>
 	[Serializable]
-	public class Palette : NamedIdentifiedObjectBase, IPalette
+	public class Palette : NamedIdentifiedObjectBase, IPalette, INotifyPropertyChanged
 	{
 		public static class PaletteAttributes
 		{
@@ -49,6 +50,7 @@ namespace WelroLio.Core.ColorObjects
 			{
 				base.Name = value;
 				ShortName = value;
+				NotifyPropertyChanged(nameof(Name));
 			}
 		}
 
@@ -90,6 +92,85 @@ namespace WelroLio.Core.ColorObjects
 		public int MinColumns { get; set; }
 		[field: OptionalField]
 		public int MaxColumns { get; set; }
+		[field: OptionalField]
+		public int ColumnStepSize { get; set; }
+
+		// Palette files may forbid re-sorting their colours; a palette that does not say can be sorted.
+		[OptionalField]
+		private bool? _isSortable;
+		public bool IsSortable
+		{
+			get => _isSortable ?? true;
+			set => _isSortable = value;
+		}
+
+		[field: OptionalField]
+		public bool IsSynchronized { get; set; }
+
+		[field: OptionalField]
+		public string CustomerName { get; set; }
+		[field: OptionalField]
+		public string CustomerNotes { get; set; }
+
+		// Names of the bridge palettes a system palette may be bridged to, read from its file.
+		[field: OptionalField]
+		public string[] BridgePaletteNames { get; set; }
+		public bool HasBridgePaletteNames => BridgePaletteNames != null && BridgePaletteNames.Length > 0;
+
+		#region Relation source
+
+		// A relation palette (harmony, variation, similar, mix) is built from one colour of another palette.
+		[field: NonSerialized]
+		public Color SourceColor { get; set; }
+		[field: NonSerialized]
+		public Palette SourcePalette { get; set; }
+
+		#endregion
+
+		#region Editing rights
+
+		// Shipped, bridge, generated and view-only palettes cannot be changed by the user.
+		public bool IsReadOnly => PaletteType == PaletteTypes.System || PaletteType == PaletteTypes.DefaultBridge
+			|| PaletteType == PaletteTypes.GeneratedBridge || PaletteType == PaletteTypes.RelationsPalette
+			|| PaletteType == PaletteTypes.SearchResult || PaletteType == PaletteTypes.Simulation;
+
+		// Set on a device palette whose measurements cannot be cleared on the device.
+		[OptionalField]
+		private bool _areAllColorsReadOnly;
+		public bool AreAllColorsReadOnly
+		{
+			get => _areAllColorsReadOnly;
+			set
+			{
+				_areAllColorsReadOnly = value;
+				NotifyPropertyChanged(nameof(AreAllColorsReadOnly));
+			}
+		}
+
+		public bool CanUserAddColors => !IsReadOnly;
+
+		// Measurements and other colours the program adds itself.
+		public bool CanSystemAddColors => !IsReadOnly && !AreAllColorsReadOnly;
+
+		#endregion
+
+		#region Change notification
+
+		[field: NonSerialized]
+		public event PropertyChangedEventHandler PropertyChanged;
+
+		protected void NotifyPropertyChanged(string propertyName)
+		{
+			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+		}
+
+		// Tells the views that the colours' shown values changed (illuminant, display profile, bridge).
+		public void NotifyColorChanged()
+		{
+			NotifyPropertyChanged(nameof(Colors));
+		}
+
+		#endregion
 
 		public int VersionNumber { get; set; }
 
@@ -495,6 +576,8 @@ namespace WelroLio.Core.ColorObjects
 			// MemberwiseClone shares every reference field, so each one that must not be shared is
 			// replaced below.
 			var result = (Palette)MemberwiseClone();
+			// The copy starts without the original's listeners.
+			result.PropertyChanged = null;
 
 			// We also need a new _colors list as well as new frozen colors for each of our current colors.
 			// Frozen colors can't be changed.

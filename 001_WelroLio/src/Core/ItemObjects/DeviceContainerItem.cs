@@ -35,7 +35,7 @@ namespace WelroLio.Core.ItemObjects
                 {
                     return null;
                 }
-                return paletteItem.Palette;
+                return (ColorObjects.Palette)paletteItem.Palette;
             }
         }
     }

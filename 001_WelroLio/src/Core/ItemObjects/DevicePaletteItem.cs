@@ -12,12 +12,16 @@ namespace WelroLio.Core.ItemObjects
     }   
     
     public IDeviceInfo DeviceInfo { get; private set; }
+
+    Palette IDeviceItem.Palette
+    {
+      get { return (Palette)Palette; }
+    }
     
     public string UnfilteredName
     {
-      // The false argument asks GetName for the name without its filter applied, matching the
-      // property name.
-      get { return Palette.GetName(false); }
+      // The palette's own name, without the bridge name the item shows.
+      get { return Palette.Name; }
     }
   }
 }

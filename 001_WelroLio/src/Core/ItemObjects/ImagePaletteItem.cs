@@ -27,8 +27,8 @@ namespace WelroLio.Core.ItemObjects
             {
                 _paletteImage = value;
                 // Raises Icon as well, since the displayed icon is derived from the image.
-                NotifyChanged("Icon");
-                NotifyChanged("Image");
+                NotifyPropertyChanged("Icon");
+                NotifyPropertyChanged("Image");
             }
         }
 
@@ -54,7 +54,7 @@ namespace WelroLio.Core.ItemObjects
         public override PaletteItem Clone()
         {
             // Shares the same BitmapImage instance instead of copying it.
-            var pi = new ImagePaletteItem(Palette, Image) { ImagePath = ImagePath, IsSelected = IsSelected };
+            var pi = new ImagePaletteItem((Palette)Palette, Image) { ImagePath = ImagePath, IsSelected = IsSelected };
             return pi;
         }
     }

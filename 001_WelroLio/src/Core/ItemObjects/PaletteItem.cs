@@ -1,4 +1,9 @@
+using System;
+using System.Runtime.Serialization;
+using System.Windows.Media.Imaging;
+using StructureMap;
 using WelroLio.Core.ColorObjects;
+using WelroLio.Core.Config;
 using WelroLio.UI.Core;
 
 
@@ -8,8 +13,22 @@ namespace WelroLio.Core.ItemObjects
     /// A class that is a singular UI item that wraps a palette (domain) object
     /// that was loaded by the importer.
     /// </summary>
-	public class PaletteItem : SelectableItem<IPalette>, IPaletteItem
+	[Serializable]
+	public class PaletteItem : SelectableItem<IPalette>, IPaletteItem, IItem
 	{
+		private const string PaletteKey = "Palette";
+
+		private bool _isEditingName;
+
+		/// <summary>
+		/// A palette node of the library tree (ContainerItem), made by the item factory.
+		/// </summary>
+		[DefaultConstructor]
+		public PaletteItem(Palette palette)
+			: this(palette, InjectionContainerHolder.GetInstance<WelroLio.Core.Utility.IDelegateHelper>())
+		{
+		}
+
         /// <summary>
         /// Initializes a new instance of the <see cref="PaletteItem"/> class.
         /// </summary>
@@ -65,5 +84,68 @@ namespace WelroLio.Core.ItemObjects
 	    {
 	        get { return DataItem == null; }
 	    }
+
+		#region Library tree item (IItem)
+
+		public bool IsEditingName
+		{
+			get { return _isEditingName; }
+			set
+			{
+				_isEditingName = value;
+				NotifyPropertyChanged("IsEditingName");
+			}
+		}
+
+		public string DetailedName
+		{
+			get { return Name; }
+		}
+
+		public string ToolTip
+		{
+			get { return DetailedName; }
+		}
+
+		// A label (no palette) and a palette the user may not change cannot be renamed or moved.
+		public bool IsReadOnly
+		{
+			get { return !(DataItem is Palette palette) || palette.IsReadOnly; }
+		}
+
+		public BitmapImage Icon { get; set; }
+
+		public bool DisplaysIcon
+		{
+			get { return true; }
+		}
+
+		public bool IsContainer
+		{
+			get { return false; }
+		}
+
+		// The tree is saved with the user state: a palette node keeps its palette.
+		protected PaletteItem(SerializationInfo info, StreamingContext context)
+			: this((Palette)info.GetValue(PaletteKey, typeof(Palette)))
+		{
+		}
+
+		public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
+		{
+			info.AddValue(PaletteKey, DataItem);
+		}
+
+		object ICloneable.Clone()
+		{
+			return Clone();
+		}
+
+		public virtual PaletteItem Clone()
+		{
+			return new PaletteItem(DataItem, _delegateHelper) { IsSelected = IsSelected };
+		}
+
+		#endregion
 	}
 }
