@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using WelroLio.Core.Config;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.UI.Dialogs;
 
 namespace WelroLio

@@ -14,6 +14,7 @@ using WelroLio.Core.Config;
 using WelroLio.Core.ImportExport;
 using WelroLio.Core.Interop;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Core.Utility;
 using WelroLio.UI.Dialogs;
 

@@ -12,6 +12,7 @@ using WelroLio.Core.ColorObjects;
 using WelroLio.Core.ItemObjects;
 using WelroLio.Core.StateTrackers;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.UI.Command;
 using WelroLio.UI.Dialogs;
 

@@ -1,5 +1,4 @@
 using System;
-using WelroLio.Core.Exceptions;
 
 namespace WelroLio.Core
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 
 namespace WelroLio.Capsure.UI
 {

@@ -1,4 +1,5 @@
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 
 namespace WelroLio.Capsure.UI
 {

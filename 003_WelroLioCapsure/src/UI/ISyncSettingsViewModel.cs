@@ -4,6 +4,7 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using WelroLio.Capsure.Core.Sync;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 
 namespace WelroLio.Capsure.UI
 {

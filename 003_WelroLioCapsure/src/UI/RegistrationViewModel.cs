@@ -10,6 +10,7 @@ using WelroLio.Core.Config;
 using WelroLio.Core.Network;
 using WelroLio.Core.StateTrackers;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Core.Utility;
 using WelroLio.Core.Web;
 using WelroLio.UI.Command;

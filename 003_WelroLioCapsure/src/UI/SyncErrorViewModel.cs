@@ -2,6 +2,7 @@ using WelroLio.Core.StateTrackers;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Capsure.Core.Sync;
 using WelroLio.Capsure.Properties;
 using WelroLio.Core.Utility;

@@ -12,6 +12,7 @@ using WelroLio.Core.ImportExport;
 using WelroLio.Core.Models;
 using WelroLio.Core.StateTrackers;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Capsure.Properties;
 using WelroLio.UI.Command;
 

@@ -5,6 +5,7 @@ using WelroLio.Core.Config;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 
 namespace WelroLio.Capsure.UI
 {

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
-using WelroLio.Core.App;
 using WelroLio.Core.Config;
-using WelroLio.Core.Contracts;
 using WelroLio.Core.Utility;
 using WelroLio.Core.ColorUtility;
 

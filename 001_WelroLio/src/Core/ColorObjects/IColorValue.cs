@@ -188,12 +188,6 @@ namespace WelroLio.Core.ColorObjects {
     }
 
     /// <summary>
-    /// Values are floats with an X in the range 0 to 95.047; Y in the range 0 to (100.0 * gamma) where gamma is the camera's gamma; and Z in the range 0 to 108.883.
-    /// </summary>
-    public interface IColorValueXyz : IColorValueTristimulus {
-    }
-
-    /// <summary>
     /// Value contains a string.
     /// </summary>
     public interface IColorValueString : IColorValue {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using WelroLio.Core.ColorObjects.Readers;
 using WelroLio.Core.Utility;
 using WelroLio.Core.Config;
 

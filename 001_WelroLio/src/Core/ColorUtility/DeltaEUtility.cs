@@ -7,13 +7,6 @@ using System;
 
 namespace WelroLio.Core.ColorUtility
 {
-	public interface IDeltaEUtility
-	{
-		double GetColorDeltaE(IColor color1, IColor color2, IDeltaETolerance deltaETolerance, IColorSpec lightingSpec);
-
-		double GetLabDeltaE(double lab1L, double lab1A, double lab1B, double lab2L, double lab2A, double lab2B, IDeltaETolerance deltaETolerance);
-	}
-
 	/// <summary>
 	/// Holds no mutable state; all work is delegated to the injected wrapper and provider.
 	/// </summary>

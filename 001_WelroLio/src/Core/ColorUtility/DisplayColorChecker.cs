@@ -5,11 +5,6 @@ using WelroLio.Core.ColorObjectSupport;
 
 namespace WelroLio.Core.ColorUtility
 {
-	public interface IDisplayColorChecker
-	{
-		void CheckForDisplayValues(IColor color, DisplayGamutConditionsSet displayGamutConditionsSet);
-	}
-
 
 	[InjectedSingleton] // For thread handling simplicity, stick with injected singleton
 	public class DisplayColorChecker : IDisplayColorChecker

@@ -1,4 +1,3 @@
-using WelroLio.Core.Skinnable;
 using WelroLio.Core.Utility;
 
 namespace WelroLio.Core.Config {

@@ -4,6 +4,7 @@ using System.IO;
 using log4net;
 using WelroLio.Core.StateTrackers;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Core.Config;
 using WelroLio.Core.Utility;
 

@@ -5,7 +5,7 @@ namespace WelroLio.Core.ImportExport
   using ColorObjects;
   using ColorUtility;
   using Utility;
-  using UI.Core;
+  using WelroLio.UI.Core;
   using System.Collections.Generic;
   using System.Linq;
   using System.Windows.Media.Imaging;

@@ -3,6 +3,7 @@ using System.IO;
 using System.Threading;
 using WelroLio.Core.Config;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Core.Utility;
 using StructureMap;
 

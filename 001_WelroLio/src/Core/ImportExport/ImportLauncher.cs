@@ -3,6 +3,7 @@ using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
 using WelroLio.Core.ItemObjects;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Properties;
 
 namespace WelroLio.Core.ImportExport
@@ -70,7 +71,7 @@ namespace WelroLio.Core.ImportExport
             lock (_lockObject)
             {
                 SetImportStartedStatus();
-                var folderPath = _dialogShower.ShowFolderBrowserDialog(Resources.ImportLauncher_Select_folder_to_import, _initialImportImagesDir);
+                var folderPath = _dialogShower.ShowFolderOpenDialog(Resources.ImportLauncher_Select_folder_to_import, _initialImportImagesDir);
                 if (folderPath == null)
                 {
                     SetImportEndedStatus();

@@ -1,6 +1,5 @@
 using WelroLio.Core.Bridging;
 using WelroLio.Core.ColorObjects;
-using WelroLio.Core.ColorSpaceCalculation;
 using WelroLio.Core.Config;
 using WelroLio.Core.ItemObjects;
 

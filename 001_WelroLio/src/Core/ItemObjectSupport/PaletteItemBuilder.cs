@@ -8,6 +8,7 @@ using WelroLio.Core.ColorObjects;
 using WelroLio.Core.ImportExport;
 using WelroLio.Core.ItemObjects;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Core.Utility;
 using WelroLio.Properties;
 

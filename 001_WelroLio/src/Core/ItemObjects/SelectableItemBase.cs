@@ -2,10 +2,10 @@ namespace WelroLio.Core.ItemObjects
 {
   using System;
 
-  using UI.Core;
+  using WelroLio.UI.Core;
   using ColorObjects;
   using Utility;
-  using UI.Views;
+  using WelroLio.UI.Views;
 
     /// <summary>
     /// Intended to be used to build a list of items where one can be selected.

@@ -4,11 +4,6 @@ using WelroLio.Core.Events;
 
 namespace WelroLio.Core.Models
 {
-    public interface ILightingSpecSelectionModel : ISelectionInContextModelBase
-    {
-        IColorSpec SelectedLightingSpec { get; set; }
-    }
-
     /// <summary>
     /// Tracks the lighting spec chosen for one model context and reselects it when lighting
     /// definitions are added, removed or replaced. Only the primary context writes the chosen name

@@ -6,7 +6,7 @@ namespace WelroLio.Core.Network
     using Config;
     using Utility;
     using Properties;
-    using UI.Core;
+    using WelroLio.UI.Core;
 
     [InjectedSingleton]
     public class NetworkConnVerifier : INetworkConnVerifier

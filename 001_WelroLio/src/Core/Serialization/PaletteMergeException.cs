@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using WelroLio.Core.App;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
 

@@ -19,7 +19,7 @@ namespace WelroLio.Core.StateTrackers
     {
         private List<DeltaETolerance> _defaultSystemTolerances;
         private readonly IGlobalColorNotifier _globalColorNotifier;
-        private readonly Core.UI.IDispatcherWrapper _dispatcherWrapper; 
+        private readonly WelroLio.UI.Core.IDispatcherWrapper _dispatcherWrapper; 
 
         //this field is used for enable/disable the list to get the propertychanged notification if the object got changed
         private readonly List<DeltaETolerance> _trackedCustomTolerances;
@@ -29,7 +29,7 @@ namespace WelroLio.Core.StateTrackers
 
         private ReadOnlyObservableCollection<DeltaETolerance> _tolerancesWrapper;
 
-        public DeltaEToleranceTracker(IGlobalColorNotifier globalColorNotifier, IDeltaEDefaultsProvider deltaEDefaultsProvider, Core.UI.IDispatcherWrapper dispatcherWrapper)
+        public DeltaEToleranceTracker(IGlobalColorNotifier globalColorNotifier, IDeltaEDefaultsProvider deltaEDefaultsProvider, WelroLio.UI.Core.IDispatcherWrapper dispatcherWrapper)
         {            
             _globalColorNotifier = globalColorNotifier;
             _dispatcherWrapper = dispatcherWrapper;

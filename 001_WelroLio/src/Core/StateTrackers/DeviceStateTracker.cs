@@ -9,6 +9,7 @@ using WelroLio.Core.Device;
 using WelroLio.Core.ItemObjects;
 using WelroLio.Core.ItemObjectSupport;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Properties;
 using WelroLio.UI.Command;
 using XRite.DeviceServices;

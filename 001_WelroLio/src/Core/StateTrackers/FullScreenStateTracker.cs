@@ -4,12 +4,6 @@ using WelroLio.Core.ColorObjects;
 
 namespace WelroLio.Core.StateTrackers
 {
-    public interface IFullScreenStateTracker : INotifyPropertyChanged, IDisposable
-    {
-        bool IsInFullScreenMode { get; set; }
-        bool AllowFullScreen { get; }
-    }
-
     /// <summary>
     /// Full screen may be entered only while a palette with colors is selected, but once entered it
     /// stays allowed.

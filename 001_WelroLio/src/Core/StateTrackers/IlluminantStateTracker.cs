@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using WelroLio.Core.Config;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Properties;
 

@@ -7,20 +7,12 @@ using WelroLio.Core.Config;
 using WelroLio.Core.Relations;
 using WelroLio.Core.TaskProcessing;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.UI.Dialogs;
 using StructureMap;
 
 namespace WelroLio.Core.StateTrackers
 {
-	public interface IRelationStateTracker : INotifyPropertyChanged, IDisposable
-    {
-        ObservableCollection<Palette> HarmonyPalettes { get; }
-        ObservableCollection<Palette> VariationsPalettes { get; }
-        ObservableCollection<Palette> UserVariationsPalettes { get; }
-        ObservableCollection<Palette> SimilarPalettes { get; }
-        bool HasUserVariationsPalettes { get; }
-    }
-
     /// <summary>
     /// Fills the four relation collections for the current color; results arrive from a background
     /// worker and are marshalled onto the dispatcher.

@@ -8,12 +8,6 @@ using WelroLio.Properties;
 
 namespace WelroLio.Core.StateTrackers
 {
-    public interface ISimulationStateTracker : INotifyPropertyChanged
-    {
-        Palette SimulationPalette { get; }
-        string SimulationPaletteTitle { get; }
-    }
-
     /// <summary>
     /// Builds one palette holding the selected color cloned once per illuminant, each fixed to that
     /// light source.

@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using log4net;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Core.Utility;
 
 namespace WelroLio.Core.StateTrackers

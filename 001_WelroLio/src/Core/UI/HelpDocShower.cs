@@ -4,6 +4,7 @@ using WelroLio.Core.Utility;
 using System.Reflection;
 using System.Windows;
 
+using WelroLio.UI.Core;
 namespace WelroLio.Core.UI
 {
     [InjectedSingleton]

@@ -2,6 +2,7 @@ using log4net;
 using WelroLio.Core.Config;
 using WelroLio.UI.Dialogs;
 
+using WelroLio.UI.Core;
 namespace WelroLio.Core.UI
 {
 	[InjectedSingleton]

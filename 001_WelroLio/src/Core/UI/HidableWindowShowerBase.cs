@@ -3,6 +3,7 @@ using System.Reflection;
 using log4net;
 using WelroLio.Core.Config;
 
+using WelroLio.UI.Core;
 namespace WelroLio.Core.UI
 {
     public abstract class HidableWindowShowerBase

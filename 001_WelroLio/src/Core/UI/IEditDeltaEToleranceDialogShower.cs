@@ -2,6 +2,7 @@ using System.Windows;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
 
+using WelroLio.UI.Core;
 namespace WelroLio.Core.UI
 {
     /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 
+using WelroLio.UI.Core;
 namespace WelroLio.Core.UI
 {
     /// <summary>

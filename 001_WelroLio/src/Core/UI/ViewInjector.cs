@@ -1,5 +1,6 @@
 using WelroLio.Core.Config;
 
+using WelroLio.UI.Core;
 namespace WelroLio.Core.UI
 {
     public static class ViewInjector

@@ -1,5 +1,6 @@
 using WelroLio.Core.Config;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Core.Utility;
 
 namespace WelroLio.Core.Update

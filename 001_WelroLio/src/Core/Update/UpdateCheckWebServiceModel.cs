@@ -4,6 +4,7 @@ using System.Windows;
 using log4net;
 using WelroLio.Core.Config;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Core.Utility;
 using WelroLio.Core.Web;
 using WelroLio.Properties;

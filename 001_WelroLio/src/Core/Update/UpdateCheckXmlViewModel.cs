@@ -2,7 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Xml;
 using log4net;
-using WelroLio.Core.Annotations;
+using JetBrains.Annotations;
 using WelroLio.Core.Config;
 using WelroLio.Core.Network;
 using WelroLio.Core.StateTrackers;

@@ -2,7 +2,6 @@ using WelroLio.Core.Config;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.ImportExport;
 using WelroLio.Core.Serialization;
-using WelroLio.WSPortalClient.PortalService;
 
 namespace WelroLio.Core.Web
 {

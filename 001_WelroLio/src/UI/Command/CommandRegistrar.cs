@@ -2,15 +2,6 @@ using WelroLio.Core.Config;
 
 namespace WelroLio.UI.Command
 {
-    public interface ICommandRegistrar
-    {
-        /// <summary>Registers CommandListeners in <paramref name="window"/>.</summary>
-        /// <param name="window">The window.</param>
-        void RegisterAllCommands(System.Windows.Window window);
-        void RegisterRelationCommands(System.Windows.Window window);
-        void RegisterBrowseWindowCommands(System.Windows.Window window);
-    }
-
     [InjectedSingleton]
     public class CommandRegistrar : ICommandRegistrar
     {

@@ -3,6 +3,7 @@ using System.Windows.Input;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.StateTrackers;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Properties;
 
 namespace WelroLio.UI.Command

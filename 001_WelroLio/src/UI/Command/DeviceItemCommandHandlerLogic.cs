@@ -6,27 +6,10 @@ using WelroLio.Core.ItemObjectSupport;
 using WelroLio.Core.ItemObjects;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 
 namespace WelroLio.UI.Command
 {
-    /// <summary>
-    /// Builds device items inside palette containers.
-    /// </summary>
-    public interface IDeviceItemCommandHandlerLogic
-    {
-        /// <summary>Gets the name for a <see cref="DeviceItem">DeviceItem</see> for <paramref name="device"/>.</summary>
-        /// <param name="device">The device.</param>
-        /// <returns>The name for the <see cref="DeviceItem">DeviceItem</see>.</returns>
-        string GetDeviceItemName(IDevice device);
-        /// <summary>Creates a <see cref="DeviceItem">DeviceItem</see> modelling <paramref name="device"/> with
-        /// paletteName <paramref name="palette"/> and adds it to items of <paramref name="whereToCreateItem"/>, then returns it.</summary>
-        /// <param name="whereToCreateItem">Where to create the device item.</param>
-        /// <param name="palette">The palette.</param>
-        /// <param name="device">The device.</param>
-        /// <returns>The <see cref="DeviceItem">DeviceItem</see> added.</returns>
-        IDeviceItem CreateDeviceItemInContainer(ContainerItem whereToCreateItem, Palette palette, IDevice device);
-    }
-
     [InjectedSingleton]
     public class DeviceItemCommandHandlerLogic : ItemCommandHandlerLogicBase, IDeviceItemCommandHandlerLogic
     {

@@ -10,6 +10,7 @@ using WelroLio.Core.ItemObjectSupport;
 using WelroLio.Core.ItemObjects;
 using WelroLio.Core.StateTrackers;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Properties;
 using WelroLio.UI.Dialogs;
 
@@ -394,7 +395,7 @@ namespace WelroLio.UI.Command
                     string[] selectedFilenames = null;
                     // The file dialog is shown while the browse windows are hidden. A null result,
                     // meaning the dialog was cancelled, imports nothing.
-                    _browsePaletteLauncher.HideBrowseWindowsAndExecute(() => selectedFilenames = _dialogShower.ShowFileOpenDialog(Resources.ItemCommandHandler_Import_Palette_File, filter, true, defaultFilterIndex));
+                    _browsePaletteLauncher.HideBrowseWindowsAndExecute(() => selectedFilenames = _dialogShower.ShowFileOpenDialog(Resources.ItemCommandHandler_Import_Palette_File, filter, defaultFilterIndex, true));
                     if (selectedFilenames != null)
                     {
                         ContainerItem whereToCreateItem = FindUserContainerWhereToCreateItem();

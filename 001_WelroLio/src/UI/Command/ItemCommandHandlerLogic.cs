@@ -9,6 +9,7 @@ using WelroLio.Core.ItemObjectSupport;
 using WelroLio.Core.ItemObjects;
 using WelroLio.Core.StateTrackers;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.UI.Dialogs;
 
 namespace WelroLio.UI.Command

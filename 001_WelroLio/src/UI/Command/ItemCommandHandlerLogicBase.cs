@@ -4,6 +4,7 @@ using WelroLio.Core.Config;
 using WelroLio.Core.ItemObjects;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 
 namespace WelroLio.UI.Command
 {

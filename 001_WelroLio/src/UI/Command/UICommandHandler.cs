@@ -7,6 +7,7 @@ using WelroLio.Core.Utility;
 using WelroLio.Core.Web;
 using WelroLio.UI.Dialogs;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 
 namespace WelroLio.UI.Command {
     /// <summary>

@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.UI.Command;
 using WelroLio.Properties;
 

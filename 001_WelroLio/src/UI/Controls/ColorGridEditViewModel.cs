@@ -5,7 +5,6 @@ using WelroLio.Core.ItemObjects;
 using WelroLio.Core.Models;
 using WelroLio.Core.Utility;
 using WelroLio.Core.Bridging;
-using WelroLio.UI.ColorSelector;
 using WelroLio.UI.Core;
 using WelroLio.UI.DnD;
 using WelroLio.UI.Models;

@@ -2,10 +2,7 @@ using System.Linq;
 using WelroLio.Core;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
-using WelroLio.UI.ColorSpaceWrappers.Conversion;
-using WelroLio.UI.ColorSpaceWrappers.Visualization;
 using WelroLio.UI.Core;
-using WelroLio.UI.ViewModels;
 
 namespace WelroLio.UI.Controls
 {

@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using WelroLio.Core.ColorObjects;
-using WelroLio.UI.Command.PaletteCommands;
+using static WelroLio.UI.Command.PaletteCommands;
 using WelroLio.Properties;
 
 namespace WelroLio.UI.Controls

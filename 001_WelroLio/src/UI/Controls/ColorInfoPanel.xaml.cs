@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using WelroLio.Core.Config;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 
 namespace WelroLio.UI.Controls
 {

@@ -24,14 +24,14 @@ namespace WelroLio.UI.Controls
         }
 
         //Get the color's category from the appropriate note for the current culture
-        public string GetDisplayCategory(Core.ColorObjects.Color color)
+        public string GetDisplayCategory(WelroLio.Core.ColorObjects.Color color)
         {
             // The raw category is only used when showing categories is allowed, but a localized
             // small note replaces it even when that is not allowed.
             string category = _appLevelModel.IsShowingColorCategoryAllowed ? color.NameValues.Category : null;
             // With ShowBridgedCategory the notes come from the bridged color, which must then be
             // non-null.
-            Core.ColorObjects.Color colorNoteSourceColor = color.NameValues.ShowBridgedCategory ? color.BridgedColor : color;
+            WelroLio.Core.ColorObjects.Color colorNoteSourceColor = color.NameValues.ShowBridgedCategory ? color.BridgedColor : color;
             ColorNoteSet matchingSet = GetColorNoteSet(colorNoteSourceColor);
             if (matchingSet != null && matchingSet.HasNotes)
             {
@@ -44,7 +44,7 @@ namespace WelroLio.UI.Controls
 
         // returns the color note set with notes that match the current locale.
         // It first tries to match based on the base current culture, then the default, then the first set available
-        private ColorNoteSet GetColorNoteSet(Core.ColorObjects.Color color)
+        private ColorNoteSet GetColorNoteSet(WelroLio.Core.ColorObjects.Color color)
         {
             // Returns null for no sets, so callers never index an empty list.
             if (!color.HasColorNoteSets || color.ColorNoteSets.Count == 0)
@@ -73,21 +73,21 @@ namespace WelroLio.UI.Controls
             return color.ColorNoteSets[0];
         }
 
-        public string GetTinyNote(Core.ColorObjects.Color color)
+        public string GetTinyNote(WelroLio.Core.ColorObjects.Color color)
         {
             return GetNote(color, ColorNoteTypes.Tiny);
         }
 
-        public string GetLargeNote(Core.ColorObjects.Color color)
+        public string GetLargeNote(WelroLio.Core.ColorObjects.Color color)
         {
             return GetNote(color, ColorNoteTypes.Large);
         }
 
-        public string GetNote(Core.ColorObjects.Color color, ColorNoteTypes noteType)
+        public string GetNote(WelroLio.Core.ColorObjects.Color color, ColorNoteTypes noteType)
         {
             // Same source choice as GetDisplayCategory, so category and notes always come from the
             // same color.
-            Core.ColorObjects.Color colorNoteSourceColor = color.NameValues.ShowBridgedCategory ? color.BridgedColor : color;
+            WelroLio.Core.ColorObjects.Color colorNoteSourceColor = color.NameValues.ShowBridgedCategory ? color.BridgedColor : color;
             ColorNoteSet matchingSet = GetColorNoteSet(colorNoteSourceColor);
             if (matchingSet != null && matchingSet.HasNotes)
             {
@@ -103,7 +103,7 @@ namespace WelroLio.UI.Controls
         /// color's own sets are used, never the bridged ones, and with no notes the previous value
         /// is left unchanged.
         /// </summary>
-        public void SetSearchableColorNote(Core.ColorObjects.Color color)
+        public void SetSearchableColorNote(WelroLio.Core.ColorObjects.Color color)
         {
             ColorNoteSet matchingSet = GetColorNoteSet(color);
             if (matchingSet == null || !matchingSet.HasNotes)

@@ -10,14 +10,15 @@ namespace WelroLio.UI.Controls
     using System.Windows.Media;
     using System.Windows.Threading;
     using Command;
-    using Core.ColorObjects;
-    using Core.Config;
-    using Core.ItemObjects;
-    using Core.StateTrackers;
-    using Core.UI;
-    using Core.Utility;
+    using WelroLio.Core.ColorObjects;
+    using WelroLio.Core.Config;
+    using WelroLio.Core.ItemObjects;
+    using WelroLio.Core.StateTrackers;
+    using WelroLio.Core.UI;
+    using WelroLio.UI.Core;
+    using WelroLio.Core.Utility;
     using DnD;
-    using Color = Core.ColorObjects.Color;
+    using Color = WelroLio.Core.ColorObjects.Color;
 
     /// <summary>
     /// Interaction logic for ItemGroupControl.xaml

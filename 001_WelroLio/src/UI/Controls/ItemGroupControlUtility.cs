@@ -106,7 +106,7 @@ namespace WelroLio.UI.Controls
         private static ItemDragActions GetItemDragActionOfPaletteToPalette(PaletteItem originalPaletteItem, PaletteItem targetPaletteItem)
         {
             const ItemDragActions dragAction = ItemDragActions.CopyColors;
-            if (originalPaletteItem.Palette.PaletteType == Core.ColorObjects.PaletteTypes.GeneratedBridge || !targetPaletteItem.Palette.CanUserAddColors)
+            if (originalPaletteItem.Palette.PaletteType == WelroLio.Core.ColorObjects.PaletteTypes.GeneratedBridge || !targetPaletteItem.Palette.CanUserAddColors)
             {
                 return ItemDragActions.NotAllowed;
             }
@@ -126,7 +126,7 @@ namespace WelroLio.UI.Controls
                 return ItemDragActions.NotAllowed;
             }
 
-            var originalPaletteIsBridgeType = originalPaletteItem.Palette.PaletteType == Core.ColorObjects.PaletteTypes.GeneratedBridge;
+            var originalPaletteIsBridgeType = originalPaletteItem.Palette.PaletteType == WelroLio.Core.ColorObjects.PaletteTypes.GeneratedBridge;
             if ((originalPaletteIsBridgeType && targetContainerItem.ContainerType == ContainerTypes.Folder) ||
                 (!originalPaletteIsBridgeType && targetContainerItem.ContainerType == ContainerTypes.BridgeFolder))
             {

@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using WelroLio.Core.ItemObjects;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 
 namespace WelroLio.UI.Controls
 {

@@ -1,6 +1,7 @@
 using System.Windows.Controls;
 using WelroLio.Core.Config;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.UI.Dialogs;
 
 namespace WelroLio.UI.Controls

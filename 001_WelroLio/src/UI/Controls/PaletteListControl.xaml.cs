@@ -7,8 +7,9 @@ using WelroLio.Core.ColorObjects;
 using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.ItemObjects;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Core.Utility;
-using WelroLio.UI.Command.PaletteCommands;
+using static WelroLio.UI.Command.PaletteCommands;
 using WelroLio.UI.DnD;
 
 namespace WelroLio.UI.Controls

@@ -131,10 +131,10 @@ namespace WelroLio.UI.Converters
             // icon.
             switch (paletteItem.Palette.BridgeToItemStatus)
             {
-                case Core.ColorObjects.ItemFileStatuses.Changed:
+                case WelroLio.Core.ColorObjects.ItemFileStatuses.Changed:
                     return _imageCache.GetImage("PaletteIconWarning.tif");
 
-                case Core.ColorObjects.ItemFileStatuses.Missing:
+                case WelroLio.Core.ColorObjects.ItemFileStatuses.Missing:
                     return _imageCache.GetImage("PaletteIconMissing.tif");
             }
             return _imageCache.GetImage("PaletteIcon.tif");

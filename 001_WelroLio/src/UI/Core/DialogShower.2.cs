@@ -76,6 +76,23 @@ namespace WelroLio.UI.Core {
             });
             return selectedPath;
         }
+        /// <summary>
+        /// The initial alpha is dropped because the colour dialog works in RGB only. The result
+        /// carries the dialog's alpha, so a translucent input does not come back translucent.
+        /// </summary>
+        public System.Windows.Media.Color? ShowColorDialog(System.Windows.Media.Color initialColor)
+        {
+            var dlg = new ColorDialog
+            {
+                Color = System.Drawing.Color.FromArgb(initialColor.R, initialColor.G, initialColor.B),
+                FullOpen = true
+            };
+            if (dlg.ShowDialog() == DialogResult.OK)
+            {
+                return System.Windows.Media.Color.FromArgb(dlg.Color.A, dlg.Color.R, dlg.Color.G, dlg.Color.B);
+            }
+            return null;
+        }
         public FileSaveDialogResult ShowFileSaveDialog(string dialogTitle, string fileFilter, string defaultFileName,
             int defaultFilterIndex) {
             // Special characters in the suggested name are substituted before the name is given to

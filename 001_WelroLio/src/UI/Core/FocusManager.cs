@@ -8,6 +8,7 @@ namespace WelroLio.UI.Core
     public class FocusManager : IFocusManager
     {
         private readonly IEventAggregatorWrapper _eventAggregator;
+        public event System.Action<bool> FocusChanged;
         /// <summary>
         /// Needs Application.Current at construction time; without an application this throws.
         /// </summary>
@@ -24,6 +25,7 @@ namespace WelroLio.UI.Core
         private void SetAndPublishAppFocusChanged(bool isFocused) {
             IsFocused = isFocused;
             _eventAggregator.Publish(new AppFocusChangedEventPayload(isFocused));
+            FocusChanged?.Invoke(isFocused);
         }
         public bool IsFocused { get; private set; }
     }

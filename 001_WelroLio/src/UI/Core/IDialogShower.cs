@@ -23,5 +23,6 @@ namespace WelroLio.UI.Core
         /// The owner is optional; unlike the message overloads, this returns nothing.
         /// </summary>
         void ShowErrorDialog(string text, Window ownerWindow = null);
+        System.Windows.Media.Color? ShowColorDialog(System.Windows.Media.Color initialColor);
     }
 }

@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using WelroLio.Core.Config;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 
 namespace WelroLio.UI.Device
 {

@@ -1,5 +1,6 @@
 using System.Windows;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 
 namespace WelroLio.UI.Device
 {

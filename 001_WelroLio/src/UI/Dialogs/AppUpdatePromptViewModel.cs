@@ -2,6 +2,7 @@ using System.Windows.Input;
 using WelroLio.Core.Config;
 using WelroLio.Core.StateTrackers;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Core.Update;
 using WelroLio.Core.Utility;
 using WelroLio.Properties;

@@ -3,6 +3,7 @@ using System.Reflection;
 using System.Windows;
 using log4net;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Core.Utility;
 
 namespace WelroLio.UI.Dialogs

@@ -1,6 +1,7 @@
 using System.Windows.Input;
 using WelroLio.Core.StateTrackers;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.UI.Command;
 
 namespace WelroLio.UI.Dialogs

@@ -9,6 +9,7 @@ using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.StateTrackers;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Core.Utility;
 using WelroLio.Properties;
 using WelroLio.UI.Command;

@@ -1,4 +1,5 @@
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using System.Windows;
 
 namespace WelroLio.UI.Dialogs

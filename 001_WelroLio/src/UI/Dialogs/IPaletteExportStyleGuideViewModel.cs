@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Windows.Input;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 
 namespace WelroLio.UI.Dialogs
 {

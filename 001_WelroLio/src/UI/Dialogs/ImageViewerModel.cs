@@ -4,11 +4,11 @@ namespace WelroLio.UI.Dialogs
     using System.ComponentModel;
     using System.Windows.Media;
     using System.Windows.Media.Imaging;
-    using Core.Config;
-    using Core.ColorObjectSupport;
-    using Core.ColorObjects;
-    using Core.ItemObjects;
-    using Core.StateTrackers;
+    using WelroLio.Core.Config;
+    using WelroLio.Core.ColorObjectSupport;
+    using WelroLio.Core.ColorObjects;
+    using WelroLio.Core.ItemObjects;
+    using WelroLio.Core.StateTrackers;
     using log4net;
     using Properties;
 

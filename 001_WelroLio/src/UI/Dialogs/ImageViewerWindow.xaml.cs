@@ -6,8 +6,8 @@ namespace WelroLio.UI.Dialogs
 	using System.Windows.Controls;
 	using System.Windows.Input;
 	using System.Windows.Media.Imaging;
-	using Core;
-	using Core.ColorObjects;
+	using WelroLio.Core;
+	using WelroLio.Core.ColorObjects;
 	using UI.DnD;
 	using UI.Controls;
 

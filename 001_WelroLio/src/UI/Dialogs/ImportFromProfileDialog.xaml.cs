@@ -1,6 +1,5 @@
 using System.Windows;
 using WelroLio.Core.ColorObjects;
-using WelroLio.Diagnostics;
 using StructureMap;
 
 namespace WelroLio.UI.Dialogs

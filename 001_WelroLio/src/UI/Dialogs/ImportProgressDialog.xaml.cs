@@ -3,9 +3,10 @@ namespace WelroLio.UI.Dialogs
 	using System;
 	using System.ComponentModel;
 	using System.Windows;
-	using Core.ImportExport;
-	using Core.UI;
-	using Core.Utility;
+	using WelroLio.Core.ImportExport;
+	using WelroLio.Core.UI;
+	using WelroLio.UI.Core;
+	using WelroLio.Core.Utility;
 
 	/// <summary>
 	/// Simple progress dialog with one row, a progress bar

@@ -2,8 +2,8 @@ namespace WelroLio.UI.Dialogs
 {
 	using System.Windows;
 	using System.Windows.Controls;
-	using Core.Config;
-	using Core.StateTrackers;
+	using WelroLio.Core.Config;
+	using WelroLio.Core.StateTrackers;
 	using Properties;
 
 	public partial class NewPaletteDialog

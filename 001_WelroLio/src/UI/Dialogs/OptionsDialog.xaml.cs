@@ -2,7 +2,7 @@ using System.Windows;
 using System.ComponentModel;
 using WelroLio.Core.Config;
 using WelroLio.UI.Command;
-using WelroLio.UI.Command.DeltaECommands;
+using static WelroLio.UI.Command.DeltaECommands;
 
 namespace WelroLio.UI.Dialogs
 {
@@ -76,7 +76,7 @@ namespace WelroLio.UI.Dialogs
     {
       var listBox = sender as System.Windows.Controls.ListBox;
       // SelectedValue is null when the selection is cleared, which turns off removal in the model.
-      _optionsDialogModel.SetSyncSelectedItem(listBox.SelectedValue as Core.Synchronization.SyncLocation);
+      _optionsDialogModel.SetSyncSelectedItem(listBox.SelectedValue as WelroLio.Core.Synchronization.SyncLocation);
     }
 
     private void OnDeltaEListMouseDoubleClick( object sender, System.Windows.Input.MouseButtonEventArgs e )

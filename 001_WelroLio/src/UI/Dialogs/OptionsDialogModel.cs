@@ -7,6 +7,7 @@ using WelroLio.Core.Config;
 using WelroLio.Core.Synchronization;
 using WelroLio.Core.ImportExport;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Properties;
 
 namespace WelroLio.UI.Dialogs
@@ -58,7 +59,7 @@ namespace WelroLio.UI.Dialogs
 
     public void AddSyncLocation()
     {
-      var directory = _dialogShower.ShowFolderBrowserDialog(Resources.OptionsDialogModel_Add_Synchronization_Location, _initialSyncDir);
+      var directory = _dialogShower.ShowFolderOpenDialog(Resources.OptionsDialogModel_Add_Synchronization_Location, _initialSyncDir);
 
       if (directory != null)
       {

@@ -1,5 +1,6 @@
 using System;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 
 namespace WelroLio.UI.Dialogs
 {

@@ -5,11 +5,11 @@ namespace WelroLio.UI.Dialogs
     using System.Collections.ObjectModel;
     using System.Linq;
     using System.Windows.Input;
-    using Core.Config;
-    using Core.ColorObjects;
-    using Core.ImportExport;
-    using Core.StateTrackers;
-    using Core.Utility;
+    using WelroLio.Core.Config;
+    using WelroLio.Core.ColorObjects;
+    using WelroLio.Core.ImportExport;
+    using WelroLio.Core.StateTrackers;
+    using WelroLio.Core.Utility;
     using Properties;
     using Command;
 

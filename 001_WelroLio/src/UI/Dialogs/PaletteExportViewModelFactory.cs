@@ -1,8 +1,8 @@
 namespace WelroLio.UI.Dialogs
 {
-    using Core.ColorObjects;
-    using Core.Config;
-    using Core.ImportExport;
+    using WelroLio.Core.ColorObjects;
+    using WelroLio.Core.Config;
+    using WelroLio.Core.ImportExport;
 
     [InjectedSingleton]
     public class PaletteExportViewModelFactory : IPaletteExportViewModelFactory

@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using WelroLio.Core.Config;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Core.ColorUtility;
 using WelroLio.Properties;
 
@@ -119,7 +120,7 @@ namespace WelroLio.UI.Dialogs
       {
         int defaultFilterIndex;
         var profileFilter = GetProfileFileFilter(out defaultFilterIndex);
-        var fileNames = _dialogShower.ShowFileOpenDialog(Resources.ProfileChooserDialog_Select_printer_profile, profileFilter, false, defaultFilterIndex, _profileDir);
+        var fileNames = _dialogShower.ShowFileOpenDialog(Resources.ProfileChooserDialog_Select_printer_profile, profileFilter, defaultFilterIndex, false, _profileDir);
 
         if (fileNames == null)
         {

@@ -7,6 +7,7 @@ using System.Windows.Data;
 using WelroLio.Core.Config;
 using WelroLio.Core.StateTrackers;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.UI.Command;
 using WelroLio.UI.Controls;
 using WelroLio.UI.DnD;

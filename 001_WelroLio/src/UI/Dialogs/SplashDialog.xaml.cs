@@ -6,6 +6,7 @@ using WelroLio.Core;
 using WelroLio.Core.Config;
 using WelroLio.Core.TaskProcessing;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Core.Utility;
 
 namespace WelroLio.UI.Dialogs

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
-using WelroLio.Core.Exchange;
 using WelroLio.Core.ImportExport;
 using WelroLio.UI.Core;
 using WelroLio.UI.Models;

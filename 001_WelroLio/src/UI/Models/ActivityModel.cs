@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using WelroLio.Core.Config;
-using WelroLio.Core.External;
 using WelroLio.Core.ImportExport;
 using WelroLio.Core.Utility;
 using WelroLio.UI.Views;

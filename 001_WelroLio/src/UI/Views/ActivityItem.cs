@@ -2,7 +2,6 @@ using System;
 using System.Windows.Media;
 using WelroLio.Core.Utility;
 using WelroLio.Properties;
-using WelroLio.UI.ExceptionHandling;
 using WelroLio.UI.Models;
 
 namespace WelroLio.UI.Views

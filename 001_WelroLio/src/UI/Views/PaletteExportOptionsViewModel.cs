@@ -4,12 +4,9 @@ using System.Windows.Input;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.ImportExport;
 using WelroLio.Core.ItemObjects;
-using WelroLio.Core.Logging;
-using WelroLio.Core.TypeSupport;
 using WelroLio.Properties;
 using WelroLio.UI.Core;
 using WelroLio.UI.Models;
-using WelroLio.UI.Services;
 
 namespace WelroLio.UI.Views
 {
