@@ -12,6 +12,7 @@ using WelroLio.UI.Core;
 using WelroLio.Core.Utility;
 using WelroLio.Core.Web;
 using WelroLio.Properties;
+using WelroLio.UI.Models;
 
 namespace WelroLio
 {

@@ -16,6 +16,7 @@ using WelroLio.Core.Web;
 using WelroLio.UI.Command;
 using WelroLio.UI.Dialogs;
 using log4net;
+using WelroLio.Core;
 
 namespace WelroLio.Capsure.UI
 {

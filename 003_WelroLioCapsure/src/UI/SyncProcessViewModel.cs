@@ -15,6 +15,7 @@ using WelroLio.Core.UI;
 using WelroLio.UI.Core;
 using WelroLio.Capsure.Properties;
 using WelroLio.UI.Command;
+using WelroLio.UI.Models;
 
 namespace WelroLio.Capsure.UI
 {

@@ -5,6 +5,7 @@ using System.Collections.Specialized;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.StateTrackers;
 using WelroLio.Core.Utility;
+using WelroLio.UI.Models;
 
 namespace WelroLio.Core.ColorObjectSupport {
     /// <summary>

@@ -1,5 +1,6 @@
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.StateTrackers;
+using WelroLio.UI.Models;
 
 namespace WelroLio.Core.ColorObjectSupport
 {

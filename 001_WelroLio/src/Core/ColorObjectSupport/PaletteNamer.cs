@@ -2,6 +2,7 @@ using System.ComponentModel;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.StateTrackers;
 using System.Collections.Generic;
+using WelroLio.UI.Models;
 
 namespace WelroLio.Core.ColorObjectSupport
 {

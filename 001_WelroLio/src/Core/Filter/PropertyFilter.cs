@@ -6,6 +6,7 @@ using WelroLio.Properties;
 using WelroLio.Core.ColorObjects;
 using WelroLio.UI.Controls;
 using WelroLio.UI.Command;
+using WelroLio.UI.Core;
 
 namespace WelroLio.Core.Filter
 {

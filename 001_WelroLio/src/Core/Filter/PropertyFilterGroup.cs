@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Windows.Input;
 using WelroLio.Core.Utility;
 using WelroLio.UI.Command;
+using WelroLio.UI.Core;
 
 namespace WelroLio.Core.Filter
 {

@@ -2,6 +2,7 @@ using System.ComponentModel;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
 using WelroLio.Core.ItemObjects;
+using WelroLio.UI.Models;
 
 namespace WelroLio.Core.StateTrackers
 {

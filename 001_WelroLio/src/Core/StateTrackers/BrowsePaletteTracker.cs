@@ -1,4 +1,5 @@
 using WelroLio.Core.Config;
+using WelroLio.UI.Models;
 
 namespace WelroLio.Core.StateTrackers
 {

@@ -13,6 +13,7 @@ using WelroLio.UI.Core;
 using WelroLio.Properties;
 using WelroLio.UI.Command;
 using XRite.DeviceServices;
+using WelroLio.UI.Models;
 
 namespace WelroLio.Core.StateTrackers
 {

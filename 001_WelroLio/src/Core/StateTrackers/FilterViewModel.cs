@@ -7,6 +7,8 @@ using WelroLio.Core.Filter;
 using WelroLio.Core.ItemObjects;
 using WelroLio.Core.Utility;
 using WelroLio.UI.Command;
+using WelroLio.UI.Models;
+using WelroLio.UI.Core;
 
 namespace WelroLio.Core.StateTrackers
 {

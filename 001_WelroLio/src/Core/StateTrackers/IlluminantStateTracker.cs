@@ -7,6 +7,7 @@ using WelroLio.Core.UI;
 using WelroLio.UI.Core;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Properties;
+using WelroLio.UI.Models;
 
 namespace WelroLio.Core.StateTrackers
 {

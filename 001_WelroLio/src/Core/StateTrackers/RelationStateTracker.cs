@@ -10,6 +10,7 @@ using WelroLio.Core.UI;
 using WelroLio.UI.Core;
 using WelroLio.UI.Dialogs;
 using StructureMap;
+using WelroLio.UI.Models;
 
 namespace WelroLio.Core.StateTrackers
 {

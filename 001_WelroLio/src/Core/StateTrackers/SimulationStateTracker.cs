@@ -5,6 +5,7 @@ using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
 using WelroLio.Properties;
+using WelroLio.UI.Models;
 
 namespace WelroLio.Core.StateTrackers
 {

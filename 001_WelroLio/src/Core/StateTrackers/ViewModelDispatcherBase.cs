@@ -4,6 +4,7 @@ using log4net;
 using WelroLio.Core.UI;
 using WelroLio.UI.Core;
 using WelroLio.Core.Utility;
+using WelroLio.UI.Models;
 
 namespace WelroLio.Core.StateTrackers
 {

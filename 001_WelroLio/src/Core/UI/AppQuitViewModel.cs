@@ -2,6 +2,7 @@ using System.Windows.Input;
 using WelroLio.Core.Config;
 using WelroLio.Core.Models;
 using WelroLio.UI.Command;
+using WelroLio.UI.Core;
 
 namespace WelroLio.Core.UI
 {

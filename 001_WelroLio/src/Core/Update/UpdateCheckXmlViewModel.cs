@@ -6,6 +6,7 @@ using JetBrains.Annotations;
 using WelroLio.Core.Config;
 using WelroLio.Core.Network;
 using WelroLio.Core.StateTrackers;
+using WelroLio.UI.Models;
 
 namespace WelroLio.Core.Update
 {

@@ -2,6 +2,7 @@ using System.ComponentModel;
 using WelroLio.Core.Config;
 using WelroLio.Core.Filter;
 using WelroLio.Core.StateTrackers;
+using WelroLio.UI.Models;
 
 namespace WelroLio.UI.Controls
 {

@@ -3,6 +3,7 @@ using System.Windows.Media;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
 using WelroLio.Core.StateTrackers;
+using WelroLio.UI.Models;
 
 namespace WelroLio.UI.Controls
 {

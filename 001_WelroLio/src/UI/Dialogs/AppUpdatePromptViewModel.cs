@@ -7,6 +7,7 @@ using WelroLio.Core.Update;
 using WelroLio.Core.Utility;
 using WelroLio.Properties;
 using WelroLio.UI.Command;
+using WelroLio.UI.Models;
 
 namespace WelroLio.UI.Dialogs
 {

@@ -1,4 +1,5 @@
 using WelroLio.Core.StateTrackers;
+using WelroLio.UI.Models;
 
 namespace WelroLio.UI.Dialogs
 {

@@ -13,6 +13,7 @@ using WelroLio.UI.Core;
 using WelroLio.Core.Utility;
 using WelroLio.Properties;
 using WelroLio.UI.Command;
+using WelroLio.UI.Models;
 
 namespace WelroLio.UI.Dialogs
 {

@@ -11,6 +11,7 @@ namespace WelroLio.UI.Dialogs
     using WelroLio.Core.StateTrackers;
     using log4net;
     using Properties;
+    using WelroLio.Core;
 
     [InjectedSingleton]
     public class ImageViewerModel : DisposableBase, IImageViewerModel

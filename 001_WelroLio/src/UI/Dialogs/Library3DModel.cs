@@ -9,6 +9,7 @@ using WelroLio.Core.Config;
 using WelroLio.Core.StateTrackers;
 using WelroLio.Properties;
 using WelroLio.Core.Utility;
+using WelroLio.UI.Models;
 
 namespace WelroLio.UI.Dialogs
 {

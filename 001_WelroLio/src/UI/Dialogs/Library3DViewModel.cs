@@ -4,6 +4,7 @@ using System.Windows.Media;
 using ColorPickerLib;
 using WelroLio.Core.Config;
 using WelroLio.Core.StateTrackers;
+using WelroLio.UI.Models;
 
 namespace WelroLio.UI.Dialogs
 {

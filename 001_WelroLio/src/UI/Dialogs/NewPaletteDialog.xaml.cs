@@ -5,6 +5,7 @@ namespace WelroLio.UI.Dialogs
 	using WelroLio.Core.Config;
 	using WelroLio.Core.StateTrackers;
 	using Properties;
+	using WelroLio.UI.Models;
 
 	public partial class NewPaletteDialog
 	{

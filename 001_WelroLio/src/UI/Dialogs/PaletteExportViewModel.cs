@@ -12,6 +12,8 @@ namespace WelroLio.UI.Dialogs
     using WelroLio.Core.Utility;
     using Properties;
     using Command;
+    using WelroLio.UI.Models;
+    using WelroLio.UI.Core;
 
     public class PaletteExportViewModel : ViewModelBase, IPaletteExportViewModel
     {
