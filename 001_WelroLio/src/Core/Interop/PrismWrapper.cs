@@ -7,11 +7,7 @@ namespace WelroLio.Core.Interop
 	using System.Text;
 	using WelroLio.Core.ColorObjects;
 	using WelroLio.Core.Config;
-	using WelroLio.Core.Db;
-	using WelroLio.Core.Rendering;
 	using WelroLio.Core.Utility;
-	using XRite.Profiling;
-	using XRite.Profiling.Objects;
 
 	// ReSharper disable InconsistentNaming
 	[InjectedSingleton]

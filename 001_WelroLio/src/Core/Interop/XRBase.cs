@@ -20,6 +20,14 @@ namespace WelroLio.Core.Interop
         Range0To100
     }
 
+    /// <summary>
+    /// Status codes of the native engine; 0 is success.
+    /// </summary>
+    public enum XRStatus
+    {
+        Success = 0
+    }
+
     public enum XRMeasurementType
     {
         /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using WelroLio.Core.Interop.Utility;
 
 namespace WelroLio.Core.Interop
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using WelroLio.Core.ColorObjects;
-using WelroLio.Core.Interop.Utility;
 
 namespace WelroLio.Core.Interop
 {

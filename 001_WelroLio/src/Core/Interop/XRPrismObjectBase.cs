@@ -2,11 +2,6 @@ using System;
 
 namespace WelroLio.Core.Interop
 {
-    public interface IXRBase : IDisposable
-    {
-        IntPtr Pointer { get; }
-    }
-
     /// <summary>
     /// Base for wrappers around native Prism objects; the native release in OnDispose runs only
     /// when the wrapper was created to own the pointer.
@@ -17,6 +12,14 @@ namespace WelroLio.Core.Interop
         private bool _disposed;
 
         protected abstract void OnDispose();
+
+        protected XRPrismObjectBase() : this(IntPtr.Zero, true)
+        {
+        }
+
+        protected XRPrismObjectBase(IntPtr pointer) : this(pointer, true)
+        {
+        }
 
         protected XRPrismObjectBase(IntPtr pointer, bool releasePointerOnDispose)
         {
