@@ -8,8 +8,6 @@ namespace WelroLio.Core.Interop
 	using WelroLio.Core.ColorObjects;
 	using WelroLio.Core.Config;
 	using WelroLio.Core.Utility;
-	using XRite.Profiling;
-	using XRite.Profiling.Objects;
 
 	// ReSharper disable InconsistentNaming
 	[InjectedSingleton]

@@ -13,6 +13,14 @@ namespace WelroLio.Core.Interop
 
         protected abstract void OnDispose();
 
+        protected XRPrismObjectBase() : this(IntPtr.Zero, true)
+        {
+        }
+
+        protected XRPrismObjectBase(IntPtr pointer) : this(pointer, true)
+        {
+        }
+
         protected XRPrismObjectBase(IntPtr pointer, bool releasePointerOnDispose)
         {
             Pointer = pointer;
