@@ -8,6 +8,7 @@ namespace WelroLio.Core.ImportExport
         NotSet = 0,
         Original,
         Bridge,
+        Bridged = Bridge,
         Both,
     }
 }

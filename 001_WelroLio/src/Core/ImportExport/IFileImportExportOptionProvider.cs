@@ -11,5 +11,14 @@ namespace WelroLio.Core.ImportExport
         /// </summary>
         string ImportFileFilter { get; }
         string ExportFileFilter { get; }
+        /// <summary>
+        /// The file dialog filter indexes are 1-based.
+        /// </summary>
+        int DefaultImportFileFilterIndex { get; }
+        int DefaultExportFileFilterIndex { get; }
+        FileImportExportTypes GetExportFileTypeFromFilterIndex(int filterIndex);
+        FileImportExportTypes GetFirstFileTypeFromExtension(string extension);
+        FileImportExportOption GetByExtensionAndFileType(string extension, FileImportExportTypes fileType);
+        string GetFileTypeFilter(string description, string extension);
     }
 }

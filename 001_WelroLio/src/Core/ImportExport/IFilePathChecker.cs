@@ -13,5 +13,11 @@ namespace WelroLio.Core.ImportExport
         /// </summary>
         string EnsureDialogPathEndsWithExtension(string filePath, string filter, int filterIndex);
         string EnsureDialogPathEndsWithExtension(string filePath, string chosenFileExt);
+        string GetPathWithoutSpecialChars(string filePath);
+        /// <summary>
+        /// CxF paths: a path without extension gets ".cxf"; for an output path the folder is created.
+        /// </summary>
+        string ConvertToValidInputCxfFilePath(string filePath);
+        string ConvertToValidOutputCxfFilePath(string filePath);
     }
 }

@@ -1,5 +1,6 @@
 using WelroLio.Core.ColorObjects;
 using System.Collections.Generic;
+using WelroLio.Core.Serialization;
 
 namespace WelroLio.Core.ImportExport
 {
@@ -38,5 +39,17 @@ namespace WelroLio.Core.ImportExport
         /// bridge flag and space.
         /// </summary>
         void GetSingleColorSpaceItemToExportValues(out bool useBridgeColor, out ColorSpaces exportColorSpace);
+
+        /// <summary>
+        /// The colour-space form the file converters read: every retained colour value, or only the
+        /// listed spaces (and Lab under given illuminants), less the spaces to skip.
+        /// </summary>
+        bool AreAllRetainedColorSpacesExported { get; set; }
+        IList<ColorSpaces> ColorSpacesToExport { get; }
+        IList<ColorSpaces> ColorSpacesToSkip { get; }
+        bool HasColorSpacesToSkip { get; }
+        IList<FileCustomResourceTypes> CustomResourceTypesToExport { get; }
+        bool HasCustomResourceTypesToExport { get; }
+        IPaletteExportSettings Clone();
     }
 }

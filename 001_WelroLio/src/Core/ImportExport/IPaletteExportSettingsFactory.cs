@@ -16,5 +16,10 @@ namespace WelroLio.Core.ImportExport
         IPaletteExportSettings CreateRetainAllOriginalColors(IPalette palette);
         IPaletteExportSettings CreateExportMeasurements(IPalette palette, bool exportSpectralValues);
         IPaletteExportSettings CreateSpotInkCharacterisationSet(IPalette palette);
+        /// <summary>
+        /// Palette-free forms: the settings only say which colours and colour spaces to write.
+        /// </summary>
+        IPaletteExportSettings CreateRetainAllOriginalColors();
+        IPaletteExportSettings Create(ColorExportTypes colorExportType, bool exportAllRetainedColorSpaces, System.Collections.Generic.IEnumerable<ColorSpaces> colorSpacesToExport);
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using WelroLio.Core.ColorObjects;
+using WelroLio.Core.Serialization;
 
 namespace WelroLio.Core.ImportExport
 {
@@ -80,6 +81,37 @@ namespace WelroLio.Core.ImportExport
             var colorSpaceItem = ColorSpaceItemsToExport[0];
             useBridgeColor = colorSpaceItem.IsBridgeColorValueKey;
             exportColorSpace = colorSpaceItem.ColorSpace;
+        }
+
+        public bool AreAllRetainedColorSpacesExported { get; set; }
+
+        public IList<ColorSpaces> ColorSpacesToExport { get; private set; } = new List<ColorSpaces>();
+
+        public IList<ColorSpaces> ColorSpacesToSkip { get; private set; } = new List<ColorSpaces>();
+
+        public bool HasColorSpacesToSkip
+        {
+            get { return ColorSpacesToSkip.Count > 0; }
+        }
+
+        public IList<FileCustomResourceTypes> CustomResourceTypesToExport { get; private set; } = new List<FileCustomResourceTypes>();
+
+        public bool HasCustomResourceTypesToExport
+        {
+            get { return CustomResourceTypesToExport.Count > 0; }
+        }
+
+        /// <summary>
+        /// The lists are copied, so changing the clone leaves these settings as they were.
+        /// </summary>
+        public IPaletteExportSettings Clone()
+        {
+            var clone = (PaletteExportSettings)MemberwiseClone();
+            clone._customResourceNamespacesToExport = new List<string>(CustomResourceNamespacesToExport);
+            clone.ColorSpacesToExport = new List<ColorSpaces>(ColorSpacesToExport);
+            clone.ColorSpacesToSkip = new List<ColorSpaces>(ColorSpacesToSkip);
+            clone.CustomResourceTypesToExport = new List<FileCustomResourceTypes>(CustomResourceTypesToExport);
+            return clone;
         }
     }
 }

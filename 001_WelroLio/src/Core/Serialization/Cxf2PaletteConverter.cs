@@ -8,7 +8,6 @@ using WelroLio.Core.ImportExport;
 using WelroLio.Core.StateTrackers;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.ColorObjectSupport;
-using WelroLio.Core.ColorObjectConversion;
 using com.colorexchangeformat.v2;
 using WelroLio.Properties;
 
