@@ -1,6 +1,3 @@
-using CxF;
-using CxF3;
-using WelroLio.Core.Device;
 
 namespace WelroLio.Core.Serialization
 {
