@@ -1,7 +1,6 @@
 using System.Reflection;
 using XRite.DeviceServices;
 #pragma warning disable 168
-using Microsoft.Practices.ServiceLocation;
 #pragma warning restore 168
 
 namespace WelroLio.Core.Config

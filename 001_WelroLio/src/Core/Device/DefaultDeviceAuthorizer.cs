@@ -17,7 +17,7 @@ namespace WelroLio.Core.Device {
             var deviceName = device.Name;
             // A device is recognized by its exact name in the supported list for the given
             // activation mode.
-            if (!deviceAppLevelModel.GetSupportedDeviceNames(useStandardActivationMode).Contains(deviceName)) {
+            if (!deviceAppLevelModel.GetSupportedDeviceNames().Contains(deviceName)) {
                 if (IsLogDebugEnabled)
                 {
                     Log.DebugFormat("Device [{0}] is not authorized because its name is not in the supported device list.", deviceName);

@@ -694,7 +694,7 @@ namespace WelroLio.Core.Device
         /// <summary>
         /// Whether the device is not calibrating and is in ambient or emissive mode.
         /// </summary>
-        public bool IsNotReadyToCalibrateFromAbove
+        public bool IsNotCalibratedNotReadyToCalibrateFromAbove
         {
             // CurrentMode is read twice; a mode change between the two reads can give a mixed
             // result.
@@ -704,7 +704,7 @@ namespace WelroLio.Core.Device
         /// <summary>
         /// Whether the device is not calibrating and is in spot or strip mode.
         /// </summary>
-        public bool IsNotReadyToCalibrateFromBelow
+        public bool IsNotCalibratedNotReadyToCalibrateFromBelow
         {
             get { return CalibrationStatus != XRCalibrationStatus.Calibrating && (CurrentMode == DeviceModes.Spot || CurrentMode == DeviceModes.Strip); }
         }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using WelroLio.Core.Data;
 
 namespace WelroLio.Core.Device
 {

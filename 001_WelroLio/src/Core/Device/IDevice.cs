@@ -83,7 +83,7 @@ namespace WelroLio.Core.Device
         /// From above and from below are separate calibration positions, each with its own
         /// instruction image in the branding set.
         /// </summary>
-        bool IsNotReadyToCalibrateFromAbove { get; }
-        bool IsNotReadyToCalibrateFromBelow { get; }
+        bool IsNotCalibratedNotReadyToCalibrateFromAbove { get; }
+        bool IsNotCalibratedNotReadyToCalibrateFromBelow { get; }
     }
 }

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using AlraLio.DeviceServices;
+using XRite.DeviceServices;
 
 namespace WelroLio.Core.Device
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
 using WelroLio.Core.Device;
-using AlraLio.DeviceServices;
+using XRite.DeviceServices;
 
 namespace WelroLio.Core.Device
 {

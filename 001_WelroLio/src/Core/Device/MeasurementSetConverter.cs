@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
 using WelroLio.Core.Utility;
@@ -28,7 +29,7 @@ namespace WelroLio.Core.Device {
       /// </summary>
       public void BeginConvert(IXRMeasurementSetWrapper measurementSet, IDeviceInfo deviceInfo, Action endAction) {
          if (_customMeasurementSetConverter == null) {
-            IList<Color> convertedColors = _measurementSetToColorConverter.Convert(measurementSet, deviceInfo.ModelNumber, deviceInfo.SerialNumber);
+            IList<Color> convertedColors = _measurementSetToColorConverter.Convert(measurementSet, deviceInfo.ModelNumber, false, MeasurementUVFilters.NotSet).Cast<Color>().ToList();
             LastConvertedColors = convertedColors;
             // The built-in path converts synchronously but still invokes endAction through the
             // delegate helper, like the asynchronous plugin path.

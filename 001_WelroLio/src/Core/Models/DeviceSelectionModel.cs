@@ -47,7 +47,7 @@ namespace WelroLio.Core.Models
             {
                 // Only arrivals and devices coming online cause a reselect. Removal or offline
                 // events leave the selection as it is until the next arrival.
-                if (changeType == XRDeviceCenterDeviceChangeType.DeviceArrived || changeType == XRDeviceCenterDeviceChangeType.DeviceOnline)
+                if (changeType == XRDeviceCenterDeviceChangeType.XRDeviceCenterDeviceChangeTypeArrived || changeType == XRDeviceCenterDeviceChangeType.XRDeviceCenterDeviceChangeTypeUpdated)
                 {
                     SetDefaultSelectedDevice();
                     _delegateHelper.BeginInvoke(DevicesUpdated);

@@ -454,7 +454,7 @@ namespace WelroLio.Core.StateTrackers
                 return;
             }
 
-            device.Calibrate();
+            device.SendCalibrateCommand();
         }
 
         private void OnMeasuredColorsReceived(IDevice device, IXRMeasurementSetWrapper measurementSet)

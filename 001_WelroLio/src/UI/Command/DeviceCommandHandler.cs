@@ -40,7 +40,7 @@ namespace WelroLio.UI.Command
         private void StartCalibration()
         {
             // ActiveDevice is read when the background call runs, not when the command fired.
-            _deviceStateTracker.ActiveDevice.Calibrate();
+            _deviceStateTracker.ActiveDevice.SendCalibrateCommand();
         }
 
         private void ClearMeasurementsCommand_CanExecute(object sender, CanExecuteRoutedEventArgs e)

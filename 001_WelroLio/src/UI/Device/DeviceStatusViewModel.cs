@@ -130,7 +130,7 @@ namespace WelroLio.UI.Device
                 if (ActiveDevice.IsNotCalibratedNotReadyToCalibrateFromAbove
                     || ActiveDevice.IsNotCalibratedNotReadyToCalibrateFromBelow
                     || ActiveDevice.IsNotCalibratedReadyToCalibrate
-                    || ActiveDevice.CalibrationStatus.Equals(XRite.DeviceServices.XRCalibrationStatus.XRCalibrating))
+                    || ActiveDevice.CalibrationStatus.Equals(XRite.DeviceServices.XRCalibrationStatus.Calibrating))
                 {
                     return ActiveDevice.Branding.CalibrateImage;
                 }
@@ -155,7 +155,7 @@ namespace WelroLio.UI.Device
                 // Hidden while ready to calibrate, while calibrating and while ready to measure.
                 // In the other states ArrowImage picks the direction and can return null.
                 return !ActiveDevice.IsNotCalibratedReadyToCalibrate
-                        && !ActiveDevice.CalibrationStatus.Equals(XRite.DeviceServices.XRCalibrationStatus.XRCalibrating)
+                        && !ActiveDevice.CalibrationStatus.Equals(XRite.DeviceServices.XRCalibrationStatus.Calibrating)
                         && !ActiveDevice.IsAvailableToMeasureReflective;
             }
         }
@@ -272,7 +272,7 @@ namespace WelroLio.UI.Device
                     // resources.
                     return ActiveDevice.Branding.IsNotCalibratedReadyToCalibrateInstructions;
                 }
-                if (ActiveDevice.CalibrationStatus.Equals(XRite.DeviceServices.XRCalibrationStatus.XRCalibrating))
+                if (ActiveDevice.CalibrationStatus.Equals(XRite.DeviceServices.XRCalibrationStatus.Calibrating))
                 {
                     return Resources.DeviceStatusViewModel_Calibrating;
                 }
@@ -353,7 +353,7 @@ namespace WelroLio.UI.Device
             {
                 // Shown only while calibrating, the same state that shows the calibrating message.
                 return IsDeviceCurrentlySelected &&
-                    ActiveDevice.CalibrationStatus.Equals(XRite.DeviceServices.XRCalibrationStatus.XRCalibrating);
+                    ActiveDevice.CalibrationStatus.Equals(XRite.DeviceServices.XRCalibrationStatus.Calibrating);
             }
         }
 
