@@ -1,9 +1,6 @@
 using WelroLio.Capsure.Core.Device;
-using WelroLio.Capsure.Core.Log;
-using WelroLio.Capsure.Core.Operation;
 using WelroLio.Capsure.Properties;
 using WelroLio.Core.Device;
-using WelroLio.Core.Log;
 using WelroLio.Core.Utility;
 using System;
 using System.Windows.Media.Imaging;
@@ -48,7 +45,7 @@ namespace WelroLio.Capsure.Core.Device
         ///         Gets the detailed instructions for the Capsure device.
         ///     </para>
         /// </summary>
-        public override String DetailedInstructions
+        public String DetailedInstructions
         {
             get
             {
@@ -59,6 +56,17 @@ namespace WelroLio.Capsure.Core.Device
                     Resources.CapsureDeviceBrandingSet_DeviceDetailedInstructions,
                     _deviceWrapper.DisplayName);
             }
+        }
+
+        public override String IsNotCalibratedNotReadyToCalibrateInstructions
+        {
+            // The device calibrates itself; there are no instructions for this state.
+            get { return null; }
+        }
+
+        public override String IsCalibratedNotReadyToMeasureInstructions
+        {
+            get { return null; }
         }
 
         /// <summary>
@@ -76,7 +84,7 @@ namespace WelroLio.Capsure.Core.Device
         ///         Gets the measure description for the Capsure device.
         ///     </para>
         /// </summary>
-        public override String DevicePaletteDescription
+        public String DevicePaletteDescription
         {
             get { return Resources.CapsureDeviceBrandingSet_DevicePaletteDescription; }
         }

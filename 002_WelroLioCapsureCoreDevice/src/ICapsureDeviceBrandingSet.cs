@@ -1,0 +1,14 @@
+using WelroLio.Core.Device;
+
+namespace WelroLio.Capsure.Core.Device
+{
+    /// <summary>
+    /// The Capsure branding set; the device plug-in loader resolves it as the plug-in's IDeviceBrandingSet.
+    /// </summary>
+    public interface ICapsureDeviceBrandingSet : IDeviceBrandingSet
+    {
+        string DetailedInstructions { get; }
+        string DevicePaletteDescription { get; }
+        bool SupportsModeSelection { get; }
+    }
+}
