@@ -17,8 +17,11 @@ namespace WelroLio.Capsure.Core.Sync
         public event Action SyncAvailableFilesUpdated;
         public event Action LocalCachedFilesUpdated;
 
-        public FileInfoModel()
+        private IDelegateHelper DelegateHelper { get; }
+
+        public FileInfoModel(IDelegateHelper delegateHelper)
         {
+            DelegateHelper = delegateHelper;
             InitDictionaries();
         }
 

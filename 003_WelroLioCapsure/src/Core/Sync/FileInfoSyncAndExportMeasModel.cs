@@ -93,7 +93,7 @@ namespace WelroLio.Capsure.Core.Sync
         {
             // The result comes only from collected errors, so a failure in either step marks the
             // whole run Failed.
-            LastSyncResult = _syncErrorCollector.HasErrors ? SyncResults.Failed : SyncResults.Succeeded;
+            LastSyncResult = _syncErrorCollector.HasErrors ? SyncResults.FinishedWithError : SyncResults.FinishedWithSuccess;
             if (IsLogInfoEnabled)
             {
                 Log.InfoFormat("--------- Ending FILE INFO SYNC AND MATCH EXPORT with status of [{0}] ---------", LastSyncResult);

@@ -1,0 +1,14 @@
+using System.ComponentModel;
+
+namespace WelroLio.Capsure.Core.Device
+{
+    /// <summary>
+    /// The device the sync screen works with; PropertyChanged names "HasActiveDevice" when it changes.
+    /// </summary>
+    public interface ISyncDeviceStateTracker : INotifyPropertyChanged
+    {
+        bool HasActiveDeviceId { get; }
+        string ActiveDeviceId { get; }
+        bool IsActiveDeviceCalibrating { get; }
+    }
+}

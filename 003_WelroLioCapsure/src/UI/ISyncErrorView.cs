@@ -1,0 +1,11 @@
+using WelroLio.Core.UI;
+
+namespace WelroLio.Capsure.UI
+{
+    /// <summary>
+    /// The sync error list dialog.
+    /// </summary>
+    public interface ISyncErrorView : IHidableWindow
+    {
+    }
+}

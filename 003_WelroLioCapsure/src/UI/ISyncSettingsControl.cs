@@ -1,0 +1,11 @@
+using WelroLio.Core.UI;
+
+namespace WelroLio.Capsure.UI
+{
+    /// <summary>
+    /// The Capsure device settings control (sync screen) shown in the device status view.
+    /// </summary>
+    public interface ISyncSettingsControl : IFrameworkElement
+    {
+    }
+}
