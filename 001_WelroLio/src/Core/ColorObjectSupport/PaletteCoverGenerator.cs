@@ -87,7 +87,7 @@ namespace WelroLio.Core.ColorObjectSupport
                 const PdfTransparencies bridgeNameTransparency = PdfTransparencies.Half;
 
                 var bridgeItemNameText = new PdfDrawTextDirective(bridgeToItemName, bridgeNameFontColor, bridgeNameFont, bridgeNameFontSize,
-                    transparency: bridgeNameTransparency, xOffset: FirstLineTextXOffset, maxWidth: TextMaxWidth);
+                    textTransparency: bridgeNameTransparency, xOffset: FirstLineTextXOffset, maxWidth: TextMaxWidth);
 
                 _pdfImageTextGenerator.AddDrawTextOrImageDirective(drawDirectives, bridgeItemNameText);
             }

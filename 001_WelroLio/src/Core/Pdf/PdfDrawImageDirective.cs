@@ -11,9 +11,10 @@ namespace WelroLio.Core.Pdf
         /// </summary>
         public PdfDrawImageDirective(byte[] imageData, 
             bool shouldVerticallyCenterImage = true, PdfDrawTextDirective sourceTextDirective = null,
-            double xOffset = 0, double yOffset = 0, double maxWidth = -1, bool useDescendingYOffset = false)
+            double xOffset = 0, double yOffset = 0, double maxWidth = -1, bool useDescendingYOffset = false, double centerY = -1)
             : base(xOffset, yOffset, maxWidth, useDescendingYOffset)
         {
+            CenterY = centerY;
             ImageData = imageData;
             ShouldVerticallyCenterImage = shouldVerticallyCenterImage;
             SourceTextDirective = sourceTextDirective;
@@ -22,5 +23,7 @@ namespace WelroLio.Core.Pdf
         public byte[] ImageData { get; private set; }
         public bool ShouldVerticallyCenterImage { get; private set; }
         public PdfDrawTextDirective SourceTextDirective { get; private set; }
+        /// <summary>Where a vertically centred image has its centre; -1 means the middle of the page.</summary>
+        public double CenterY { get; private set; }
     }
 }

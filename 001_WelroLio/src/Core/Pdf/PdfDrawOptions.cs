@@ -7,7 +7,8 @@ namespace WelroLio.Core.Pdf
     {
         NotSet = -1,
         Helvetica = 4,
-        HelveticaBold = 5
+        HelveticaBold = 5,
+        HelveticaBoldOblique = 6
     }
 
     public enum PdfLoadImageOptions

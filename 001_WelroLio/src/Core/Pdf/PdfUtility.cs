@@ -221,9 +221,10 @@ namespace WelroLio.Core.Pdf
                     var height = PdfWriter.ImageHeight();
                     yRangeRemainder -= height;
 
-                    // Centring uses the page height. For a 792-point page and a 100-point image
-                    // this gives 396 + 50 = 446.
-                    var yOffset = imageDirective.ShouldVerticallyCenterImage ? yRangeAxis / 2 + (height / 2d) : unvalidatedYOffset;
+                    // Centring uses CenterY, or else the page height. For a 792-point page and a
+                    // 100-point image this gives 396 + 50 = 446.
+                    var centerY = imageDirective.CenterY > -1 ? imageDirective.CenterY : yRangeAxis / 2;
+                    var yOffset = imageDirective.ShouldVerticallyCenterImage ? centerY + (height / 2d) : unvalidatedYOffset;
 
                     PdfWriter.DrawImage(imageDirective.XOffset, yOffset, PdfWriter.ImageWidth(), height);
 
