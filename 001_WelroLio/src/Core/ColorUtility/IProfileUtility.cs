@@ -24,6 +24,11 @@ namespace WelroLio.Core.ColorUtility
         IXRTransform CreateFromLabTransform(IXRProfileHandle profileHandle);
 
         /// <summary>
+        /// One Lab colour in the device space of the profile at that path: RGB or CMYK values.
+        /// </summary>
+        double[] TransformLabToProfileColorSpace(double labL, double labA, double labB, string profilePath);
+
+        /// <summary>
         /// Transform from the profile's device space into LAB.
         /// </summary>
         IXRTransform CreateToLabTransform(IXRProfileHandle profileHandle);

@@ -100,6 +100,15 @@ namespace WelroLio.Core.ColorUtility
             return transform;
         }
 
+        public double[] TransformLabToProfileColorSpace(double labL, double labA, double labB, string profilePath)
+        {
+            using (var transformer = new ProfileLabTransformer(this) { ProfilePath = profilePath })
+            {
+                var numOutputChannels = transformer.ProfileHandleWrapper.ColorSpace == XRColorSpace.Cmyk ? 4 : 3;
+                return transformer.TransformFromLab(labL, labA, labB, numOutputChannels);
+            }
+        }
+
         /// <summary>
         /// Reverse order of CreateFromLabTransform: values go from the given profile into Lab.
         /// </summary>
