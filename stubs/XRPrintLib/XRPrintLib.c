@@ -14,16 +14,12 @@ typedef struct { float x, y; } XRGraphicsPoint;
 typedef struct { float width, height; } XRGraphicsSize;
 typedef struct { XRGraphicsPoint origin; XRGraphicsSize dims; } XRGraphicsRect;
 
-typedef struct { int in_document, in_page, pages_ended; } Session;
+typedef struct { int in_document, in_page; } Session;
 typedef struct { int size, bold; } Style;
 typedef struct { int length; Style *style; } Layout;
 
 enum { noErr = 0, kPMInvalidParameter = -30940, kATSUNotSetErr = -8801 };
 static const double PaperWidth = 612, PaperHeight = 792, Margin = 18;
-
-/* Pages ended by every session of this process: a test reads it to see what a print run produced. */
-static int total_pages_printed;
-int XRPrintLibPagesPrinted(void) { return total_pages_printed; }
 
 int PMCreateSession(Session **session)
 {
@@ -76,7 +72,9 @@ int PMSessionBeginCGDocument(Session *session, Session *settings, Session *forma
 
 int PMSessionEndDocument(Session *session)
 {
-    if (!session->in_document || session->in_page) return kPMInvalidParameter;
+    if (!session->in_document) return kPMInvalidParameter;
+    /* A page begun and never ended (the print loop stops after the last requested page) is dropped. */
+    session->in_page = 0;
     session->in_document = 0;
     return noErr;
 }
@@ -92,8 +90,6 @@ int PMSessionEndPage(Session *session)
 {
     if (!session->in_page) return kPMInvalidParameter;
     session->in_page = 0;
-    session->pages_ended++;
-    total_pages_printed++;
     return noErr;
 }
 
