@@ -9,9 +9,11 @@ using WelroLio.Core.Device;
 using WelroLio.Core.ItemObjects;
 using WelroLio.Core.ItemObjectSupport;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Properties;
 using WelroLio.UI.Command;
 using XRite.DeviceServices;
+using WelroLio.UI.Models;
 
 namespace WelroLio.Core.StateTrackers
 {
@@ -454,7 +456,7 @@ namespace WelroLio.Core.StateTrackers
                 return;
             }
 
-            device.Calibrate();
+            device.SendCalibrateCommand();
         }
 
         private void OnMeasuredColorsReceived(IDevice device, IXRMeasurementSetWrapper measurementSet)

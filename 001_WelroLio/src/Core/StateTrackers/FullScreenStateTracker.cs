@@ -1,15 +1,10 @@
 using System;
 using System.ComponentModel;
 using WelroLio.Core.ColorObjects;
+using WelroLio.UI.Models;
 
 namespace WelroLio.Core.StateTrackers
 {
-    public interface IFullScreenStateTracker : INotifyPropertyChanged, IDisposable
-    {
-        bool IsInFullScreenMode { get; set; }
-        bool AllowFullScreen { get; }
-    }
-
     /// <summary>
     /// Full screen may be entered only while a palette with colors is selected, but once entered it
     /// stays allowed.
