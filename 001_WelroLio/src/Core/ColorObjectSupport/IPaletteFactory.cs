@@ -9,5 +9,9 @@ namespace WelroLio.Core.ColorObjectSupport {
         IPalette Create(string name, PaletteOrigins paletteOrigin, PaletteTypes paletteType, IList<IColor> colors = null);
 
         IPalette CreateUserPalette(string paletteName);
+
+        Palette CreateRelationPalette(string name, Color sourceColor, Palette parentPalette, IList<Color> colors);
+
+        Palette CreateRelationPalette(string name, Color sourceColor, Palette parentPalette, Palette sourcePalette, IList<Color> colors);
     }
 }

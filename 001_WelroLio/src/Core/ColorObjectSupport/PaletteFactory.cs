@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
 using WelroLio.Core.Utility;
@@ -49,6 +50,28 @@ namespace WelroLio.Core.ColorObjectSupport
             userPalette.ColorFileDataLoadStatus = OperationStatuses.Completed;
 
             return userPalette;
+        }
+
+        public Palette CreateRelationPalette(string name, Color sourceColor, Palette parentPalette, IList<Color> colors)
+        {
+            return CreateRelationPalette(name, sourceColor, parentPalette, null, colors);
+        }
+
+        /// <summary>
+        /// A palette of colours related to sourceColor (harmony, variation, similar, mix). sourcePalette is the
+        /// palette the colours were found in, when they were not computed; the layout follows the palette
+        /// holding the source colour.
+        /// </summary>
+        public Palette CreateRelationPalette(string name, Color sourceColor, Palette parentPalette, Palette sourcePalette, IList<Color> colors)
+        {
+            var palette = (Palette)Create(name, PaletteOrigins.NotSet, PaletteTypes.RelationsPalette, colors.Cast<IColor>().ToList());
+            palette.SourceColor = sourceColor;
+            palette.SourcePalette = sourcePalette;
+            palette.Columns = parentPalette != null ? parentPalette.Columns : DefaultUserPaletteColumns;
+            palette.ColorsLoadedStatus = ColorLoadOperationStatuses.CompletedSolidsAndTints;
+            palette.ColorFileDataLoadStatus = OperationStatuses.Completed;
+
+            return palette;
         }
     }
 }

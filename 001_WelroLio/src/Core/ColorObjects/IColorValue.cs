@@ -187,11 +187,18 @@ namespace WelroLio.Core.ColorObjects {
         bool Equals(ColorValueSpectral other);
     }
 
+
     /// <summary>
     /// Value contains a string.
     /// </summary>
     public interface IColorValueString : IColorValue {
         String Value { get; }
+    }
+
+    /// <summary>
+    /// Value contains an HTML colour string.
+    /// </summary>
+    public interface IColorValueHtml : IColorValueString {
     }
 
     /// <summary>

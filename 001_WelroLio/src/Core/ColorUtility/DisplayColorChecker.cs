@@ -2,6 +2,7 @@ using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
 using WelroLio.Core.Interop;
 using WelroLio.Core.ColorObjectSupport;
+using IColorValueProvider = WelroLio.Core.ColorObjectSupport.IColorValueProvider;
 
 namespace WelroLio.Core.ColorUtility
 {
