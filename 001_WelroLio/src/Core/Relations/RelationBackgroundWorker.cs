@@ -32,7 +32,7 @@ namespace WelroLio.Core.Relations
             public Palette ResultPalette { get; private set; }
         }
 
-        public RelationBackgroundWorker(IDelegateHelperWrapper delegateHelper, Dictionary<RelationModes, IRelationWorker> relationWorkers)
+        public RelationBackgroundWorker(IDelegateHelper delegateHelper, Dictionary<RelationModes, IRelationWorker> relationWorkers)
             : base(delegateHelper)
         {
             _relationWorkers = relationWorkers;
