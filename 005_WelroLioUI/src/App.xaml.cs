@@ -17,6 +17,8 @@ using WelroLio.Core.UI;
 using WelroLio.Core.Utility;
 using WelroLio.UI.Dialogs;
 
+[assembly: log4net.Config.XmlConfigurator(ConfigFile = "log4net.config", Watch = true)]
+
 namespace WelroLio.UI
 {
     /// <summary>
@@ -56,6 +58,12 @@ namespace WelroLio.UI
         /// </summary>
         protected override void OnStartup(StartupEventArgs eventsArgs)
         {
+            var injectionContainer = new InjectionContainer(new StructureMapContainerImplementation());
+            injectionContainer.RegisterSingletonInstance(LogWrapper.CreateLogWrapper());
+            injectionContainer.RegisterType<ILogger, ILogWrapper>(false);
+            injectionContainer.RegisterContainingAssembly();
+            injectionContainer.RegisterCallingAssembly();
+
             if (IsLogInfoEnabled)
             {
                 Log.Info("Starting application ...");
@@ -71,7 +79,7 @@ namespace WelroLio.UI
                 // Get command starup arguments and check if atleast one exist.
                 ProcessArgs(eventsArgs.Args);
 
-                var processUtility = InjectionContainer.GetInstance<IProcessUtility>();
+                var processUtility = InjectionContainerHolder.GetInstance<IProcessUtility>();
                 if (processUtility.IsAnotherInstanceRunning())
                 {
                     // This records that a different instance is already running, so this one exits
@@ -81,7 +89,7 @@ namespace WelroLio.UI
                     return;
                 }
 
-                var conflictingAppResolver = InjectionContainer.GetInstance<IConflictAppResolver>();
+                var conflictingAppResolver = InjectionContainerHolder.GetInstance<IConflictAppResolver>();
                 if (!conflictingAppResolver.AllowThisInstanceToStart())
                 {
                     if (IsLogInfoEnabled)
@@ -113,10 +121,10 @@ namespace WelroLio.UI
         /// </summary>
         private static void SetMainThreadCulture()
         {
-            var cultureUtility = InjectionContainer.GetInstance<ICultureUtility>();
+            var cultureUtility = InjectionContainerHolder.GetInstance<ICultureUtility>();
             cultureUtility.SetConfiguredCulture();
 
-            var pluginLoader = InjectionContainer.GetInstance<IPluginLoader>();
+            var pluginLoader = InjectionContainerHolder.GetInstance<IPluginLoader>();
             // The plugin is optional. When none is loaded, only the thread culture from
             // cultureUtility applies.
             var resourceCultureConfigurator = pluginLoader.LoadSinglePluginInstance<IResourceCultureConfigurator>(true);
@@ -154,7 +162,7 @@ namespace WelroLio.UI
                     Log.InfoFormat("Adding path {0} to import queue via startup args", path);
                 }
 
-                var appFileUtility = InjectionContainer.GetInstance<IAppFileUtility>();
+                var appFileUtility = InjectionContainerHolder.GetInstance<IAppFileUtility>();
                 var destinationFolder = appFileUtility.GetSpecialAppFolder(SpecialAppFolder.ImportStartViewToSwatchbook);
 
                 // Each argument is queued as-is, with no check that the path exists. Every path
@@ -171,7 +179,7 @@ namespace WelroLio.UI
         {
             if (IsLogInfoEnabled)
             {
-                var appLevelModel = InjectionContainer.GetInstance<IAppLevelModel>();
+                var appLevelModel = InjectionContainerHolder.GetInstance<IAppLevelModel>();
                 Log.InfoFormat("Starting application [{0}] ...", appLevelModel.ShortProductNameAndVersion);
             }
 
@@ -204,8 +212,8 @@ namespace WelroLio.UI
             var splashWindow = new SplashDialog();
             splashWindow.Closed += OnSplashClosed;
 
-            var illuminantFileHandler = InjectionContainer.GetInstance<IIlluminantFileHandler>();
-            var illuminantFolderWatcher = InjectionContainer.GetInstance<IIlluminantFolderWatcher>();
+            var illuminantFileHandler = InjectionContainerHolder.GetInstance<IIlluminantFileHandler>();
+            var illuminantFolderWatcher = InjectionContainerHolder.GetInstance<IIlluminantFolderWatcher>();
             // Start async import directly - the startup settings validation selects all starup import illuminant models
             // and it will contain all illuminants pushed to the startup folder.                                        
             illuminantFolderWatcher.StartProcessingIlluminantQueue();
@@ -216,7 +224,7 @@ namespace WelroLio.UI
                 Log.Info("Showing splash screen ...");
             }
 
-            var startupModel = InjectionContainer.GetInstance<IStartupLoadModel>();
+            var startupModel = InjectionContainerHolder.GetInstance<IStartupLoadModel>();
             splashWindow.ShowSplashDialog(startupModel);
 
             if (IsLogInfoEnabled)
@@ -227,13 +235,13 @@ namespace WelroLio.UI
 
         private static void InitPrism()
         {
-            var prismBootstapper = InjectionContainer.GetInstance<IPrismBootstapper>();
+            var prismBootstapper = InjectionContainerHolder.GetInstance<IPrismBootstapper>();
             prismBootstapper.InitializePrism();
         }
 
         private static bool CheckActivation()
         {
-            var activationLogic = InjectionContainer.GetInstance<IActivationLogic>();
+            var activationLogic = InjectionContainerHolder.GetInstance<IActivationLogic>();
             // License has been verified. Activattion has not been carried out.
             if (activationLogic.IsActivated)
             {
@@ -241,7 +249,7 @@ namespace WelroLio.UI
             }
 
             // License has been verified. Show activation window.
-            var activationModel = InjectionContainer.GetInstance<IActivationModel>();
+            var activationModel = InjectionContainerHolder.GetInstance<IActivationModel>();
             var activationWindow = new ActivationWindow(activationModel)
                                        {WindowStartupLocation = WindowStartupLocation.CenterScreen, ShowInTaskbar = true};
 
@@ -296,7 +304,7 @@ namespace WelroLio.UI
             _errorOccurred = true;
             try
             {
-                var appDialogShower = InjectionContainer.GetInstance<IAppDialogShower>();
+                var appDialogShower = InjectionContainerHolder.GetInstance<IAppDialogShower>();
                 if (Current != null)
                 {
                     if (IsLogErrorEnabled)
@@ -371,11 +379,11 @@ namespace WelroLio.UI
             {
                 _alreadySerializedData = true;
 
-                var startViewLauncher = InjectionContainer.GetInstance<IBrowsePaletteLauncher>();
+                var startViewLauncher = InjectionContainerHolder.GetInstance<IBrowsePaletteLauncher>();
                 startViewLauncher.HideBrowseWindowsAndExecute(delegate
                     {
                         var splashWindow = new SplashDialog();
-                        splashWindow.ShowSplashDialog(InjectionContainer.GetInstance<IShutdownLoadModel>());                        
+                        splashWindow.ShowSplashDialog(InjectionContainerHolder.GetInstance<IShutdownLoadModel>());                        
                     }, false);
             }
         }
@@ -390,7 +398,7 @@ namespace WelroLio.UI
         {
             // All async methods should have been completed, now wait for
             // derived application threads to die
-            var threadCounter = InjectionContainer.GetInstance<IThreadCounter>();
+            var threadCounter = InjectionContainerHolder.GetInstance<IThreadCounter>();
             // This loop blocks the UI thread until every counted worker thread has finished. If
             // the counter never reaches zero, the close never completes, because there is no
             // timeout.
@@ -447,7 +455,7 @@ namespace WelroLio.UI
         protected override void OnExit(ExitEventArgs e)
         {
             // Restart any conflicting instances that were stopped at startup
-            var conflictAppResolver = InjectionContainer.GetInstance<IConflictAppResolver>();
+            var conflictAppResolver = InjectionContainerHolder.GetInstance<IConflictAppResolver>();
             // This runs on every exit, including the early shutdowns for a second instance or a
             // conflict.
             conflictAppResolver.RestartPreviouslyKilledInstances();

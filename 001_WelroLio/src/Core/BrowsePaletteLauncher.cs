@@ -310,7 +310,7 @@ namespace WelroLio.Core
 				return;
 			}
 
-			var imageViewerModel = InjectionContainer.GetInstanceWith<IImageViewerModel, ImagePaletteItem>(imagePaletteItem);
+			var imageViewerModel = InjectionContainerHolder.GetInstanceWith<IImageViewerModel, ImagePaletteItem>(imagePaletteItem);
 			Window browsePaletteWindow = new ImageViewerWindow(imageViewerModel)
 											   {
 												   Owner = GetNewWindowOwner()

@@ -33,11 +33,11 @@ namespace WelroLio.UI
 
 			InitializeComponent();
 
-			_windowDragManager = InjectionContainer.GetInstanceWith<IWindowDragManager, Window>(this);
+			_windowDragManager = InjectionContainerHolder.GetInstanceWith<IWindowDragManager, Window>(this);
 
-			_displayInfoModel = InjectionContainer.GetInstance<IDisplayInfoModel>();
+			_displayInfoModel = InjectionContainerHolder.GetInstance<IDisplayInfoModel>();
 
-			_fullScreenStateTracker = InjectionContainer.GetInstance<IFullScreenStateTracker>();
+			_fullScreenStateTracker = InjectionContainerHolder.GetInstance<IFullScreenStateTracker>();
 		}
 
 		public void SetStartupResolution()
@@ -49,19 +49,19 @@ namespace WelroLio.UI
 
 		private void Window_Loaded(object sender, RoutedEventArgs e)
 		{
-			ICommandRegistrar commandRegistrar = InjectionContainer.GetInstance<ICommandRegistrar>();
+			ICommandRegistrar commandRegistrar = InjectionContainerHolder.GetInstance<ICommandRegistrar>();
 			// Commands are registered before the first item is selected and before the welcome
 			// command runs, as both go through them.
 			commandRegistrar.RegisterAllCommands(this);
 
 			SelectFirstItemCommand.Execute(null, this);
 
-			IImportFileFolderWatcher importFileFolderWatcher = InjectionContainer.GetInstance<IImportFileFolderWatcher>();
+			IImportFileFolderWatcher importFileFolderWatcher = InjectionContainerHolder.GetInstance<IImportFileFolderWatcher>();
 			// The import queue starts only once the window is loaded and its commands exist.
 			importFileFolderWatcher.StartProcessingImportQueue();
 
-			IOptionsModel optionsModel = InjectionContainer.GetInstance<IOptionsModel>();
-			IAppLevelModel appLevelModel = InjectionContainer.GetInstance<IAppLevelModel>();
+			IOptionsModel optionsModel = InjectionContainerHolder.GetInstance<IOptionsModel>();
+			IAppLevelModel appLevelModel = InjectionContainerHolder.GetInstance<IAppLevelModel>();
 
 			if (appLevelModel.IsWelcomeScreenAllowed && optionsModel.ShowWelcomeDialogOnStartup)
 			{

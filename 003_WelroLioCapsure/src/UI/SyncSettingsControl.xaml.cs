@@ -24,7 +24,7 @@ namespace WelroLio.Capsure.UI
 
             // The animation is bound to this control's Dispatcher so image updates can touch UI
             // elements.
-            _progressAnimation = InjectionContainer.GetInstanceWith<IProgressAnimation, Dispatcher>(Dispatcher);
+            _progressAnimation = InjectionContainerHolder.GetInstanceWith<IProgressAnimation, Dispatcher>(Dispatcher);
 
             RegisterListeners();
         }

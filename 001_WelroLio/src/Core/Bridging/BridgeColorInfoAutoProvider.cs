@@ -249,7 +249,7 @@ namespace WelroLio.Core.Bridging
         public IBridgeColorInfoAutoProvider Clone()
         {
             // Create a new class and clone contents 
-            IBridgeColorInfoAutoProvider bridgeColorInfoAutoProvider = InjectionContainer.GetInstanceWith<IBridgeColorInfoAutoProvider, Color>(_color);
+            IBridgeColorInfoAutoProvider bridgeColorInfoAutoProvider = InjectionContainerHolder.GetInstanceWith<IBridgeColorInfoAutoProvider, Color>(_color);
             bridgeColorInfoAutoProvider.AddRange(this);
             return bridgeColorInfoAutoProvider;
         }

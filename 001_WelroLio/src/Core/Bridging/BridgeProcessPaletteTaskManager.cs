@@ -80,7 +80,7 @@ namespace WelroLio.Core.Bridging
             }
             else
             {
-                worker = InjectionContainer.GetInstanceWith<IBridgeBackgroundWorker, Palette>(palette);
+                worker = InjectionContainerHolder.GetInstanceWith<IBridgeBackgroundWorker, Palette>(palette);
                 _workers.Add(palette, worker);
                 // Subscribed once per worker, which is created once per palette and reused.
                 worker.WorkComplete += OnBridgingPaletteComplete;

@@ -51,7 +51,7 @@ namespace WelroLio.Core.ColorObjects
 			// The auto provider is built over the current ColorValues and is not serialized, so it
 			// is rebuilt after deserialization. The old provider is unhooked first to avoid double
 			// notifications.
-			_autoColorValues = InjectionContainer.GetInstanceWith<IColorValueAutoProvider, IColorValueDictionary>(ColorValues);
+			_autoColorValues = InjectionContainerHolder.GetInstanceWith<IColorValueAutoProvider, IColorValueDictionary>(ColorValues);
 			_autoColorValues.PropertyChanged += OnAutoColorValuesChanged;
 		}
 

@@ -23,7 +23,7 @@ namespace WelroLio.Core.ColorObjects
 
         protected virtual void GenerateColorValues()
 		{
-			ColorValues = InjectionContainer.GetInstance<IColorValueDictionary>();
+			ColorValues = InjectionContainerHolder.GetInstance<IColorValueDictionary>();
 		}
 
 		public bool HasColorValues

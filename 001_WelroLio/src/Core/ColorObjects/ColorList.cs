@@ -395,7 +395,7 @@ namespace WelroLio.Core.ColorObjects
         /// </summary>
         public ColorList Clone(IBridgedColorConditionsProvider colorConditionsProvider, bool retainId)
         {
-            var colorListClone = InjectionContainer.GetInstanceWith<ColorList, IBridgedColorConditionsProvider>(colorConditionsProvider);
+            var colorListClone = InjectionContainerHolder.GetInstanceWith<ColorList, IBridgedColorConditionsProvider>(colorConditionsProvider);
 
 			foreach (var color in this)
             {
@@ -425,7 +425,7 @@ namespace WelroLio.Core.ColorObjects
         [System.Runtime.Serialization.OnDeserialized]
         void SetDeserializationDefaults(System.Runtime.Serialization.StreamingContext sc)
         {
-            _similarUtility = InjectionContainer.GetInstance<ISimilarUtility>();
+            _similarUtility = InjectionContainerHolder.GetInstance<ISimilarUtility>();
         }
 		#endregion
 

@@ -68,7 +68,7 @@ namespace WelroLio.Core.ColorObjects
 
 		private string GenerateKey()
 		{
-			return InjectionContainer.GetInstance<IIlluminantColorKeyProvider>().GenerateKey(this);
+			return InjectionContainerHolder.GetInstance<IIlluminantColorKeyProvider>().GenerateKey(this);
 		}
 
 		/// <summary>
@@ -83,7 +83,7 @@ namespace WelroLio.Core.ColorObjects
 
 		private IAttributeDictionary GenerateAttributes()
 		{
-			return _attributes = InjectionContainer.GetInstance<IAttributeDictionary>();
+			return _attributes = InjectionContainerHolder.GetInstance<IAttributeDictionary>();
 		}
 
 		public bool HasAttributes

@@ -11,9 +11,9 @@ namespace WelroLio.Core.Config
    {
       public bool IsVerifiedInterface { get; private set; }
 
-      public AppLevelVerifiedPluginInterfaceAttribute(bool isVerifiedInterface)
+      public AppLevelVerifiedPluginInterfaceAttribute(bool specifyingRequiresAppLevelKey)
       {
-         IsVerifiedInterface = isVerifiedInterface;
+         IsVerifiedInterface = specifyingRequiresAppLevelKey;
       }
    }
 }

@@ -9,12 +9,12 @@ namespace WelroLio.Core.Config
     {
         public T GetInstance<T>()
         {
-            return InjectionContainer.GetInstance<T>();
+            return InjectionContainerHolder.GetInstance<T>();
         }
 
         public T GetInstanceWith<T, TWith>(TWith arg)
         {
-            return InjectionContainer.GetInstanceWith<T, TWith>(arg);
+            return InjectionContainerHolder.GetInstanceWith<T, TWith>(arg);
         }
     }
 }

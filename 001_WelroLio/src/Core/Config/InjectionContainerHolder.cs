@@ -1,3 +1,6 @@
+using System;
+using StructureMap;
+
 namespace WelroLio.Core.Config
 {
     /// <summary>
@@ -32,6 +35,46 @@ namespace WelroLio.Core.Config
             }
 
             return default(T);
+        }
+
+        /// <summary>
+        /// Resolves T, giving its constructor one argument matched by type.
+        /// </summary>
+        public static T GetInstanceWith<T, TWith>(TWith arg)
+        {
+            return GetInstance<T, TWith>(arg);
+        }
+
+        /// <summary>
+        /// Resolves T, giving its constructor two arguments matched by type.
+        /// </summary>
+        public static T GetInstanceWith<T, TWith1, TWith2>(TWith1 arg1, TWith2 arg2)
+        {
+            if (Container != null)
+            {
+                return Container.GetInstance<T, TWith1, TWith2>(arg1, arg2);
+            }
+
+            return default(T);
+        }
+
+        public static object GetInstance(Type type)
+        {
+            return Container != null ? Container.GetInstance(type) : null;
+        }
+
+        public static T TryGetInstance<T>()
+        {
+            return Container != null ? Container.TryGetInstance<T>() : default(T);
+        }
+
+        /// <summary>
+        /// Starts giving a constructor argument by its parameter name, e.g.
+        /// With("fileType").EqualTo(fileType).With(palette).GetInstance&lt;T&gt;().
+        /// </summary>
+        public static IExplicitProperty With(string argName)
+        {
+            return Container.GetInstance<IContainer>().With(argName);
         }
     }
 }

@@ -1,4 +1,3 @@
-using Microsoft.Practices.ServiceLocation;
 using WelroLio.Core.Utility;
 
 namespace WelroLio.Core.Config

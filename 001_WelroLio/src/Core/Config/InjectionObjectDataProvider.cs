@@ -27,7 +27,7 @@ namespace WelroLio.Core.Config
         {
             try
             {
-                ProvidedInstance = InjectionContainer.GetInstance(_typeToInject);
+                ProvidedInstance = InjectionContainerHolder.GetInstance(_typeToInject);
             }
             catch (Exception ex)
             {

@@ -9,7 +9,7 @@ namespace WelroLio.Core.Config
     {
         public static IList<T> LoadPluginInstances<T>()
         {
-            return InjectionContainer.GetInstance<IPluginLoader>().LoadPluginInstances<T>();
+            return InjectionContainerHolder.GetInstance<IPluginLoader>().LoadPluginInstances<T>();
         }
     }
 }

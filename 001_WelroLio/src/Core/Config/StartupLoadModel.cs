@@ -133,7 +133,7 @@ namespace WelroLio.Core.Config
 			}
 
             // Start watching for changes to the sync storage area
-            InjectionContainer.GetInstanceWith<IOptionsWatcher, PaletteList>(_paletteStateTracker.UserPalettes);
+            InjectionContainerHolder.GetInstanceWith<IOptionsWatcher, PaletteList>(_paletteStateTracker.UserPalettes);
 
 			if (IsLogDebugEnabled)
 			{

@@ -95,7 +95,7 @@ namespace WelroLio.Core.Config
                 return;
             }
 
-            var illuminantDictionary = InjectionContainer.GetInstance<IIlluminantDictionary>();
+            var illuminantDictionary = InjectionContainerHolder.GetInstance<IIlluminantDictionary>();
 
             if (!illuminantDictionary.ContainsIlluminant(illuminantKey))
             {

@@ -15,7 +15,7 @@ namespace WelroLio.Core.ItemObjectSupport
         /// </summary>
         public ContainerItem CreateContainerItem(string name)
         {
-            var container = InjectionContainer.GetInstance<ContainerItem>();
+            var container = InjectionContainerHolder.GetInstance<ContainerItem>();
             container.Name = name;
             return container;
         }
@@ -36,7 +36,7 @@ namespace WelroLio.Core.ItemObjectSupport
 
         public PaletteItem CreatePaletteItem(Palette palette)
         {
-            var item = InjectionContainer.GetInstanceWith<PaletteItem, Palette>(palette);
+            var item = InjectionContainerHolder.GetInstanceWith<PaletteItem, Palette>(palette);
             return item;
         }
 
@@ -56,14 +56,14 @@ namespace WelroLio.Core.ItemObjectSupport
         public ImagePaletteItem CreateImagePaletteItem(Palette palette, System.Windows.Media.Imaging.BitmapImage paletteImage,
                                                        string imagePath)
         {
-            var item = InjectionContainer.GetInstanceWith<ImagePaletteItem, Palette, System.Windows.Media.Imaging.BitmapImage>(palette, paletteImage);
+            var item = InjectionContainerHolder.GetInstanceWith<ImagePaletteItem, Palette, System.Windows.Media.Imaging.BitmapImage>(palette, paletteImage);
             item.ImagePath = imagePath;
             return item;
         }
 
         public SimpleItem CreateSimpleItem(string name, SimpleItemTypes simpleItemType)
         {
-            var si = InjectionContainer.GetInstance<SimpleItem>();
+            var si = InjectionContainerHolder.GetInstance<SimpleItem>();
             si.Name = name;
             si.SimpleItemType = simpleItemType;
             return si;
@@ -73,7 +73,7 @@ namespace WelroLio.Core.ItemObjectSupport
 
         public DevicePaletteItem CreateDevicePaletteItem(Palette palette, IDeviceInfo deviceInfo)
         {
-            var item = InjectionContainer.GetInstanceWith<DevicePaletteItem, Palette, IDeviceInfo>(palette, deviceInfo);
+            var item = InjectionContainerHolder.GetInstanceWith<DevicePaletteItem, Palette, IDeviceInfo>(palette, deviceInfo);
             return item;
         }
 
@@ -83,7 +83,7 @@ namespace WelroLio.Core.ItemObjectSupport
         /// </summary>
         public DeviceContainerItem CreateDeviceContainerItem(Palette palette, IDeviceInfo deviceInfo)
         {
-            var container = InjectionContainer.GetInstanceWith<DeviceContainerItem, IDeviceInfo>(deviceInfo);
+            var container = InjectionContainerHolder.GetInstanceWith<DeviceContainerItem, IDeviceInfo>(deviceInfo);
 
             container.ContainerType = ContainerTypes.Device;
             var item = CreatePaletteItem(palette);

@@ -24,7 +24,7 @@ namespace WelroLio.Core.Relations
             _autoBridgeToProcessor = autoBridgeToProcessor;
             _paletteFactory = paletteFactory;
 
-            _historyColors = InjectionContainer.GetInstance<IUserVariationCollection>();
+            _historyColors = InjectionContainerHolder.GetInstance<IUserVariationCollection>();
         }
 
         protected override void ConfigureWorker()

@@ -57,7 +57,7 @@ namespace WelroLio.Core.StateTrackers
         {
             // Device and user lists come from the container as synchronized lists; the others are
             // plain lists created on first use.
-            get { return _devicePalettes ?? (_devicePalettes = InjectionContainer.GetInstance<SynchronizedPaletteList>()); }
+            get { return _devicePalettes ?? (_devicePalettes = InjectionContainerHolder.GetInstance<SynchronizedPaletteList>()); }
         }
 
         public PaletteList ResourcePalettes
@@ -67,7 +67,7 @@ namespace WelroLio.Core.StateTrackers
 
         public PaletteList UserPalettes
         {
-            get { return _userPalettes ?? (_userPalettes = InjectionContainer.GetInstance<SynchronizedPaletteList>()); }
+            get { return _userPalettes ?? (_userPalettes = InjectionContainerHolder.GetInstance<SynchronizedPaletteList>()); }
         }
 
         public Palette Palette

@@ -42,7 +42,7 @@ namespace WelroLio.Core.StateTrackers {
                 85.86, 86.01, 86.34, 86.49, 86.73, 86.97, 87.19
             };
 
-            var colorFactory = InjectionContainer.GetInstance<IColorFactory>();
+            var colorFactory = InjectionContainerHolder.GetInstance<IColorFactory>();
             // The third argument is the starting wavelength of the spectral array above.
             var color = colorFactory.CreateFromSpectral(ColorValueGenerated.No, spectral, 380);
             color.Name = "Design-Time Color Name";

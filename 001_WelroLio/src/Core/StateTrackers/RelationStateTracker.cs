@@ -44,13 +44,13 @@ namespace WelroLio.Core.StateTrackers
         {
             // The user variation worker is kept in a field because HasUserVariationsPalettes also
             // reads its history flag.
-            _userVariationRelationWorker = InjectionContainer.GetInstance<IUserVariationRelationWorker>();
-            IRelationBackgroundWorker workerBase = InjectionContainer.GetInstanceWith<IRelationBackgroundWorker, Dictionary<RelationModes, IRelationWorker>>(
+            _userVariationRelationWorker = InjectionContainerHolder.GetInstance<IUserVariationRelationWorker>();
+            IRelationBackgroundWorker workerBase = InjectionContainerHolder.GetInstanceWith<IRelationBackgroundWorker, Dictionary<RelationModes, IRelationWorker>>(
                 new Dictionary<RelationModes, IRelationWorker>()
                 {
-                    { RelationModes.Harmony, InjectionContainer.GetInstance<IHarmonyRelationWorker>() },
-                    { RelationModes.Variations, InjectionContainer.GetInstance<IVariationRelationWorker>() },
-                    { RelationModes.Similar, InjectionContainer.GetInstance<ISimilarRelationWorker>() },
+                    { RelationModes.Harmony, InjectionContainerHolder.GetInstance<IHarmonyRelationWorker>() },
+                    { RelationModes.Variations, InjectionContainerHolder.GetInstance<IVariationRelationWorker>() },
+                    { RelationModes.Similar, InjectionContainerHolder.GetInstance<ISimilarRelationWorker>() },
                     { RelationModes.UserVariations, _userVariationRelationWorker }
                 });
 

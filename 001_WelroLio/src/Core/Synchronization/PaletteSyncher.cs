@@ -27,7 +27,7 @@ namespace WelroLio.Core.Synchronization
             {
                 if (_importerExporter == null)
                 {
-                    _importerExporter = InjectionContainer.GetInstance<IFileImporterExporter>();
+                    _importerExporter = InjectionContainerHolder.GetInstance<IFileImporterExporter>();
                 }
                 return _importerExporter;
             }

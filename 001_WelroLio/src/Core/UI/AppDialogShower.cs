@@ -22,7 +22,7 @@ namespace WelroLio.Core.UI
         {
             // The dialog is resolved from the container with the importer supplied as its
             // constructor argument.
-            var dialog = InjectionContainer.GetInstanceWith<ImportProgressDialog, IItemImporter>(itemImporter);
+            var dialog = InjectionContainerHolder.GetInstanceWith<ImportProgressDialog, IItemImporter>(itemImporter);
             dialog.Owner = GetNewWindowOwner();
             return dialog.ShowDialog();
         }
@@ -38,7 +38,7 @@ namespace WelroLio.Core.UI
 
         public INewPaletteSettings ShowNewPaletteDialog(string containerFullPath, string rootContainerPath, bool allowEditingPaletteName, string defaultPaletteName)
         {
-            var model = InjectionContainer.GetInstance<NewPaletteModel>();
+            var model = InjectionContainerHolder.GetInstance<NewPaletteModel>();
             model.RootContainerPath = rootContainerPath;
             model.ContainerFullPath = containerFullPath;
             model.AllowEditingPaletteName = allowEditingPaletteName;
@@ -57,14 +57,14 @@ namespace WelroLio.Core.UI
 
         public void ShowExportPaletteDialog(IPaletteExportViewModel paletteExportViewModel)
         {
-            var dialog = InjectionContainer.GetInstanceWith<PaletteExportDialog, IPaletteExportViewModel>(paletteExportViewModel);
+            var dialog = InjectionContainerHolder.GetInstanceWith<PaletteExportDialog, IPaletteExportViewModel>(paletteExportViewModel);
             dialog.Owner = GetNewWindowOwner();
             dialog.ShowDialog();
         }
 
         public void ShowExportPaletteStyleGuideView(Palette palette)
         {
-            var view = InjectionContainer.GetInstance<IPaletteExportStyleGuideView>();
+            var view = InjectionContainerHolder.GetInstance<IPaletteExportStyleGuideView>();
             view.Owner = GetNewWindowOwner();
             var vm = (IPaletteExportStyleGuideViewModel)view.DataContext;
             vm.Palette = palette;

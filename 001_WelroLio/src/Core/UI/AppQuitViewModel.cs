@@ -24,7 +24,7 @@ namespace WelroLio.Core.UI
             _appQuitViewModelPlugin = appPluginLoader.LoadSingleOptionalPluginInstance<IAppQuitViewModelPlugin>();
             if (_appQuitViewModelPlugin == null)
             {   // Fallback to client code defined interface plugin if it exists.
-                _appQuitViewModelPlugin = InjectionContainer.TryGetInstance<IAppQuitViewModelPlugin>();
+                _appQuitViewModelPlugin = InjectionContainerHolder.TryGetInstance<IAppQuitViewModelPlugin>();
             }
         }
 

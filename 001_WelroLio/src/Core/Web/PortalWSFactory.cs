@@ -37,7 +37,7 @@ namespace WelroLio.Core.Web
 
                 var endPoint = new EndpointAddress(_optionsModel.PortalAddress);
                 var client = new BackendBackendPortClient(binding, endPoint);
-                _portalWsClient = InjectionContainer.GetInstanceWith<IPortalWSClient, BackendBackendPort>(client);
+                _portalWsClient = InjectionContainerHolder.GetInstanceWith<IPortalWSClient, BackendBackendPort>(client);
             }
             return _portalWsClient;
         }

@@ -19,11 +19,11 @@ namespace WelroLio.UI.Command
             // Each handler is resolved with the window as its constructor argument and adds its
             // bindings to that window while being built, so the returned instance is deliberately
             // discarded.
-            InjectionContainer.GetInstanceWith<PaletteCommandHandler, System.Windows.Window>(window);
-            InjectionContainer.GetInstanceWith<DeviceCommandHandler, System.Windows.Window>(window);
-            InjectionContainer.GetInstanceWith<ItemCommandHandler, System.Windows.Window>(window);
-            InjectionContainer.GetInstanceWith<FilterCommandHandler, System.Windows.Window>(window);
-            InjectionContainer.GetInstanceWith<UICommandHandler, System.Windows.Window>(window);
+            InjectionContainerHolder.GetInstanceWith<PaletteCommandHandler, System.Windows.Window>(window);
+            InjectionContainerHolder.GetInstanceWith<DeviceCommandHandler, System.Windows.Window>(window);
+            InjectionContainerHolder.GetInstanceWith<ItemCommandHandler, System.Windows.Window>(window);
+            InjectionContainerHolder.GetInstanceWith<FilterCommandHandler, System.Windows.Window>(window);
+            InjectionContainerHolder.GetInstanceWith<UICommandHandler, System.Windows.Window>(window);
         }
 
         /// <summary>
@@ -32,8 +32,8 @@ namespace WelroLio.UI.Command
         /// </summary>
         public void RegisterRelationCommands(System.Windows.Window window)
         {
-            InjectionContainer.GetInstanceWith<PaletteCommandHandler, System.Windows.Window>(window);
-            InjectionContainer.GetInstanceWith<ItemCommandHandler, System.Windows.Window>(window);
+            InjectionContainerHolder.GetInstanceWith<PaletteCommandHandler, System.Windows.Window>(window);
+            InjectionContainerHolder.GetInstanceWith<ItemCommandHandler, System.Windows.Window>(window);
         }
 
         /// <summary>
@@ -41,8 +41,8 @@ namespace WelroLio.UI.Command
         /// </summary>
         public void RegisterBrowseWindowCommands(System.Windows.Window window)
         {
-            InjectionContainer.GetInstanceWith<PaletteCommandHandler, System.Windows.Window>(window);
-            InjectionContainer.GetInstanceWith<ItemCommandHandler, System.Windows.Window>(window);
+            InjectionContainerHolder.GetInstanceWith<PaletteCommandHandler, System.Windows.Window>(window);
+            InjectionContainerHolder.GetInstanceWith<ItemCommandHandler, System.Windows.Window>(window);
         }
     }
 }

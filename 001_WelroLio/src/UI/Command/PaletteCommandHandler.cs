@@ -214,7 +214,7 @@ namespace WelroLio.UI.Command {
 
          // A new print session is created for each print, bound to the currently selected palette.
          var printSession =
-            InjectionContainer.GetInstanceWith<XRPrintSession, Palette>(_paletteStateTracker.Palette);
+            InjectionContainerHolder.GetInstanceWith<XRPrintSession, Palette>(_paletteStateTracker.Palette);
          var originalAppDir = Environment.CurrentDirectory;
 
          try {
@@ -299,7 +299,7 @@ namespace WelroLio.UI.Command {
 
          // The view model is disposed when this block ends, so its result flags are read inside
          // the using block.
-         using (var viewModel = InjectionContainer.GetInstanceWith<IEditColorViewModel, Palette>(palette)) {
+         using (var viewModel = InjectionContainerHolder.GetInstanceWith<IEditColorViewModel, Palette>(palette)) {
             viewModel.EditedColor = changedColor;
             _browsePaletteLauncher.HideBrowseWindowsAndExecute(() => _appDialogShower.ShowEditColorDialog(viewModel));
 
@@ -327,7 +327,7 @@ namespace WelroLio.UI.Command {
 
          var palette = _paletteStateTracker.Palette;
 
-         using (var viewModel = InjectionContainer.GetInstanceWith<IEditColorViewModel, Palette>(palette)) {
+         using (var viewModel = InjectionContainerHolder.GetInstanceWith<IEditColorViewModel, Palette>(palette)) {
             _browsePaletteLauncher.HideBrowseWindowsAndExecute(() => _appDialogShower.ShowEditColorDialog(viewModel));
 
             // ReSharper disable once AccessToDisposedClosure

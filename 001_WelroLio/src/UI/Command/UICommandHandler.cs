@@ -142,7 +142,7 @@ namespace WelroLio.UI.Command {
             _browsePaletteLauncher.HideBrowseWindowsAndExecute(() => {
                 // The activation view comes from the injection container, not from constructor
                 // injection.
-                var activateWindow = InjectionContainer.GetInstance<IActivationView>();
+                var activateWindow = InjectionContainerHolder.GetInstance<IActivationView>();
                 activateWindow.Owner = _targetWindow;
                 activateWindow.ShowDialog();
             });
@@ -154,7 +154,7 @@ namespace WelroLio.UI.Command {
         }
 
         private void ShowAboutDialog() {
-            AboutBoxDialog aboutBox = InjectionContainer.GetInstance<AboutBoxDialog>();
+            AboutBoxDialog aboutBox = InjectionContainerHolder.GetInstance<AboutBoxDialog>();
             aboutBox.Owner = _targetWindow;
             aboutBox.ShowDialog();
         }

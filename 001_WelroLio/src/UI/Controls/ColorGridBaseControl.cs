@@ -100,7 +100,7 @@ namespace WelroLio.UI.Controls
             BackgroundProperty.AddOwner(typeof(ColorGridBaseControl), new FrameworkPropertyMetadata(OnBackgroundChanged));
             // A single grayscale utility is resolved from the container and shared by all
             // instances.
-            _grayscaleColorUtility = InjectionContainer.GetInstance<IGrayscaleColorUtility>();
+            _grayscaleColorUtility = InjectionContainerHolder.GetInstance<IGrayscaleColorUtility>();
         }
 
         private static void OnBackgroundChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -109,14 +109,14 @@ namespace WelroLio.UI.Controls
             control.InvalidateVisual();
         }
 
-        protected ColorGridBaseControl() : this(InjectionContainer.GetInstance<IColorPainterSelector>(),
-            InjectionContainer.GetInstance<IColorGridLogic>(),
-            InjectionContainer.GetInstance<IColorGridSelectionLogic>(),
-            InjectionContainer.GetInstance<ISelectedDeltaEToleranceProvider>(),
-            InjectionContainer.GetInstance<IDeltaEDisplayPaletteChecker>(),
-            InjectionContainer.GetInstance<IColorGridKeyTracker>(),
-            InjectionContainer.GetInstance<IColorGridKeySelectionLogic>(),
-            InjectionContainer.GetInstance<ILibrary3DModel>())
+        protected ColorGridBaseControl() : this(InjectionContainerHolder.GetInstance<IColorPainterSelector>(),
+            InjectionContainerHolder.GetInstance<IColorGridLogic>(),
+            InjectionContainerHolder.GetInstance<IColorGridSelectionLogic>(),
+            InjectionContainerHolder.GetInstance<ISelectedDeltaEToleranceProvider>(),
+            InjectionContainerHolder.GetInstance<IDeltaEDisplayPaletteChecker>(),
+            InjectionContainerHolder.GetInstance<IColorGridKeyTracker>(),
+            InjectionContainerHolder.GetInstance<IColorGridKeySelectionLogic>(),
+            InjectionContainerHolder.GetInstance<ILibrary3DModel>())
         {
         }
 
@@ -1647,7 +1647,7 @@ namespace WelroLio.UI.Controls
                 // The context menu logic is created the first time it is needed, and is bound to
                 // this control and its selection logic.
                 return _colorContextMenuLogic ??
-                       (_colorContextMenuLogic = InjectionContainer.GetInstanceWith<IColorGridContextMenuLogic, UIElement, IColorGridSelectionLogic>(this,
+                       (_colorContextMenuLogic = InjectionContainerHolder.GetInstanceWith<IColorGridContextMenuLogic, UIElement, IColorGridSelectionLogic>(this,
                                                                                                                                                     _selectionLogic)
                        );
             }

@@ -21,7 +21,7 @@ namespace WelroLio.UI.Controls
         public IColorPainter ColorPainter
         {
             // Resolved from the container by concrete type and then cached.
-            get { return _colorPainter ?? (_colorPainter = (IColorPainter)InjectionContainer.GetInstance(GetTypeByStyle())); }
+            get { return _colorPainter ?? (_colorPainter = (IColorPainter)InjectionContainerHolder.GetInstance(GetTypeByStyle())); }
         }
 
         private Type GetTypeByStyle()

@@ -55,9 +55,9 @@ namespace WelroLio.UI.Controls
         public ItemGroupControl()
         {
             InitializeComponent();
-            _itemStateTracker = InjectionContainer.GetInstance<IItemStateTracker>();
+            _itemStateTracker = InjectionContainerHolder.GetInstance<IItemStateTracker>();
             DataContext = _itemStateTracker;
-            _processUtility = InjectionContainer.GetInstance<IProcessUtility>();
+            _processUtility = InjectionContainerHolder.GetInstance<IProcessUtility>();
             _treeViewControlHelper = new ControlHelper<TreeView>();
             _treeViewItemControlHelper = new ControlHelper<TreeViewItem>();
             _paletteNameListControlHelper = new ControlHelper<ItemNameControl>();

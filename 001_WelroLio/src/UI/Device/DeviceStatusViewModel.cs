@@ -79,7 +79,7 @@ namespace WelroLio.UI.Device
             Type controlType = _deviceControlSelector.GetSettingsControlType(ActiveDevice);
             // The type may be an interface such as IDeviceStatusSettingsView, which the container
             // maps to a concrete control. The instance must be a UIElement or the cast throws.
-            object control = InjectionContainer.GetInstance(controlType);
+            object control = InjectionContainerHolder.GetInstance(controlType);
             View.SetSettingsControl((UIElement) control);
         }
 

@@ -21,7 +21,7 @@ namespace WelroLio.UI.Dialogs
         public BrowsePaletteWindow()
         {
             InitializeComponent();
-            _windowDragManager = InjectionContainer.GetInstanceWith<IWindowDragManager, Window>(this);
+            _windowDragManager = InjectionContainerHolder.GetInstanceWith<IWindowDragManager, Window>(this);
             _booleanToVisibilityConverter = new BooleanToVisibilityConverter();
         }
 

@@ -27,7 +27,7 @@ namespace WelroLio.UI.Dialogs
 
 			DataContext = _imageViewerModel;
 
-			_windowDragManager = Core.Config.InjectionContainer.GetInstanceWith<IWindowDragManager, Window>(this);
+			_windowDragManager = Core.Config.InjectionContainerHolder.GetInstanceWith<IWindowDragManager, Window>(this);
 		}
 
 		/// <summary>

@@ -19,7 +19,7 @@ namespace WelroLio.UI.Dialogs
     {
       InitializeComponent();
       _optionsDialogModel = (IOptionsDialogModel)DataContext;
-      InjectionContainer.GetInstanceWith<DeltaECommandHandler, Window>(this);
+      InjectionContainerHolder.GetInstanceWith<DeltaECommandHandler, Window>(this);
     }
 
     private void Window_Closing(object sender, CancelEventArgs e)

@@ -11,7 +11,7 @@ namespace WelroLio.UI.Dialogs
         {
             // The named fileType argument matches the constructor parameter name; renaming that
             // parameter breaks this lookup.
-            return InjectionContainer.With("fileType").EqualTo(fileType).With(palette).GetInstance<PaletteExportViewModel>();
+            return InjectionContainerHolder.With("fileType").EqualTo(fileType).With(palette).GetInstance<PaletteExportViewModel>();
         }
     }
 }

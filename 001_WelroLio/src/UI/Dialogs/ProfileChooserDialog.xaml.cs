@@ -36,8 +36,8 @@ namespace WelroLio.UI.Dialogs
     public ProfileChooserDialog(bool isCmyk)
     {
       InitializeComponent();
-      _dialogShower = InjectionContainer.GetInstance<IDialogShower>();
-      _profileUtility = InjectionContainer.GetInstance<IProfileUtility>();
+      _dialogShower = InjectionContainerHolder.GetInstance<IDialogShower>();
+      _profileUtility = InjectionContainerHolder.GetInstance<IProfileUtility>();
       _isPrinterCmyk = isCmyk;
 
       ConstructProfileDir();

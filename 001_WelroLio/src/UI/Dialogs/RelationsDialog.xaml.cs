@@ -34,7 +34,7 @@ namespace WelroLio.UI.Dialogs
 
             // The tracker is created with this dialog as its IRelationsPanel, so it can ask which
             // relation mode is showing.
-            _relationStateTracker = InjectionContainer.GetInstanceWith<IRelationStateTracker, IRelationsPanel>(this);
+            _relationStateTracker = InjectionContainerHolder.GetInstanceWith<IRelationStateTracker, IRelationsPanel>(this);
 
             // Each list's DataContext is bound to one tracker property, so the lists update
             // whenever the tracker replaces a palette collection.
@@ -62,7 +62,7 @@ namespace WelroLio.UI.Dialogs
             // HasUserVariationsPalettes are then ignored.
             _relationStateTracker.PropertyChanged += RelationStateTrackerPropertyChanged;
 
-            _windowDragManager = InjectionContainer.GetInstanceWith<IWindowDragManager, Window>(this);
+            _windowDragManager = InjectionContainerHolder.GetInstanceWith<IWindowDragManager, Window>(this);
         }
 
         private void RelationStateTrackerPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

@@ -57,7 +57,7 @@ namespace WelroLio.UI.Dialogs
         {
             if (IsLogDebugEnabled) Log.Debug("SplashDialog: Starting loaded processing");
 
-            var displayInfoModel = InjectionContainer.GetInstance<IDisplayInfoModel>();
+            var displayInfoModel = InjectionContainerHolder.GetInstance<IDisplayInfoModel>();
             displayInfoModel.SetDpiUsingWpfVisual(this);
 
             if (IsLogDebugEnabled) Log.Debug("SplashDialog: Finding template elements");
@@ -98,7 +98,7 @@ namespace WelroLio.UI.Dialogs
                     _showingErrorMessage = true;
                     try
                     {
-                        IDialogShower dialogShower = InjectionContainer.GetInstance<IDialogShower>();
+                        IDialogShower dialogShower = InjectionContainerHolder.GetInstance<IDialogShower>();
                         dialogShower.ShowMessageDialog(this, Properties.Resources.SplashDialog_Error, errorMessage,
                                                        MessageBoxImage.Hand);
                     }

@@ -29,7 +29,7 @@ namespace WelroLio.UI.Dialogs
                 };
             // The command handler is created against this window, so the help-link commands can
             // run while it is open.
-            InjectionContainer.GetInstanceWith<UICommandHandler, Window>(ww);
+            InjectionContainerHolder.GetInstanceWith<UICommandHandler, Window>(ww);
             ww.ShowDialog();
         }
 
