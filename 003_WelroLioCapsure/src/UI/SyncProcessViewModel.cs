@@ -12,8 +12,10 @@ using WelroLio.Core.ImportExport;
 using WelroLio.Core.Models;
 using WelroLio.Core.StateTrackers;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Capsure.Properties;
 using WelroLio.UI.Command;
+using WelroLio.UI.Models;
 
 namespace WelroLio.Capsure.UI
 {

@@ -1,6 +1,7 @@
 using System;
 using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.Config;
+using WelroLio.Core.Utility;
 
 namespace WelroLio.Core.ColorObjects
 {
@@ -53,8 +54,8 @@ namespace WelroLio.Core.ColorObjects
 
 		public bool IsTristimulusIlluminant
 		{
-			// None counts as neither spectral nor tristimulus.
-			get { return IlluminantType != IlluminantTypes.None && !IsSpectralIlluminant; }
+			// NotSet counts as neither spectral nor tristimulus.
+			get { return IlluminantType != IlluminantTypes.NotSet && !IsSpectralIlluminant; }
 		}
 
 		#region IAttributeContainer Implementation

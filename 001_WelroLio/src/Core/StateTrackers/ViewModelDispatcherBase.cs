@@ -2,7 +2,9 @@ using System;
 using System.Windows;
 using log4net;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Core.Utility;
+using WelroLio.UI.Models;
 
 namespace WelroLio.Core.StateTrackers
 {
