@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+
+namespace WelroLio.Core.Utility
+{
+    /// <summary>
+    /// Collection helpers the code calls on lists, observable collections, arrays and the project's dictionaries.
+    /// </summary>
+    public static class CollectionExtensions
+    {
+        public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
+        {
+            foreach (var item in items)
+                collection.Add(item);
+        }
+
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            foreach (var item in items)
+                action(item);
+        }
+
+        /// <summary>
+        /// True when both are null, or both hold equal items in the same order.
+        /// </summary>
+        public static bool EqualsEnumerable<T>(this IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+                return first == null && second == null;
+            return first.SequenceEqual(second);
+        }
+
+        public static bool IsNullOrEmpty<T>(this IEnumerable<T> items)
+        {
+            return items == null || !items.Any();
+        }
+
+        public static IList<TOut> DowncastList<TOut, TIn>(this IList<TIn> list) where TIn : TOut
+        {
+            return list.Select(item => (TOut)item).ToList();
+        }
+
+        /// <summary>
+        /// The items as text in the current culture, separated by ", " (for display and log lines).
+        /// </summary>
+        public static string ToCsvList<T>(this IEnumerable<T> items)
+        {
+            return ToCsvList(items, CultureInfo.CurrentCulture);
+        }
+
+        public static string ToCsvListInvariantCulture<T>(this IEnumerable<T> items)
+        {
+            return ToCsvList(items, CultureInfo.InvariantCulture);
+        }
+
+        private static string ToCsvList<T>(IEnumerable<T> items, IFormatProvider formatProvider)
+        {
+            return string.Join(", ", items.Select(item => Convert.ToString(item, formatProvider)));
+        }
+    }
+}
