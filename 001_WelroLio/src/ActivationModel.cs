@@ -13,6 +13,7 @@ using WelroLio.Core.Utility;
 using WelroLio.Core.Web;
 using WelroLio.Properties;
 using WelroLio.UI.Models;
+using WelroLio.UI.Dialogs;
 
 namespace WelroLio
 {
@@ -21,7 +22,7 @@ namespace WelroLio
     /// ActivationMode throws from the members that switch on it.
     /// </summary>
     [InjectedSingleton]
-    public class ActivationModel : ViewModelBase, IActivationModel
+    public class ActivationModel : ViewModelBase, IActivationViewModel
     {
         const string MenuAcceleratorChar = "_";
         const string MenuDialogEllipsis = "...";

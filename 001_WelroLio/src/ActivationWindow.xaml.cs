@@ -15,7 +15,7 @@ namespace WelroLio
         /// The window holds the model and sets itself as the model's Owner so activation results
         /// appear over this dialog.
         /// </summary>
-        readonly IActivationModel _activationModel;
+        readonly IActivationViewModel _activationModel;
         Button _closeButton;
 
         public ActivationWindow()
@@ -27,7 +27,7 @@ namespace WelroLio
         /// Owner is set before binding so message dialogs raised during activation already have a
         /// parent.
         /// </summary>
-        public ActivationWindow(IActivationModel activationModel)
+        public ActivationWindow(IActivationViewModel activationModel)
             : this()
         {
             _activationModel = activationModel;

@@ -242,7 +242,7 @@ namespace WelroLio.UI
             }
 
             // License has been verified. Show activation window.
-            var activationModel = InjectionContainer.GetInstance<IActivationModel>();
+            var activationModel = InjectionContainer.GetInstance<IActivationViewModel>();
             var activationWindow = new ActivationWindow(activationModel)
                                        {WindowStartupLocation = WindowStartupLocation.CenterScreen, ShowInTaskbar = true};
 

@@ -43,8 +43,8 @@ namespace WelroLio.UI
 		public void SetStartupResolution()
 		{
 			// 1200 by 900 are device pixels converted to WPF units for the current display.
-			Width = _displayInfoModel.GetDeviceIndependentWidth(1200);
-			Height = _displayInfoModel.GetDeviceIndependentHeight(900);
+			Width = _displayInfoModel.CheckWidthForScreenBounds(_displayInfoModel.ConvertWidthToDIWidth(1200));
+			Height = _displayInfoModel.CheckHeightForScreenBounds(_displayInfoModel.ConvertHeightToDIHeight(900));
 		}
 
 		private void Window_Loaded(object sender, RoutedEventArgs e)
@@ -142,12 +142,8 @@ namespace WelroLio.UI
 		{
 			base.OnLocationChanged(e);
 
-			int x;
-			int y;
 			// Maps the window position and width to a point used to find which display it is on.
-			_displayInfoModel.GetDisplayCoords(Left, ActualWidth, Top, out x, out y);
-
-			_displayInfoModel.SetCurrentDisplayIndexFromCoords(x, y);
+			_displayInfoModel.SetCurrentDisplayIndexFromCoords(Left, Top, ActualWidth);
 		}
 
 		#region ISearchControlHost Members

@@ -1,6 +1,7 @@
 using System;
 using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.Config;
+using WelroLio.Core.Utility;
 
 namespace WelroLio.Core.ColorObjects
 {

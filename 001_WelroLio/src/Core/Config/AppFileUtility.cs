@@ -92,6 +92,11 @@ namespace WelroLio.Core.Config
             return _fileUtility.CombinePath(GetSpecialAppFolder(SpecialAppFolder.CompanyDataRootCommon), LicensingBaseFileName + ".lic", false);
         }
 
+        public string GetFileInSpecialAppFolder(SpecialAppFolder specialAppFolder, string fileName)
+        {
+            return _fileUtility.CombinePath(GetSpecialAppFolder(specialAppFolder), fileName, false);
+        }
+
         private string _cachedUpdatesFilePath;
         public string CachedUpdatesFilePath
         {

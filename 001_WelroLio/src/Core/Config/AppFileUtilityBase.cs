@@ -16,6 +16,12 @@ namespace WelroLio.Core.Config
         private const string ZenviraLive = "ZenviraLive";
         private const string ZenviraLiveCache = "ZenviraLiveCache";
         private const string ConflictPalettes = @"PlugIn Data\LibraryBackup";
+        private const string Backup = "Backup";
+        private const string Device = "Device";
+        private const string DropBox = "DropBox";
+        private const string AudioTags = "AudioTags";
+        private const string PresetBridgePalettes = @"Resources\Bridge Palettes";
+        private const string DefaultImages = @"Resources\Default Images";
 
         protected readonly IFileUtility _fileUtility;
 
@@ -79,6 +85,31 @@ namespace WelroLio.Core.Config
                     // The name holds a backslash, so the result is two levels below the user app
                     // folder.
                     return _fileUtility.CombinePath(GetSpecialAppFolder(SpecialAppFolder.AppDataRootUser, companyName, appTitle, ensureExists), ConflictPalettes, ensureExists);
+
+                case SpecialAppFolder.DevicePalettes:
+                    return _fileUtility.CombinePath(GetSpecialAppFolder(SpecialAppFolder.AppDataRootUser, companyName, appTitle, ensureExists), Device, ensureExists);
+
+                case SpecialAppFolder.FolderWatcherDropBox:
+                    return _fileUtility.CombinePath(GetSpecialAppFolder(SpecialAppFolder.AppDataRootUser, companyName, appTitle, ensureExists), DropBox, ensureExists);
+
+                case SpecialAppFolder.AudioTags:
+                    return _fileUtility.CombinePath(GetSpecialAppFolder(SpecialAppFolder.AppDataRootUser, companyName, appTitle, ensureExists), AudioTags, ensureExists);
+
+                // backup folders are never ensured
+                case SpecialAppFolder.BridgePalettesBackup:
+                    return _fileUtility.CombinePath(GetSpecialAppFolder(SpecialAppFolder.AppDataRootUser, companyName, appTitle, false), Bridge + Backup, false);
+
+                case SpecialAppFolder.UserPalettesBackup:
+                    return _fileUtility.CombinePath(GetSpecialAppFolder(SpecialAppFolder.AppDataRootUser, companyName, appTitle, false), User + Backup, false);
+
+                case SpecialAppFolder.DevicePalettesBackup:
+                    return _fileUtility.CombinePath(GetSpecialAppFolder(SpecialAppFolder.AppDataRootUser, companyName, appTitle, false), Device + Backup, false);
+
+                case SpecialAppFolder.PresetBridgePalettes:
+                    return _fileUtility.GetPathRelativeToApp(PresetBridgePalettes);
+
+                case SpecialAppFolder.DefaultImages:
+                    return _fileUtility.GetPathRelativeToApp(DefaultImages);
 
                 case SpecialAppFolder.SystemPalettes:
                     // Resolved relative to the application and not to any data folder, so

@@ -56,6 +56,8 @@ namespace WelroLio.Core.Config
         /// </summary>
         string GetLicenseFilePath();
 
+        string GetFileInSpecialAppFolder(SpecialAppFolder specialAppFolder, string fileName);
+
         /// <summary>
         /// File path where downloaded updates are cached.
         /// </summary>

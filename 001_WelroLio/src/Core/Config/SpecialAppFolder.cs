@@ -21,5 +21,15 @@ namespace WelroLio.Core.Config
         ZenviraLive,
         ZenviraLiveCache,
         ConflictPalettes,
+        BridgePalettesBackup,
+        UserPalettesBackup,
+        DevicePalettes,
+        DevicePalettesBackup,
+        DefaultImages,
+        PresetBridgePalettes,
+        FolderWatcherDropBox,
+        AudioTags,
+        // Files handed over at start-up go to the drop box the running instance watches.
+        ImportStartViewToSwatchbook = FolderWatcherDropBox,
     }
 }

@@ -6,6 +6,7 @@ namespace WelroLio.Core.ImportExport
   using Config;
 
   using Utility;
+  using WelroLio.Core.Config;
 
     /// <summary>
     /// Watches the illuminant folder and its subfolders for lighting files and forwards each event

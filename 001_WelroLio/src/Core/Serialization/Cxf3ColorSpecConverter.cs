@@ -5,6 +5,7 @@ using com.colorexchangeformat.v3;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.Config;
+using WelroLio.Core.Utility;
 using Illuminant = com.colorexchangeformat.v3.Illuminant;
 using ObserverTypes = WelroLio.Core.ColorObjects.ObserverTypes;
 

@@ -155,9 +155,8 @@ namespace WelroLio.UI.Command {
         }
 
         private void ShowAboutDialog() {
-            AboutBoxDialog aboutBox = InjectionContainer.GetInstance<AboutBoxDialog>();
-            aboutBox.Owner = _targetWindow;
-            aboutBox.ShowDialog();
+            // The about box (UI/Views) is shown through its view model, owned by the main window.
+            InjectionContainerHolder.GetInstance<IAppDialogShower>().ShowAboutDialog();
         }
 
         /// <summary>

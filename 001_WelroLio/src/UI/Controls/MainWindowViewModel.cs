@@ -9,13 +9,13 @@ namespace WelroLio.UI.Controls
     [InjectedSingleton]
     public class MainWindowViewModel : IMainWindowViewModel
     {
-        private readonly IActivationModel _activationModel;
+        private readonly IActivationViewModel _activationModel;
         private readonly IToolsMenuItemProvider _toolsMenuItemProvider;
 
         /// <summary>
         /// The tools plug-in is optional, so the provider may be null.
         /// </summary>
-        public MainWindowViewModel(IActivationModel activationModel, IAppPluginLoader appPluginLoader)
+        public MainWindowViewModel(IActivationViewModel activationModel, IAppPluginLoader appPluginLoader)
         {
             _activationModel = activationModel;
             _toolsMenuItemProvider = appPluginLoader.LoadSingleOptionalPluginInstance<IToolsMenuItemProvider>();

@@ -6,7 +6,7 @@ namespace WelroLio.UI.Dialogs
     /// <summary>
     /// State and actions behind the activation dialog.
     /// </summary>
-    public interface IActivationModel : INotifyPropertyChanged
+    public interface IActivationViewModel : INotifyPropertyChanged
     {
         Window Owner { get; set; }
         /// <summary>
