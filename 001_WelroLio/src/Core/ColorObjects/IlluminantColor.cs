@@ -54,8 +54,8 @@ namespace WelroLio.Core.ColorObjects
 
 		public bool IsTristimulusIlluminant
 		{
-			// None counts as neither spectral nor tristimulus.
-			get { return IlluminantType != IlluminantTypes.None && !IsSpectralIlluminant; }
+			// NotSet counts as neither spectral nor tristimulus.
+			get { return IlluminantType != IlluminantTypes.NotSet && !IsSpectralIlluminant; }
 		}
 
 		#region IAttributeContainer Implementation
@@ -69,7 +69,7 @@ namespace WelroLio.Core.ColorObjects
 
 		private string GenerateKey()
 		{
-			return InjectionContainer.GetInstance<IIlluminantColorKeyProvider>().GenerateKey(this);
+			return InjectionContainerHolder.GetInstance<IIlluminantColorKeyProvider>().GenerateKey(this);
 		}
 
 		/// <summary>
@@ -84,7 +84,7 @@ namespace WelroLio.Core.ColorObjects
 
 		private IAttributeDictionary GenerateAttributes()
 		{
-			return _attributes = InjectionContainer.GetInstance<IAttributeDictionary>();
+			return _attributes = InjectionContainerHolder.GetInstance<IAttributeDictionary>();
 		}
 
 		public bool HasAttributes

@@ -52,15 +52,12 @@ namespace WelroLio.Core.ColorObjects
             get { return BridgeToModes.PaletteSet; }
         }
 
-        ItemFileLocations INamedBridgeItem.FileLocation
-        {
-            get { return ItemFileLocations.NotSet; }
-        }
+        bool INamedBridgeItem.IsMissingOnLocalSystem { get; set; }
 
         /// <summary>
         /// A palette set has no backing file, so its file name and version are null.
         /// </summary>
-        string INamedBridgeItem.FileName
+        string INamedBridgeItem.FilePath
         {
             get { return null; }
         }

@@ -1,6 +1,7 @@
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
 using WelroLio.Core.ColorObjectSupport;
+using IColorValueProvider = WelroLio.Core.ColorObjectSupport.IColorValueProvider;
 using WelroLio.Core.Interop;
 using WelroLio.Core.Utility;
 using System;
