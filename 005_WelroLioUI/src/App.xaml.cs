@@ -250,7 +250,7 @@ namespace WelroLio.UI
             }
 
             // License has been verified. Show activation window.
-            var activationModel = InjectionContainerHolder.GetInstance<IActivationModel>();
+            var activationModel = InjectionContainerHolder.GetInstance<IActivationViewModel>();
             var activationWindow = new ActivationWindow(activationModel)
                                        {WindowStartupLocation = WindowStartupLocation.CenterScreen, ShowInTaskbar = true};
 
