@@ -76,6 +76,13 @@ namespace WelroLio.Core.Interop
             get { return _fileName; }
         }
 
+        string INamedBridgeItem.FilePath
+        {
+            get { return _fileName; }
+        }
+
+        bool INamedBridgeItem.IsMissingOnLocalSystem { get; set; }
+
         public string FileVersion
         {
             get { return _fileVersion; }
