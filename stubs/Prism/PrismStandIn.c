@@ -144,7 +144,7 @@ static XRUniString *string_from_wchar(const wchar_t *w)
     return str;
 }
 
-/* A new UTF-8 copy of a string object (for file paths); NULL for no string. */
+/* A new UTF-8 copy of a path string object, Windows separators turned into '/'; NULL for no string. */
 static char *string_to_utf8(const XRUniString *str)
 {
     if (!str || str->tag != TAG_STRING) return NULL;
@@ -158,6 +158,8 @@ static char *string_to_utf8(const XRUniString *str)
         else if (cp < 0x10000) { *p++ = 0xE0 | (cp >> 12); *p++ = 0x80 | ((cp >> 6) & 0x3F); *p++ = 0x80 | (cp & 0x3F); }
         else { *p++ = 0xF0 | (cp >> 18); *p++ = 0x80 | ((cp >> 12) & 0x3F); *p++ = 0x80 | ((cp >> 6) & 0x3F); *p++ = 0x80 | (cp & 0x3F); }
     }
+    for (p = out; *p; p++)
+        if (*p == '\\') *p = '/';
     return out;
 }
 
@@ -1499,7 +1501,13 @@ EXPORT void XRVarianceRelease(XRVariance *v)
 
 /* ---------------------------------------------------------------- image colour extraction */
 
-static char *dup_path(const char *p) { return p ? strdup(p) : NULL; }
+static char *dup_path(const char *p)
+{
+    char *copy = p ? strdup(p) : NULL, *c;
+    for (c = copy; c && *c; c++)
+        if (*c == '\\') *c = '/';
+    return copy;
+}
 EXPORT void XRSetMaximumColorCountForImageExtraction(int32_t max) { g_maxImageColors = max; }
 EXPORT void XRSetGenericGrayscaleProfileForImageExtraction(const char *p) { free(g_genericGrayProfile); g_genericGrayProfile = dup_path(p); }
 EXPORT void XRSetGenericRgbProfileForImageExtraction(const char *p) { free(g_genericRgbProfile); g_genericRgbProfile = dup_path(p); }
