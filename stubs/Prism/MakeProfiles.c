@@ -1,8 +1,8 @@
 /*
- * Stand-in for the generic ICC profiles the program ships beside itself (Resources/Profiles/Default_Lab.icc,
- * Default_RGB.icc, Default_Gray.icc, Default_CMYK.icc; ProfilePathUtility), which are not in the sources.
- * Written with Little CMS when the Prism stand-in is built: D50 Lab (v2), sRGB, gray with gamma 2.2, and a plain
- * CMYK press model (ink on white, K under gray component replacement) through sRGB.
+ * Stand-in for the generic CMYK profile the program ships beside itself (Resources/Profiles/Default_CMYK.icc,
+ * read through Prism by ResourceLabTransformer); the sources hold only a blank placeholder, as no free CMYK profile
+ * could be had. Written with Little CMS when the Prism stand-in is built: a plain press model (ink on white, K under
+ * gray component replacement) through sRGB, as a v2 output profile.
  * Usage: MakeProfiles <output folder>
  */
 #include <math.h>
@@ -88,11 +88,5 @@ int main(int argc, char **argv)
     cmsHPROFILE srgb = cmsCreate_sRGBProfile(), lab = cmsCreateLab4Profile(NULL);
     srgbToLab = cmsCreateTransform(srgb, TYPE_RGB_DBL, lab, TYPE_Lab_DBL, INTENT_RELATIVE_COLORIMETRIC, cmsFLAGS_NOCACHE);
     labToSrgb = cmsCreateTransform(lab, TYPE_Lab_DBL, srgb, TYPE_RGB_DBL, INTENT_RELATIVE_COLORIMETRIC, cmsFLAGS_NOCACHE);
-    cmsToneCurve *gamma = cmsBuildGamma(NULL, 2.2);
-    int ok = save(cmsCreateLab2Profile(NULL), argv[1], "Default_Lab.icc", "Generic Lab (D50)") &
-             save(cmsCreate_sRGBProfile(), argv[1], "Default_RGB.icc", "Generic RGB (sRGB)") &
-             save(cmsCreateGrayProfile(cmsD50_xyY(), gamma), argv[1], "Default_Gray.icc", "Generic Gray (gamma 2.2)") &
-             save(make_cmyk(), argv[1], "Default_CMYK.icc", "Generic CMYK");
-    cmsFreeToneCurve(gamma);
-    return ok ? 0 : 1;
+    return save(make_cmyk(), argv[1], "Default_CMYK.icc", "Generic CMYK") ? 0 : 1;
 }
