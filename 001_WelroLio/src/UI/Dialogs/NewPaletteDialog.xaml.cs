@@ -2,9 +2,10 @@ namespace WelroLio.UI.Dialogs
 {
 	using System.Windows;
 	using System.Windows.Controls;
-	using Core.Config;
-	using Core.StateTrackers;
+	using WelroLio.Core.Config;
+	using WelroLio.Core.StateTrackers;
 	using Properties;
+	using WelroLio.UI.Models;
 
 	public partial class NewPaletteDialog
 	{
