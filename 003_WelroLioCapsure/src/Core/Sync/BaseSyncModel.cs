@@ -4,7 +4,7 @@ using System.Reflection;
 using log4net;
 using WelroLio.Capsure.Core.Device;
 using WelroLio.Core.Config;
-using WelroLio.Core.StateTrackers;
+using WelroLio.Core;
 using WelroLio.Core.Utility;
 
 namespace WelroLio.Capsure.Core.Sync
