@@ -5,6 +5,7 @@ using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.Interop;
 using WelroLio.Core.Utility;
 using WelroLio.Properties;
+using Resources = WelroLio.Properties.Resources;
 
 namespace WelroLio.Core.Serialization
 {

@@ -5,11 +5,14 @@ using com.colorexchangeformat.v3;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.Config;
+using WelroLio.Core.Utility;
 using Illuminant = com.colorexchangeformat.v3.Illuminant;
 using ObserverTypes = WelroLio.Core.ColorObjects.ObserverTypes;
 
 namespace WelroLio.Core.Serialization
 {
+    using Device = com.colorexchangeformat.v3.Device;
+
     /// <summary>
     /// Holds no instance state. All helpers are static and work only on their arguments, so one
     /// shared instance serves every caller.

@@ -1,5 +1,6 @@
 using WelroLio.Core.Config;
 using WelroLio.Core.ColorObjects;
+using WelroLio.Core.ImportExport;
 
 namespace WelroLio.Core.Serialization
 {
