@@ -10,11 +10,13 @@ using WelroLio.Core.Config;
 using WelroLio.Core.Network;
 using WelroLio.Core.StateTrackers;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Core.Utility;
 using WelroLio.Core.Web;
 using WelroLio.UI.Command;
 using WelroLio.UI.Dialogs;
 using log4net;
+using WelroLio.Core;
 
 namespace WelroLio.Capsure.UI
 {
