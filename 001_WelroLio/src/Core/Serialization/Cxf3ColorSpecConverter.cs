@@ -11,6 +11,8 @@ using ObserverTypes = WelroLio.Core.ColorObjects.ObserverTypes;
 
 namespace WelroLio.Core.Serialization
 {
+    using Device = com.colorexchangeformat.v3.Device;
+
     /// <summary>
     /// Holds no instance state. All helpers are static and work only on their arguments, so one
     /// shared instance serves every caller.
