@@ -20,6 +20,14 @@ namespace WelroLio.Core.Config
         /// <summary>
         /// Activation could not be completed because an error occurred.
         /// </summary>
-        Error = 3
+        Error = 3,
+        /// <summary>
+        /// The registration server could not be reached.
+        /// </summary>
+        NetworkError = 4,
+        /// <summary>
+        /// The server answered, but the activation did not succeed.
+        /// </summary>
+        UnknownError = 5
     }
 }

@@ -7,7 +7,10 @@ using System.Runtime.InteropServices;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using WelroLio.Core.ColorObjects;
+using WelroLio.Core.Update;
 using WelroLio.Core.Utility;
+using WelroLio.UI.Controls;
+using WelroLio.UI.Dialogs;
 
 namespace WelroLio.Core.Config
 {
@@ -54,6 +57,32 @@ namespace WelroLio.Core.Config
          public static readonly AppLevelItem<string> MyZenviraUrl = new AppLevelItem<string>("MyZenviraUrl", "http://www.zenvira.com/pages/MYP_myZenvira/myzenvira.aspx", true);
          public static readonly AppLevelItem<string> MyZenviraITunesUrl = new AppLevelItem<string>("MyZenviraITunesUrl", "http://www.itunes.com/apps/myZENVIRA", true);
          public static readonly AppLevelItem<string> MyZenviraPlayUrl = new AppLevelItem<string>("MyZenviraPlayUrl", "http://play.google.com/store/apps/details?id=com.alralio.myzenvira", true);
+         public static readonly AppLevelItem<UpdateCheckModes> UpdateCheckMode = new AppLevelItem<UpdateCheckModes>("UpdateCheckMode", UpdateCheckModes.NotSet, false);
+         public static readonly AppLevelItem<bool> IsRegistrationAllowed = new AppLevelItem<bool>("IsRegistrationAllowed", true, true);
+         public static readonly AppLevelItem<bool> ShouldShowZenviraInfo = new AppLevelItem<bool>("ShouldShowZenviraInfo", true, true);
+         public static readonly AppLevelItem<ActivationLimits> AllowedActivationLimit = new AppLevelItem<ActivationLimits>("AllowedActivationLimit", ActivationLimits.SingleComputer, true);
+         public static readonly AppLevelItem<int> NumberOfComputersAllowedForLimitedActivation = new AppLevelItem<int>("NumberOfComputersAllowedForLimitedActivation", 2, true);
+         public static readonly AppLevelItem<bool> IsShowingColorCategoryAllowed = new AppLevelItem<bool>("IsShowingColorCategoryAllowed", true, true);
+         public static readonly AppLevelItem<bool> IsPrinterProfileAllowed = new AppLevelItem<bool>("IsPrinterProfileAllowed", true, true);
+         public static readonly AppLevelItem<bool> IsDisplayProfileAllowed = new AppLevelItem<bool>("IsDisplayProfileAllowed", true, true);
+         public static readonly AppLevelItem<bool> IsZenviraCrossBridgingAllowed = new AppLevelItem<bool>("IsZenviraCrossBridgingAllowed", true, true);
+         public static readonly AppLevelItem<bool> IsBridgingToProfilesAllowed = new AppLevelItem<bool>("IsBridgingToProfilesAllowed", true, true);
+         public static readonly AppLevelItem<bool> IsAutoBridgeToRequired = new AppLevelItem<bool>("IsAutoBridgeToRequired", false, true);
+         public static readonly AppLevelItem<bool> ShouldShowBridgePalettes = new AppLevelItem<bool>("ShouldShowBridgePalettes", true, true);
+         public static readonly AppLevelItem<bool> IsWelcomeScreenAllowed = new AppLevelItem<bool>("IsWelcomeScreenAllowed", true, true);
+         public static readonly AppLevelItem<bool> IsPortalLinkAllowed = new AppLevelItem<bool>("IsPortalLinkAllowed", true, true);
+         public static readonly AppLevelItem<bool> IsEditColorAllowed = new AppLevelItem<bool>("IsEditColorAllowed", true, true);
+         public static readonly AppLevelItem<bool> IsNewPaletteDialogShownDefault = new AppLevelItem<bool>("IsNewPaletteDialogShownDefault", false, true);
+         public static readonly AppLevelItem<bool> IsAppStartedWithDefaultImages = new AppLevelItem<bool>("IsAppStartedWithDefaultImages", false, true);
+         public static readonly AppLevelItem<HelpLinkSetTypes> HelpLinkSetType = new AppLevelItem<HelpLinkSetTypes>("HelpLinkSetType", HelpLinkSetTypes.Create, true);
+         public static readonly AppLevelItem<ColorPainterStyles> ColorDisplayStyle = new AppLevelItem<ColorPainterStyles>("ColorDisplayStyle", ColorPainterStyles.Standard, true);
+         public static readonly AppLevelItem<string> UserPalettesRootNodeName = new AppLevelItem<string>("UserPalettesRootNodeName", "User Palettes", true);
+         public static readonly AppLevelItem<string> SystemPalettesRootNodeName = new AppLevelItem<string>("SystemPalettesRootNodeName", "System Palettes", true);
+         public static readonly AppLevelItem<string> SystemPalettesHeader = new AppLevelItem<string>("SystemPalettesHeader", "System Palettes", true);
+         public static readonly AppLevelItem<string> SystemPaletteSetsHeader = new AppLevelItem<string>("SystemPaletteSetsHeader", "System Palette Sets", true);
+         public static readonly AppLevelItem<string> AllSystemPalettesGroupName = new AppLevelItem<string>("AllSystemPalettesGroupName", "All System Palettes", true);
+         public static readonly AppLevelItem<string> DefaultImagesNodeName = new AppLevelItem<string>("DefaultImagesNodeName", "Default Images", true);
+         public static readonly AppLevelItem<string> ColorDragInstructions = new AppLevelItem<string>("ColorDragInstructions", "Drag a colour from the image onto a palette.", true);
       }
 
       #endregion
@@ -134,6 +163,33 @@ namespace WelroLio.Core.Config
       public string MyZenviraUrl => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.MyZenviraUrl);
       public string MyZenviraITunesUrl => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.MyZenviraITunesUrl);
       public string MyZenviraPlayUrl => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.MyZenviraPlayUrl);
+      public UpdateCheckModes UpdateCheckMode => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.UpdateCheckMode);
+      public bool IsRegistrationAllowed => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.IsRegistrationAllowed);
+      public bool ShouldShowZenviraInfo => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.ShouldShowZenviraInfo);
+      public ActivationLimits AllowedActivationLimit => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.AllowedActivationLimit);
+      public int NumberOfComputersAllowedForLimitedActivation => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.NumberOfComputersAllowedForLimitedActivation);
+      public bool IsShowingColorCategoryAllowed => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.IsShowingColorCategoryAllowed);
+      public bool IsPrinterProfileAllowed => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.IsPrinterProfileAllowed);
+      public bool IsDisplayProfileAllowed => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.IsDisplayProfileAllowed);
+      public bool IsZenviraCrossBridgingAllowed => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.IsZenviraCrossBridgingAllowed);
+      public bool IsBridgingToProfilesAllowed => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.IsBridgingToProfilesAllowed);
+      public bool IsAutoBridgeToRequired => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.IsAutoBridgeToRequired);
+      public bool ShouldShowBridgePalettes => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.ShouldShowBridgePalettes);
+      public bool IsWelcomeScreenAllowed => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.IsWelcomeScreenAllowed);
+      public bool IsPortalLinkAllowed => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.IsPortalLinkAllowed);
+      public bool IsEditColorAllowed => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.IsEditColorAllowed);
+      public bool IsNewPaletteDialogShownDefault => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.IsNewPaletteDialogShownDefault);
+      public bool IsAppStartedWithDefaultImages => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.IsAppStartedWithDefaultImages);
+      public HelpLinkSetTypes HelpLinkSetType => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.HelpLinkSetType);
+      public ColorPainterStyles ColorDisplayStyle => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.ColorDisplayStyle);
+      public string UserPalettesRootNodeName => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.UserPalettesRootNodeName);
+      public string SystemPalettesRootNodeName => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.SystemPalettesRootNodeName);
+      public string SystemPalettesHeader => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.SystemPalettesHeader);
+      public string SystemPaletteSetsHeader => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.SystemPaletteSetsHeader);
+      public string AllSystemPalettesGroupName => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.AllSystemPalettesGroupName);
+      public string DefaultImagesNodeName => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.DefaultImagesNodeName);
+      public string ColorDragInstructions => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.ColorDragInstructions);
+      public string LicensingBaseFileName => AppLevelUrlAbbreviation;
 
       #endregion
    }

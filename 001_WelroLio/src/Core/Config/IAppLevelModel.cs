@@ -1,4 +1,7 @@
 using WelroLio.Core.ColorObjects;
+using WelroLio.Core.Update;
+using WelroLio.UI.Controls;
+using WelroLio.UI.Dialogs;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 
@@ -138,5 +141,32 @@ namespace WelroLio.Core.Config
         /// Store link for the My Zenvira Android app.
         /// </summary>
         string MyZenviraPlayUrl { get; }
+        UpdateCheckModes UpdateCheckMode { get; }
+        bool IsRegistrationAllowed { get; }
+        bool ShouldShowZenviraInfo { get; }
+        ActivationLimits AllowedActivationLimit { get; }
+        int NumberOfComputersAllowedForLimitedActivation { get; }
+        bool IsShowingColorCategoryAllowed { get; }
+        bool IsPrinterProfileAllowed { get; }
+        bool IsDisplayProfileAllowed { get; }
+        bool IsZenviraCrossBridgingAllowed { get; }
+        bool IsBridgingToProfilesAllowed { get; }
+        bool IsAutoBridgeToRequired { get; }
+        bool ShouldShowBridgePalettes { get; }
+        bool IsWelcomeScreenAllowed { get; }
+        bool IsPortalLinkAllowed { get; }
+        bool IsEditColorAllowed { get; }
+        bool IsNewPaletteDialogShownDefault { get; }
+        bool IsAppStartedWithDefaultImages { get; }
+        HelpLinkSetTypes HelpLinkSetType { get; }
+        ColorPainterStyles ColorDisplayStyle { get; }
+        string UserPalettesRootNodeName { get; }
+        string SystemPalettesRootNodeName { get; }
+        string SystemPalettesHeader { get; }
+        string SystemPaletteSetsHeader { get; }
+        string AllSystemPalettesGroupName { get; }
+        string DefaultImagesNodeName { get; }
+        string ColorDragInstructions { get; }
+        string LicensingBaseFileName { get; }
     }
 }

@@ -71,5 +71,29 @@ namespace WelroLio.Core.Config
         /// </summary>
         bool ShouldUseExternalSave { get; set; }
 
+        /// <summary>
+        /// Address of the portal web service (palette upload, search, update check).
+        /// </summary>
+        string PortalAddress { get; }
+
+        /// <summary>
+        /// Portal login remembered by the upload dialog; PortalCredentials.Empty when none.
+        /// </summary>
+        Web.PortalCredentials PortalCredentials { get; set; }
+
+        /// <summary>
+        /// Address the network connection check requests.
+        /// </summary>
+        string ConnectionCheckUrl { get; }
+
+        /// <summary>
+        /// The activation code (serial number) the user last entered.
+        /// </summary>
+        string UserActivationCode { get; set; }
+
+        bool CheckForUpdatesAtLaunch { get; set; }
+        bool RunAppDiscoveryOnStartup { get; set; }
+        bool LoadDefaultImageContainerAtStartup { get; set; }
+
     }
 }

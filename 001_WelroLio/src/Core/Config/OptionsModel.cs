@@ -1,4 +1,6 @@
+using WelroLio.Core.Network;
 using WelroLio.Core.Utility;
+using WelroLio.Core.Web;
 
 namespace WelroLio.Core.Config
 {
@@ -15,7 +17,7 @@ namespace WelroLio.Core.Config
             ILogger logger,
             IAppFileUtility appFileUtility,
             ICommonOptionsModel commonOptionsModel) :
-            base(fileUtility, delegateHelper, logger, appFileUtility.GetUserOptionsFilePath())
+            base(fileUtility, delegateHelper, logger, appFileUtility.GetUserOptionsFilePath(), typeof(PortalCredentials))
 	    {
 	        _commonOptionsModel = commonOptionsModel;
             // Load and save events from the common store are re-raised as this model's own events.
@@ -185,6 +187,46 @@ namespace WelroLio.Core.Config
             set { SetValue(Options.ShouldUseExternalSave, value); }
         }
 
+	    public string PortalAddress
+	    {
+	        get { return GetValue(Options.PortalAddress); }
+	    }
+
+	    public PortalCredentials PortalCredentials
+	    {
+	        get { return GetValue(Options.PortalCredentials); }
+	        set { SetValue(Options.PortalCredentials, value); }
+	    }
+
+	    public string ConnectionCheckUrl
+	    {
+	        get { return GetValue(Options.ConnectionCheckUrl); }
+	    }
+
+	    public string UserActivationCode
+	    {
+	        get { return GetValue(Options.UserActivationCode); }
+	        set { SetValue(Options.UserActivationCode, value); }
+	    }
+
+	    public bool CheckForUpdatesAtLaunch
+	    {
+	        get { return GetValue(Options.CheckForUpdatesAtLaunch); }
+	        set { SetValue(Options.CheckForUpdatesAtLaunch, value); }
+	    }
+
+	    public bool RunAppDiscoveryOnStartup
+	    {
+	        get { return GetValue(Options.RunAppDiscoveryOnStartup); }
+	        set { SetValue(Options.RunAppDiscoveryOnStartup, value); }
+	    }
+
+	    public bool LoadDefaultImageContainerAtStartup
+	    {
+	        get { return GetValue(Options.LoadDefaultImageContainerAtStartup); }
+	        set { SetValue(Options.LoadDefaultImageContainerAtStartup, value); }
+	    }
+
 	    #endregion // ColorGridViewOptionsModel props
 		
 	    /// <summary>
@@ -209,6 +251,41 @@ namespace WelroLio.Core.Config
 	            "https://registration.example/registrationwebservice.asmx",
 	            false,
                 true);
+	        public static readonly OptionItem<string> PortalAddress = new OptionItem<string>(
+	            "PortalAddress",
+	            "https://portal.example/backend/api",
+	            false,
+	            true);
+	        public static readonly OptionItem<PortalCredentials> PortalCredentials = new OptionItem<PortalCredentials>(
+	            "PortalCredentials",
+	            Web.PortalCredentials.Empty,
+	            false,
+	            false);
+	        public static readonly OptionItem<string> ConnectionCheckUrl = new OptionItem<string>(
+	            "ConnectionCheckUrl",
+	            NetworkConnVerifier.UrlToVerify,
+	            false,
+	            true);
+	        public static readonly OptionItem<string> UserActivationCode = new OptionItem<string>(
+	            "UserActivationCode",
+	            null,
+	            false,
+	            false);
+	        public static readonly OptionItem<bool> CheckForUpdatesAtLaunch = new OptionItem<bool>(
+	            "CheckForUpdatesAtLaunch",
+	            true,
+	            false,
+	            false);
+	        public static readonly OptionItem<bool> RunAppDiscoveryOnStartup = new OptionItem<bool>(
+	            "RunAppDiscoveryOnStartup",
+	            true,
+	            false,
+	            false);
+	        public static readonly OptionItem<bool> LoadDefaultImageContainerAtStartup = new OptionItem<bool>(
+	            "LoadDefaultImageContainerAtStartup",
+	            true,
+	            false,
+	            false);
 
             public static readonly OptionItem<bool> IsBridgeSplitColorVisible = new OptionItem<bool>(
                 "IsBridgeSplitColorVisible",

@@ -25,6 +25,7 @@ namespace WelroLio.Core.Network
         private readonly IProxyServerModel _proxyServerModel;
         private readonly IDelegateHelper _delegateHelper;
         private readonly ILogger _logger;
+        private readonly IOptionsModel _optionsModel;
         private bool _allowShowingSignInPrompt;
 
         public NetworkConnVerifier(INetworkFactory networkFactory,
@@ -32,8 +33,10 @@ namespace WelroLio.Core.Network
             ICredentialsDialogShower credentialsDialogShower,
             IProxyServerModel proxyServerModel,
             IDelegateHelper delegateHelper,
-            ILogger logger)
+            ILogger logger,
+            IOptionsModel optionsModel)
         {
+            _optionsModel = optionsModel;
             _networkFactory = networkFactory;
             _networkCredentialsModel = networkCredentialsModel;
             _credentialsDialogShower = credentialsDialogShower;
@@ -87,13 +90,14 @@ namespace WelroLio.Core.Network
 
         private void BeginVerification()
         {
-            _logger.InfoFormat("Starting network connection verification of [{0}] ...", UrlToVerify);
+            var urlToVerify = _optionsModel.ConnectionCheckUrl;
+            _logger.InfoFormat("Starting network connection verification of [{0}] ...", urlToVerify);
             VerificationStatus = VerificationStatuses.Verifying;
             // Proxy setup runs before the request is created, so the request picks up any default
             // proxy chosen from the auto-config script.
-            _proxyServerModel.CheckProxyConfigurationForUrl(UrlToVerify);
+            _proxyServerModel.CheckProxyConfigurationForUrl(urlToVerify);
 
-            IWebRequestWrapper webRequest = _networkFactory.CreateWebRequestWrapper(UrlToVerify);
+            IWebRequestWrapper webRequest = _networkFactory.CreateWebRequestWrapper(urlToVerify);
             webRequest.BeginGetResponse(EndVerification, webRequest);
         }
 

@@ -12,5 +12,11 @@ namespace WelroLio.Core.Web
 		string GetSiteWithoutProtocol(string url);
 		string GetRequestedFileNameWithoutExtension(string url);
 		string GetBaseUrl(string url);
+		string HelpMainUrl { get; }
+		string BuildHelpPageUrl(string page);
+		string PortalMainUrl { get; }
+		string DownloadUpdatesUrl { get; }
+		string RegistrationUrl { get; }
+		string GetDeviceBasedRegistrationUrl(string deviceId);
 	}
 }

@@ -15,11 +15,63 @@ namespace WelroLio.Core.Web
         public const string ZenviraLivePageUrl = "http://www.zenvira.com/live";
 
         private readonly ILogger _logger;
+        private readonly IOptionsModel _optionsModel;
+        private readonly IAppLevelModel _appLevelModel;
 
         // Constructor
-        public UrlLogic(ILogger logger)
+        public UrlLogic(ILogger logger, IOptionsModel optionsModel, IAppLevelModel appLevelModel)
         {
             _logger = logger;
+            _optionsModel = optionsModel;
+            _appLevelModel = appLevelModel;
+        }
+
+        /// <summary>
+        /// The edition's product page, where its help starts.
+        /// </summary>
+        public string HelpMainUrl
+        {
+            get { return _appLevelModel.PcmUrl; }
+        }
+
+        /// <summary>
+        /// A page under the help site; no page gives the help site itself.
+        /// </summary>
+        public string BuildHelpPageUrl(string page)
+        {
+            return string.IsNullOrEmpty(page) ? HelpMainUrl : HelpMainUrl.TrimEnd('/') + "/" + page.TrimStart('/');
+        }
+
+        /// <summary>
+        /// The portal's site: the server of the portal web service address in the options.
+        /// </summary>
+        public string PortalMainUrl
+        {
+            get { return GetBaseUrl(_optionsModel.PortalAddress); }
+        }
+
+        /// <summary>
+        /// New versions are downloaded from the edition's product page.
+        /// </summary>
+        public string DownloadUpdatesUrl
+        {
+            get { return _appLevelModel.PcmUrl; }
+        }
+
+        /// <summary>
+        /// The registration site: the server of the activation web service address in the options.
+        /// </summary>
+        public string RegistrationUrl
+        {
+            get { return GetBaseUrl(_optionsModel.ActivationUrl); }
+        }
+
+        /// <summary>
+        /// The registration site with the device's serial number, so the page registers that device.
+        /// </summary>
+        public string GetDeviceBasedRegistrationUrl(string deviceId)
+        {
+            return string.IsNullOrEmpty(deviceId) ? RegistrationUrl : RegistrationUrl + "/?serialNumber=" + Uri.EscapeDataString(deviceId);
         }
 
         public bool IsUrlSecure(string url)
