@@ -143,7 +143,7 @@ namespace WelroLio.UI.Command {
             _browsePaletteLauncher.HideBrowseWindowsAndExecute(() => {
                 // The activation view comes from the injection container, not from constructor
                 // injection.
-                var activateWindow = InjectionContainer.GetInstance<IActivationView>();
+                var activateWindow = InjectionContainerHolder.GetInstance<IActivationView>();
                 activateWindow.Owner = _targetWindow;
                 activateWindow.ShowDialog();
             });
