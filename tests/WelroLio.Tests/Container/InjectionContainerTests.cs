@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using WelroLio.Core.Config;
+using WelroLio.Core.Events;
+using WelroLio.Core.Utility;
+using Xunit;
+
+namespace WelroLio.Tests.Container
+{
+    /// <summary>
+    /// The container as the program builds it, with the types registered by the program's
+    /// convention one by one (the assembly scan cannot run under Mono).
+    /// </summary>
+    [Collection("InjectionContainerHolder")]
+    public class InjectionContainerTests
+    {
+        private static IInjectionContainer CreateContainer(params Type[] types)
+        {
+            var container = new InjectionContainer(new StructureMapContainerImplementation());
+            var logger = LogWrapper.CreateLogWrapper();
+            container.RegisterSingletonInstance(logger);
+            container.RegisterSingletonInstance<ILogger>(logger);
+            var convention = new InjectionViewConvention();
+            var typesToInstantiate = new List<Type>();
+            foreach (var type in types)
+            {
+                convention.ProcessType(type, container, typesToInstantiate);
+            }
+            return container;
+        }
+
+        [Fact]
+        public void ClassIsResolvedThroughItsInterfaceAndSingletonIsShared()
+        {
+            var container = CreateContainer(typeof(EventAggregatorWrapper), typeof(EventAggregatorImplementation));
+
+            var eventAggregator = InjectionContainerHolder.GetInstance<IEventAggregatorWrapper>();
+
+            Assert.IsType<EventAggregatorWrapper>(eventAggregator);
+            Assert.Same(eventAggregator, container.GetInstance<IEventAggregatorWrapper>());
+            Assert.Same(container.GetInstance<IEventAggregatorImplementation>(), container.GetInstance<IEventAggregatorImplementation>());
+        }
+
+        [Fact]
+        public void TypeWithoutSingletonAttributeIsNewOnEachResolve()
+        {
+            var container = CreateContainer(typeof(RetryCountKeeper<>), typeof(DelegateHelper));
+
+            var first = container.GetInstance<IRetryCountKeeper<string>>();
+            var second = container.GetInstance<IRetryCountKeeper<string>>();
+
+            Assert.IsType<RetryCountKeeper<string>>(first);
+            Assert.NotSame(first, second);
+        }
+
+        [Fact]
+        public void ConstructorArgumentIsGivenByItsType()
+        {
+            CreateContainer(typeof(EventAggregatorWrapper), typeof(EventAggregatorImplementation));
+            var givenImplementation = new EventAggregatorImplementation();
+            var received = new List<CultureConfiguredEventPayload>();
+            givenImplementation.Subscribe<CultureConfiguredEventPayload>(received.Add);
+
+            var eventAggregator = InjectionContainerHolder.GetInstanceWith<EventAggregatorWrapper, IEventAggregatorImplementation>(givenImplementation);
+            eventAggregator.Publish(new CultureConfiguredEventPayload());
+
+            Assert.Single(received);
+        }
+
+        [Fact]
+        public void PluginInterfaceIsFoundInPluginAssemblyAndResolved()
+        {
+            var container = CreateContainer(typeof(PluginLoader), typeof(FileUtility), typeof(DefaultPluginAssemblyProcessor));
+
+            var configurator = container.GetInstance<IPluginLoader>().LoadSinglePluginInstance<IResourceCultureConfigurator>(true);
+
+            Assert.Equal("WelroLio.Tests.Plugin.FixtureCultureConfigurator", configurator.GetType().FullName);
+            Assert.Equal("FixtureCulturePlugin.dll", Path.GetFileName(configurator.GetType().Assembly.Location));
+        }
+
+        [Fact]
+        public void ExistingObjectIsKeptWhenTheConventionRegistersItsInterface()
+        {
+            var container = CreateContainer(typeof(InjectionContainer), typeof(LogWrapper));
+
+            Assert.Same(container, container.GetInstance<IInjectionContainer>());
+            Assert.Same(container.GetInstance<ILogger>(), container.GetInstance<ILogWrapper>());
+        }
+    }
+}
