@@ -9,7 +9,7 @@ using Xunit;
 namespace WelroLio.Tests.Container
 {
     /// <summary>
-    /// The container as the program builds it, with the types registered by the program's
+    /// The container as App.OnStartup builds it, with the types registered by the program's
     /// convention one by one (the assembly scan cannot run under Mono).
     /// </summary>
     [Collection("InjectionContainerHolder")]
@@ -18,9 +18,8 @@ namespace WelroLio.Tests.Container
         private static IInjectionContainer CreateContainer(params Type[] types)
         {
             var container = new InjectionContainer(new StructureMapContainerImplementation());
-            var logger = LogWrapper.CreateLogWrapper();
-            container.RegisterSingletonInstance(logger);
-            container.RegisterSingletonInstance<ILogger>(logger);
+            container.RegisterSingletonInstance(LogWrapper.CreateLogWrapper());
+            container.RegisterType<ILogger, ILogWrapper>(false);
             var convention = new InjectionViewConvention();
             var typesToInstantiate = new List<Type>();
             foreach (var type in types)
