@@ -101,6 +101,10 @@ namespace WelroLio.Core.Config
         /// </summary>
         bool IsDeltaECustomizationAllowed { get; }
 
+        string AllSystemPalettesGroupName { get; }
+
+        bool IsZenviraCrossBridgingAllowed { get; }
+
         /// <summary>
         /// Get the activation product name.
         /// <para/>
