@@ -143,7 +143,7 @@ namespace WelroLio.UI.Command {
             _browsePaletteLauncher.HideBrowseWindowsAndExecute(() => {
                 // The activation view comes from the injection container, not from constructor
                 // injection.
-                var activateWindow = InjectionContainer.GetInstance<IActivationView>();
+                var activateWindow = InjectionContainerHolder.GetInstance<IActivationView>();
                 activateWindow.Owner = _targetWindow;
                 activateWindow.ShowDialog();
             });
@@ -155,9 +155,8 @@ namespace WelroLio.UI.Command {
         }
 
         private void ShowAboutDialog() {
-            AboutBoxDialog aboutBox = InjectionContainer.GetInstance<AboutBoxDialog>();
-            aboutBox.Owner = _targetWindow;
-            aboutBox.ShowDialog();
+            // The about box (UI/Views) is shown through its view model, owned by the main window.
+            InjectionContainerHolder.GetInstance<IAppDialogShower>().ShowAboutDialog();
         }
 
         /// <summary>
