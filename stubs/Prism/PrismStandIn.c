@@ -23,6 +23,7 @@
 #include <lcms2.h>
 #include <png.h>
 #include <jpeglib.h>
+#include <tiffio.h>
 #include "PrismTables.h"
 
 #define EXPORT __attribute__((visibility("default")))
@@ -1513,7 +1514,7 @@ EXPORT void XRSetGenericGrayscaleProfileForImageExtraction(const char *p) { free
 EXPORT void XRSetGenericRgbProfileForImageExtraction(const char *p) { free(g_genericRgbProfile); g_genericRgbProfile = dup_path(p); }
 EXPORT void XRSetGenericCmykProfileForImageExtraction(const char *p) { free(g_genericCmykProfile); g_genericCmykProfile = dup_path(p); }
 
-/* Decodes a PNG or JPEG file into 8-bit RGB. */
+/* Decodes a TIFF, PNG or JPEG file into 8-bit RGB. */
 static unsigned char *decode_image(const char *path, int *width, int *height)
 {
     FILE *f = fopen(path, "rb");
@@ -1522,7 +1523,28 @@ static unsigned char *decode_image(const char *path, int *width, int *height)
     size_t got = fread(sig, 1, 8, f);
     rewind(f);
     unsigned char *pixels = NULL;
-    if (got == 8 && png_sig_cmp(sig, 0, 8) == 0) {
+    if (got >= 4 && (memcmp(sig, "II*\0", 4) == 0 || memcmp(sig, "MM\0*", 4) == 0)) {
+        TIFFSetWarningHandler(NULL);
+        TIFF *tif = TIFFOpen(path, "r");
+        uint32_t w = 0, h = 0;
+        if (tif && TIFFGetField(tif, TIFFTAG_IMAGEWIDTH, &w) && TIFFGetField(tif, TIFFTAG_IMAGELENGTH, &h)) {
+            uint32_t *raster = _TIFFmalloc((tmsize_t)w * h * sizeof(uint32_t));
+            if (raster && TIFFReadRGBAImageOriented(tif, w, h, raster, ORIENTATION_TOPLEFT, 0)) {
+                pixels = malloc((size_t)w * h * 3);
+                for (size_t i = 0; i < (size_t)w * h; i++) {
+                    /* Composited on white, as the PNG path does. */
+                    double a = TIFFGetA(raster[i]) / 255.0;
+                    pixels[3 * i] = (unsigned char)(TIFFGetR(raster[i]) * a + 255 * (1 - a) + 0.5);
+                    pixels[3 * i + 1] = (unsigned char)(TIFFGetG(raster[i]) * a + 255 * (1 - a) + 0.5);
+                    pixels[3 * i + 2] = (unsigned char)(TIFFGetB(raster[i]) * a + 255 * (1 - a) + 0.5);
+                }
+                *width = w;
+                *height = h;
+            }
+            if (raster) _TIFFfree(raster);
+        }
+        if (tif) TIFFClose(tif);
+    } else if (got == 8 && png_sig_cmp(sig, 0, 8) == 0) {
         png_image image;
         memset(&image, 0, sizeof image);
         image.version = PNG_IMAGE_VERSION;

@@ -195,6 +195,12 @@ namespace WelroLio.Core.ColorObjects {
     }
 
     /// <summary>
+    /// Value contains an HTML colour string.
+    /// </summary>
+    public interface IColorValueHtml : IColorValueString {
+    }
+
+    /// <summary>
     /// Typed access to the common colour spaces. Check each Has property before reading its value.
     /// </summary>
     public interface IColorValueContainer {
