@@ -18,6 +18,8 @@ using WelroLio.UI.Core;
 using WelroLio.Core.Utility;
 using WelroLio.UI.Dialogs;
 
+[assembly: log4net.Config.XmlConfigurator(ConfigFile = "log4net.config", Watch = true)]
+
 namespace WelroLio.UI
 {
     /// <summary>
@@ -57,6 +59,12 @@ namespace WelroLio.UI
         /// </summary>
         protected override void OnStartup(StartupEventArgs eventsArgs)
         {
+            var injectionContainer = new InjectionContainer(new StructureMapContainerImplementation());
+            injectionContainer.RegisterSingletonInstance(LogWrapper.CreateLogWrapper());
+            injectionContainer.RegisterType<ILogger, ILogWrapper>(false);
+            injectionContainer.RegisterContainingAssembly();
+            injectionContainer.RegisterCallingAssembly();
+
             if (IsLogInfoEnabled)
             {
                 Log.Info("Starting application ...");
@@ -72,7 +80,7 @@ namespace WelroLio.UI
                 // Get command starup arguments and check if atleast one exist.
                 ProcessArgs(eventsArgs.Args);
 
-                var processUtility = InjectionContainer.GetInstance<IProcessUtility>();
+                var processUtility = InjectionContainerHolder.GetInstance<IProcessUtility>();
                 if (processUtility.IsAnotherInstanceRunning())
                 {
                     // This records that a different instance is already running, so this one exits
@@ -82,7 +90,7 @@ namespace WelroLio.UI
                     return;
                 }
 
-                var conflictingAppResolver = InjectionContainer.GetInstance<IConflictAppResolver>();
+                var conflictingAppResolver = InjectionContainerHolder.GetInstance<IConflictAppResolver>();
                 if (!conflictingAppResolver.AllowThisInstanceToStart())
                 {
                     if (IsLogInfoEnabled)
@@ -114,10 +122,10 @@ namespace WelroLio.UI
         /// </summary>
         private static void SetMainThreadCulture()
         {
-            var cultureUtility = InjectionContainer.GetInstance<ICultureUtility>();
+            var cultureUtility = InjectionContainerHolder.GetInstance<ICultureUtility>();
             cultureUtility.SetConfiguredCulture();
 
-            var pluginLoader = InjectionContainer.GetInstance<IPluginLoader>();
+            var pluginLoader = InjectionContainerHolder.GetInstance<IPluginLoader>();
             // The plugin is optional. When none is loaded, only the thread culture from
             // cultureUtility applies.
             var resourceCultureConfigurator = pluginLoader.LoadSinglePluginInstance<IResourceCultureConfigurator>(true);
@@ -155,7 +163,7 @@ namespace WelroLio.UI
                     Log.InfoFormat("Adding path {0} to import queue via startup args", path);
                 }
 
-                var appFileUtility = InjectionContainer.GetInstance<IAppFileUtility>();
+                var appFileUtility = InjectionContainerHolder.GetInstance<IAppFileUtility>();
                 var destinationFolder = appFileUtility.GetSpecialAppFolder(SpecialAppFolder.ImportStartViewToSwatchbook);
 
                 // Each argument is queued as-is, with no check that the path exists. Every path
@@ -172,7 +180,7 @@ namespace WelroLio.UI
         {
             if (IsLogInfoEnabled)
             {
-                var appLevelModel = InjectionContainer.GetInstance<IAppLevelModel>();
+                var appLevelModel = InjectionContainerHolder.GetInstance<IAppLevelModel>();
                 Log.InfoFormat("Starting application [{0}] ...", appLevelModel.ShortProductNameAndVersion);
             }
 
@@ -205,8 +213,8 @@ namespace WelroLio.UI
             var splashWindow = new SplashDialog();
             splashWindow.Closed += OnSplashClosed;
 
-            var illuminantFileHandler = InjectionContainer.GetInstance<IIlluminantFileHandler>();
-            var illuminantFolderWatcher = InjectionContainer.GetInstance<IIlluminantFolderWatcher>();
+            var illuminantFileHandler = InjectionContainerHolder.GetInstance<IIlluminantFileHandler>();
+            var illuminantFolderWatcher = InjectionContainerHolder.GetInstance<IIlluminantFolderWatcher>();
             // Start async import directly - the startup settings validation selects all starup import illuminant models
             // and it will contain all illuminants pushed to the startup folder.                                        
             illuminantFolderWatcher.StartProcessingIlluminantQueue();
@@ -217,7 +225,7 @@ namespace WelroLio.UI
                 Log.Info("Showing splash screen ...");
             }
 
-            var startupModel = InjectionContainer.GetInstance<IStartupLoadModel>();
+            var startupModel = InjectionContainerHolder.GetInstance<IStartupLoadModel>();
             splashWindow.ShowSplashDialog(startupModel);
 
             if (IsLogInfoEnabled)
@@ -228,13 +236,13 @@ namespace WelroLio.UI
 
         private static void InitPrism()
         {
-            var prismBootstapper = InjectionContainer.GetInstance<IPrismBootstapper>();
+            var prismBootstapper = InjectionContainerHolder.GetInstance<IPrismBootstapper>();
             prismBootstapper.InitializePrism();
         }
 
         private static bool CheckActivation()
         {
-            var activationLogic = InjectionContainer.GetInstance<IActivationLogic>();
+            var activationLogic = InjectionContainerHolder.GetInstance<IActivationLogic>();
             // License has been verified. Activattion has not been carried out.
             if (activationLogic.IsActivated)
             {
@@ -242,7 +250,7 @@ namespace WelroLio.UI
             }
 
             // License has been verified. Show activation window.
-            var activationModel = InjectionContainer.GetInstance<IActivationModel>();
+            var activationModel = InjectionContainerHolder.GetInstance<IActivationViewModel>();
             var activationWindow = new ActivationWindow(activationModel)
                                        {WindowStartupLocation = WindowStartupLocation.CenterScreen, ShowInTaskbar = true};
 
@@ -297,7 +305,7 @@ namespace WelroLio.UI
             _errorOccurred = true;
             try
             {
-                var appDialogShower = InjectionContainer.GetInstance<IAppDialogShower>();
+                var appDialogShower = InjectionContainerHolder.GetInstance<IAppDialogShower>();
                 if (Current != null)
                 {
                     if (IsLogErrorEnabled)
@@ -372,11 +380,11 @@ namespace WelroLio.UI
             {
                 _alreadySerializedData = true;
 
-                var startViewLauncher = InjectionContainer.GetInstance<IBrowsePaletteLauncher>();
+                var startViewLauncher = InjectionContainerHolder.GetInstance<IBrowsePaletteLauncher>();
                 startViewLauncher.HideBrowseWindowsAndExecute(delegate
                     {
                         var splashWindow = new SplashDialog();
-                        splashWindow.ShowSplashDialog(InjectionContainer.GetInstance<IShutdownLoadModel>());                        
+                        splashWindow.ShowSplashDialog(InjectionContainerHolder.GetInstance<IShutdownLoadModel>());                        
                     }, false);
             }
         }
@@ -391,7 +399,7 @@ namespace WelroLio.UI
         {
             // All async methods should have been completed, now wait for
             // derived application threads to die
-            var threadCounter = InjectionContainer.GetInstance<IThreadCounter>();
+            var threadCounter = InjectionContainerHolder.GetInstance<IThreadCounter>();
             // This loop blocks the UI thread until every counted worker thread has finished. If
             // the counter never reaches zero, the close never completes, because there is no
             // timeout.
@@ -448,7 +456,7 @@ namespace WelroLio.UI
         protected override void OnExit(ExitEventArgs e)
         {
             // Restart any conflicting instances that were stopped at startup
-            var conflictAppResolver = InjectionContainer.GetInstance<IConflictAppResolver>();
+            var conflictAppResolver = InjectionContainerHolder.GetInstance<IConflictAppResolver>();
             // This runs on every exit, including the early shutdowns for a second instance or a
             // conflict.
             conflictAppResolver.RestartPreviouslyKilledInstances();

@@ -33,35 +33,35 @@ namespace WelroLio.UI
 
 			InitializeComponent();
 
-			_windowDragManager = InjectionContainer.GetInstanceWith<IWindowDragManager, Window>(this);
+			_windowDragManager = InjectionContainerHolder.GetInstanceWith<IWindowDragManager, Window>(this);
 
-			_displayInfoModel = InjectionContainer.GetInstance<IDisplayInfoModel>();
+			_displayInfoModel = InjectionContainerHolder.GetInstance<IDisplayInfoModel>();
 
-			_fullScreenStateTracker = InjectionContainer.GetInstance<IFullScreenStateTracker>();
+			_fullScreenStateTracker = InjectionContainerHolder.GetInstance<IFullScreenStateTracker>();
 		}
 
 		public void SetStartupResolution()
 		{
 			// 1200 by 900 are device pixels converted to WPF units for the current display.
-			Width = _displayInfoModel.GetDeviceIndependentWidth(1200);
-			Height = _displayInfoModel.GetDeviceIndependentHeight(900);
+			Width = _displayInfoModel.CheckWidthForScreenBounds(_displayInfoModel.ConvertWidthToDIWidth(1200));
+			Height = _displayInfoModel.CheckHeightForScreenBounds(_displayInfoModel.ConvertHeightToDIHeight(900));
 		}
 
 		private void Window_Loaded(object sender, RoutedEventArgs e)
 		{
-			ICommandRegistrar commandRegistrar = InjectionContainer.GetInstance<ICommandRegistrar>();
+			ICommandRegistrar commandRegistrar = InjectionContainerHolder.GetInstance<ICommandRegistrar>();
 			// Commands are registered before the first item is selected and before the welcome
 			// command runs, as both go through them.
 			commandRegistrar.RegisterAllCommands(this);
 
 			SelectFirstItemCommand.Execute(null, this);
 
-			IImportFileFolderWatcher importFileFolderWatcher = InjectionContainer.GetInstance<IImportFileFolderWatcher>();
+			IImportFileFolderWatcher importFileFolderWatcher = InjectionContainerHolder.GetInstance<IImportFileFolderWatcher>();
 			// The import queue starts only once the window is loaded and its commands exist.
 			importFileFolderWatcher.StartProcessingImportQueue();
 
-			IOptionsModel optionsModel = InjectionContainer.GetInstance<IOptionsModel>();
-			IAppLevelModel appLevelModel = InjectionContainer.GetInstance<IAppLevelModel>();
+			IOptionsModel optionsModel = InjectionContainerHolder.GetInstance<IOptionsModel>();
+			IAppLevelModel appLevelModel = InjectionContainerHolder.GetInstance<IAppLevelModel>();
 
 			if (appLevelModel.IsWelcomeScreenAllowed && optionsModel.ShowWelcomeDialogOnStartup)
 			{
@@ -142,12 +142,8 @@ namespace WelroLio.UI
 		{
 			base.OnLocationChanged(e);
 
-			int x;
-			int y;
 			// Maps the window position and width to a point used to find which display it is on.
-			_displayInfoModel.GetDisplayCoords(Left, ActualWidth, Top, out x, out y);
-
-			_displayInfoModel.SetCurrentDisplayIndexFromCoords(x, y);
+			_displayInfoModel.SetCurrentDisplayIndexFromCoords(Left, Top, ActualWidth);
 		}
 
 		#region ISearchControlHost Members

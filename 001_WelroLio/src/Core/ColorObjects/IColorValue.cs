@@ -187,6 +187,7 @@ namespace WelroLio.Core.ColorObjects {
         bool Equals(ColorValueSpectral other);
     }
 
+
     /// <summary>
     /// Value contains a string.
     /// </summary>
