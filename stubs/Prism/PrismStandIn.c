@@ -565,6 +565,7 @@ static XRColor *convert(const XRColor *in, int space, const XRColorSpaceDef *def
     const XRIlluminant *il = def && def->illuminant ? def->illuminant : &d50;
     int observer = def ? def->observer : 0;
     memcpy(white, D50White, sizeof white);
+    if (in->count < 3 && in->space != CS_SPECTRAL) { SET(status, XR_ERROR); return NULL; }
     switch (in->space) {
     case CS_SPECTRAL:
         spectral_to_xyz(in->coords, in->count, in->start, in->step, il, observer, xyz, white);
@@ -575,7 +576,6 @@ static XRColor *convert(const XRColor *in, int space, const XRColorSpaceDef *def
     case CS_RGB: srgb_to_xyz(in->coords, white, xyz); break;
     default: SET(status, XR_UNSUPPORTED); return NULL;
     }
-    if (in->count < 3 && in->space != CS_SPECTRAL) { SET(status, XR_ERROR); return NULL; }
     switch (space) {
     case CS_XYZ: memcpy(out, xyz, sizeof out); break;
     case CS_LAB: xyz_to_lab(xyz, white, out); break;
