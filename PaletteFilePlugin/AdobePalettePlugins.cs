@@ -37,7 +37,7 @@ namespace WelroLio.PaletteFilePlugin
         public override IList<IPalette> ImportPaletteFile(string filePath, PaletteOrigins defaultPaletteOrigin, PaletteTypes defaultPaletteType,
             ColorLoadMode colorLoadMode = ColorLoadMode.SolidsAndTints)
         {
-            Palette palette = _paletteFactory.Create(_fileUtility.GetFileNameWithoutExtension(filePath), defaultPaletteType);
+            var palette = (Palette)_paletteFactory.Create(_fileUtility.GetFileNameWithoutExtension(filePath), defaultPaletteOrigin, defaultPaletteType);
             _adobeUtility.SetColorsFromAdobeFile(filePath, palette);
             return WithOrigin(new[] { palette }, defaultPaletteOrigin);
         }

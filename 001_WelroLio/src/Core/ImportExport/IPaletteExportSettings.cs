@@ -46,6 +46,7 @@ namespace WelroLio.Core.ImportExport
         /// </summary>
         bool AreAllRetainedColorSpacesExported { get; set; }
         IList<ColorSpaces> ColorSpacesToExport { get; }
+        IList<ColorSpaceIlluminantPair> ColorSpacesWithIlluminantToExport { get; }
         IList<ColorSpaces> ColorSpacesToSkip { get; }
         bool HasColorSpacesToSkip { get; }
         IList<FileCustomResourceTypes> CustomResourceTypesToExport { get; }

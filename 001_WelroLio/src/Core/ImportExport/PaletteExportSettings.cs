@@ -87,6 +87,8 @@ namespace WelroLio.Core.ImportExport
 
         public IList<ColorSpaces> ColorSpacesToExport { get; private set; } = new List<ColorSpaces>();
 
+        public IList<ColorSpaceIlluminantPair> ColorSpacesWithIlluminantToExport { get; private set; } = new List<ColorSpaceIlluminantPair>();
+
         public IList<ColorSpaces> ColorSpacesToSkip { get; private set; } = new List<ColorSpaces>();
 
         public bool HasColorSpacesToSkip
@@ -109,6 +111,7 @@ namespace WelroLio.Core.ImportExport
             var clone = (PaletteExportSettings)MemberwiseClone();
             clone._customResourceNamespacesToExport = new List<string>(CustomResourceNamespacesToExport);
             clone.ColorSpacesToExport = new List<ColorSpaces>(ColorSpacesToExport);
+            clone.ColorSpacesWithIlluminantToExport = new List<ColorSpaceIlluminantPair>(ColorSpacesWithIlluminantToExport);
             clone.ColorSpacesToSkip = new List<ColorSpaces>(ColorSpacesToSkip);
             clone.CustomResourceTypesToExport = new List<FileCustomResourceTypes>(CustomResourceTypesToExport);
             return clone;
