@@ -2,7 +2,8 @@
 // (native QuickPDFDLL0723.dll), which cannot be had. It offers only the members PdfUtility calls and hands
 // drawing and saving on to PDFsharp 6.2.4. Rendering a page to an image is a renderer's work: here it
 // gives a plain white image of the page's size. Co-ordinates are the library's: points, origin at the
-// bottom left of the page, "top" meaning the upper edge of what is drawn.
+// bottom left of the page; "top" is the upper edge of a box or image, and the baseline of the first line
+// of text.
 // The library's licence check stays in force: UnlockKey accepts no key and Unlocked() answers 0, so the
 // documents cannot be opened or made; only a test may set the stand-in unlocked (UnlockForTests).
 namespace QuickPDFDLL0723
@@ -306,7 +307,7 @@ namespace QuickPDFDLL0723
             var y = PageHeight() - top;
             foreach (var line in WrapText(width, text))
             {
-                graphics.DrawString(line, font, brush, new XRect(left, y, width, font.GetHeight()), XStringFormats.TopLeft);
+                graphics.DrawString(line, font, brush, left, y, XStringFormats.BaseLineLeft);
                 y += font.GetHeight();
             }
             return 1;
