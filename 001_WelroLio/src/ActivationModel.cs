@@ -200,7 +200,7 @@ namespace WelroLio
                             });
                     break;
                 case ActivationModes.UserEnteredCode:
-                    _networkConnVerifier.VerifyConnectionAndThen(BeginRegisterProduct);
+                    _networkConnVerifier.BeginVerifyConnection(BeginRegisterProduct);
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -217,7 +217,7 @@ namespace WelroLio
         /// storing the computer code, saving the entered code. suppressErrorStatus keeps only the
         /// first failure logged.
         /// </summary>
-        void EndRegisterProduct(bool wasSuccessful, string regEncryptedResponse)
+        void EndRegisterProduct(bool wasSuccessful, string regEncryptedResponse, RegistrationWebServiceModel.RegisterProductRequest registerProductRequest)
         {
             bool suppressErrorStatus = false;
             _activationResult = wasSuccessful;
