@@ -8,9 +8,12 @@ using WelroLio.Core.Config;
 using WelroLio.Core.Network;
 using WelroLio.Core.StateTrackers;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Core.Utility;
 using WelroLio.Core.Web;
 using WelroLio.Properties;
+using WelroLio.UI.Models;
+using WelroLio.UI.Dialogs;
 
 namespace WelroLio
 {
@@ -19,7 +22,7 @@ namespace WelroLio
     /// ActivationMode throws from the members that switch on it.
     /// </summary>
     [InjectedSingleton]
-    public class ActivationModel : ViewModelBase, IActivationModel
+    public class ActivationModel : ViewModelBase, IActivationViewModel
     {
         const string MenuAcceleratorChar = "_";
         const string MenuDialogEllipsis = "...";

@@ -12,6 +12,7 @@ using WelroLio.Core.ColorObjects;
 using WelroLio.Core.ItemObjects;
 using WelroLio.Core.StateTrackers;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.UI.Command;
 using WelroLio.UI.Dialogs;
 
@@ -310,7 +311,7 @@ namespace WelroLio.Core
 				return;
 			}
 
-			var imageViewerModel = InjectionContainer.GetInstanceWith<IImageViewerModel, ImagePaletteItem>(imagePaletteItem);
+			var imageViewerModel = InjectionContainerHolder.GetInstanceWith<IImageViewerModel, ImagePaletteItem>(imagePaletteItem);
 			Window browsePaletteWindow = new ImageViewerWindow(imageViewerModel)
 											   {
 												   Owner = GetNewWindowOwner()

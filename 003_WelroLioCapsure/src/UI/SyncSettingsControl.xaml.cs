@@ -5,6 +5,7 @@ using WelroLio.Core.Config;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 
 namespace WelroLio.Capsure.UI
 {
@@ -24,7 +25,7 @@ namespace WelroLio.Capsure.UI
 
             // The animation is bound to this control's Dispatcher so image updates can touch UI
             // elements.
-            _progressAnimation = InjectionContainer.GetInstanceWith<IProgressAnimation, Dispatcher>(Dispatcher);
+            _progressAnimation = InjectionContainerHolder.GetInstanceWith<IProgressAnimation, Dispatcher>(Dispatcher);
 
             RegisterListeners();
         }

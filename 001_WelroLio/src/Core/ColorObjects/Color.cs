@@ -133,6 +133,14 @@ namespace WelroLio.Core.ColorObjects
 
         public string Tags { get; set; }
 
+        [field: OptionalField]
+        public string ShortName { get; set; }
+
+        [field: OptionalField]
+        public string Category { get; set; }
+
+        public bool NameHasZenviraPrefix => Name.NameHasZenviraPrefix();
+
         /// <summary>
         /// Gets the color values.
         /// </summary>
@@ -527,6 +535,21 @@ namespace WelroLio.Core.ColorObjects
         object ICloneable.Clone()
         {
             return (this.Clone());
+        }
+
+        /// <summary>
+        /// Deep copy that keeps this color's ObjectId when retainId is true and takes a new one
+        /// otherwise.
+        /// </summary>
+        public Color Clone(bool retainId)
+        {
+            var newInstance = (Color)this.Clone();
+            if (!retainId)
+            {
+                newInstance.GenerateObjectId();
+            }
+
+            return newInstance;
         }
 
         /// <summary>

@@ -4,8 +4,10 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using WelroLio.Core.Config;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Properties;
+using WelroLio.UI.Models;
 
 namespace WelroLio.Core.StateTrackers
 {

@@ -7,20 +7,13 @@ using WelroLio.Core.Config;
 using WelroLio.Core.Relations;
 using WelroLio.Core.TaskProcessing;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.UI.Dialogs;
 using StructureMap;
+using WelroLio.UI.Models;
 
 namespace WelroLio.Core.StateTrackers
 {
-	public interface IRelationStateTracker : INotifyPropertyChanged, IDisposable
-    {
-        ObservableCollection<Palette> HarmonyPalettes { get; }
-        ObservableCollection<Palette> VariationsPalettes { get; }
-        ObservableCollection<Palette> UserVariationsPalettes { get; }
-        ObservableCollection<Palette> SimilarPalettes { get; }
-        bool HasUserVariationsPalettes { get; }
-    }
-
     /// <summary>
     /// Fills the four relation collections for the current color; results arrive from a background
     /// worker and are marshalled onto the dispatcher.
@@ -44,13 +37,13 @@ namespace WelroLio.Core.StateTrackers
         {
             // The user variation worker is kept in a field because HasUserVariationsPalettes also
             // reads its history flag.
-            _userVariationRelationWorker = InjectionContainer.GetInstance<IUserVariationRelationWorker>();
-            IRelationBackgroundWorker workerBase = InjectionContainer.GetInstanceWith<IRelationBackgroundWorker, Dictionary<RelationModes, IRelationWorker>>(
+            _userVariationRelationWorker = InjectionContainerHolder.GetInstance<IUserVariationRelationWorker>();
+            IRelationBackgroundWorker workerBase = InjectionContainerHolder.GetInstanceWith<IRelationBackgroundWorker, Dictionary<RelationModes, IRelationWorker>>(
                 new Dictionary<RelationModes, IRelationWorker>()
                 {
-                    { RelationModes.Harmony, InjectionContainer.GetInstance<IHarmonyRelationWorker>() },
-                    { RelationModes.Variations, InjectionContainer.GetInstance<IVariationRelationWorker>() },
-                    { RelationModes.Similar, InjectionContainer.GetInstance<ISimilarRelationWorker>() },
+                    { RelationModes.Harmony, InjectionContainerHolder.GetInstance<IHarmonyRelationWorker>() },
+                    { RelationModes.Variations, InjectionContainerHolder.GetInstance<IVariationRelationWorker>() },
+                    { RelationModes.Similar, InjectionContainerHolder.GetInstance<ISimilarRelationWorker>() },
                     { RelationModes.UserVariations, _userVariationRelationWorker }
                 });
 

@@ -5,15 +5,10 @@ using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
 using WelroLio.Properties;
+using WelroLio.UI.Models;
 
 namespace WelroLio.Core.StateTrackers
 {
-    public interface ISimulationStateTracker : INotifyPropertyChanged
-    {
-        Palette SimulationPalette { get; }
-        string SimulationPaletteTitle { get; }
-    }
-
     /// <summary>
     /// Builds one palette holding the selected color cloned once per illuminant, each fixed to that
     /// light source.

@@ -2,6 +2,7 @@ using System.Windows.Input;
 using WelroLio.Core.Config;
 using WelroLio.Core.Models;
 using WelroLio.UI.Command;
+using WelroLio.UI.Core;
 
 namespace WelroLio.Core.UI
 {
@@ -24,7 +25,7 @@ namespace WelroLio.Core.UI
             _appQuitViewModelPlugin = appPluginLoader.LoadSingleOptionalPluginInstance<IAppQuitViewModelPlugin>();
             if (_appQuitViewModelPlugin == null)
             {   // Fallback to client code defined interface plugin if it exists.
-                _appQuitViewModelPlugin = InjectionContainer.TryGetInstance<IAppQuitViewModelPlugin>();
+                _appQuitViewModelPlugin = InjectionContainerHolder.TryGetInstance<IAppQuitViewModelPlugin>();
             }
         }
 

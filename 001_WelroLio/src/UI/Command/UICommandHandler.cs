@@ -7,6 +7,7 @@ using WelroLio.Core.Utility;
 using WelroLio.Core.Web;
 using WelroLio.UI.Dialogs;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 
 namespace WelroLio.UI.Command {
     /// <summary>
@@ -142,7 +143,7 @@ namespace WelroLio.UI.Command {
             _browsePaletteLauncher.HideBrowseWindowsAndExecute(() => {
                 // The activation view comes from the injection container, not from constructor
                 // injection.
-                var activateWindow = InjectionContainer.GetInstance<IActivationView>();
+                var activateWindow = InjectionContainerHolder.GetInstance<IActivationView>();
                 activateWindow.Owner = _targetWindow;
                 activateWindow.ShowDialog();
             });
@@ -154,9 +155,8 @@ namespace WelroLio.UI.Command {
         }
 
         private void ShowAboutDialog() {
-            AboutBoxDialog aboutBox = InjectionContainer.GetInstance<AboutBoxDialog>();
-            aboutBox.Owner = _targetWindow;
-            aboutBox.ShowDialog();
+            // The about box (UI/Views) is shown through its view model, owned by the main window.
+            InjectionContainerHolder.GetInstance<IAppDialogShower>().ShowAboutDialog();
         }
 
         /// <summary>

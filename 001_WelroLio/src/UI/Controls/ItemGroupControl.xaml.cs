@@ -10,14 +10,15 @@ namespace WelroLio.UI.Controls
     using System.Windows.Media;
     using System.Windows.Threading;
     using Command;
-    using Core.ColorObjects;
-    using Core.Config;
-    using Core.ItemObjects;
-    using Core.StateTrackers;
-    using Core.UI;
-    using Core.Utility;
+    using WelroLio.Core.ColorObjects;
+    using WelroLio.Core.Config;
+    using WelroLio.Core.ItemObjects;
+    using WelroLio.Core.StateTrackers;
+    using WelroLio.Core.UI;
+    using WelroLio.UI.Core;
+    using WelroLio.Core.Utility;
     using DnD;
-    using Color = Core.ColorObjects.Color;
+    using Color = WelroLio.Core.ColorObjects.Color;
 
     /// <summary>
     /// Interaction logic for ItemGroupControl.xaml
@@ -55,9 +56,9 @@ namespace WelroLio.UI.Controls
         public ItemGroupControl()
         {
             InitializeComponent();
-            _itemStateTracker = InjectionContainer.GetInstance<IItemStateTracker>();
+            _itemStateTracker = InjectionContainerHolder.GetInstance<IItemStateTracker>();
             DataContext = _itemStateTracker;
-            _processUtility = InjectionContainer.GetInstance<IProcessUtility>();
+            _processUtility = InjectionContainerHolder.GetInstance<IProcessUtility>();
             _treeViewControlHelper = new ControlHelper<TreeView>();
             _treeViewItemControlHelper = new ControlHelper<TreeViewItem>();
             _paletteNameListControlHelper = new ControlHelper<ItemNameControl>();

@@ -1,8 +1,8 @@
 namespace WelroLio.UI.Dialogs
 {
-    using Core.ColorObjects;
-    using Core.Config;
-    using Core.ImportExport;
+    using WelroLio.Core.ColorObjects;
+    using WelroLio.Core.Config;
+    using WelroLio.Core.ImportExport;
 
     [InjectedSingleton]
     public class PaletteExportViewModelFactory : IPaletteExportViewModelFactory
@@ -11,7 +11,7 @@ namespace WelroLio.UI.Dialogs
         {
             // The named fileType argument matches the constructor parameter name; renaming that
             // parameter breaks this lookup.
-            return InjectionContainer.With("fileType").EqualTo(fileType).With(palette).GetInstance<PaletteExportViewModel>();
+            return InjectionContainerHolder.With("fileType").EqualTo(fileType).With(palette).GetInstance<PaletteExportViewModel>();
         }
     }
 }

@@ -6,6 +6,7 @@ using WelroLio.Core;
 using WelroLio.Core.Config;
 using WelroLio.Core.TaskProcessing;
 using WelroLio.Core.UI;
+using WelroLio.UI.Core;
 using WelroLio.Core.Utility;
 
 namespace WelroLio.UI.Dialogs
@@ -57,7 +58,7 @@ namespace WelroLio.UI.Dialogs
         {
             if (IsLogDebugEnabled) Log.Debug("SplashDialog: Starting loaded processing");
 
-            var displayInfoModel = InjectionContainer.GetInstance<IDisplayInfoModel>();
+            var displayInfoModel = InjectionContainerHolder.GetInstance<IDisplayInfoModel>();
             displayInfoModel.SetDpiUsingWpfVisual(this);
 
             if (IsLogDebugEnabled) Log.Debug("SplashDialog: Finding template elements");
@@ -98,7 +99,7 @@ namespace WelroLio.UI.Dialogs
                     _showingErrorMessage = true;
                     try
                     {
-                        IDialogShower dialogShower = InjectionContainer.GetInstance<IDialogShower>();
+                        IDialogShower dialogShower = InjectionContainerHolder.GetInstance<IDialogShower>();
                         dialogShower.ShowMessageDialog(this, Properties.Resources.SplashDialog_Error, errorMessage,
                                                        MessageBoxImage.Hand);
                     }
