@@ -273,10 +273,10 @@ namespace WelroLio.Core.Models
 				palette.ExpirationDate = ConvertToExpirationDate(expiration);
 				expired = IsPaletteExpired(palette);
 				// An expired palette becomes Expired. A palette that was Expired and no longer is
-				// becomes Valid. Otherwise it takes the parent's status.
+				// becomes Normal. Otherwise it takes the parent's status.
 				palette.Status = expired
 				                 ? PaletteStatus.Expired
-				                 : palette.Status == PaletteStatus.Expired ? PaletteStatus.Valid : defaultPaletteStatus;
+				                 : palette.Status == PaletteStatus.Expired ? PaletteStatus.Normal : defaultPaletteStatus;
 
 				statusChanged = originalPaletteStatus != palette.Status;
 				expirationChanged = originalPaletteExpiration != expiration && !palette.IsMasterStandard;
