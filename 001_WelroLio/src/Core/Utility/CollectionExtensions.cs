@@ -37,6 +37,14 @@ namespace WelroLio.Core.Utility
             return items == null || !items.Any();
         }
 
+        /// <summary>
+        /// The items from index first to index last, both included.
+        /// </summary>
+        public static IList<T> GetItemsAtRange<T>(this IList<T> list, int first, int last)
+        {
+            return list.Skip(first).Take(last - first + 1).ToList();
+        }
+
         public static IList<TOut> DowncastList<TOut, TIn>(this IList<TIn> list) where TIn : TOut
         {
             return list.Select(item => (TOut)item).ToList();
