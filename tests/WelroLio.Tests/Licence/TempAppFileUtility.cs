@@ -27,6 +27,8 @@ namespace WelroLio.Tests.Licence
             return folder;
         }
 
+        public string GetFileInSpecialAppFolder(SpecialAppFolder specialAppFolder, string fileName) => Path.Combine(GetSpecialAppFolder(specialAppFolder), fileName);
+
         public string SystemPalettesFolderPath { get; set; }
         public string BridgePalettesFolderPath { get; set; }
         public string DownloadedPalettesFolderPath { get; set; }

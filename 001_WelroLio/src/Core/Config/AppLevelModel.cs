@@ -46,8 +46,6 @@ namespace WelroLio.Core.Config
          public static readonly AppLevelItem<bool> IsZenviraLiveLoginAllowed = new AppLevelItem<bool>("IsZenviraLiveLoginAllowed", true, true);
          public static readonly AppLevelItem<bool> AreAllZenviraLiveStandardsAllowed = new AppLevelItem<bool>("AreAllZenviraLiveStandardsAllowed", true, true);
          public static readonly AppLevelItem<bool> IsDeltaECustomizationAllowed = new AppLevelItem<bool>("IsDeltaECustomizationAllowed", true, true);
-         public static readonly AppLevelItem<string> AllSystemPalettesGroupName = new AppLevelItem<string>("AllSystemPalettesGroupName", "All Palettes", true);
-         public static readonly AppLevelItem<bool> IsZenviraCrossBridgingAllowed = new AppLevelItem<bool>("IsZenviraCrossBridgingAllowed", false, true);
          public static readonly AppLevelItem<DeltaECalculations> DefaultDeltaECalculation = new AppLevelItem<DeltaECalculations>("DefaultDeltaECalculation", DeltaECalculations.LabCH, true);
          public static readonly AppLevelItem<double> DefaultDeltaEDisplayGamutThreshold = new AppLevelItem<double>("DefaultDeltaEDisplayGamutThreshold", DefaultDeltaEThresholdNormalUser, true);
          public static readonly AppLevelItem<double> DefaultDeltaEBridgeGamutThreshold = new AppLevelItem<double>("DefaultDeltaEBridgeGamutThreshold", DefaultDeltaEThresholdNormalUser, true);
@@ -153,8 +151,6 @@ namespace WelroLio.Core.Config
       public bool IsZenviraLiveLoginAllowed => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.IsZenviraLiveLoginAllowed);
       public bool AreAllZenviraLiveStandardsAllowed => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.AreAllZenviraLiveStandardsAllowed);
       public bool IsDeltaECustomizationAllowed => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.IsDeltaECustomizationAllowed);
-      public string AllSystemPalettesGroupName => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.AllSystemPalettesGroupName);
-      public bool IsZenviraCrossBridgingAllowed => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.IsZenviraCrossBridgingAllowed);
       public DeltaECalculations DefaultDeltaECalculation => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.DefaultDeltaECalculation);
       public double DefaultDeltaEDisplayGamutThreshold => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.DefaultDeltaEDisplayGamutThreshold);
       public double DefaultDeltaEBridgeGamutThreshold => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.DefaultDeltaEBridgeGamutThreshold);

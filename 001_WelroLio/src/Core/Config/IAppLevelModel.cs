@@ -104,10 +104,6 @@ namespace WelroLio.Core.Config
         /// </summary>
         bool IsDeltaECustomizationAllowed { get; }
 
-        string AllSystemPalettesGroupName { get; }
-
-        bool IsZenviraCrossBridgingAllowed { get; }
-
         /// <summary>
         /// Get the activation product name.
         /// <para/>
