@@ -48,7 +48,7 @@ namespace WelroLio.Core.ColorObjectSupport
             // the same palette object.
             lock (palette)
             {
-                _paletteColorDataLoader.CheckColorsAreLoaded(palette);
+                _paletteColorDataLoader.CheckColorsAreLoaded(palette, null);
                 _paletteColorDataLoader.CheckColorDataIsLoaded(palette);
                 paletteToSave = palette;
                 // A palette that already has a file is saved through a clone, so changes made

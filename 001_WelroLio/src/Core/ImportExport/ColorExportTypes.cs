@@ -9,6 +9,8 @@ namespace WelroLio.Core.ImportExport
         Original,
         Bridge,
         Bridged = Bridge,
+        VisibleValues = Original,
+        BridgeValues = Bridge,
         Both,
     }
 }
