@@ -31,7 +31,7 @@ namespace WelroLio.Core.Device {
          var firstDevice = _deviceCenter.Devices.First();
 
          // The command list arrives asynchronously in the callback below.
-         _deviceCenter.SendGetSupportedCommandsCommand(firstDevice, OnGetSupportedCommandsComplete, CommandCompletedDelegateTypes.ActionWithResponse);
+         _deviceCenter.SendGetSupportedCommandsCommand(firstDevice, (Action<IXRDeviceCommandResponseWrapper>)OnGetSupportedCommandsComplete, CommandCompletedDelegateTypes.ActionWithResponse);
       }
 
 
