@@ -384,7 +384,7 @@ namespace WelroLio.Capsure.UI
         /// </summary>
         private void BeginSync()
         {
-            _appQuitRequestTracker.SuspendQuit();
+            _appQuitRequestTracker.SuspendQuit(nameof(SyncProcessViewModel));
             CloseOpenDialogs();
             _syncModel.BeginFullSync(OnSyncCompleted);
         }
@@ -399,7 +399,7 @@ namespace WelroLio.Capsure.UI
                 _syncOptionsModel.SaveLastSuccessfulSyncDateTime(_syncModel.LastSyncDeviceId, DateTime.Now);
             }
 
-            _appQuitRequestTracker.ResumeQuit();
+            _appQuitRequestTracker.ResumeQuit(nameof(SyncProcessViewModel));
             ShowErrorsAndNotifySyncStatus();
         }
 
