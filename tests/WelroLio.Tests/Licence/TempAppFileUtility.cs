@@ -42,8 +42,6 @@ namespace WelroLio.Tests.Licence
         public string GetUserOptionsFilePath() => Path.Combine(Root, "user_options.xml");
         public string GetTrialDataFilePath() => Path.Combine(Root, "WelroLio.trl");
         public string GetLicenseFilePath() => Path.Combine(Root, "WelroLio.lic");
-        public string GetFileInSpecialAppFolder(SpecialAppFolder specialAppFolder, string fileName) => Path.Combine(GetSpecialAppFolder(specialAppFolder), fileName);
-
         public void Dispose()
         {
             Directory.Delete(Root, true);

@@ -176,7 +176,7 @@ namespace WelroLio.Core.Bridging
 				});
 
 			// Raised asynchronously, after the list work has been dispatched.
-			DelegateHelper.BeginInvoke(BridgeToItemListPopulated);
+			InjectionContainerHolder.GetInstance<IDelegateHelper>().BeginInvoke(BridgeToItemListPopulated);
 		}
 
 		private void AddDefaultBridgeItems(List<Palette> systemPalettes, ref int lastItemListCount)

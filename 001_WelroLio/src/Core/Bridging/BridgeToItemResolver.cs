@@ -1,6 +1,7 @@
 using System;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.ColorUtility;
+using WelroLio.Core.Config;
 using WelroLio.Core.Models;
 using WelroLio.Core.Utility;
 

@@ -153,7 +153,6 @@ namespace WelroLio.Core.Config
         bool IsShowingColorCategoryAllowed { get; }
         bool IsPrinterProfileAllowed { get; }
         bool IsDisplayProfileAllowed { get; }
-        bool IsZenviraCrossBridgingAllowed { get; }
         bool IsBridgingToProfilesAllowed { get; }
         bool IsAutoBridgeToRequired { get; }
         bool ShouldShowBridgePalettes { get; }
@@ -168,7 +167,6 @@ namespace WelroLio.Core.Config
         string SystemPalettesRootNodeName { get; }
         string SystemPalettesHeader { get; }
         string SystemPaletteSetsHeader { get; }
-        string AllSystemPalettesGroupName { get; }
         string DefaultImagesNodeName { get; }
         string ColorDragInstructions { get; }
         string LicensingBaseFileName { get; }

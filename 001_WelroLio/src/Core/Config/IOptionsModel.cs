@@ -10,6 +10,7 @@ namespace WelroLio.Core.Config
         /// UI culture name chosen by the user.
         /// </summary>
         string UICultureName { get; set; }
+        System.Collections.ObjectModel.ObservableCollection<Synchronization.SyncLocation> SyncLocations { get; }
 
         /// <summary>
         /// True if a UI culture name was set.

@@ -89,6 +89,8 @@ namespace WelroLio.Core.Config
 	        return base.RemoveOption(optionItem) | _commonOptionsModel.RemoveOption(optionItem);
 	    }
 
+	    public System.Collections.ObjectModel.ObservableCollection<Synchronization.SyncLocation> SyncLocations { get; } = new System.Collections.ObjectModel.ObservableCollection<Synchronization.SyncLocation>();
+
 	    #region ColorGridViewOptionsModel props
 
         public string UICultureName

@@ -78,8 +78,8 @@ namespace WelroLio.Core.Synchronization
                         if (forceSync || !_fileUtility.FileExists(filename))
                         {
                             var exportViewModel = _paletteExportViewModelFactory.Create(palette, location.FileType);
-                            FileImporterExporter.ExportPaletteFile(palette, exportViewModel.ExportSettings, filename,
-                                                                   exportViewModel.CurrentFileExportOptionType);
+                            FileImporterExporter.ExportPaletteFile(palette, filename, exportViewModel.ExportSettings,
+                                                                   location.FileOption?.UniqueId);
                         }
                     }
                     catch

@@ -1,5 +1,6 @@
 using System.Reflection;
 using log4net;
+using WelroLio.Core.Config;
 using WelroLio.Core.Utility;
 
 namespace WelroLio.Core.TaskProcessing
@@ -87,7 +88,7 @@ namespace WelroLio.Core.TaskProcessing
         {
             // Raised asynchronously, so the handler runs after this method has returned, and
             // errors are not reported back to the caller.
-            DelegateHelper.BeginInvoke(WorkErrorMessage, errorMessage);
+            InjectionContainerHolder.GetInstance<IDelegateHelper>().BeginInvoke(WorkErrorMessage, errorMessage);
         }
 
         #endregion

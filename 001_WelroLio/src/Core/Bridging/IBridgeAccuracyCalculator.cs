@@ -1,0 +1,9 @@
+using WelroLio.Core.ColorObjects;
+
+namespace WelroLio.Core.Bridging
+{
+    public interface IBridgeAccuracyCalculator
+    {
+        int CalculateAccuracy(Palette palette);
+    }
+}
