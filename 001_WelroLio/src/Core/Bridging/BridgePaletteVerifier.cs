@@ -34,7 +34,7 @@ namespace WelroLio.Core.Bridging
             foreach (var color in palette.Colors)
             {
                 if (_paletteColorSearcher.FindNameStartingWithIgnoreLastWord(bridgePalette, color.Name) == null)
-                    mismatches.Add(color);
+                    mismatches.Add((Color)color);
             }
 
             if (mismatches.Count > 0)
