@@ -42,6 +42,7 @@ namespace WelroLio.Tests.Licence
         public string GetUserOptionsFilePath() => Path.Combine(Root, "user_options.xml");
         public string GetTrialDataFilePath() => Path.Combine(Root, "WelroLio.trl");
         public string GetLicenseFilePath() => Path.Combine(Root, "WelroLio.lic");
+
         public void Dispose()
         {
             Directory.Delete(Root, true);
