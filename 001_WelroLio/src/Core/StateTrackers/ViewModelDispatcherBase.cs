@@ -18,6 +18,9 @@ namespace WelroLio.Core.StateTrackers
     public abstract class ViewModelDispatcherBase<TView> :  ViewModelBase, IViewInjectedViewModel<TView>
         where TView : class, IFrameworkElement
     {
+        // The program's one delegate helper (it is an injected singleton, no longer a static class).
+        private static IDelegateHelper DelegateHelper => WelroLio.Core.Config.InjectionContainerHolder.GetInstance<IDelegateHelper>();
+
         #region Constructors
 
         /// <summary>

@@ -12,6 +12,9 @@ namespace WelroLio.Core.TaskProcessing
     /// </summary>
     public abstract class BaseWorkProgressModel : IBaseWorkProgressModel
     {
+        // The program's one delegate helper (it is an injected singleton, no longer a static class).
+        private static IDelegateHelper DelegateHelper => WelroLio.Core.Config.InjectionContainerHolder.GetInstance<IDelegateHelper>();
+
         private static readonly ILog Log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
         private static readonly bool IsLogDebugEnabled = Log.IsDebugEnabled;
 

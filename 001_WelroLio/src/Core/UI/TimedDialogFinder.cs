@@ -21,9 +21,12 @@ namespace WelroLio.Core.UI
         private string _windowTitle;
         private int _retryCounter;
 
-        public TimedDialogFinder(IProcessUtility processUtility)
+        private IDelegateHelper DelegateHelper { get; }
+
+        public TimedDialogFinder(IProcessUtility processUtility, IDelegateHelper delegateHelper)
         {
             _processUtility = processUtility;
+            DelegateHelper = delegateHelper;
             // The timer raises Tick on the dispatcher of the thread that builds this object.
             _timer = new DispatcherTimer { Interval = new TimeSpan(TimerInterval) };
             _timer.Tick += OnTimerTick;

@@ -4,12 +4,19 @@ using WelroLio.Core.Config;
 namespace WelroLio.Core.Utility
 {
     /// <summary>
-    /// Instance form of the static DelegateHelper for injection; each method forwards unchanged.
+    /// Injectable wrapper over the injected DelegateHelper; each method forwards unchanged.
     /// Invoke goes up to three parameters, BeginInvoke up to four.
     /// </summary>
     [InjectedSingleton]
     public class DelegateHelperWrapper : IDelegateHelperWrapper
     {
+        private IDelegateHelper DelegateHelper { get; }
+
+        public DelegateHelperWrapper(IDelegateHelper delegateHelper)
+        {
+            DelegateHelper = delegateHelper;
+        }
+
         public void Invoke(Action del)
         {
             DelegateHelper.Invoke(del);

@@ -14,6 +14,9 @@ namespace WelroLio.UI.Dialogs
     /// </summary>
     public abstract class BaseHiddenOnCloseDialog : Window, IHidableWindow
     {
+        // The program's one delegate helper (it is an injected singleton, no longer a static class).
+        private static IDelegateHelper DelegateHelper => WelroLio.Core.Config.InjectionContainerHolder.GetInstance<IDelegateHelper>();
+
         static readonly ILog Log = LogManager.GetLogger(MethodInfo.GetCurrentMethod().DeclaringType);
         static readonly bool IsLogErrorEnabled = Log.IsErrorEnabled;
 
