@@ -93,9 +93,7 @@ namespace WelroLio
         {
             if (e.PropertyName == "HasActiveDevice")
             {
-                // Casts to the concrete tracker type, so any other sender raising this change
-                // would throw.
-                var deviceStateTracker = (DeviceStateTracker)sender;
+                var deviceStateTracker = (IDeviceStateTracker)sender;
 
                 UpdateConnection(deviceStateTracker);
 
