@@ -27,6 +27,9 @@ namespace WelroLio.Tests.Licence
             return folder;
         }
 
+        public string GetFileInSpecialAppFolder(SpecialAppFolder specialAppFolder, string fileName) =>
+            Path.Combine(GetSpecialAppFolder(specialAppFolder), fileName);
+
         public string SystemPalettesFolderPath { get; set; }
         public string BridgePalettesFolderPath { get; set; }
         public string DownloadedPalettesFolderPath { get; set; }
@@ -39,7 +42,6 @@ namespace WelroLio.Tests.Licence
         public string GetUserOptionsFilePath() => Path.Combine(Root, "user_options.xml");
         public string GetTrialDataFilePath() => Path.Combine(Root, "WelroLio.trl");
         public string GetLicenseFilePath() => Path.Combine(Root, "WelroLio.lic");
-        public string GetFileInSpecialAppFolder(SpecialAppFolder specialAppFolder, string fileName) => Path.Combine(GetSpecialAppFolder(specialAppFolder), fileName);
 
         public void Dispose()
         {
