@@ -65,6 +65,7 @@ namespace WelroLio.Core.Config
          public static readonly AppLevelItem<bool> IsShowingColorCategoryAllowed = new AppLevelItem<bool>("IsShowingColorCategoryAllowed", true, true);
          public static readonly AppLevelItem<bool> IsPrinterProfileAllowed = new AppLevelItem<bool>("IsPrinterProfileAllowed", true, true);
          public static readonly AppLevelItem<bool> IsDisplayProfileAllowed = new AppLevelItem<bool>("IsDisplayProfileAllowed", true, true);
+         public static readonly AppLevelItem<bool> IsZenviraCrossBridgingAllowed = new AppLevelItem<bool>("IsZenviraCrossBridgingAllowed", true, true);
          public static readonly AppLevelItem<bool> IsBridgingToProfilesAllowed = new AppLevelItem<bool>("IsBridgingToProfilesAllowed", true, true);
          public static readonly AppLevelItem<bool> IsAutoBridgeToRequired = new AppLevelItem<bool>("IsAutoBridgeToRequired", false, true);
          public static readonly AppLevelItem<bool> ShouldShowBridgePalettes = new AppLevelItem<bool>("ShouldShowBridgePalettes", true, true);
@@ -79,6 +80,7 @@ namespace WelroLio.Core.Config
          public static readonly AppLevelItem<string> SystemPalettesRootNodeName = new AppLevelItem<string>("SystemPalettesRootNodeName", "System Palettes", true);
          public static readonly AppLevelItem<string> SystemPalettesHeader = new AppLevelItem<string>("SystemPalettesHeader", "System Palettes", true);
          public static readonly AppLevelItem<string> SystemPaletteSetsHeader = new AppLevelItem<string>("SystemPaletteSetsHeader", "System Palette Sets", true);
+         public static readonly AppLevelItem<string> AllSystemPalettesGroupName = new AppLevelItem<string>("AllSystemPalettesGroupName", "All System Palettes", true);
          public static readonly AppLevelItem<string> DefaultImagesNodeName = new AppLevelItem<string>("DefaultImagesNodeName", "Default Images", true);
          public static readonly AppLevelItem<string> ColorDragInstructions = new AppLevelItem<string>("ColorDragInstructions", "Drag a colour from the image onto a palette.", true);
       }
@@ -169,6 +171,7 @@ namespace WelroLio.Core.Config
       public bool IsShowingColorCategoryAllowed => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.IsShowingColorCategoryAllowed);
       public bool IsPrinterProfileAllowed => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.IsPrinterProfileAllowed);
       public bool IsDisplayProfileAllowed => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.IsDisplayProfileAllowed);
+      public bool IsZenviraCrossBridgingAllowed => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.IsZenviraCrossBridgingAllowed);
       public bool IsBridgingToProfilesAllowed => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.IsBridgingToProfilesAllowed);
       public bool IsAutoBridgeToRequired => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.IsAutoBridgeToRequired);
       public bool ShouldShowBridgePalettes => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.ShouldShowBridgePalettes);
@@ -183,6 +186,7 @@ namespace WelroLio.Core.Config
       public string SystemPalettesRootNodeName => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.SystemPalettesRootNodeName);
       public string SystemPalettesHeader => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.SystemPalettesHeader);
       public string SystemPaletteSetsHeader => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.SystemPaletteSetsHeader);
+      public string AllSystemPalettesGroupName => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.AllSystemPalettesGroupName);
       public string DefaultImagesNodeName => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.DefaultImagesNodeName);
       public string ColorDragInstructions => _appLevelModelPlugin.GetValueOrDefault(AppLevelItems.ColorDragInstructions);
       public string LicensingBaseFileName => AppLevelUrlAbbreviation;

@@ -149,6 +149,7 @@ namespace WelroLio.Core.Config
         bool IsShowingColorCategoryAllowed { get; }
         bool IsPrinterProfileAllowed { get; }
         bool IsDisplayProfileAllowed { get; }
+        bool IsZenviraCrossBridgingAllowed { get; }
         bool IsBridgingToProfilesAllowed { get; }
         bool IsAutoBridgeToRequired { get; }
         bool ShouldShowBridgePalettes { get; }
@@ -163,6 +164,7 @@ namespace WelroLio.Core.Config
         string SystemPalettesRootNodeName { get; }
         string SystemPalettesHeader { get; }
         string SystemPaletteSetsHeader { get; }
+        string AllSystemPalettesGroupName { get; }
         string DefaultImagesNodeName { get; }
         string ColorDragInstructions { get; }
         string LicensingBaseFileName { get; }
