@@ -2,7 +2,9 @@ namespace WelroLio.Core.ColorObjects
 {
     using System;
     using System.Collections.Generic;
+    using System.ComponentModel;
     using System.Runtime.Serialization;
+    using WelroLio.Core.ColorObjectSupport;
     using WelroLio.Core.Config;
     using WelroLio.Core.Utility;
 
@@ -10,7 +12,7 @@ namespace WelroLio.Core.ColorObjects
     /// An implementation of an organizational color.
     /// </summary>
     [Serializable]
-    public class Color : NamedIdentifiedObjectBase, IColor
+    public class Color : NamedIdentifiedObjectBase, IColor, INotifyPropertyChanged
     {
         #region Constants
 
@@ -155,6 +157,40 @@ namespace WelroLio.Core.ColorObjects
         private IColorValueDictionary GenerateColorValues()
         {
             return (_colorValues = InjectionContainerHolder.GetInstance<IColorValueDictionary>());
+        }
+
+        [NonSerialized]
+        private IColorValueAutoProvider _autoColorValues;
+
+        [field: NonSerialized]
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void NotifyPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// Values derived from ColorValues on demand; not serialized, so rebuilt on first use after deserialization.
+        /// </summary>
+        public IColorValueAutoProvider AutoColorValues
+        {
+            get
+            {
+                if (_autoColorValues == null)
+                {
+                    _autoColorValues = InjectionContainerHolder.GetInstanceWith<IColorValueAutoProvider, IColorValueDictionary>(ColorValues);
+                    _autoColorValues.PropertyChanged += OnAutoColorValuesChanged;
+                }
+                return _autoColorValues;
+            }
+        }
+
+        protected virtual void OnAutoColorValuesChanged(object sender, PropertyChangedEventArgs e)
+        {
+            // Only DisplayRgb changes are passed on, raised as an AutoColorValues change.
+            if (e.PropertyName == "DisplayRgb")
+                NotifyPropertyChanged("AutoColorValues");
         }
 
         /// <summary>

@@ -25,6 +25,7 @@ namespace WelroLio.Core.ColorObjects {
         /// Check HasColorValues before reading ColorValues.
         /// </summary>
         IColorValueDictionary ColorValues { get; }
+        ColorObjectSupport.IColorValueAutoProvider AutoColorValues { get; }
         bool HasColorValues { get; }
 
         /// <summary>
