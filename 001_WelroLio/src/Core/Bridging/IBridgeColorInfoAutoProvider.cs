@@ -5,5 +5,10 @@ namespace WelroLio.Core.Bridging
 {
     public interface IBridgeColorInfoAutoProvider : IDictionary<string, BridgeColorInfo>
     {
+        StateTrackers.ISelectedIlluminantProvider IlluminantProvider { get; set; }
+        BridgeColorInfo Current { get; }
+        bool HasCurrent { get; }
+        void SetCurrentToFixedValues(Color bridgedColor, string bridgedValueDescription, string bridgedValue, bool? isOutOfGamutForBridgedColor);
+        void RemoveFixedValues();
     }
 }

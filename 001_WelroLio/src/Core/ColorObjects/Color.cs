@@ -186,6 +186,35 @@ namespace WelroLio.Core.ColorObjects
             }
         }
 
+        /// <summary>
+        /// The palette conditions (illuminant, tolerance, bridge-to item) the colour is shown under; set by its colour list.
+        /// </summary>
+        public IBridgedColorConditionsProvider ColorConditions { get; set; }
+
+        public bool HasColorConditions => ColorConditions != null;
+
+        [NonSerialized]
+        private Bridging.IBridgeColorInfoAutoProvider _autoBridgeColorValues;
+
+        public Bridging.IBridgeColorInfoAutoProvider AutoBridgeColorValues =>
+            _autoBridgeColorValues ?? (_autoBridgeColorValues = InjectionContainerHolder.GetInstanceWith<Bridging.IBridgeColorInfoAutoProvider, Color>(this));
+
+        public Color BridgedColor => AutoBridgeColorValues.HasCurrent ? AutoBridgeColorValues.Current.BridgedColor : null;
+
+        public bool HasBridgedColor => BridgedColor != null;
+
+        public string BridgedValueDescription => AutoBridgeColorValues.HasCurrent ? AutoBridgeColorValues.Current.BridgedValueDescription : null;
+
+        public string BridgedValue => AutoBridgeColorValues.HasCurrent ? AutoBridgeColorValues.Current.BridgedValue : null;
+
+        public bool? IsOutOfGamutForBridgedColor => AutoBridgeColorValues.HasCurrent ? AutoBridgeColorValues.Current.IsOutOfGamutForBridgedColor : null;
+
+        public void SetFixedBridgedColorValues(Color bridgedColor, string bridgedValueDescription, string bridgedValue, bool? isOutOfGamutForBridgedColor)
+        {
+            AutoBridgeColorValues.SetCurrentToFixedValues(bridgedColor, bridgedValueDescription, bridgedValue, isOutOfGamutForBridgedColor);
+            NotifyPropertyChanged("BridgedColor");
+        }
+
         protected virtual void OnAutoColorValuesChanged(object sender, PropertyChangedEventArgs e)
         {
             // Only DisplayRgb changes are passed on, raised as an AutoColorValues change.

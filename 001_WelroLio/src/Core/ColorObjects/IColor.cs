@@ -26,6 +26,10 @@ namespace WelroLio.Core.ColorObjects {
         /// </summary>
         IColorValueDictionary ColorValues { get; }
         ColorObjectSupport.IColorValueAutoProvider AutoColorValues { get; }
+        IBridgeColorInfoAutoProvider AutoBridgeColorValues { get; }
+        Color BridgedColor { get; }
+        string BridgedValueDescription { get; }
+        void SetFixedBridgedColorValues(Color bridgedColor, string bridgedValueDescription, string bridgedValue, bool? isOutOfGamutForBridgedColor);
         bool HasColorValues { get; }
 
         /// <summary>
