@@ -215,6 +215,19 @@ namespace WelroLio.Core.ColorObjects
             NotifyPropertyChanged("BridgedColor");
         }
 
+        [NonSerialized]
+        private IColorNameProvider _nameValues;
+
+        /// <summary>
+        /// The name, short name and category as shown, taking bridging into account.
+        /// </summary>
+        public IColorNameProvider NameValues =>
+            _nameValues ?? (_nameValues = InjectionContainerHolder.GetInstanceWith<IColorNameProvider, Color>(this));
+
+        public bool IsNameCustomized { get; set; }
+
+        public string CurrentLanguageColorNote { get; set; }
+
         protected virtual void OnAutoColorValuesChanged(object sender, PropertyChangedEventArgs e)
         {
             // Only DisplayRgb changes are passed on, raised as an AutoColorValues change.
