@@ -224,6 +224,12 @@ namespace WelroLio.Core.ColorObjects
         public IColorNameProvider NameValues =>
             _nameValues ?? (_nameValues = InjectionContainerHolder.GetInstanceWith<IColorNameProvider, Color>(this));
 
+        public string DisplayName => NameValues.Name;
+
+        public bool DisplayNameHasZenviraPrefix => NameValues.NameHasZenviraPrefix;
+
+        public bool? IsBridgedColorOutOfGamutForDisplay => HasBridgedColor ? BridgedColor.IsOutOfGamutForDisplay : (bool?)null;
+
         public bool IsNameCustomized { get; set; }
 
         public string CurrentLanguageColorNote { get; set; }

@@ -28,6 +28,8 @@ namespace WelroLio.Core.ColorObjects {
         ColorObjectSupport.IColorValueAutoProvider AutoColorValues { get; }
         IBridgeColorInfoAutoProvider AutoBridgeColorValues { get; }
         Color BridgedColor { get; }
+        string Category { get; set; }
+        string DisplayName { get; }
         string BridgedValueDescription { get; }
         void SetFixedBridgedColorValues(Color bridgedColor, string bridgedValueDescription, string bridgedValue, bool? isOutOfGamutForBridgedColor);
         bool HasColorValues { get; }
