@@ -11,7 +11,7 @@ namespace WelroLio.UI.Wizard
     /// Hosts a wizard in a popup and closes it when focus, visibility, enablement, a modal dialog,
     /// app quit or another popup in the same context takes over.
     /// </summary>
-    public abstract class WizardControllerViewModelBase<TViewType> : PaletteSelectionTrackingViewModelBase<TViewType>, IWizardControllerViewModelBase
+    public abstract class WizardControllerViewModelBase<TViewType> : PaletteSelectionTrackingViewModelBase<TViewType>, IWizardControllerViewModel
 
         where TViewType : IWizardControlBase
     {

@@ -1,0 +1,8 @@
+using WelroLio.UI.Core;
+
+namespace WelroLio.UI.Dialogs
+{
+    public interface IPaletteExportStyleGuideView : IWindow
+    {
+    }
+}

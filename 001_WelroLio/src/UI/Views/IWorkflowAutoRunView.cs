@@ -1,0 +1,6 @@
+namespace WelroLio.UI.Views
+{
+    public interface IWorkflowAutoRunView : IModelReferencingWindow
+    {
+    }
+}
