@@ -1,0 +1,8 @@
+using System.Windows.Data;
+
+namespace WelroLio.UI.Converters
+{
+    public interface IImageToStretchConverter : IValueConverter
+    {
+    }
+}
