@@ -2,7 +2,9 @@ namespace WelroLio.Core.ColorObjects
 {
     using System;
     using System.Collections.Generic;
+    using System.ComponentModel;
     using System.Runtime.Serialization;
+    using WelroLio.Core.ColorObjectSupport;
     using WelroLio.Core.Config;
     using WelroLio.Core.Utility;
 
@@ -10,7 +12,7 @@ namespace WelroLio.Core.ColorObjects
     /// An implementation of an organizational color.
     /// </summary>
     [Serializable]
-    public class Color : NamedIdentifiedObjectBase, IColor
+    public class Color : NamedIdentifiedObjectBase, IColor, INotifyPropertyChanged
     {
         #region Constants
 
@@ -155,6 +157,82 @@ namespace WelroLio.Core.ColorObjects
         private IColorValueDictionary GenerateColorValues()
         {
             return (_colorValues = InjectionContainerHolder.GetInstance<IColorValueDictionary>());
+        }
+
+        [NonSerialized]
+        private IColorValueAutoProvider _autoColorValues;
+
+        [field: NonSerialized]
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void NotifyPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// Values derived from ColorValues on demand; not serialized, so rebuilt on first use after deserialization.
+        /// </summary>
+        public IColorValueAutoProvider AutoColorValues
+        {
+            get
+            {
+                if (_autoColorValues == null)
+                {
+                    _autoColorValues = InjectionContainerHolder.GetInstanceWith<IColorValueAutoProvider, IColorValueDictionary>(ColorValues);
+                    _autoColorValues.PropertyChanged += OnAutoColorValuesChanged;
+                }
+                return _autoColorValues;
+            }
+        }
+
+        /// <summary>
+        /// The palette conditions (illuminant, tolerance, bridge-to item) the colour is shown under; set by its colour list.
+        /// </summary>
+        public IBridgedColorConditionsProvider ColorConditions { get; set; }
+
+        public bool HasColorConditions => ColorConditions != null;
+
+        [NonSerialized]
+        private Bridging.IBridgeColorInfoAutoProvider _autoBridgeColorValues;
+
+        public Bridging.IBridgeColorInfoAutoProvider AutoBridgeColorValues =>
+            _autoBridgeColorValues ?? (_autoBridgeColorValues = InjectionContainerHolder.GetInstanceWith<Bridging.IBridgeColorInfoAutoProvider, Color>(this));
+
+        public Color BridgedColor => AutoBridgeColorValues.HasCurrent ? AutoBridgeColorValues.Current.BridgedColor : null;
+
+        public bool HasBridgedColor => BridgedColor != null;
+
+        public string BridgedValueDescription => AutoBridgeColorValues.HasCurrent ? AutoBridgeColorValues.Current.BridgedValueDescription : null;
+
+        public string BridgedValue => AutoBridgeColorValues.HasCurrent ? AutoBridgeColorValues.Current.BridgedValue : null;
+
+        public bool? IsOutOfGamutForBridgedColor => AutoBridgeColorValues.HasCurrent ? AutoBridgeColorValues.Current.IsOutOfGamutForBridgedColor : null;
+
+        public void SetFixedBridgedColorValues(Color bridgedColor, string bridgedValueDescription, string bridgedValue, bool? isOutOfGamutForBridgedColor)
+        {
+            AutoBridgeColorValues.SetCurrentToFixedValues(bridgedColor, bridgedValueDescription, bridgedValue, isOutOfGamutForBridgedColor);
+            NotifyPropertyChanged("BridgedColor");
+        }
+
+        [NonSerialized]
+        private IColorNameProvider _nameValues;
+
+        /// <summary>
+        /// The name, short name and category as shown, taking bridging into account.
+        /// </summary>
+        public IColorNameProvider NameValues =>
+            _nameValues ?? (_nameValues = InjectionContainerHolder.GetInstanceWith<IColorNameProvider, Color>(this));
+
+        public bool IsNameCustomized { get; set; }
+
+        public string CurrentLanguageColorNote { get; set; }
+
+        protected virtual void OnAutoColorValuesChanged(object sender, PropertyChangedEventArgs e)
+        {
+            // Only DisplayRgb changes are passed on, raised as an AutoColorValues change.
+            if (e.PropertyName == "DisplayRgb")
+                NotifyPropertyChanged("AutoColorValues");
         }
 
         /// <summary>
