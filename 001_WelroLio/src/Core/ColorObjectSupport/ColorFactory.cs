@@ -23,14 +23,14 @@ namespace WelroLio.Core.ColorObjectSupport
 
         #region Color Factory Methods
 
-        public IColor CreateFromCmyk(ColorValueGenerated isGenerated, IColorSpec colorSpec, double cyan, double magenta, double yellow,
+        public Color CreateFromCmyk(ColorValueGenerated isGenerated, IColorSpec colorSpec, double cyan, double magenta, double yellow,
                                             double black)
         {
             var colorValueCmyk = _colorValueFactory.CreateCmyk(isGenerated, colorSpec, cyan, magenta, yellow, black);
             return AddColorValueAndSetTextValues(colorValueCmyk);
         }
 
-        public IColor CreateFromCmykPlusN(ColorValueGenerated isGenerated, IColorSpec colorSpec,
+        public Color CreateFromCmykPlusN(ColorValueGenerated isGenerated, IColorSpec colorSpec,
                                                 params double[] values)
         {
             IColorValueCmykPlusN colorValueCmykPlusN;
@@ -64,7 +64,7 @@ namespace WelroLio.Core.ColorObjectSupport
             return AddColorValueAndSetTextValues(colorValueCmykPlusN);
         }
 
-        public IColor CreateFromDisplayRgb(ColorValueGenerated isGenerated, byte rgbR, byte rgbG, byte rgbB,
+        public Color CreateFromDisplayRgb(ColorValueGenerated isGenerated, byte rgbR, byte rgbG, byte rgbB,
             int displayIndex, IColorSpec colorSpec)
         {
             var colorValueDisplayRgb = _colorValueFactory.CreateDisplayRgb(isGenerated, rgbR, rgbG, rgbB,
@@ -87,19 +87,19 @@ namespace WelroLio.Core.ColorObjectSupport
             return color;
         }
 
-        public IColor CreateFromLab(ColorValueGenerated isGenerated, IColorSpec colorSpec, double l, double a, double b)
+        public Color CreateFromLab(ColorValueGenerated isGenerated, IColorSpec colorSpec, double l, double a, double b)
         {
             var colorValueLab = _colorValueFactory.CreateLab(isGenerated, colorSpec, l, a, b);
             return AddColorValueAndSetTextValues(colorValueLab);
         }
 
-        public IColor CreateFromLch(ColorValueGenerated isGenerated, IColorSpec colorSpec, double l, double c, double h)
+        public Color CreateFromLch(ColorValueGenerated isGenerated, IColorSpec colorSpec, double l, double c, double h)
         {
             var colorValueLch = _colorValueFactory.CreateLch(isGenerated, colorSpec, l, c, h);
             return AddColorValueAndSetTextValues(colorValueLch);
         }
 
-        public IColor CreateFromSpectral(ColorValueGenerated isGenerated, IColorSpec colorSpec, double[] spectralValues, int firstWavelength)
+        public Color CreateFromSpectral(ColorValueGenerated isGenerated, IColorSpec colorSpec, double[] spectralValues, int firstWavelength)
         {
             // Spectral data is always created with a 10 nm wavelength increment.
             var colorValueSpectral = _colorValueFactory.CreateSpectral(isGenerated, colorSpec, spectralValues, firstWavelength, 10);
@@ -107,9 +107,25 @@ namespace WelroLio.Core.ColorObjectSupport
         }
 
         /// <summary>
+        /// Spectral data without a spec of its own is taken under the default spectral spec.
+        /// </summary>
+        public Color CreateFromSpectral(ColorValueGenerated isGenerated, double[] spectralValues, int firstWavelength)
+        {
+            return CreateFromSpectral(isGenerated, ColorSpecListModel.DefaultSpectralColorSpec, spectralValues, firstWavelength);
+        }
+
+        /// <summary>
+        /// CMYK without a spec of its own is taken under the default CMYK spec.
+        /// </summary>
+        public Color CreateFromCmyk(ColorValueGenerated isGenerated, double cyan, double magenta, double yellow, double black)
+        {
+            return CreateFromCmyk(isGenerated, ColorSpecListModel.DefaultCmykColorSpec, cyan, magenta, yellow, black);
+        }
+
+        /// <summary>
         /// Creates a factory Color with one ColorValueRgb with Named ColorSpace SRGB
         /// </summary>
-        public IColor CreateFromSrgb(ColorValueGenerated isGenerated, byte rgbR, byte rgbG, byte rgbB)
+        public Color CreateFromSrgb(ColorValueGenerated isGenerated, byte rgbR, byte rgbG, byte rgbB)
         {
             var colorValueRgb = _colorValueFactory.CreateSrgb(isGenerated, rgbR, rgbG, rgbB);
             return AddColorValueAndSetTextValues(colorValueRgb);
@@ -124,7 +140,7 @@ namespace WelroLio.Core.ColorObjectSupport
         /// <param name="rgbB">The sRGB blue value</param>
         /// <param name="isHtmlGenerated">Whether the html was generated</param>
         /// <param name="htmlValue">The html value</param>
-        public IColor CreateFromSrgbAndHtml(ColorValueGenerated isSrgbGenerated, byte rgbR, byte rgbG, byte rgbB, ColorValueGenerated isHtmlGenerated, string htmlValue)
+        public Color CreateFromSrgbAndHtml(ColorValueGenerated isSrgbGenerated, byte rgbR, byte rgbG, byte rgbB, ColorValueGenerated isHtmlGenerated, string htmlValue)
         {
             var color = CreateFromSrgb(isSrgbGenerated, rgbR, rgbG, rgbB);
             // The html value is always tagged with the default sRGB spec, whatever spec the sRGB
@@ -134,7 +150,7 @@ namespace WelroLio.Core.ColorObjectSupport
             return color;
         }
 
-        public IColor CreateFromRgb(ColorValueGenerated isGenerated, IColorSpec colorSpec, byte rgbR, byte rgbG, byte rgbB)
+        public Color CreateFromRgb(ColorValueGenerated isGenerated, IColorSpec colorSpec, byte rgbR, byte rgbG, byte rgbB)
         {
             // The color space is fixed to Rgb, while the spec comes from the caller.
             var colorValueRgb = _colorValueFactory.CreateRgb(ColorSpaces.Rgb, isGenerated, colorSpec, rgbR, rgbG, rgbB);

@@ -45,14 +45,14 @@ namespace WelroLio.Core.ColorObjectSupport {
         private IColorValueDictionary ColorValues { get { return _colorValues; } }  
 
         public bool HasValues { get { return ColorValues.HasValues; } }
-        public IEnumerable<KeyValuePair<string, ColorValue>> RetainedColorValues { get { return ColorValues.RetainedColorValues; } }
+        public IEnumerable<KeyValuePair<string, IColorValue>> RetainedColorValues { get { return ColorValues.RetainedColorValues; } }
 
         public bool HasCmyk { get { return ColorValues.HasCmyk; } }
         public ColorValueCmyk Cmyk {
             get {
                 // CMYK is never derived; it must already be present in the dictionary.
                 if(!HasCmyk) throw new ApplicationException("Cannot provide automatic values for the requested color space CMYK.");
-                return ColorValues.Cmyk;
+                return (ColorValueCmyk)ColorValues.Cmyk;
             }
         }
 
@@ -61,13 +61,13 @@ namespace WelroLio.Core.ColorObjectSupport {
         /// </summary>
         public ColorValueDisplayRgb BestDisplayRgb {
             get {
-                var bestDisplayRgb = ColorValues.BestDisplayRgb ?? DisplayRgb;
+                var bestDisplayRgb = (ColorValueDisplayRgb)ColorValues.BestDisplayRgb ?? DisplayRgb;
                 return bestDisplayRgb;
             }
         }
 
         private bool HasRetainedDisplayRgb {
-            get { return IsRetainedColorValue(ColorValues.BestDisplayRgb); }
+            get { return IsRetainedColorValue((ColorValue)ColorValues.BestDisplayRgb); }
         }
 
         private static bool IsRetainedColorValue(ColorValue colorValue) {
@@ -75,7 +75,7 @@ namespace WelroLio.Core.ColorObjectSupport {
         }
 
         private ColorValueDisplayRgb RetainedDisplayRgb {
-            get {return GetRetainedColorValueOnly(ColorValues.BestDisplayRgb);}
+            get {return GetRetainedColorValueOnly((ColorValueDisplayRgb)ColorValues.BestDisplayRgb);}
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace WelroLio.Core.ColorObjectSupport {
                     var newHtmlValue = _colorValueFactory.CreateHtml(Srgb);
                     ColorValues.Add(newHtmlValue);
                 }
-                return ColorValues.Html;
+                return (ColorValueHtml)ColorValues.Html;
             }
         }
 
@@ -159,13 +159,13 @@ namespace WelroLio.Core.ColorObjectSupport {
                     else
                         ThrowCannotProvideAutoColorValue(ColorSpaces.Lab, ColorSpaces.Lch, ColorSpaces.Spectral, ColorSpaces.sRgb, ColorSpaces.Cmyk, ColorSpaces.Rgb);
                 }
-                return ColorValues.D50Lab;
+                return (ColorValueLab)ColorValues.D50Lab;
             }
         }
 
         public ColorValueLab BestLab {
             get {
-                var bestLab = ColorValues.BestLab ?? D50Lab;
+                var bestLab = (ColorValueLab)ColorValues.BestLab ?? D50Lab;
                 return bestLab;
             }
         }
@@ -173,7 +173,7 @@ namespace WelroLio.Core.ColorObjectSupport {
         public bool HasLch { get { return ColorValues.HasLch; } }
         public ColorValueLch BestLch {
             get {
-                var bestLch = ColorValues.BestLch ?? D50Lch;
+                var bestLch = (ColorValueLch)ColorValues.BestLch ?? D50Lch;
                 return bestLch;
             }
         }
@@ -188,24 +188,24 @@ namespace WelroLio.Core.ColorObjectSupport {
                 if(!ColorValues.ContainsKey(munsellKey))
                     ThrowCannotProvideAutoColorValue(ColorSpaces.Munsell, ColorSpaces.Munsell);
 
-                return ColorValues.Munsell;
+                return (ColorValueMunsell)ColorValues.Munsell;
             }
         }
 
         private bool HasRetainedLab {
-            get { return IsRetainedColorValue(ColorValues.BestLab); }
+            get { return IsRetainedColorValue((ColorValue)ColorValues.BestLab); }
         }
 
         private ColorValueLab RetainedLab {
-            get { return GetRetainedColorValueOnly(ColorValues.BestLab); }
+            get { return GetRetainedColorValueOnly((ColorValueLab)ColorValues.BestLab); }
         }
 
         private bool HasRetainedLch {
-            get { return IsRetainedColorValue(ColorValues.BestLch); }
+            get { return IsRetainedColorValue((ColorValue)ColorValues.BestLch); }
         }
 
         private ColorValueLch RetainedLch {
-            get { return GetRetainedColorValueOnly(ColorValues.BestLch); }
+            get { return GetRetainedColorValueOnly((ColorValueLch)ColorValues.BestLch); }
         }
 
         private static void ThrowCannotProvideAutoColorValue(ColorSpaces desiredColorSpace, params ColorSpaces[] possibleSourceColorSpaces) {
@@ -245,7 +245,7 @@ namespace WelroLio.Core.ColorObjectSupport {
                 // Held across the check, the derivation and the add, so two threads cannot both
                 // derive and add the spectral value.
                 lock (ColorValues.SyncRoot) {
-                    bestSpectral = ColorValues.BestSpectral;
+                    bestSpectral = (ColorValueSpectral)ColorValues.BestSpectral;
                     if (bestSpectral == null) {
                         // generate best Spectral from Lab
                         if(!HasD50LabOrCanGenerate)
@@ -255,7 +255,7 @@ namespace WelroLio.Core.ColorObjectSupport {
                         // the lock is held.
                         var newSpectralValue = _colorValueFactory.CreateSpectral(D50Lab);
                         ColorValues.Add(newSpectralValue);
-                        bestSpectral = newSpectralValue;
+                        bestSpectral = (ColorValueSpectral)newSpectralValue;
                     }
                 }
 
@@ -274,7 +274,7 @@ namespace WelroLio.Core.ColorObjectSupport {
                     var generatedRgb = _colorValueFactory.CreateSrgb(BestSpectral);
                     ColorValues.Add(generatedRgb);
                 }
-                return ColorValues.Srgb;
+                return (ColorValueRgb)ColorValues.Srgb;
             }
         }
 
@@ -360,7 +360,7 @@ namespace WelroLio.Core.ColorObjectSupport {
                     // Stored under the key for the selected illuminant, so each illuminant keeps
                     // its own LCH value.
                     ColorValues.Add(lchKeyForIlluminant, generatedLchForIlluminant);
-                    return generatedLchForIlluminant;
+                    return (ColorValueLch)generatedLchForIlluminant;
                 }
                 return (ColorValueLch)ColorValues[lchKeyForIlluminant];
             }
@@ -383,7 +383,7 @@ namespace WelroLio.Core.ColorObjectSupport {
                     // for the out-of-gamut warning.
                     var generatedDisplayRgbForIlluminant = _colorValueFactory.CreateDisplayRgb(DisplayLab, selectedCurrentDisplayIndex);
                     ColorValues.Add(displayRgbKeyForIlluminant, generatedDisplayRgbForIlluminant);
-                    return generatedDisplayRgbForIlluminant;
+                    return (ColorValueDisplayRgb)generatedDisplayRgbForIlluminant;
                 }
                 return (ColorValueDisplayRgb)ColorValues[displayRgbKeyForIlluminant];
             }
@@ -404,7 +404,7 @@ namespace WelroLio.Core.ColorObjectSupport {
                     if (!ColorValues.ContainsKey(labKeyForIlluminant)) {
                         var generatedLabForIlluminant = _colorValueFactory.CreateLab(spectralColorValue, illuminant);
                         ColorValues.Add(labKeyForIlluminant, generatedLabForIlluminant);
-                        return generatedLabForIlluminant;
+                        return (ColorValueLab)generatedLabForIlluminant;
                     }
                 }
             }

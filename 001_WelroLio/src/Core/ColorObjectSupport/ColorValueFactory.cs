@@ -196,6 +196,14 @@ namespace WelroLio.Core.ColorObjectSupport
             return CreateLab(ColorValueGenerated.Yes, ColorSpecListModel.DefaultD50ColorSpec, lab[0], lab[1], lab[2]);
         }
 
+        /// <summary>
+        /// A Lab under another illuminant reaches D50 through the spectral curve it stands for.
+        /// </summary>
+        public IColorValueLab CreateD50Lab(IColorValueLab colorValueLab)
+        {
+            return CreateLab(CreateSpectral(colorValueLab), ColorSpecListModel.DefaultD50ColorSpec);
+        }
+
         public IColorValueLch CreateLch(ColorValueGenerated isGenerated, IColorSpec colorSpec, double l, double c, double h)
         {
             var colorValue = new ColorValueLch(isGenerated, colorSpec, l, c, h);

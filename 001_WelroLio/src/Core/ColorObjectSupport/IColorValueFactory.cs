@@ -55,6 +55,8 @@ namespace WelroLio.Core.ColorObjectSupport
 
         IColorValueLab CreateD50Lab(IColorValueDisplayRgb colorValueDisplayRgb);
 
+        IColorValueLab CreateD50Lab(IColorValueLab colorValueLab);
+
         IColorValueLch CreateLch(ColorValueGenerated isGenerated, IColorSpec colorSpec, double l, double c, double h);
 
         IColorValueLch CreateLch(IColorValueLab colorValueLab);

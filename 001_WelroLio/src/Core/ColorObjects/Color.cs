@@ -12,7 +12,7 @@ namespace WelroLio.Core.ColorObjects
     /// An implementation of an organizational color.
     /// </summary>
     [Serializable]
-    public class Color : NamedIdentifiedObjectBase, IColor, INotifyPropertyChanged
+    public class Color : NamedIdentifiedObjectBase, IColor, INotifyPropertyChanged, IColorAutoValueBase
     {
         #region Constants
 
@@ -233,6 +233,55 @@ namespace WelroLio.Core.ColorObjects
         public bool IsNameCustomized { get; set; }
 
         public string CurrentLanguageColorNote { get; set; }
+
+        /// <summary>
+        /// A brush of the colour as shown on the current display; null for a colour without values.
+        /// </summary>
+        public System.Windows.Media.SolidColorBrush DrawBrush
+        {
+            get { return !HasColorValues ? null : AutoColorValues.DisplayRgb.DrawBrush; }
+        }
+
+        /// <summary>
+        /// The named hue region closest to the colour; null when no D50 Lab value exists or can be made.
+        /// </summary>
+        public Centroid Centroid
+        {
+            get { return !AutoColorValues.HasD50LabOrCanGenerate ? null : AutoColorValues.D50Lab.Centroid; }
+        }
+
+        public bool HasCentroid
+        {
+            get { return Centroid != null; }
+        }
+
+        public int CentroidNumber
+        {
+            get { return HasCentroid ? Centroid.CentroidNumber : 0; }
+        }
+
+        /// <summary>
+        /// Names the colour after its centroid (in the current language); a colour without one keeps its name.
+        /// </summary>
+        public void SetNameFromCentroid()
+        {
+            var centroid = Centroid;
+            if (centroid != null)
+                Name = centroid.LocalizedName;
+        }
+
+        public void SetCategoryFromCentroid()
+        {
+            var centroid = Centroid;
+            if (centroid != null)
+                Category = centroid.LocalizedCategory;
+        }
+
+        public void SetTextFieldsFromCentroid()
+        {
+            SetNameFromCentroid();
+            SetCategoryFromCentroid();
+        }
 
         protected virtual void OnAutoColorValuesChanged(object sender, PropertyChangedEventArgs e)
         {

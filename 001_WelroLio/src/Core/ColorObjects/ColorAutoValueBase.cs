@@ -13,7 +13,7 @@ namespace WelroLio.Core.ColorObjects
     /// hierarchy as the other colors.
     /// </summary>
     [Serializable]
-	public abstract class ColorAutoValueBase : ColorBase
+	public abstract class ColorAutoValueBase : ColorBase, IColorAutoValueBase, INotifyPropertyChanged
 	{
         [NonSerialized]
         private IColorValueAutoProvider _autoColorValues;
@@ -53,6 +53,14 @@ namespace WelroLio.Core.ColorObjects
 			// notifications.
 			_autoColorValues = InjectionContainerHolder.GetInstanceWith<IColorValueAutoProvider, IColorValueDictionary>(ColorValues);
 			_autoColorValues.PropertyChanged += OnAutoColorValuesChanged;
+		}
+
+		[field: NonSerialized]
+		public event PropertyChangedEventHandler PropertyChanged;
+
+		protected void NotifyPropertyChanged(string propertyName)
+		{
+			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
 		}
 
 		protected virtual void OnAutoColorValuesChanged(object sender, PropertyChangedEventArgs e)

@@ -103,6 +103,14 @@ namespace WelroLio.Core.ColorObjects
 
         public IColorSpec ColorSpec { get; private set; }
 
+        /// <summary>
+        /// The illuminant the value was computed under (the older name of its spec).
+        /// </summary>
+        public IlluminantColor IlluminantColor
+        {
+            get { return IlluminantColor.FromColorSpec(this.ColorSpec); }
+        }
+
         #endregion
 
         public abstract string[] CoordinateNames { get; }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Runtime.Serialization;
 using WelroLio.Core.ColorObjectSupport;
@@ -22,6 +23,18 @@ namespace WelroLio.Core.ColorObjects
         private readonly IColorValueKeyProvider _colorValueKeyProvider;
 
         public bool HasValues => Count > 0;
+
+        [field: NonSerialized]
+        public event NotifyCollectionChangedEventHandler CollectionChanged;
+
+        /// <summary>
+        /// Every add, whether by value or by key, tells the listeners (the auto values of the colour).
+        /// </summary>
+        public new void Add(string key, IColorValue colorValue)
+        {
+            base.Add(key, colorValue);
+            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, colorValue));
+        }
 
         public ColorValueDictionary(IColorValueKeyProvider colorValueKeyProvider)
         {
@@ -301,6 +314,14 @@ namespace WelroLio.Core.ColorObjects
                 }
             }
             return bestColorValue;
+        }
+
+        /// <summary>
+        /// Picks among all display RGB readings by the rule in GetBestColorValue; null when there are none.
+        /// </summary>
+        public IColorValueDisplayRgb BestDisplayRgb
+        {
+            get { return GetBestColorValue(FindColorValueOfType<IColorValueDisplayRgb>()); }
         }
 
         public bool HasSrgb

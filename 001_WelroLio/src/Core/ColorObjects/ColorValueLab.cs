@@ -1,4 +1,6 @@
 using System;
+using WelroLio.Core.ColorUtility;
+using WelroLio.Core.Config;
 
 namespace WelroLio.Core.ColorObjects
 {
@@ -17,6 +19,14 @@ namespace WelroLio.Core.ColorObjects
         public double B { get { return Coord3; } }
 
         public override string[] CoordinateNames { get { return new[] { "L*", "a*", "b*" }; } }
+
+        /// <summary>
+        /// The named hue region (centroid) closest to this D50/2 Lab value.
+        /// </summary>
+        public Centroid Centroid
+        {
+            get { return InjectionContainerHolder.GetInstance<ICentroidProvider>().GetClosestCentroid(this); }
+        }
     }
 
     [Serializable]

@@ -89,5 +89,13 @@ namespace WelroLio.Core.ColorObjects
         }
 
         public int DisplayIndex { get; private set; }
+
+        /// <summary>
+        /// A brush of this display colour, fully opaque, for drawing the colour on screen.
+        /// </summary>
+        public System.Windows.Media.SolidColorBrush DrawBrush
+        {
+            get { return new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(ColorConstants.MaxDrawColorOpacity, R, G, B)); }
+        }
     }
 }

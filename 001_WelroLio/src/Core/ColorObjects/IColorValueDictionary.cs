@@ -1,11 +1,12 @@
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using WelroLio.Core.Utility;
 
 namespace WelroLio.Core.ColorObjects {
     /// <summary>
     /// Collection of color values indexed by a string key.  Repeats the generic collection interface, but indexed by string instead of object.
     /// </summary>
-    public interface IColorValueDictionary : IColorValueContainer, IDictionary<string, IColorValue> {
+    public interface IColorValueDictionary : IColorValueContainer, IDictionary<string, IColorValue>, INotifyCollectionChanged {
         /// <summary>
         /// Lock SyncRoot for compound updates, because the dictionary is shared.
         /// </summary>
@@ -22,6 +23,7 @@ namespace WelroLio.Core.ColorObjects {
         /// </summary>
         void ReplaceAllWith(string key, IColorValue colorValue);
         IList<IColorValue> FindByColorSpaceAndDisplayValue(ColorSpaces colorSpace, string displayValue);
+        IColorValueDisplayRgb BestDisplayRgb { get; }
     }
 
     /// <summary>

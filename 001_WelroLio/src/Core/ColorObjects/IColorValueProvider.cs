@@ -8,7 +8,7 @@ namespace WelroLio.Core.ColorObjects
     public interface IColorValueProvider
     {
         bool HasValues { get; }
-        IEnumerable<KeyValuePair<string, ColorValue>> RetainedColorValues { get; }
+        IEnumerable<KeyValuePair<string, IColorValue>> RetainedColorValues { get; }
 
         bool HasCmyk { get; }
         ColorValueCmyk Cmyk { get; }

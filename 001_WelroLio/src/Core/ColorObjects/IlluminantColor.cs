@@ -1,4 +1,7 @@
 using System;
+using System.Linq;
+using System.Runtime.Serialization;
+using WelroLio.Core.StateTrackers;
 using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.Config;
 using WelroLio.Core.Utility;
@@ -9,7 +12,7 @@ namespace WelroLio.Core.ColorObjects
 	/// Illuminant Color Object that handles all types of custom and predefined tristimulus and spectral illuminants
 	/// </summary>
 	[Serializable]
-	public class IlluminantColor : ColorBase, IAttributeContainer
+	public class IlluminantColor : ColorBase, IAttributeContainer, IColorSpec
 	{
 		private string _key;
 		private IAttributeDictionary _attributes;
@@ -147,6 +150,84 @@ namespace WelroLio.Core.ColorObjects
 		public static bool operator !=(IlluminantColor left, IlluminantColor right)
 		{
 			return !Equals(left, right);
+		}
+
+		#endregion
+
+		#region IColorSpec Implementation
+
+		// An illuminant is the spec of the colour values computed under it (the older form of ColorSpec),
+		// so the colour factories take it where they take a spec.
+
+		public string DefaultTristimulusName
+		{
+			get { return IsTristimulusIlluminant ? string.Format("{0}/{1}", IlluminantType, (int)Observer) : Name; }
+		}
+
+		IlluminantTypes IColorSpec.IlluminantType { get { return IlluminantType; } set { IlluminantType = value; } }
+
+		ObserverTypes IColorSpec.Observer { get { return Observer; } set { Observer = value; } }
+
+		public IColorValueSpectral SpectralIlluminant
+		{
+			get { return IsSpectralIlluminant ? ColorValues.BestSpectral : null; }
+		}
+
+		[field: OptionalField]
+		public MeasurementGeometries MeasurementGeometry { get; set; }
+
+		[field: OptionalField]
+		public SpecMeasurementTypes MeasurementType { get; set; }
+
+		[field: OptionalField]
+		public MeasurementUVFilters MeasurementUVFilter { get; set; }
+
+		[OptionalField]
+		private CalibrationStandards? _calibrationStandard;
+		public CalibrationStandards CalibrationStandard { get { return _calibrationStandard ?? CalibrationStandards.NotSet; } set { _calibrationStandard = value; } }
+
+		[field: OptionalField]
+		public bool IsNetProfiled { get; set; }
+
+		[OptionalField]
+		private int? _firstWavelength;
+		[OptionalField]
+		private int? _wavelengthIncrement;
+		public int FirstWavelength { get { return _firstWavelength ?? -1; } set { _firstWavelength = value; } }
+		public int WavelengthIncrement { get { return _wavelengthIncrement ?? -1; } set { _wavelengthIncrement = value; } }
+		public bool HasMeasurementWavelengthSet { get { return _firstWavelength != null && _wavelengthIncrement != null; } }
+
+		bool IColorSpec.Equals(IColorSpec other, bool ignoreName)
+		{
+			return Equals(other as IlluminantColor, ignoreName);
+		}
+
+		object ICloneable.Clone()
+		{
+			return ((IColorSpec)this).Clone();
+		}
+
+		IColorSpec IColorSpec.Clone()
+		{
+			var clone = (IlluminantColor)MemberwiseClone();
+			clone.GenerateObjectId();
+			return clone;
+		}
+
+		/// <summary>
+		/// The illuminant of a spec: the spec itself when it is an illuminant, else the program's default
+		/// illuminant of the same type and observer, else a new illuminant made from the spec.
+		/// </summary>
+		public static IlluminantColor FromColorSpec(IColorSpec colorSpec)
+		{
+			var illuminant = colorSpec as IlluminantColor;
+			if (illuminant != null)
+				return illuminant;
+			if (colorSpec.IsSpectralIlluminant)
+				return new IlluminantColor(colorSpec.Name, (ColorValueSpectral)colorSpec.SpectralIlluminant);
+			var defaults = new[] { IlluminantStateTracker.DefaultD50Illuminant, IlluminantStateTracker.DefaultD65Illuminant, IlluminantStateTracker.DefaultAIlluminant, IlluminantStateTracker.DefaultF2Illuminant };
+			return defaults.FirstOrDefault(d => d.IlluminantType == colorSpec.IlluminantType && d.Observer == colorSpec.Observer)
+				?? new IlluminantColor(colorSpec.DefaultTristimulusName, colorSpec.IlluminantType, colorSpec.Observer);
 		}
 
 		#endregion

@@ -172,6 +172,38 @@ namespace WelroLio.Core.ColorObjects
 
 		#endregion
 
+		#region Filtered colours
+
+		// The colours a property filter picked out of the palette; the views show them while
+		// UseFilteredColors is set.
+		[NonSerialized]
+		private IList<IColor> _filteredColors;
+		public IList<IColor> FilteredColors => _filteredColors ?? (_filteredColors = new List<IColor>());
+
+		[NonSerialized]
+		private bool _useFilteredColors;
+		public bool UseFilteredColors
+		{
+			get => _useFilteredColors;
+			set
+			{
+				_useFilteredColors = value;
+				NotifyPropertyChanged(nameof(UseFilteredColors));
+			}
+		}
+
+		public void ResetFilteredColors()
+		{
+			FilteredColors.Clear();
+		}
+
+		/// <summary>
+		/// The colours the filter picked when filtered is set, else all colours.
+		/// </summary>
+		public IList<IColor> GetColors(bool filtered) => filtered ? FilteredColors : Colors;
+
+		#endregion
+
 		public int VersionNumber { get; set; }
 
 		// It's useful to have a string exposed without going through Microsoft's horribly-slow

@@ -46,7 +46,7 @@ namespace WelroLio.Core.ColorUtility
 			for(int centroidNumber = 1; centroidNumber <= 267; centroidNumber++)
 			{
 				double[] l50AB2Centroid = _prismWrapper.GetCentroidLabColor(centroidNumber);
-				ColorValueLab d50Lab = _colorValueFactory.CreateD50Lab(ColorValueGenerated.Yes, l50AB2Centroid[0], l50AB2Centroid[1], l50AB2Centroid[2]);
+				ColorValueLab d50Lab = (ColorValueLab)_colorValueFactory.CreateD50Lab(ColorValueGenerated.Yes, l50AB2Centroid[0], l50AB2Centroid[1], l50AB2Centroid[2]);
 				string name;
 				string category;
 				// Overwrites the loop variable with the number resolved from the Lab value; if

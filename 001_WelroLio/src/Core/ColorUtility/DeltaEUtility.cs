@@ -34,6 +34,14 @@ namespace WelroLio.Core.ColorUtility
 			return deltaE;
 		}
 
+		/// <summary>
+		/// Without a lighting of its own, the difference is taken under D50.
+		/// </summary>
+		public double GetColorDeltaE(IColor color1, IColor color2, IDeltaETolerance deltaETolerance)
+		{
+			return GetColorDeltaE(color1, color2, deltaETolerance, Models.ColorSpecListModel.DefaultD50ColorSpec);
+		}
+
 		public double GetLabDeltaE(double lab1L, double lab1A, double lab1B, double lab2L, double lab2A, double lab2B, IDeltaETolerance deltaETolerance)
 		{
 			switch (deltaETolerance.DeltaECalculation)

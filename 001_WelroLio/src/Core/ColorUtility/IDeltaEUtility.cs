@@ -13,6 +13,8 @@ namespace WelroLio.Core.ColorUtility
         /// </summary>
         double GetColorDeltaE(IColor color1, IColor color2, IDeltaETolerance deltaETolerance, IColorSpec lightingSpec);
 
+        double GetColorDeltaE(IColor color1, IColor color2, IDeltaETolerance deltaETolerance);
+
         /// <summary>
         /// Compute the LAB delta E value between two LAB values, using the supplied
         /// tolerance spec to resolve any interdependencies (i.e., dE2000).

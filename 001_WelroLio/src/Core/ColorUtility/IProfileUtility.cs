@@ -52,5 +52,16 @@ namespace WelroLio.Core.ColorUtility
         /// Folder path where system profiles are installed.
         /// </summary>
         string SystemProfilePath { get; }
+
+        /// <summary>
+        /// True when the Lab value sent through the display's profile and back moves by more than the
+        /// tolerance's display gamut threshold.
+        /// </summary>
+        bool IsLabValueOutOfDisplayGamut(int displayIndex, ColorObjects.DeltaETolerance deltaETolerance, double labL, double labA, double labB);
+
+        /// <summary>
+        /// Path of the Lab resource profile.
+        /// </summary>
+        string GetLabProfilePath();
     }
 }

@@ -19,5 +19,9 @@ namespace WelroLio.Core.ColorUtility
         /// </summary>
         void GetClosestColor(IColor sourceColor, IList<IPalette> palettes, IDeltaETolerance deltaETolerance, IColorSpec lightingSpec, 
             out IColor closestColor, out IPalette closestColorPalette, out double lowestDeltaE);
+
+        Color GetClosestColor(Color sourceColor, IList<Color> colors);
+
+        List<Color> GetClosestColorsToColor(Color sourceColor, Palette palette, double minDeltaE, double maxDeltaE, int maxColors);
     }
 }

@@ -233,5 +233,18 @@ namespace WelroLio.Core.ColorUtility
         {
             get { return _systemProfilePath ?? (_systemProfilePath = _prismWrapper.GetSystemProfilePath()); }
         }
+
+        public bool IsLabValueOutOfDisplayGamut(int displayIndex, ColorObjects.DeltaETolerance deltaETolerance, double labL, double labA, double labB)
+        {
+            // Taken from the container on use: both are built on this utility.
+            var roundtripLab = InjectionContainerHolder.GetInstance<IDisplayColorValueTransformer>().RoundtripLab(displayIndex, labL, labA, labB);
+            var deltaE = InjectionContainerHolder.GetInstance<IDeltaEUtility>().GetLabDeltaE(labL, labA, labB, roundtripLab[0], roundtripLab[1], roundtripLab[2], deltaETolerance);
+            return deltaE > deltaETolerance.DisplayGamutThreshold;
+        }
+
+        public string GetLabProfilePath()
+        {
+            return _profilePathUtility.GetResourceProfilePath(ResourceProfileTypes.Lab);
+        }
     }
 }

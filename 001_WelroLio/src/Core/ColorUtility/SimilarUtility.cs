@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
 using WelroLio.Core.Config;
 using WelroLio.Core.ColorObjects;
+using WelroLio.Core.Models;
 
 
 namespace WelroLio.Core.ColorUtility
@@ -9,10 +11,34 @@ namespace WelroLio.Core.ColorUtility
     public class SimilarUtility : ISimilarUtility
     {
         private readonly IDeltaEUtility _deltaEUtility;
+        private readonly IDefaultDeltaEToleranceProvider _defaultDeltaEToleranceProvider;
 
-        public SimilarUtility(IDeltaEUtility deltaEUtility)
+        public SimilarUtility(IDeltaEUtility deltaEUtility, IDefaultDeltaEToleranceProvider defaultDeltaEToleranceProvider)
         {
             _deltaEUtility = deltaEUtility;
+            _defaultDeltaEToleranceProvider = defaultDeltaEToleranceProvider;
+        }
+
+        /// <summary>
+        /// The colour of the list closest to the source colour, by the default tolerance under D50.
+        /// </summary>
+        public Color GetClosestColor(Color sourceColor, IList<Color> colors)
+        {
+            double lowestDeltaE;
+            return (Color)GetClosestColor(sourceColor, colors, _defaultDeltaEToleranceProvider.DefaultTolerance, ColorSpecListModel.DefaultD50ColorSpec, out lowestDeltaE);
+        }
+
+        /// <summary>
+        /// The colours of the palette whose delta E to the source colour (default tolerance, D50) lies
+        /// between the limits, closest first, at most maxColors of them.
+        /// </summary>
+        public List<Color> GetClosestColorsToColor(Color sourceColor, Palette palette, double minDeltaE, double maxDeltaE, int maxColors)
+        {
+            var deltaETolerance = _defaultDeltaEToleranceProvider.DefaultTolerance;
+            return palette.Colors.OfType<Color>().Where(color => color.HasColorValues)
+                .Select(color => new { Color = color, DeltaE = _deltaEUtility.GetColorDeltaE(sourceColor, color, deltaETolerance, ColorSpecListModel.DefaultD50ColorSpec) })
+                .Where(match => match.DeltaE >= minDeltaE && match.DeltaE <= maxDeltaE)
+                .OrderBy(match => match.DeltaE).Take(maxColors).Select(match => match.Color).ToList();
         }
 
         public IColor GetClosestColor(IColor sourceColor, IList<IPalette> palettes, IDeltaETolerance deltaETolerance, IColorSpec lightingSpec)

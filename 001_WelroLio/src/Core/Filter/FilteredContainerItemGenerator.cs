@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using WelroLio.Core.Config;
 using WelroLio.Core.ItemObjects;
@@ -158,7 +159,7 @@ namespace WelroLio.Core.Filter
         /// <returns>Returns true if the palette item matches the filter criteria</returns>
         private bool? FilterPaletteItem(PaletteItem paletteItem)
         {
-            Palette palette = paletteItem.Palette;
+            Palette palette = (Palette)paletteItem.Palette;
             // Palette colours are narrowed only when a colour filter is applicable; otherwise
             // every colour stays visible.
             palette.UseFilteredColors = _hasApplicableColorFilter;
@@ -169,7 +170,7 @@ namespace WelroLio.Core.Filter
             // chance to match. An explicit false skips them.
             if ((paletteHasMatch == true || paletteHasMatch == null) && _hasApplicableColorFilter)
             {
-                IColorList colors = palette.GetColors(false);
+                IList<IColor> colors = palette.GetColors(false);
                 foreach (Color color in colors)
                 {
                     bool? colorMatch = PropertyFilterGroup.MatchesFilters(color);

@@ -128,7 +128,7 @@ namespace WelroLio.Core.Filter
         {
             // The applied state means at least one filter holds a value at the moment of applying.
             HasFilterApplied = CanCanAnyFilterBeCleared();
-            DelegateHelper.Invoke(ApplyRequested);
+            ApplyRequested?.Invoke();
         }
 
         /// <summary>

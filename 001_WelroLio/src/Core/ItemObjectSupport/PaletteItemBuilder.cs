@@ -132,8 +132,8 @@ namespace WelroLio.Core.ItemObjectSupport
           LoadAllDirectories(directories[i], newContainer);
         }
         // For all file in current directory recursively call this function.
-        string[] files = _fileUtility.GetFullPathsOfFilesInDir(path);
-        for (int i = 0; i < files.Length; i++)
+        IList<string> files = _fileUtility.GetFullPathsOfFilesInDir(path);
+        for (int i = 0; i < files.Count; i++)
         {
           LoadAllDirectories(files[i], newContainer);
         }          

@@ -32,7 +32,7 @@ namespace WelroLio.Core.Relations
 			_colorFactory = colorFactory;
 		}
 
-		public List<Color> GetMixedColors(ColorAutoValueBase baseColor, ColorAutoValueBase mixColor, int desiredMixSteps)
+		public List<Color> GetMixedColors(IColorAutoValueBase baseColor, IColorAutoValueBase mixColor, int desiredMixSteps)
 		{
 			return GetMixedColors(baseColor.AutoColorValues.BestSpectral, mixColor.AutoColorValues.BestSpectral, desiredMixSteps);
 		}

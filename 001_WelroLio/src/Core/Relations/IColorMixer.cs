@@ -14,7 +14,7 @@ namespace WelroLio.Core.Relations
 		/// Mixes from auto-valued colors; desiredMixSteps asks for a step count, and the returned
 		/// list length is decided by the implementation.
 		/// </summary>
-		List<Color> GetMixedColors(ColorAutoValueBase baseColor, ColorAutoValueBase mixColor, int desiredMixSteps);
+		List<Color> GetMixedColors(IColorAutoValueBase baseColor, IColorAutoValueBase mixColor, int desiredMixSteps);
 		/// <summary>
 		/// Overload that mixes from spectral values directly instead of auto-valued colors.
 		/// </summary>

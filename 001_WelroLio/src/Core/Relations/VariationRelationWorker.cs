@@ -41,7 +41,7 @@ namespace WelroLio.Core.Relations
             _neighborCentroids = GetNeighborCentroids(SourceColor);
         }
 
-        private List<Centroid> GetNeighborCentroids(ColorAutoValueBase sourceColor)
+        private List<Centroid> GetNeighborCentroids(IColorAutoValueBase sourceColor)
         {
             if (!sourceColor.HasColorValues)
             {
@@ -102,7 +102,7 @@ namespace WelroLio.Core.Relations
             return palette;
         }
 
-        private Palette CreateNeighborPalette(Color sourceColor, ColorAutoValueBase centroidColor, Palette parentPalette)
+        private Palette CreateNeighborPalette(Color sourceColor, IColorAutoValueBase centroidColor, Palette parentPalette)
         {
             var rgbColorList = _colorMixer.GetMixedColors(sourceColor, centroidColor, NeighborColorMixSteps);
 
