@@ -226,6 +226,8 @@ namespace WelroLio.Core.ColorObjects
 
         public string DisplayName => NameValues.Name;
 
+        public string DisplayCategory => NameValues.Category;
+
         public bool DisplayNameHasZenviraPrefix => NameValues.NameHasZenviraPrefix;
 
         public bool? IsBridgedColorOutOfGamutForDisplay => HasBridgedColor ? BridgedColor.IsOutOfGamutForDisplay : (bool?)null;

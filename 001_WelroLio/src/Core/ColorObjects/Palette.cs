@@ -32,6 +32,8 @@ namespace WelroLio.Core.ColorObjects
 			public const string UpdateVersion = "UpdateVersion";
 			public const string UpdateDescriptionCulture = "UpdateDescriptionCulture";
 			public const string PaletteBinaryDataFormat = "PaletteBinaryDataFormat";
+			public const string LastPrintedDate = "LastPrintedDate";
+			public const string LastMeasuredDate = "LastMeasuredDate";
 		}
 
 		public PaletteOrigins PaletteOrigin { get; set; }
@@ -605,6 +607,14 @@ namespace WelroLio.Core.ColorObjects
 		/// </summary>
 		public IPalette Clone()
 		{
+			return Clone(useColorClones: true);
+		}
+
+		/// <summary>
+		/// Without colour clones the copy's colour list and pages hold the original colours.
+		/// </summary>
+		public IPalette Clone(bool useColorClones)
+		{
 			// MemberwiseClone shares every reference field, so each one that must not be shared is
 			// replaced below.
 			var result = (Palette)MemberwiseClone();
@@ -619,7 +629,7 @@ namespace WelroLio.Core.ColorObjects
 				result.GenerateColors();
 				foreach (var color in Colors)
 				{
-					var color2 = color.Clone();
+					var color2 = useColorClones ? color.Clone() : color;
 					// Maps old color to its clone so pages can be rewired; a page color not in
 					// Colors would throw KeyNotFoundException at the lookup below.
 					newColors.Add(color, color2);
@@ -687,6 +697,19 @@ namespace WelroLio.Core.ColorObjects
 		{
 			get => _attributes.GetValueOrDefaultWithNullCheck(PaletteAttributes.UpdateVersion, 0);
 			set => Attributes.SetValueOrRemoveIfDefault(PaletteAttributes.UpdateVersion, value);
+		}
+
+		// Dates a generated bridge palette was last printed and measured, kept with its attributes.
+		public DateTime LastPrintedDate
+		{
+			get => _attributes.GetValueOrDefaultWithNullCheck(PaletteAttributes.LastPrintedDate, DateTime.MinValue);
+			set => Attributes.SetValueOrRemoveIfDefault(PaletteAttributes.LastPrintedDate, value);
+		}
+
+		public DateTime LastMeasuredDate
+		{
+			get => _attributes.GetValueOrDefaultWithNullCheck(PaletteAttributes.LastMeasuredDate, DateTime.MinValue);
+			set => Attributes.SetValueOrRemoveIfDefault(PaletteAttributes.LastMeasuredDate, value);
 		}
 
 		public string UpdateDescriptionCulture

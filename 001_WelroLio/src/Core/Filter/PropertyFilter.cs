@@ -45,7 +45,7 @@ namespace WelroLio.Core.Filter
         public static readonly IPropertyFilter ColorTextFilter = new PropertyFilter(Resources.FilterColorTextLabel,
                                                                                Resources.FilterColorTextDescription,
                                                                                typeof(Color), typeof(string),
-                                                                               "DisplayName", "DisplayCategory", "Tags", "SearchableColorNote");
+                                                                               "DisplayName", "DisplayCategory", "Tags", "CurrentLanguageColorNote");
 
         private FilterCriterion _activeCriterion;
         private FilterCriterion _lastMatchedCriterion;
