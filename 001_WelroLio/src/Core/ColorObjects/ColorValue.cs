@@ -35,6 +35,14 @@ namespace WelroLio.Core.ColorObjects
         public string DefaultKey { get; set; }
 
         /// <summary>
+        /// The key the value is kept under in a colour's dictionary (the older name of DefaultKey).
+        /// </summary>
+        public string Key
+        {
+            get { return this.DefaultKey; }
+        }
+
+        /// <summary>
         /// Text shown for the value; LogValue and ToString fall back to it.
         /// </summary>
         public abstract string DisplayValue { get; }

@@ -381,5 +381,12 @@ namespace WelroLio.Core.ImportExport
             _logger.DebugFormat("Done loading color file data for palette [{0}]", palette);
             return true;
         }
+
+        public IList<ItemObjects.PaletteItem> ImportFile(FileImportInfo info, PaletteTypes paletteType)
+        {
+            var palettes = ImportPaletteFile(info.FilePath, paletteType == PaletteTypes.System ? PaletteOrigins.SystemProvided : PaletteOrigins.UserCreated, paletteType);
+            info.IsSupportedType = palettes != null;
+            return palettes == null ? new List<ItemObjects.PaletteItem>() : palettes.Select(palette => new ItemObjects.PaletteItem((Palette)palette)).ToList();
+        }
     }
 }

@@ -5,6 +5,7 @@ using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.ColorUtility;
 using WelroLio.Core.Config;
 using WelroLio.Core.Interop;
+using WelroLio.Core.Relations;
 using WelroLio.Core.StateTrackers;
 using WelroLio.Core.Utility;
 using WelroLio.Tests.Interop;
@@ -17,14 +18,14 @@ namespace WelroLio.Tests.Colour
     /// InjectionContainerHolder (run alone: the engine's licence and the container are process-wide).
     /// </summary>
     [Collection(PrismCollection.Name)]
-    public class CentroidTests : IDisposable
+    public class ColourRelationTests : IDisposable
     {
         private readonly PrismWrapper _prismWrapper = new PrismWrapper();
         private readonly IColorValueKeyProvider _keyProvider;
         private readonly ColorValueFactory _colorValueFactory;
         private readonly CentroidProvider _centroidProvider;
 
-        public CentroidTests()
+        public ColourRelationTests()
         {
             PrismTestLicence.Set(true);
             var logger = LogWrapper.CreateLogWrapper();
@@ -128,6 +129,27 @@ namespace WelroLio.Tests.Colour
 
             Assert.Equal(new[] { centroids[2], centroids[1], centroids[3] }, nearest);
             Assert.Equal(4, list.SortAndGetRange(0, 10).Count);
+        }
+
+        [Fact]
+        public void MixingTwoColoursStepsFromTheFirstTowardsTheSecond()
+        {
+            var fileUtility = new FileUtility();
+            var profileUtility = new ProfileUtility(new ProfilePathUtility(fileUtility), _prismWrapper, LogWrapper.CreateLogWrapper(), fileUtility, null, null, null);
+            var colorFactory = new ColorFactory(_colorValueFactory);
+            var mixer = new ColorMixer(_prismWrapper, profileUtility, null, colorFactory);
+            var blue = colorFactory.CreateFromLab(ColorValueGenerated.No, IlluminantStateTracker.DefaultD50Illuminant, 35, 10, -50);
+            var yellow = colorFactory.CreateFromLab(ColorValueGenerated.No, IlluminantStateTracker.DefaultD50Illuminant, 85, 0, 70);
+
+            var mixes = mixer.GetMixedColors(blue, yellow, 5);
+
+            Assert.InRange(mixes.Count, 2, 5);
+            var yellowLab = yellow.AutoColorValues.D50Lab;
+            var distances = mixes.Select(mix => mix.AutoColorValues.D50Lab)
+                .Select(lab => Math.Sqrt(Math.Pow(lab.L - yellowLab.L, 2) + Math.Pow(lab.A - yellowLab.A, 2) + Math.Pow(lab.B - yellowLab.B, 2))).ToList();
+            Assert.Equal(distances.OrderByDescending(distance => distance), distances);
+            Assert.True(distances.First() > distances.Last() + 10);
+            Assert.All(mixes, mix => Assert.True(mix.ColorValues.HasSpectral));
         }
     }
 }
