@@ -54,7 +54,7 @@ namespace WelroLio.Core.Bridging
             // marked disabled and it is not bridged.
             if (_autoBridgeToStateTracker.IsAutoBridgeToRequired && !_autoBridgeToStateTracker.IsAutoBridgeToEnabled)
             {
-                _bridgeToItemStatusDeterminer.SetBridgeToItemStatus(palette, isEnabled: false);
+                _bridgeToItemStatusDeterminer.SetBridgeToItemStatus(palette, wasBridgeToItemLocated: false);
                 return;
             }
 

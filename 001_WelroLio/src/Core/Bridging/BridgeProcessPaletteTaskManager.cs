@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Windows.Input;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
+using WelroLio.Core.StateTrackers;
 using WelroLio.Core.TaskProcessing;
+using WelroLio.Core.Utility;
 
 namespace WelroLio.Core.Bridging
 {
@@ -17,10 +19,14 @@ namespace WelroLio.Core.Bridging
         private readonly Dictionary<Palette, IBridgeBackgroundWorker> _workers;
         private List<Palette> _queuedPalettesToProcess;
         private readonly object _lockObject = new object();
+        private readonly ISelectedDeltaEToleranceProvider _selectedDeltaEToleranceProvider;
+        private readonly ICurrentDisplayIndexProvider _currentDisplayIndexProvider;
 
-        public BridgeProcessPaletteTaskManager()
+        public BridgeProcessPaletteTaskManager(ISelectedDeltaEToleranceProvider selectedDeltaEToleranceProvider, ICurrentDisplayIndexProvider currentDisplayIndexProvider)
         {
             _workers = new Dictionary<Palette, IBridgeBackgroundWorker>();
+            _selectedDeltaEToleranceProvider = selectedDeltaEToleranceProvider;
+            _currentDisplayIndexProvider = currentDisplayIndexProvider;
         }
 
         public void SetAndBeginBridging(Palette palette, INamedBridgeItem bridgeToItem)
@@ -29,6 +35,9 @@ namespace WelroLio.Core.Bridging
             {
                 // Setting a new bridge target cancels any running job for the palette, so the old
                 // target's result is discarded and a rerun is queued.
+                // A bridge palette keeps its own tolerance; others are bridged under the selected one.
+                if (!palette.AreColorConditionsPermanent)
+                    palette.SelectedTolerance = _selectedDeltaEToleranceProvider.SelectedTolerance;
                 palette.SetBridgeToItem(bridgeToItem, true);
                 QueueBridgingUpdateFor(palette, true);
             }
@@ -48,6 +57,14 @@ namespace WelroLio.Core.Bridging
             if (!palette.HasBridgeToItem)
                 return;
 
+            // Only a profile has a bridge info generator; the colours of a palette target are
+            // bridged on demand through their AutoBridgeColorValues.
+            if (palette.BridgeToItem.BridgeToMode != BridgeToModes.Profile)
+            {
+                palette.IsBridgeInfoComplete = true;
+                return;
+            }
+
             // Marked incomplete before starting so callers never see a stale complete state while
             // work is pending.
             palette.IsBridgeInfoComplete = false;
@@ -66,7 +83,7 @@ namespace WelroLio.Core.Bridging
                 if (worker == null)
                     worker = GetBackgroundWorker(palette);
 
-                worker.BeginRun();
+                ConfigureAndRun(worker, palette);
             }
         }
 
@@ -89,6 +106,16 @@ namespace WelroLio.Core.Bridging
             return worker;
         }
 
+        /// <summary>
+        /// The worker bridges under the palette's own conditions, checking display values for the current display.
+        /// </summary>
+        private void ConfigureAndRun(IBridgeBackgroundWorker worker, Palette palette)
+        {
+            var bridgeConditions = palette.BridgeConditions;
+            worker.Configure(bridgeConditions, new DisplayGamutConditionsSet(_currentDisplayIndexProvider.CurrentDisplayIndex, bridgeConditions.DeltaETolerance, bridgeConditions.LightingSpec));
+            worker.BeginRun();
+        }
+
         private List<Palette> QueuedPalettesToProcess => _queuedPalettesToProcess ?? (_queuedPalettesToProcess = new List<Palette>());
 
         /// <summary>
@@ -100,13 +127,13 @@ namespace WelroLio.Core.Bridging
             lock (_lockObject)
             {
                 var bridgeWorker = (IBridgeBackgroundWorker) worker;
-                var bridgedPalette = bridgeWorker.Palette;
+                var bridgedPalette = (Palette) bridgeWorker.Palette;
 
                 if (QueuedPalettesToProcess.Contains(bridgedPalette))
                 {
                     QueuedPalettesToProcess.Remove(bridgedPalette);
                     
-                    worker.BeginRun();
+                    ConfigureAndRun(bridgeWorker, bridgedPalette);
                 }
                 else
                 {

@@ -48,7 +48,7 @@ namespace WelroLio.Core.Bridging
 						FileVersion = bridgeToItemFileVersion,
 					};
 				// case: bridge file found but item no longer present
-				palette.SetBridgeToItem(bridgeToItem, isImventedBridgeToItem: true);
+				palette.SetBridgeToItem(bridgeToItem, true);
 			}
             _bridgeToItemStatusDeterminer.SetBridgeToItemStatus(palette, wasBridgeToItemLocated);
 		}

@@ -1,5 +1,8 @@
+using System.Collections.Generic;
+using System.Linq;
 using WelroLio.Core.Config;
 using WelroLio.Core.ColorObjects;
+using WelroLio.Core.ColorUtility;
 using WelroLio.Core.Models;
 
 
@@ -9,10 +12,16 @@ namespace WelroLio.Core.Bridging
     public class BridgeUtility : IBridgeUtility
     {
         private readonly IInjectionContainer _injectionContainer;
+        private readonly IProfileRecordReader _profileRecordReader;
+        private readonly ISimilarUtility _similarUtility;
+        private readonly IBridgeColorInfoUtility _bridgeColorInfoUtility;
 
-        public BridgeUtility(IInjectionContainer injectionContainer)
+        public BridgeUtility(IInjectionContainer injectionContainer, IProfileRecordReader profileRecordReader, ISimilarUtility similarUtility, IBridgeColorInfoUtility bridgeColorInfoUtility)
         {
             _injectionContainer = injectionContainer;
+            _profileRecordReader = profileRecordReader;
+            _similarUtility = similarUtility;
+            _bridgeColorInfoUtility = bridgeColorInfoUtility;
         }
 
         #region Implementation of IBridgeUtility
@@ -48,6 +57,52 @@ namespace WelroLio.Core.Bridging
 
             throw new System.ApplicationException("Unsupported bridge-to item.");
 
+        }
+
+        /// <summary>
+        /// A profile is matched by its file when the link names one, other items by ObjectId;
+        /// failing that, an item of the same mode and name is taken.
+        /// </summary>
+        public INamedBridgeItem FindBridgeItem(IEnumerable<INamedBridgeItem> bridgeToItems, string name, string objectId, ItemFileLocations fileLocation, string fileName, BridgeToModes bridgeToMode)
+        {
+            var candidates = bridgeToItems.Where(item => item != null && item.BridgeToMode == bridgeToMode).ToList();
+            if (bridgeToMode == BridgeToModes.Profile && !string.IsNullOrEmpty(fileName))
+                return candidates.FirstOrDefault(item => item.FileLocation == fileLocation && string.Equals(item.FileName, fileName, System.StringComparison.OrdinalIgnoreCase));
+
+            return candidates.FirstOrDefault(item => !string.IsNullOrEmpty(objectId) && item.ObjectId == objectId)
+                   ?? candidates.FirstOrDefault(item => item.Name == name);
+        }
+
+        /// <summary>
+        /// A profile bridges through its transform; a palette or palette set gives its closest colour.
+        /// </summary>
+        public BridgeColorInfo GetBridgeColorInfo(Color color, INamedBridgeItem bridgeToItem, DeltaETolerance deltaETolerance)
+        {
+            switch (bridgeToItem.BridgeToMode)
+            {
+                case BridgeToModes.Profile:
+                    using (var generator = CreateBridgeInfoGenerator(new BridgeConditionsSet(bridgeToItem, deltaETolerance, ColorSpecListModel.DefaultD50ColorSpec)))
+                    {
+                        var bridgeInfo = generator.GenerateBridgeInfo(color);
+                        return new BridgeColorInfo((Color)bridgeInfo.BridgeColor, Properties.Resources.BridgeUtility_Bridge_To_, bridgeToItem.Name, bridgeInfo.IsBridgeOutOfGamut);
+                    }
+                case BridgeToModes.Palette:
+                case BridgeToModes.BridgePalette:
+                case BridgeToModes.PaletteSet:
+                    var palettes = bridgeToItem is PaletteSet paletteSet
+                        ? paletteSet.Palettes.Cast<IPalette>().ToList()
+                        : new List<IPalette> { (IPalette)bridgeToItem };
+                    var closestColor = _similarUtility.GetClosestColor(color, palettes, deltaETolerance, ColorSpecListModel.DefaultD50ColorSpec) as Color;
+                    return closestColor == null ? null : _bridgeColorInfoUtility.CreateClosestColorBridgeInfo(closestColor);
+                default:
+                    return null;
+            }
+        }
+
+        public IList<IProfileRecord> GetSortedProfileList()
+        {
+            // The reader returns the records sorted by colour space name and name.
+            return _profileRecordReader.GetSystemProfiles();
         }
 
         #endregion

@@ -5,5 +5,7 @@ namespace WelroLio.Core.Bridging
     public interface IBridgeColorInfoUtility
     {
         void RemoveAllFixedColorInfos(Palette palette);
+
+        BridgeColorInfo CreateClosestColorBridgeInfo(Color closestColor);
     }
 }

@@ -1,5 +1,6 @@
 #region Using statements
 
+using System.Collections.Generic;
 using WelroLio.Core.ColorObjects;
 
 #endregion
@@ -21,6 +22,21 @@ namespace WelroLio.Core.Bridging
         /// The returned generator is IDisposable; the caller owns it and must dispose it.
         /// </summary>
         IBridgeInfoGenerator CreateBridgeInfoGenerator(BridgeConditionsSet bridgeConditionsSet);
+
+        /// <summary>
+        /// The item of the list that a saved bridge-to link names, or null when none matches.
+        /// </summary>
+        INamedBridgeItem FindBridgeItem(IEnumerable<INamedBridgeItem> bridgeToItems, string name, string objectId, ItemFileLocations fileLocation, string fileName, BridgeToModes bridgeToMode);
+
+        /// <summary>
+        /// Bridges the colour to the item under the tolerance; null when the item bridges nothing.
+        /// </summary>
+        BridgeColorInfo GetBridgeColorInfo(Color color, INamedBridgeItem bridgeToItem, DeltaETolerance deltaETolerance);
+
+        /// <summary>
+        /// The system profiles, sorted by colour space name and then by name.
+        /// </summary>
+        IList<IProfileRecord> GetSortedProfileList();
     }
 
     #endregion

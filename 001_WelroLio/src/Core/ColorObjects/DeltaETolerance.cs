@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Xml.Serialization;
 using WelroLio.Core.Config;
 
@@ -10,7 +11,7 @@ namespace WelroLio.Core.ColorObjects
     /// 2) The Acceptable Tolerance (limit) setting for that Algorithm
     /// </summary>
     [Serializable]
-    public class DeltaETolerance : NamedIdentifiedObjectBase, IDeltaETolerance
+    public class DeltaETolerance : NamedIdentifiedObjectBase, IDeltaETolerance, INotifyPropertyChanged
     {
         #region Public Constants
 
@@ -337,6 +338,30 @@ namespace WelroLio.Core.ColorObjects
         public static bool operator !=(DeltaETolerance left, DeltaETolerance right)
         {
             return !Equals(left, right);
+        }
+
+        // The tolerance tracker re-subscribes its list when a tolerance is renamed.
+        [field: NonSerialized]
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public override string Name
+        {
+            get => base.Name;
+            set
+            {
+                base.Name = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Name)));
+            }
+        }
+
+        /// <summary>
+        /// A copy with the same ObjectId and without the original's listeners.
+        /// </summary>
+        public DeltaETolerance Clone()
+        {
+            var result = (DeltaETolerance)MemberwiseClone();
+            result.PropertyChanged = null;
+            return result;
         }
 
         #endregion

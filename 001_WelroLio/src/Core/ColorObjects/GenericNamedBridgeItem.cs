@@ -37,6 +37,18 @@ namespace WelroLio.Core.ColorObjects
 
         public bool IsMissingOnLocalSystem { get; set; }
 
+        public ItemFileLocations FileLocation { get; set; }
+
+        public string FileName { get; set; }
+
         #endregion
+
+        /// <summary>
+        /// A copy with the same ObjectId, so it still names the same item.
+        /// </summary>
+        public GenericNamedBridgeItem Clone()
+        {
+            return (GenericNamedBridgeItem)MemberwiseClone();
+        }
     }
 }

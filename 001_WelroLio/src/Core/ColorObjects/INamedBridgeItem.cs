@@ -35,6 +35,16 @@ namespace WelroLio.Core.ColorObjects
         /// </summary>
         bool IsMissingOnLocalSystem { get; set; }
 
+        /// <summary>
+        /// Folder the file is in (application or system), saved with the bridge-to link.
+        /// </summary>
+        ItemFileLocations FileLocation { get; }
+
+        /// <summary>
+        /// Name of the file in that folder, saved with the bridge-to link.
+        /// </summary>
+        string FileName { get; }
+
         #endregion
 
         #endregion

@@ -549,6 +549,9 @@ namespace WelroLio.Core.ColorObjects
 		string INamedBridgeItem.FilePath => LocalDataFilePath;
 		string INamedBridgeItem.FileVersion => null;
 		bool INamedBridgeItem.IsMissingOnLocalSystem { get; set; }
+		// A palette is found again by its ObjectId and name, not by a file.
+		ItemFileLocations INamedBridgeItem.FileLocation => ItemFileLocations.NotSet;
+		string INamedBridgeItem.FileName => null;
 
 		#endregion
 
@@ -662,6 +665,98 @@ namespace WelroLio.Core.ColorObjects
 			get => _attributes.GetValueOrDefaultWithNullCheck<string>(PaletteAttributes.UpdateDescriptionCulture, null);
 			set => Attributes.SetValueOrRemoveIfDefault(PaletteAttributes.UpdateDescriptionCulture, value);
 		}
+		#endregion
+
+		#region Bridge-to link state
+
+		// Whether the palette is offered in the bridge-to list for the selected palette (BridgeStateTracker).
+		[OptionalField]
+		private bool _isAvailable = true;
+		public bool IsAvailable
+		{
+			get => _isAvailable;
+			set
+			{
+				_isAvailable = value;
+				NotifyPropertyChanged(nameof(IsAvailable));
+			}
+		}
+
+		// Missing or Changed once the bridge-to item is looked up after load (BridgeToItemStatusDeterminer).
+		[NonSerialized]
+		private ItemFileStatuses _bridgeToItemStatus;
+		public ItemFileStatuses BridgeToItemStatus
+		{
+			get => _bridgeToItemStatus;
+			set
+			{
+				_bridgeToItemStatus = value;
+				NotifyPropertyChanged(nameof(BridgeToItemStatus));
+			}
+		}
+
+		// File version of the bridge-to item when the palette was bridged to it.
+		[field: OptionalField]
+		public string BridgeToItemOriginalFileVersion { get; set; }
+
+		/// <summary>
+		/// Links the palette to a bridge-to item under its current tolerance and lighting; the bridge
+		/// info must then be generated again. The flag records the item's file version as the one
+		/// the palette was bridged to (a new link, or one read from a file).
+		/// </summary>
+		public void SetBridgeToItem(INamedBridgeItem bridgeToItem, bool isStaticImport = false)
+		{
+			lock (this)
+			{
+				// The "none" item of the bridge-to list unlinks the palette.
+				if (bridgeToItem?.BridgeToMode == BridgeToModes.None)
+					bridgeToItem = null;
+				var lightingSpec = BridgeConditions?.LightingSpec ?? Models.ColorSpecListModel.DefaultD50ColorSpec;
+				BridgeConditions = new BridgeConditionsSet(bridgeToItem, SelectedTolerance, lightingSpec);
+				IsBridgeInfoComplete = false;
+				if (isStaticImport)
+					BridgeToItemOriginalFileVersion = bridgeToItem?.FileVersion;
+			}
+			BridgeToItemStatus = ItemFileStatuses.NotSet;
+			NotifyPropertyChanged(nameof(BridgeToItem));
+		}
+
+		// Tolerance the palette is bridged under; a bridge palette keeps the one it was made with.
+		[OptionalField]
+		private DeltaETolerance _selectedTolerance;
+		public DeltaETolerance SelectedTolerance
+		{
+			get => BridgeConditions?.DeltaETolerance as DeltaETolerance ?? _selectedTolerance;
+			set
+			{
+				_selectedTolerance = value;
+				if (BridgeConditions != null)
+					BridgeConditions = new BridgeConditionsSet(BridgeConditions.BridgeToItem, value, BridgeConditions.LightingSpec);
+				NotifyPropertyChanged(nameof(SelectedTolerance));
+			}
+		}
+
+		// Bridge palettes carry the conditions they were made under; other palettes follow the user's selection.
+		public bool AreColorConditionsPermanent => PaletteType == PaletteTypes.DefaultBridge || PaletteType == PaletteTypes.GeneratedBridge;
+
+		// The palettes that are bridged to the auto bridge-to item when they have no bridge-to item of their own.
+		public bool IsEligibleForAutoBridgeTo => !IsSystemPalette && !AreColorConditionsPermanent && PaletteType != PaletteTypes.Simulation;
+
+		#endregion
+
+		#region Generated bridge palette
+
+		// Percentage of colours in gamut of the bridge-to item (BridgeAccuracyCalculator), stored in the bridge file.
+		[field: OptionalField]
+		public int AccuracyRating { get; set; }
+
+		[field: OptionalField]
+		public bool IsEligibleForOptimization { get; set; }
+
+		// The bridged colours before optimization, kept with a generated bridge palette.
+		[field: NonSerialized]
+		public Palette UnoptimizedBridgeToPalette { get; set; }
+
 		#endregion
 	}
 }

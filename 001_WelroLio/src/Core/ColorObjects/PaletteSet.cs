@@ -67,6 +67,10 @@ namespace WelroLio.Core.ColorObjects
             get { return null; }
         }
 
+        ItemFileLocations INamedBridgeItem.FileLocation => ItemFileLocations.NotSet;
+
+        string INamedBridgeItem.FileName => null;
+
         #endregion // INamedBridgeItem Members
 
         #region INamedName Members

@@ -53,6 +53,10 @@ namespace WelroLio.Core.ColorObjects
 		public string FilePath { get; private set; }
 		public string FileVersion { get; private set; }
 		public bool IsMissingOnLocalSystem { get; set; }
+
+		// Records are read from the system profile folder (ProfileRecordReader.GetSystemProfiles).
+		public ItemFileLocations FileLocation => ItemFileLocations.System;
+		public string FileName => System.IO.Path.GetFileName(FilePath);
 		
 		#endregion
 		

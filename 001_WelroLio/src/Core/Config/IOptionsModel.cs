@@ -96,5 +96,25 @@ namespace WelroLio.Core.Config
         bool RunAppDiscoveryOnStartup { get; set; }
         bool LoadDefaultImageContainerAtStartup { get; set; }
 
+        /// <summary>
+        /// Raised with the option's name when an option is set, and as "SyncLocations" when the sync locations change.
+        /// </summary>
+        event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Name of the item palettes without a bridge-to item are bridged to automatically.
+        /// </summary>
+        string AutoBridgeToItemName { get; set; }
+
+        /// <summary>
+        /// Format palettes are stored in.
+        /// </summary>
+        ImportExport.DataStorageFormats DataStorageFormat { get; set; }
+
+        /// <summary>
+        /// Corner radius of the colour swatches in the grid.
+        /// </summary>
+        double GridColorCornerRadius { get; set; }
+
     }
 }

@@ -23,6 +23,7 @@ namespace WelroLio.Core.Config
             // Load and save events from the common store are re-raised as this model's own events.
             _commonOptionsModel.OptionsLoaded += FireOptionsLoaded;
             _commonOptionsModel.OptionsSaved += FireOptionsSaved;
+            SyncLocations.CollectionChanged += (sender, e) => NotifyPropertyChanged(nameof(SyncLocations));
 	    }
 
 	    public override void Load()
@@ -66,6 +67,7 @@ namespace WelroLio.Core.Config
 	        if (!optionItem.ShouldStoreInCommonLocation)
 	        {
 	            base.SetValue(optionItem, value);
+	            NotifyPropertyChanged(optionItem.Key);
 	            return;
 	        }
 
@@ -73,6 +75,15 @@ namespace WelroLio.Core.Config
             base.RemoveOption(optionItem);
 
 	        _commonOptionsModel.SetValue(optionItem, value);
+	        NotifyPropertyChanged(optionItem.Key);
+	    }
+
+	    // Option keys are the names of the properties that read them.
+	    public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+	    private void NotifyPropertyChanged(string propertyName)
+	    {
+	        PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
 	    }
 
 	    public override bool HasValueFor<T>(OptionItem<T> optionItem)
@@ -229,6 +240,24 @@ namespace WelroLio.Core.Config
 	        set { SetValue(Options.LoadDefaultImageContainerAtStartup, value); }
 	    }
 
+	    public string AutoBridgeToItemName
+	    {
+	        get { return GetValue(Options.AutoBridgeToItemName); }
+	        set { SetValue(Options.AutoBridgeToItemName, value); }
+	    }
+
+	    public ImportExport.DataStorageFormats DataStorageFormat
+	    {
+	        get { return GetValue(Options.DataStorageFormat); }
+	        set { SetValue(Options.DataStorageFormat, value); }
+	    }
+
+	    public double GridColorCornerRadius
+	    {
+	        get { return GetValue(Options.GridColorCornerRadius); }
+	        set { SetValue(Options.GridColorCornerRadius, value); }
+	    }
+
 	    #endregion // ColorGridViewOptionsModel props
 		
 	    /// <summary>
@@ -286,6 +315,21 @@ namespace WelroLio.Core.Config
 	        public static readonly OptionItem<bool> LoadDefaultImageContainerAtStartup = new OptionItem<bool>(
 	            "LoadDefaultImageContainerAtStartup",
 	            true,
+	            false,
+	            false);
+	        public static readonly OptionItem<string> AutoBridgeToItemName = new OptionItem<string>(
+	            "AutoBridgeToItemName",
+	            null,
+	            false,
+	            false);
+	        public static readonly OptionItem<ImportExport.DataStorageFormats> DataStorageFormat = new OptionItem<ImportExport.DataStorageFormats>(
+	            "DataStorageFormat",
+	            ImportExport.DataStorageFormats.Binary,
+	            false,
+	            false);
+	        public static readonly OptionItem<double> GridColorCornerRadius = new OptionItem<double>(
+	            "GridColorCornerRadius",
+	            0d,
 	            false,
 	            false);
 

@@ -21,7 +21,8 @@ namespace WelroLio.Core.Config
             _optionsModel = optionsModel;
             _paletteList = paletteList;
             _paletteSyncher = paletteSyncher;
-            _currentSyncLocations = _optionsModel.SyncLocations;
+            // A copy: the options model changes its collection in place.
+            _currentSyncLocations = new List<SyncLocation>(_optionsModel.SyncLocations);
 
             _optionsModel.PropertyChanged += OnOptionsModel_PropertyChanged;
         }
@@ -88,7 +89,7 @@ namespace WelroLio.Core.Config
                 }
             }
 
-            _currentSyncLocations = newSyncLocations;
+            _currentSyncLocations = new List<SyncLocation>(newSyncLocations);
         }
 
         private IEnumerable<Palette> GetPalettesSetToSync()

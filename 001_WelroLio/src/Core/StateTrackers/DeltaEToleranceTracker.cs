@@ -41,10 +41,10 @@ namespace WelroLio.Core.StateTrackers
         {
             _defaultSystemTolerances = new List<DeltaETolerance>
                                   {
-                                          new DeltaETolerance(DeltaECalculations.LabCH, deltaEDefaultsProvider.DefaultDeltaEThreshold) { ObjectId  = "5FEACEDA-3D17-4663-9185-7968FC999B58" },
-                                          new DeltaETolerance(DeltaECalculations.CMC, deltaEDefaultsProvider.DefaultDeltaEThreshold) { ObjectId = "FD1FC164-CE2A-47bb-AE27-A1452A76A675" },
-                                          new DeltaETolerance(DeltaECalculations.CIE94, deltaEDefaultsProvider.DefaultDeltaEThreshold) { ObjectId = "C0B88807-F67F-4667-9201-48423ED40258" },
-                                          new DeltaETolerance(DeltaECalculations.CIE2000, deltaEDefaultsProvider.DefaultDeltaEThreshold) { ObjectId = "47A1EB2E-F5E8-4817-A1A7-50608FF0DC5F" }
+                                          new DeltaETolerance(DeltaECalculations.LabCH, deltaEDefaultsProvider.DefaultDeltaEDisplayGamutThreshold) { ObjectId  = "5FEACEDA-3D17-4663-9185-7968FC999B58" },
+                                          new DeltaETolerance(DeltaECalculations.CMC, deltaEDefaultsProvider.DefaultDeltaEDisplayGamutThreshold) { ObjectId = "FD1FC164-CE2A-47bb-AE27-A1452A76A675" },
+                                          new DeltaETolerance(DeltaECalculations.CIE94, deltaEDefaultsProvider.DefaultDeltaEDisplayGamutThreshold) { ObjectId = "C0B88807-F67F-4667-9201-48423ED40258" },
+                                          new DeltaETolerance(DeltaECalculations.CIE2000, deltaEDefaultsProvider.DefaultDeltaEDisplayGamutThreshold) { ObjectId = "47A1EB2E-F5E8-4817-A1A7-50608FF0DC5F" }
                                   };
             
             // First throws if the configured default calculation is not LabCH, CMC, CIE94 or

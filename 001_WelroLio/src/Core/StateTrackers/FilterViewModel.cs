@@ -18,6 +18,7 @@ namespace WelroLio.Core.StateTrackers
         public event Action ApplyExecuted;
         public event Action ResetAndCloseExecuted;
 
+        private static IDelegateHelper DelegateHelper => InjectionContainerHolder.GetInstance<IDelegateHelper>();
         private readonly IItemStateTracker _itemStateTracker;
         private readonly IItemCommandHandlerLogic _itemCommandHandlerLogic;
         private readonly IFilteredContainerItemGenerator _filteredContainerItemGenerator;

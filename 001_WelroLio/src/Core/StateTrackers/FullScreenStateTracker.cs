@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using WelroLio.Core.ColorObjects;
+using WelroLio.Core.Config;
 using WelroLio.UI.Models;
 
 namespace WelroLio.Core.StateTrackers
