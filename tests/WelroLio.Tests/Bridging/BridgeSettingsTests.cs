@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using WelroLio.Core.ColorObjects;
+using WelroLio.Core.Config;
+using WelroLio.Core.ImportExport;
+using WelroLio.Core.StateTrackers;
+using WelroLio.Core.Synchronization;
+using WelroLio.Core.Utility;
+using WelroLio.Tests.Licence;
+using WelroLio.UI.Core;
+using Xunit;
+
+namespace WelroLio.Tests.Bridging
+{
+    public class BridgeSettingsTests
+    {
+        private static OptionsModel CreateOptions(TempAppFileUtility files)
+        {
+            var fileUtility = new FileUtility();
+            var logger = new LogWrapper(new ConsoleLogImplementation());
+            var delegateHelper = new DelegateHelper(logger);
+            var commonType = typeof(OptionsModel).Assembly.GetType("WelroLio.Core.Config.CommonOptionsModel");
+            var common = (ICommonOptionsModel)Activator.CreateInstance(commonType, fileUtility, delegateHelper, logger, files);
+            return new OptionsModel(fileUtility, delegateHelper, logger, files, common);
+        }
+
+        [Fact]
+        public void TheAutoBridgeToItemAndTheSyncLocationsAreAnnouncedUnderTheNamesTheirWatchersListenFor()
+        {
+            using (var files = new TempAppFileUtility())
+            {
+                var options = CreateOptions(files);
+                var changed = new List<string>();
+                options.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+
+                options.AutoBridgeToItemName = "Corals";
+                options.SyncLocations.Add(new SyncLocation(files.Root, ".cxf", FileImportExportTypes.NotSet));
+                options.Save();
+
+                Assert.Equal(new[] { "AutoBridgeToItemName", "SyncLocations" }, changed);
+                Assert.Equal("Corals", CreateOptions(files).AutoBridgeToItemName);
+            }
+        }
+
+        [Fact]
+        public void TheDefaultToleranceIsTheSystemToleranceOfTheAppLevelCalculationAndThreshold()
+        {
+            var tracker = new DeltaEToleranceTracker(new Notifier(), new Defaults(), null);
+
+            Assert.Equal(4, tracker.Tolerances.Count);
+            Assert.Same(tracker.DefaultTolerance, tracker.SelectedTolerance);
+            Assert.Equal(DeltaECalculations.CMC, tracker.SelectedTolerance.DeltaECalculation);
+            Assert.Equal(2.5, tracker.SelectedTolerance.DisplayGamutThreshold);
+            Assert.True(tracker.GetDefaultTolerance(DeltaECalculations.CIE2000).IsSystemTolerance);
+            Assert.Throws<InvalidOperationException>(() => tracker.GetDefaultTolerance(DeltaECalculations.NotSet));
+        }
+
+        private class Defaults : IDeltaEDefaultsProvider
+        {
+            public DeltaECalculations DefaultDeltaECalculation => DeltaECalculations.CMC;
+            public double DefaultDeltaEDisplayGamutThreshold => 2.5;
+            public double DefaultDeltaEBridgeGamutThreshold => 3.5;
+        }
+
+        private class Notifier : IGlobalColorNotifier
+        {
+            public void NotifyColorChanged()
+            {
+            }
+        }
+    }
+}
