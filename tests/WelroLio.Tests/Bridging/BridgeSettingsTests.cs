@@ -51,6 +51,7 @@ namespace WelroLio.Tests.Bridging
             Assert.Same(tracker.DefaultTolerance, tracker.SelectedTolerance);
             Assert.Equal(DeltaECalculations.CMC, tracker.SelectedTolerance.DeltaECalculation);
             Assert.Equal(2.5, tracker.SelectedTolerance.DisplayGamutThreshold);
+            Assert.Equal(3.5, tracker.SelectedTolerance.BridgeGamutThreshold);
             Assert.True(tracker.GetDefaultTolerance(DeltaECalculations.CIE2000).IsSystemTolerance);
             Assert.Throws<InvalidOperationException>(() => tracker.GetDefaultTolerance(DeltaECalculations.NotSet));
         }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
@@ -20,7 +21,7 @@ namespace WelroLio.Core.Bridging
         /// <returns>0 - 100, where 0 == 0% and 100 == 100%.</returns>
         public int CalculateAccuracy(Palette palette)
         {
-            IColorList colorList = palette.Colors;
+            IList<Color> colorList = palette.Colors.Cast<Color>().ToList();
 
             int totalCount = colorList.Count;
 

@@ -107,11 +107,6 @@ namespace WelroLio.Core.Config
         string AutoBridgeToItemName { get; set; }
 
         /// <summary>
-        /// Format palettes are stored in.
-        /// </summary>
-        ImportExport.DataStorageFormats DataStorageFormat { get; set; }
-
-        /// <summary>
         /// Corner radius of the colour swatches in the grid.
         /// </summary>
         double GridColorCornerRadius { get; set; }

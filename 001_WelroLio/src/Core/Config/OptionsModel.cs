@@ -246,12 +246,6 @@ namespace WelroLio.Core.Config
 	        set { SetValue(Options.AutoBridgeToItemName, value); }
 	    }
 
-	    public ImportExport.DataStorageFormats DataStorageFormat
-	    {
-	        get { return GetValue(Options.DataStorageFormat); }
-	        set { SetValue(Options.DataStorageFormat, value); }
-	    }
-
 	    public double GridColorCornerRadius
 	    {
 	        get { return GetValue(Options.GridColorCornerRadius); }
@@ -320,11 +314,6 @@ namespace WelroLio.Core.Config
 	        public static readonly OptionItem<string> AutoBridgeToItemName = new OptionItem<string>(
 	            "AutoBridgeToItemName",
 	            null,
-	            false,
-	            false);
-	        public static readonly OptionItem<ImportExport.DataStorageFormats> DataStorageFormat = new OptionItem<ImportExport.DataStorageFormats>(
-	            "DataStorageFormat",
-	            ImportExport.DataStorageFormats.Binary,
 	            false,
 	            false);
 	        public static readonly OptionItem<double> GridColorCornerRadius = new OptionItem<double>(

@@ -1,6 +1,7 @@
 using System.Linq;
 using WelroLio.Core.Config;
 using WelroLio.Core.ColorObjects;
+using WelroLio.Core.StateTrackers;
 using System.Collections.Generic;
 using WelroLio.Core.ImportExport.AppExport;
 
@@ -66,11 +67,16 @@ namespace WelroLio.Core.Models
             _deltaEToleranceReaderWriter.WriteDeltaETolerances(tolerancesToSave);
         }
 
-        public IDeltaETolerance DefaultTolerance
+        public DeltaETolerance DefaultTolerance
         {
             // First throws if no built-in entry matches the default calculation. It relies on the
             // four entries above covering every value the provider can return.
-            get { return Tolerances.First(x => x.DeltaECalculation == _deltaEDefaultsProvider.DefaultDeltaECalculation); }
+            get { return (DeltaETolerance)Tolerances.First(x => x.DeltaECalculation == _deltaEDefaultsProvider.DefaultDeltaECalculation); }
+        }
+
+        public DeltaETolerance GetDefaultTolerance(DeltaECalculations deltaECalculation)
+        {
+            return (DeltaETolerance)Tolerances.First(x => x.IsSystemTolerance && x.DeltaECalculation == deltaECalculation);
         }
 	}
 }

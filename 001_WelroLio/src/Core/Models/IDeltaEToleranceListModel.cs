@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using WelroLio.Core.ColorObjects;
+using WelroLio.Core.StateTrackers;
 
 namespace WelroLio.Core.Models
 {

@@ -46,6 +46,8 @@ namespace WelroLio.Core.StateTrackers
                                           new DeltaETolerance(DeltaECalculations.CIE94, deltaEDefaultsProvider.DefaultDeltaEDisplayGamutThreshold) { ObjectId = "C0B88807-F67F-4667-9201-48423ED40258" },
                                           new DeltaETolerance(DeltaECalculations.CIE2000, deltaEDefaultsProvider.DefaultDeltaEDisplayGamutThreshold) { ObjectId = "47A1EB2E-F5E8-4817-A1A7-50608FF0DC5F" }
                                   };
+            // The bridge gamut threshold has its own app-level default.
+            _defaultSystemTolerances.ForEach(tolerance => tolerance.BridgeGamutThreshold = deltaEDefaultsProvider.DefaultDeltaEBridgeGamutThreshold);
             
             // First throws if the configured default calculation is not LabCH, CMC, CIE94 or
             // CIE2000.

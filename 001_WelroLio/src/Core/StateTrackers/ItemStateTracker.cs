@@ -360,7 +360,7 @@ namespace WelroLio.Core.StateTrackers
                     }
                 }
                 // The first direct palette becomes TopLevelPalette; with none it is null.
-                TopLevelPalette = _topLevelPaletteItems.Count > 0 ? _topLevelPaletteItems[0].Palette : null;
+                TopLevelPalette = _topLevelPaletteItems.Count > 0 ? (Palette)_topLevelPaletteItems[0].Palette : null;
             }
             else
             {

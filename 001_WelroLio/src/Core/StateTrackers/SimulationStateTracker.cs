@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.ComponentModel;
 using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.ColorObjects;
@@ -80,7 +81,7 @@ namespace WelroLio.Core.StateTrackers
                 {
                     // A clone is used so changing the illuminant never alters the user's selected
                     // color.
-                    Color newColor = _currentSourceColor.Clone();
+                    Color newColor = (Color)_currentSourceColor.Clone();
                     newColor.Name = illuminant.Name;
                     // Category is cleared and Name set to the illuminant so each swatch is
                     // labelled by light source.
@@ -112,7 +113,7 @@ namespace WelroLio.Core.StateTrackers
 
         private Palette CreateSimulationPalette(IList<Color> colors)
         {
-            Palette palette = _paletteFactory.Create(_currentSourceColor.NameValues.Name, PaletteTypes.Simulation, colors);
+            Palette palette = (Palette)_paletteFactory.Create(_currentSourceColor.NameValues.Name, PaletteOrigins.NotSet, PaletteTypes.Simulation, colors.Cast<IColor>().ToList());
             palette.Columns = SimulationColorColumns;
             INamedBridgeItem bridgeToItem;
             // A top-level palette item takes precedence as the bridge source over the globally
@@ -150,7 +151,7 @@ namespace WelroLio.Core.StateTrackers
                     // modified.
                     if (bridgedColor.HasColorConditions)
                     {
-                        bridgedColor = bridgedColor.Clone();
+                        bridgedColor = (Color)bridgedColor.Clone();
                         bridgedColor.ColorConditions = null;
                     }
                     bridgedColor.AutoColorValues.IlluminantProvider = color.AutoColorValues.IlluminantProvider;
