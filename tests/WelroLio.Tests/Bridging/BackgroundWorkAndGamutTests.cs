@@ -51,6 +51,8 @@ namespace WelroLio.Tests.Bridging
             Assert.True(worker.WasCancelled);
             Assert.Equal(0, worker.UnitsDone);
 
+            // Listeners may be told before the worker has marked itself idle.
+            Assert.True(SpinWait.SpinUntil(() => !worker.IsRunning, 5000));
             worker.Release.Set();
             worker.BeginRun();
             Assert.True(completed.WaitOne(5000));
