@@ -670,11 +670,12 @@ namespace WelroLio.Core.ColorObjects
 		#region Bridge-to link state
 
 		// Whether the palette is offered in the bridge-to list for the selected palette (BridgeStateTracker).
-		[OptionalField]
-		private bool _isAvailable = true;
+		// Runtime state, not stored: a palette read back is available until the tracker says otherwise.
+		[NonSerialized]
+		private bool? _isAvailable;
 		public bool IsAvailable
 		{
-			get => _isAvailable;
+			get => _isAvailable ?? true;
 			set
 			{
 				_isAvailable = value;
