@@ -716,5 +716,13 @@ namespace WelroLio.Core.ColorObjects
         }
 
         #endregion
+
+        /// <summary>Name and category of the colour engine's centroid (named colour region) nearest this colour's D50 Lab, when it has one.</summary>
+        public void SetTextFieldsFromCentroid()
+        {
+            string centroidName, centroidCategory;
+            if (AutoColorValues.HasD50LabOrCanGenerate && InjectionContainerHolder.GetInstance<Interop.IPrismWrapper>().GetCentroidInformationFromLab(AutoColorValues.D50Lab.L, AutoColorValues.D50Lab.A, AutoColorValues.D50Lab.B, out _, out centroidName, out centroidCategory))
+            { Name = centroidName; Category = centroidCategory; }
+        }
     }
 }

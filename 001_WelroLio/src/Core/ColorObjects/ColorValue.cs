@@ -126,5 +126,8 @@ namespace WelroLio.Core.ColorObjects
             get { return (this._attributes != null && this._attributes.Count > 0); }
         }
         #endregion
+
+        /// <summary>The illuminant of this value's colour spec, for the converters written against illuminants.</summary>
+        public IlluminantColor IlluminantColor => ColorSpec == null ? null : ColorSpec.IsSpectralIlluminant ? new IlluminantColor(ColorSpec.Name, (ColorValueSpectral)ColorSpec.SpectralIlluminant) { ObjectId = ColorSpec.ObjectId } : new IlluminantColor(ColorSpec.Name, ColorSpec.IlluminantType, ColorSpec.Observer);
     }
 }

@@ -150,5 +150,8 @@ namespace WelroLio.Core.ColorObjects
 		}
 
 		#endregion
+
+		/// <summary>The colour spec of this illuminant, for the colour values and factories that take an IColorSpec.</summary>
+		public static implicit operator ColorSpec(IlluminantColor illuminant) => illuminant == null ? null : illuminant.IsSpectralIlluminant ? new ColorSpec(illuminant.Name, illuminant.ColorValues.BestSpectral) { ObjectId = illuminant.ObjectId } : new ColorSpec(illuminant.IlluminantType, illuminant.Observer);
 	}
 }

@@ -13,7 +13,7 @@ using WelroLio.Core.ColorObjects;
 using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.Config;
 using WelroLio.Core.ImportExport;
-using WelroLio.Core.StateTrackers;
+using WelroLio.Core.Models;
 using WelroLio.Core.Utility;
 using WelroLio.Properties;
 
@@ -617,7 +617,7 @@ namespace WelroLio.Core.Serialization
 		private Palette GetInitialPalette(cgats17_preamble preamble,
 			PaletteTypes paletteType)
 		{
-			var palette = _paletteFactory.Create(preamble.file_descriptor.Value, paletteType);
+			var palette = (Palette)_paletteFactory.Create(preamble.file_descriptor.Value, PaletteOrigins.NotSet, paletteType);
 			try
 			{
 				palette.CreatedDate = _cultureConverter.ToDateTime(preamble.created.Value);
@@ -662,7 +662,7 @@ namespace WelroLio.Core.Serialization
 					var g = Convert.ToByte(fieldCollection[firstChannelIndex + 1].Value);
 					var b = Convert.ToByte(fieldCollection[firstChannelIndex + 2].Value);
 
-					newColor = _colorFactory.CreateFromSrgb(ColorValueGenerated.No, r, g, b);
+					newColor = (Color)_colorFactory.CreateFromSrgb(ColorValueGenerated.No, r, g, b);
 				}
 				else if (defaultColorSpace == CgatsLabColorSpace)
 				{
@@ -670,9 +670,9 @@ namespace WelroLio.Core.Serialization
 					var a = _cultureConverter.ToDouble(fieldCollection[firstChannelIndex + 1].Value);
 					var b = _cultureConverter.ToDouble(fieldCollection[firstChannelIndex + 2].Value);
 
-					newColor = _colorFactory.CreateFromLab(
+					newColor = (Color)_colorFactory.CreateFromLab(
 						ColorValueGenerated.No,
-						IlluminantStateTracker.DefaultD50Illuminant,
+						ColorSpecListModel.DefaultD50ColorSpec,
 						l, a, b);
 				}
 				else if (defaultColorSpace == CgatsCmykColorSpace)
@@ -682,8 +682,8 @@ namespace WelroLio.Core.Serialization
 					var y = _cultureConverter.ToDouble(fieldCollection[firstChannelIndex + 2].Value);
 					var k = _cultureConverter.ToDouble(fieldCollection[firstChannelIndex + 3].Value);
 
-					newColor = _colorFactory.CreateFromCmyk(
-						ColorValueGenerated.No,
+					newColor = (Color)_colorFactory.CreateFromCmyk(
+						ColorValueGenerated.No, ColorSpecListModel.DefaultCmykColorSpec,
 						c, m, y, k);
 				}
 				else

@@ -61,7 +61,7 @@ namespace WelroLio.Core.Serialization
         public Palette ConvertFromFile(string filePath)
         {
             string colorFileName = _fileUtility.GetFileNameWithoutExtension(filePath);
-            Palette palette = _paletteFactory.Create(colorFileName, PaletteTypes.User);
+            Palette palette = (Palette)_paletteFactory.Create(colorFileName, PaletteOrigins.NotSet, PaletteTypes.User);
             using (StreamReader reader = new StreamReader(filePath))
             {
                 string line;
@@ -107,7 +107,7 @@ namespace WelroLio.Core.Serialization
                         continue;
                     }
 
-                    Color paletteColor = _colorFactory.CreateFromSrgb(ColorValueGenerated.No, r, g, b);
+                    Color paletteColor = (Color)_colorFactory.CreateFromSrgb(ColorValueGenerated.No, r, g, b);
                     // With no double space the line yields one section and the color keeps no
                     // name; otherwise the last section is the name, e.g. "R:001, G:002, B:003
                     // Sky" gives "Sky".

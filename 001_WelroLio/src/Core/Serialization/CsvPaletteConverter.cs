@@ -8,7 +8,7 @@ using WelroLio.Core.Config;
 using WelroLio.Core.Utility;
 using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.ColorObjects;
-using WelroLio.Core.StateTrackers;
+using WelroLio.Core.Models;
 
 namespace WelroLio.Core.Serialization
 {
@@ -91,7 +91,7 @@ namespace WelroLio.Core.Serialization
             // An explicit PaletteName wins. Otherwise the display name comes from the file name.
             Palette palette = string.IsNullOrEmpty(importSpec.PaletteName) ?
                 CreatePaletteFromFilePath(importSpec.FilePath, paletteType) :
-                _paletteFactory.Create(importSpec.PaletteName, paletteType);
+                (Palette)_paletteFactory.Create(importSpec.PaletteName, PaletteOrigins.NotSet, paletteType);
             palette.IsSortable = importSpec.IsPaletteSortable;
 
             return palette;
@@ -102,7 +102,7 @@ namespace WelroLio.Core.Serialization
             string fileName = _fileUtility.GetFileNameWithoutExtension(filePath);
             string displayName = _csvUtility.ConvertToDisplayName(fileName);
 
-            return _paletteFactory.Create(displayName, paletteType);
+            return (Palette)_paletteFactory.Create(displayName, PaletteOrigins.NotSet, paletteType);
         }
 
         private static void SetColumnDefaults(Palette palette, CsvImportSpecification importSpec)
@@ -275,7 +275,7 @@ namespace WelroLio.Core.Serialization
                 string munsellBaseHueFamily;
                 _munsellValueParser.Parse(munsellString, out munsellHue, out munsellBaseHueFamily, out munsellValue, out munsellChroma);
 
-                ColorValueMunsell munsellColorValue = _colorValueFactory.CreateMunsell(ColorValueGenerated.No, munsellHue, munsellBaseHueFamily, munsellValue, munsellChroma);
+                ColorValueMunsell munsellColorValue = (ColorValueMunsell)_colorValueFactory.CreateMunsell(ColorValueGenerated.No, ColorSpecListModel.DefaultD50ColorSpec, munsellHue, munsellBaseHueFamily, munsellValue, munsellChroma);
                 color.ColorValues.Add(munsellColorValue);
             }
 
@@ -309,7 +309,7 @@ namespace WelroLio.Core.Serialization
 
             }
             string colorName = dataParts[columnIndexes[SpectralImportColumns.Name]];
-            Color color = _colorFactory.CreateFromSpectral(ColorValueGenerated.No, rawReflectances.ToArray(), importSpec.FirstReflWavelength).WithName(colorName);
+            Color color = ((Color)_colorFactory.CreateFromSpectral(ColorValueGenerated.No, ColorSpecListModel.DefaultD50ColorSpec, rawReflectances.ToArray(), importSpec.FirstReflWavelength)).WithName(colorName);
             // A name "Blue 5" becomes "ZENVIRA Blue 5". Names that already carry the prefix are
             // left as they are.
             if (importSpec.EnsureNamesStartWithZenvira && !color.NameHasZenviraPrefix)
@@ -333,11 +333,11 @@ namespace WelroLio.Core.Serialization
         {
             if (moveNonNumericNamedColorsToEnd && palette.Colors.Count > 0)
             {
-                Color firstColor = palette.Colors[0];
+                Color firstColor = (Color)palette.Colors[0];
                 var hasWrapped = false;
                 while (true)
                 {
-                    Color colorToCheck = palette.Colors[0];
+                    Color colorToCheck = (Color)palette.Colors[0];
                     var name = colorToCheck.Name.Replace("ZENVIRA ", "");
                     if (char.IsNumber(name[0]))
                     {
@@ -418,7 +418,7 @@ namespace WelroLio.Core.Serialization
                 byte greenChannel = Convert.ToByte(dataParts[columnIndexes[SrgbHtmlImportColumns.Srgb] + 1], CultureInfo.InvariantCulture);
                 byte blueChannel = Convert.ToByte(dataParts[columnIndexes[SrgbHtmlImportColumns.Srgb] + 2], CultureInfo.InvariantCulture);
 
-                Color color = _colorFactory.CreateFromSrgbAndHtml(ColorValueGenerated.No, redChannel, greenChannel, blueChannel, ColorValueGenerated.No, dataParts[columnIndexes[SrgbHtmlImportColumns.Html]])
+                Color color = ((Color)_colorFactory.CreateFromSrgbAndHtml(ColorValueGenerated.No, redChannel, greenChannel, blueChannel, ColorValueGenerated.No, dataParts[columnIndexes[SrgbHtmlImportColumns.Html]]))
                     .WithName(colorName);
 
                 return color;
@@ -532,10 +532,10 @@ namespace WelroLio.Core.Serialization
             double cieL = _cultureConverter.ToDouble(lString);
             double cieA = _cultureConverter.ToDouble(dataParts[labFirstColumnIndex++]);
             double cieB = _cultureConverter.ToDouble(dataParts[labFirstColumnIndex]);
-            Color color = _colorFactory.CreateFromLab(ColorValueGenerated.No, IlluminantStateTracker.DefaultD50Illuminant, cieL, cieA, cieB).WithName(colorName);
+            Color color = ((Color)_colorFactory.CreateFromLab(ColorValueGenerated.No, ColorSpecListModel.DefaultD50ColorSpec, cieL, cieA, cieB)).WithName(colorName);
 
             // C, M, Y and K are four consecutive byte cells starting at the "C" column.
-            var cmykColorValue = _colorValueFactory.CreateCmyk(ColorValueGenerated.No, Convert.ToByte(dataParts[cmykFirstColumnIndex++], CultureInfo.InvariantCulture), Convert.ToByte(dataParts[cmykFirstColumnIndex++], CultureInfo.InvariantCulture), Convert.ToByte(dataParts[cmykFirstColumnIndex++], CultureInfo.InvariantCulture), Convert.ToByte(dataParts[cmykFirstColumnIndex], CultureInfo.InvariantCulture));
+            var cmykColorValue = _colorValueFactory.CreateCmyk(ColorValueGenerated.No, ColorSpecListModel.DefaultCmykColorSpec, Convert.ToByte(dataParts[cmykFirstColumnIndex++], CultureInfo.InvariantCulture), Convert.ToByte(dataParts[cmykFirstColumnIndex++], CultureInfo.InvariantCulture), Convert.ToByte(dataParts[cmykFirstColumnIndex++], CultureInfo.InvariantCulture), Convert.ToByte(dataParts[cmykFirstColumnIndex], CultureInfo.InvariantCulture));
             color.ColorValues.Add(cmykColorValue);
 
             return color;

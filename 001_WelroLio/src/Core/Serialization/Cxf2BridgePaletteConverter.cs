@@ -117,7 +117,7 @@ namespace WelroLio.Core.Serialization
             // Index 0 is the bridge palette; index 2 is the unoptimized palette appended just
             // below. Reading depends on this fixed order: palette 0 bridge, 1 bridged values, 2
             // unoptimized values.
-            AddBridgeColorCustomAttributes(cxfDoc, 0, bridgePalette.Colors);
+            AddBridgeColorCustomAttributes(cxfDoc, 0, bridgePalette.Colors.Cast<Color>());
             AddBridgedValuesPalette(cxfDoc, bridgePalette, bridgedConvertSettings);
 
             // Must run after AddBridgedValuesPalette so this palette lands at index 2, matching
@@ -144,7 +144,7 @@ namespace WelroLio.Core.Serialization
             CreateAndAddAttribute(currentCxfPalette, BridgePaletteCustomAttributes.BridgeToItemName, bridgePalette.BridgeToItem.Name);
             // The three file attributes are written together or not at all; the reader rejects a
             // file where only some are present.
-            if (bridgePalette.BridgeToItem.FileLocation != ItemFileLocations.None)
+            if (bridgePalette.BridgeToItem.FileLocation != ItemFileLocations.NotSet)
             {
                 CreateAndAddAttribute(currentCxfPalette, "BridgeToItemFileLocation", bridgePalette.BridgeToItem.FileLocation.ToString());
                 CreateAndAddAttribute(currentCxfPalette, "BridgeToItemFileName", bridgePalette.BridgeToItem.FileName);
@@ -232,9 +232,9 @@ namespace WelroLio.Core.Serialization
         {
             // Colors without a bridged color are left out, so this palette can hold fewer colors
             // than the bridge palette.
-            var colors = bridgePalette.Colors
-                .Where(colors => colors.BridgedColor != null)
-                .Select(colors => colors.BridgedColor);
+            var colors = bridgePalette.Colors.Cast<Color>()
+                .Where(color => color.BridgedColor != null)
+                .Select(color => color.BridgedColor);
 
             AddAdditionalBridgePalette(cxfDoc, bridgePalette, convertSettings, BridgePaletteNameFormat, colors);
         }
@@ -246,11 +246,11 @@ namespace WelroLio.Core.Serialization
         {
             const string UnoptimizedPaletteNameFormat = "{0} (Unoptimized Bridge Values)";
 
-            IColorList unoptimizedPaletteColors = bridgePalette.UnoptimizedBridgeToPalette.Colors;
+            IList<IColor> unoptimizedPaletteColors = bridgePalette.UnoptimizedBridgeToPalette.Colors;
             IList<Color> colors = new List<Color>();
             bool defaultBridgedValueFound = false;
             string defaultBridgedValue = null;
-            foreach (var eachColor in unoptimizedPaletteColors)
+            foreach (Color eachColor in unoptimizedPaletteColors)
             {
                 // Each clone takes the unoptimized color's name and id so the reader can find it
                 // again by the bridge color's id.
@@ -334,9 +334,9 @@ namespace WelroLio.Core.Serialization
             bridgePalette.PaletteType = PaletteTypes.GeneratedBridge;
             // Starts empty; ConvertReadUnoptimizedColorValues fills it with one color per bridge
             // color.
-            bridgePalette.UnoptimizedBridgeToPalette = _paletteFactory.Create(bridgePalette.Name, PaletteTypes.GeneratedBridge);
+            bridgePalette.UnoptimizedBridgeToPalette = (Palette)_paletteFactory.Create(bridgePalette.Name, PaletteOrigins.NotSet, PaletteTypes.GeneratedBridge);
 
-            IList<Color> colors = bridgePalette.Colors.GetUnsortedList();
+            IList<Color> colors = bridgePalette.Colors.Cast<Color>().ToList();
             PaletteType currentCxfPalette = doc.get_Palette(0);
 
             string bridgeValueDescription = ReadBridgePaletteCustomAttributes(currentCxfPalette, bridgePalette);
@@ -345,11 +345,11 @@ namespace WelroLio.Core.Serialization
             // Positional pairing: the i-th read color is assumed to be the i-th CxF color in the
             // first color set.
             ColorSetType currentColorSet = currentCxfPalette.get_ColorSet(0);
-            IList<Color> bridgeValueColors = palettes[1].Colors.GetUnsortedList();
+            IList<Color> bridgeValueColors = palettes[1].Colors.Cast<Color>().ToList();
             ReadBridgeColorCustomAttributes(currentColorSet, colors, bridgeValueColors, bridgeValueDescription);
 
             PaletteType unoptimizedCxfPalette = doc.get_Palette(2);
-            IList<Color> unoptimizedReadColors = palettes[2].Colors.GetUnsortedList();
+            IList<Color> unoptimizedReadColors = palettes[2].Colors.Cast<Color>().ToList();
             ConvertReadUnoptimizedColorValues(unoptimizedCxfPalette, unoptimizedReadColors, bridgePalette, bridgeValueDescription);
 
             return bridgePalette;
@@ -452,7 +452,7 @@ namespace WelroLio.Core.Serialization
             var bridgeModeValue = Enum<BridgeToModes>.Parse(bridgeToMode);
             // With no file location stored, None is used, matching the writer's choice to omit the
             // file attributes.
-            var bridgeToLocationValue = bridgeToItemFileLocationFound ? Enum<ItemFileLocations>.Parse(bridgeToItemFileLocation) : ItemFileLocations.None;
+            var bridgeToLocationValue = bridgeToItemFileLocationFound ? Enum<ItemFileLocations>.Parse(bridgeToItemFileLocation) : ItemFileLocations.NotSet;
             var bridgeNamedItem = new GenericNamedBridgeItem
             {
                 Name = bridgeToItemName,
@@ -524,7 +524,7 @@ namespace WelroLio.Core.Serialization
                 throw new ApplicationException(Resources.CxF_Error_Bad_Bridge_File_Palette);
             }
 
-            var tolerance = new DeltaETolerance(deltaECalc, printThreshold, toleranceName);
+            var tolerance = new DeltaETolerance(deltaECalc, toleranceName, printThreshold);
             // The tolerance itself decides which constants its calculation needs; a missing needed
             // constant rejects the file, while extra constants are still applied.
             if ((tolerance.UsesLConstant && !lConstantFound)

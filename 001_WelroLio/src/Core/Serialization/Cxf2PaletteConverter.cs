@@ -6,6 +6,7 @@ using WelroLio.Core.Config;
 using WelroLio.Core.Utility;
 using WelroLio.Core.ImportExport;
 using WelroLio.Core.StateTrackers;
+using WelroLio.Core.Models;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.ColorObjectSupport;
 using com.colorexchangeformat.v2;
@@ -176,7 +177,7 @@ namespace WelroLio.Core.Serialization
 			ConvertPaletteToCxfPalette(palette, cxfPalette, paletteNameToSet);
 
 			// Get the colors in the original order, NOT in the user's sort order.
-			IList<Color> colors = palette.Colors.GetUnsortedList();
+			IList<Color> colors = palette.Colors.Cast<Color>().ToList();
 
 			ConvertColorsToCxfColors(colors, cxfPalette, convertSettings);
 
@@ -281,7 +282,7 @@ namespace WelroLio.Core.Serialization
 			{
 				PaletteType cxfPalette = cxfDoc.get_Palette(paletteIndex);
 
-				Palette palette = _paletteFactory.Create(cxfPalette.PaletteName, paletteType);
+				Palette palette = (Palette)_paletteFactory.Create(cxfPalette.PaletteName, PaletteOrigins.NotSet, paletteType);
 
 				_shortNameCleaner.CleanShortName(palette);
 
@@ -529,7 +530,7 @@ namespace WelroLio.Core.Serialization
 			// between points is not read here.
 			int firstWavelength = (int)cxfSpectral.get_ReflectancePoint(0).Wavelength;
 
-			var color = _colorValueFactory.CreateSpectral(ColorValueGenerated.No, reflectances.ToArray(), firstWavelength);
+			var color = (ColorValueSpectral)_colorValueFactory.CreateSpectral(ColorValueGenerated.No, ColorSpecListModel.DefaultSpectralColorSpec, reflectances.ToArray(), firstWavelength);
 			return color;
 		}
 
@@ -539,7 +540,7 @@ namespace WelroLio.Core.Serialization
 
 			IlluminantColor illuminantColor = GetIlluminantFromSpec(tristimulusSpecToUseForColor);
 
-			var color = _colorValueFactory.CreateLab(ColorValueGenerated.No, illuminantColor, cxfLab.L, cxfLab.A, cxfLab.B);
+			var color = (ColorValueLab)_colorValueFactory.CreateLab(ColorValueGenerated.No, (ColorSpec)illuminantColor, cxfLab.L, cxfLab.A, cxfLab.B);
 			return color;
 		}
 
@@ -549,7 +550,7 @@ namespace WelroLio.Core.Serialization
 
 			IlluminantColor illuminantColor = GetIlluminantFromSpec(tristimulusSpecToUseForColor);
 
-			var color = _colorValueFactory.CreateLch(ColorValueGenerated.No, illuminantColor, cxfLch.L, cxfLch.C, cxfLch.H);
+			var color = (ColorValueLch)_colorValueFactory.CreateLch(ColorValueGenerated.No, (ColorSpec)illuminantColor, cxfLch.L, cxfLch.C, cxfLch.H);
 			return color;
 		}
 
@@ -558,7 +559,7 @@ namespace WelroLio.Core.Serialization
 			ColorSpaceCMYKType cxfCmyk = cxfColorSpace.ColorSpaceCMYK;
 
 			// CMYK values must fit in a byte (0..255), or Convert.ToByte throws OverflowException.
-			var color = _colorValueFactory.CreateCmyk(ColorValueGenerated.No, Convert.ToByte(cxfCmyk.Cyan), Convert.ToByte(cxfCmyk.Magenta), Convert.ToByte(cxfCmyk.Yellow), Convert.ToByte(cxfCmyk.Black));
+			var color = (ColorValueCmyk)_colorValueFactory.CreateCmyk(ColorValueGenerated.No, ColorSpecListModel.DefaultCmykColorSpec, Convert.ToByte(cxfCmyk.Cyan), Convert.ToByte(cxfCmyk.Magenta), Convert.ToByte(cxfCmyk.Yellow), Convert.ToByte(cxfCmyk.Black));
 			return color;
 		}
 
@@ -569,7 +570,7 @@ namespace WelroLio.Core.Serialization
 			// CxF stores RGB channels as 0..1 and they are scaled to bytes. Convert.ToByte rounds
 			// half to even, so 0.5 * 255 = 127.5 becomes 128, and a channel above 1.0 makes the
 			// value exceed 255 and throw OverflowException.
-			var color = _colorValueFactory.CreateSrgb(ColorValueGenerated.No, Convert.ToByte(cxfRgb.Red * 255.0), Convert.ToByte(cxfRgb.Green * 255.0), Convert.ToByte(cxfRgb.Blue * 255.0));
+			var color = (ColorValueRgb)_colorValueFactory.CreateSrgb(ColorValueGenerated.No, Convert.ToByte(cxfRgb.Red * 255.0), Convert.ToByte(cxfRgb.Green * 255.0), Convert.ToByte(cxfRgb.Blue * 255.0));
 			return color;
 		}
 
@@ -579,7 +580,7 @@ namespace WelroLio.Core.Serialization
 
 			// Same 0..1 to byte scaling as the RGB reader. Both RGB and sRGB elements end up as an
 			// sRGB color value.
-			var color = _colorValueFactory.CreateSrgb(ColorValueGenerated.No, Convert.ToByte(cxfSrgb.Red * 255.0), Convert.ToByte(cxfSrgb.Green * 255.0), Convert.ToByte(cxfSrgb.Blue * 255.0));
+			var color = (ColorValueRgb)_colorValueFactory.CreateSrgb(ColorValueGenerated.No, Convert.ToByte(cxfSrgb.Red * 255.0), Convert.ToByte(cxfSrgb.Green * 255.0), Convert.ToByte(cxfSrgb.Blue * 255.0));
 			return color;
 		}
 
@@ -597,7 +598,7 @@ namespace WelroLio.Core.Serialization
 			{
 				AxisType cxfAxis = cxfGeneric.get_Axis(0);
 
-				var color = _colorValueFactory.CreateHtml(ColorValueGenerated.No, cxfAxis.AxisValueChoice.AxisStringValue);
+				var color = (ColorValueHtml)_colorValueFactory.CreateHtml(ColorValueGenerated.No, ColorSpecListModel.DefaultD50ColorSpec, cxfAxis.AxisValueChoice.AxisStringValue);
 				return color;
 			}
 
@@ -615,7 +616,7 @@ namespace WelroLio.Core.Serialization
 			// The Munsell string is split into hue, family, value and chroma by the parser; parse
 			// failures are whatever that parser does.
 			_munsellValueParser.Parse(cxfMunsell.ColorName, out hue, out family, out value, out chroma);
-			var color = _colorValueFactory.CreateMunsell(ColorValueGenerated.No, hue, family, value, chroma);
+			var color = (ColorValueMunsell)_colorValueFactory.CreateMunsell(ColorValueGenerated.No, ColorSpecListModel.DefaultD50ColorSpec, hue, family, value, chroma);
 			return color;
 		}
 
@@ -1051,7 +1052,7 @@ namespace WelroLio.Core.Serialization
 			AssertObjectIsValid(localColorSet.is_occurs_ok());
 		}
 
-		private static List<ColorSpaces> ConvertRetainedColorValues(ColorBase color, ColorType cxfColor,
+		private static List<ColorSpaces> ConvertRetainedColorValues(Color color, ColorType cxfColor,
 		                                                            ColorSetType colorSet,
 		                                                            IPaletteExportSettings convertSettings)
 		{
@@ -1059,7 +1060,7 @@ namespace WelroLio.Core.Serialization
 			List<ColorSpaces> colorSpacesExported = new List<ColorSpaces>();
 			foreach (var localColorValue in color.ColorValues.Values)
 			{
-				ColorValue localColor = localColorValue;
+				ColorValue localColor = (ColorValue)localColorValue;
 				if (!localColor.IsRetained)
 					continue;
 				var colorSpace = localColor.ColorSpace;
@@ -1110,7 +1111,7 @@ namespace WelroLio.Core.Serialization
 			return colorSpacesExported;
 		}
 
-		private static void ConvertAdditionalColorValues(ColorAutoValueBase color, ColorType cxfColor, ColorSetType colorSet,
+		private static void ConvertAdditionalColorValues(Color color, ColorType cxfColor, ColorSetType colorSet,
 		                                                 IEnumerable<ColorSpaces> additionalColorSpaces, ICollection<ColorSpaces> colorSpacesOutputted, bool useRgbForSrgbOutput)
 		{
 			// Loop over each colorspace in our Color that we need to create Additional color spaces for
@@ -1139,7 +1140,7 @@ namespace WelroLio.Core.Serialization
 						// CMYK is written only if the color actually has a CMYK value; it is never
 						// computed.
 						if (color.ColorValues.HasCmyk)
-							ConvertColorValueCmyk(color.ColorValues.Cmyk, cxfColor);
+							ConvertColorValueCmyk((ColorValueCmyk)color.ColorValues.Cmyk, cxfColor);
 						break;
 					case ColorSpaces.Html:
 						ConvertColorValueHtml(color.AutoColorValues.Html, cxfColor);

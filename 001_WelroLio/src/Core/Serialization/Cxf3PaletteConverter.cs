@@ -9,6 +9,7 @@ using WelroLio.Core.ColorObjects;
 using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.ImportExport;
 using WelroLio.Core.StateTrackers;
+using WelroLio.Core.Models;
 using WelroLio.Core.Utility;
 
 namespace WelroLio.Core.Serialization
@@ -230,7 +231,7 @@ namespace WelroLio.Core.Serialization
             return ResetLocalIdsAndDo(() => {
                 var palettes = new List< Palette >();
                 // CxF doesn't seem to have the concept of palettes, so guess palette data from the cxf doc
-                var palette = _paletteFactory.Create( defaultPaletteName, paletteType );
+                var palette = (Palette)_paletteFactory.Create( defaultPaletteName, PaletteOrigins.NotSet, paletteType );
                 palettes.Add( palette );
                 ConvertCxfDocAttributes(cxfDoc, palette);
                 ConvertCxfColors(cxfDoc, palette);
@@ -367,7 +368,7 @@ namespace WelroLio.Core.Serialization
         /// </summary>
         /// <param name="cxfColor">Color to convert from.</param>
         /// <param name="color">Color to convert to.</param>
-        private void ConvertCxfColorValues( com.colorexchangeformat.v3.Object cxfColor, ColorBase color ) {
+        private void ConvertCxfColorValues( com.colorexchangeformat.v3.Object cxfColor, Color color ) {
             if (!cxfColor.isset_ColorValues())
                 return;
 
@@ -436,7 +437,7 @@ namespace WelroLio.Core.Serialization
             var convertedG = _coordinateRangeUtility.ConvertValueToRange(cxfRange, DefaultRgbRange, cxfColorValue.G);
             var convertedB = _coordinateRangeUtility.ConvertValueToRange(cxfRange, DefaultRgbRange, cxfColorValue.B);
             var illuminant = _localIdTracker.GetObject<IlluminantColor>(cxfColorValue.ColorSpecification);
-            var colorValue = _colorValueFactory.CreateRgb(ColorSpaces.AdobeRgb, ColorValueGenerated.No, illuminant, convertedR, convertedG, convertedB);
+            var colorValue = (ColorValueRgb)_colorValueFactory.CreateRgb(ColorSpaces.AdobeRgb, ColorValueGenerated.No, (ColorSpec)illuminant, convertedR, convertedG, convertedB);
             colorValue.Attributes.AddIf(cxfColorValue.isset_Name, ColorValueAttributes.Name, cxfColorValue.Name);
             colorValue.Attributes.AddIf(cxfColorValue.isset_Alpha, ColorValueAttributes.Alpha, cxfColorValue.Alpha);
             colorValue.Attributes.AddIf(cxfColorValue.isset_ProfileSpecification, ColorValueAttributes.ProfileSpecification, cxfColorValue.ProfileSpecification);
@@ -445,13 +446,13 @@ namespace WelroLio.Core.Serialization
         }
         private ColorValueLab ConvertCxfLabColorValue(ColorCIELab cxfColorValue) {
             var illuminant = _localIdTracker.GetObject<IlluminantColor>(cxfColorValue.ColorSpecification);
-            var colorValue = _colorValueFactory.CreateLab(ColorValueGenerated.No, illuminant, cxfColorValue.L, cxfColorValue.A, cxfColorValue.B);
+            var colorValue = (ColorValueLab)_colorValueFactory.CreateLab(ColorValueGenerated.No, (ColorSpec)illuminant, cxfColorValue.L, cxfColorValue.A, cxfColorValue.B);
             colorValue.Attributes.AddIf(cxfColorValue.isset_Name, ColorValueAttributes.Name, cxfColorValue.Name);
             return colorValue;
         }
         private ColorValueLch ConvertCxfLchColorValue(ColorCIELCh cxfColorValue) {
             var illuminant = _localIdTracker.GetObject<IlluminantColor>(cxfColorValue.ColorSpecification);
-            var colorValue = _colorValueFactory.CreateLch(ColorValueGenerated.No, illuminant, cxfColorValue.L, cxfColorValue.C, cxfColorValue.H);
+            var colorValue = (ColorValueLch)_colorValueFactory.CreateLch(ColorValueGenerated.No, (ColorSpec)illuminant, cxfColorValue.L, cxfColorValue.C, cxfColorValue.H);
             colorValue.Attributes.AddIf(cxfColorValue.isset_Name, ColorValueAttributes.Name, cxfColorValue.Name);
             return colorValue;
         }
@@ -467,7 +468,7 @@ namespace WelroLio.Core.Serialization
             var convertedG = _coordinateRangeUtility.ConvertValueToRange(cxfRange, DefaultRgbRange, cxfColorValue.G);
             var convertedB = _coordinateRangeUtility.ConvertValueToRange(cxfRange, DefaultRgbRange, cxfColorValue.B);
             var illuminant = _localIdTracker.GetObject<IlluminantColor>(cxfColorValue.ColorSpecification);
-            var colorValue = _colorValueFactory.CreateSrgb(ColorValueGenerated.No, illuminant, convertedR, convertedG, convertedB);
+            var colorValue = (ColorValueRgb)_colorValueFactory.CreateSrgb(ColorValueGenerated.No, (ColorSpec)illuminant, convertedR, convertedG, convertedB);
             colorValue.Attributes.AddIf(cxfColorValue.isset_Name, ColorValueAttributes.Name, cxfColorValue.Name);
             colorValue.Attributes.Add(ColorValueAttributes.MaxRange, cxfMaxRange);
             return colorValue;
@@ -480,7 +481,7 @@ namespace WelroLio.Core.Serialization
             var reflectances = new List<double>();
             for (uint i = 0; i < cxfColorValue.size_ReflectanceSpectrum(); i++)
                 reflectances.Add(cxfColorValue.get_ReflectanceSpectrum(i));
-            var colorValue = _colorValueFactory.CreateSpectral(ColorValueGenerated.No, reflectances.ToArray(), startWavelength);
+            var colorValue = (ColorValueSpectral)_colorValueFactory.CreateSpectral(ColorValueGenerated.No, ColorSpecListModel.DefaultSpectralColorSpec, reflectances.ToArray(), startWavelength);
             colorValue.Attributes.AddIf(cxfColorValue.isset_Name, ColorValueAttributes.Name, cxfColorValue.Name);
             if (cxfColorValue.isset_MeasureDate())
                 colorValue.Attributes.Add(ColorValueAttributes.MeasureDate, ConvertCxfDateTime(cxfColorValue.MeasureDate, true));
@@ -497,7 +498,7 @@ namespace WelroLio.Core.Serialization
         private static void AddColorValue(IColorValueDictionary colorValues, ColorValue colorValue) {
             // Skip colors Can have cases where the same colorspace is specified more than once in source cxf data
             if (colorValue != null) {
-                var key = colorValue.Key;
+                var key = colorValue.DefaultKey;
                 if (colorValues.TryGetValue(key, out var existingColorValue)) {
                     // If range exists for both
                     if (!existingColorValue.Attributes.TryGetValue(ColorValueAttributes.MaxRange, out double existingRange)) {
@@ -525,7 +526,7 @@ namespace WelroLio.Core.Serialization
         /// <summary>
         /// Device color values are only checked for presence and are never converted.
         /// </summary>
-        private static void ConvertCxfDeviceColorValues( com.colorexchangeformat.v3.Object cxfColor, ColorBase color ) {
+        private static void ConvertCxfDeviceColorValues( com.colorexchangeformat.v3.Object cxfColor, Color color ) {
             if (!cxfColor.isset_DeviceColorValues())
                 return;
         }
@@ -592,7 +593,7 @@ namespace WelroLio.Core.Serialization
         /// <param name="convertSettings">The convert settings.</param>
         private void ConvertPaletteAndColorsToCxf( Palette palette, CxF cxfDoc, IPaletteExportSettings convertSettings ) {
             var resources = new Resources();
-            var colors = palette.Colors.GetUnsortedList();
+            var colors = palette.Colors.Cast<Color>().ToList();
             if (colors.Count > 0) {
                 var cxfColors = new ObjectCollection();
                 ConvertColorsToCxfColors(colors, cxfColors, convertSettings, palette);
@@ -679,7 +680,7 @@ namespace WelroLio.Core.Serialization
         /// written so the additional exports can avoid them. A retained space outside the five
         /// handled here throws.
         /// </summary>
-        private List<ColorSpaces> ConvertRetainedColorValues( ColorBase color, ColorValues cxfColorValues, IPaletteExportSettings convertSettings ) {
+        private List<ColorSpaces> ConvertRetainedColorValues( Color color, ColorValues cxfColorValues, IPaletteExportSettings convertSettings ) {
             var colorSpacesProcessed = new List<ColorSpaces>();
             foreach ( var colorValueBase in color.ColorValues.Values ) {
                 var colorValue = colorValueBase;
@@ -727,7 +728,7 @@ namespace WelroLio.Core.Serialization
         /// nothing extra. Only Lab, LCh, spectral and sRGB are supported, and any other space
         /// throws.
         /// </summary>
-        private void ConvertAdditionalColorValues(ColorAutoValueBase color, ColorValues cxfColorValues, IEnumerable<ColorSpaces> colorSpacesToExport, ICollection<ColorSpaces> colorSpacesOutputted = null) {
+        private void ConvertAdditionalColorValues(Color color, ColorValues cxfColorValues, IEnumerable<ColorSpaces> colorSpacesToExport, ICollection<ColorSpaces> colorSpacesOutputted = null) {
             // Don't op out if no colorspaces specified. Will get only retained colorspaces, but no 'automagic' colorspaces
             if (colorSpacesToExport == null) {
                 return;
@@ -770,7 +771,7 @@ namespace WelroLio.Core.Serialization
         /// The same rules as the additional spaces, but each requested pair yields a Lab value
         /// computed for that pair's illuminant. Any space other than Lab throws.
         /// </summary>
-        private void ConvertAdditionalColorValuesWithIlluminant(ColorAutoValueBase color, ColorValues cxfColorValues, IEnumerable<ColorSpaceIlluminantPair> colorSpacesWithIlluminantToExport, ICollection<ColorSpaces> colorSpacesOutputted = null) {
+        private void ConvertAdditionalColorValuesWithIlluminant(Color color, ColorValues cxfColorValues, IEnumerable<ColorSpaceIlluminantPair> colorSpacesWithIlluminantToExport, ICollection<ColorSpaces> colorSpacesOutputted = null) {
             // Don't op out if no colorspaces specified. Will get only retained colorspaces, but no 'automagic' colorspaces
             if (colorSpacesWithIlluminantToExport == null)
                 return;
@@ -844,7 +845,7 @@ namespace WelroLio.Core.Serialization
 
         private void ConvertColorValueSpectral( ColorValueSpectral colorValue, inner_ColorValues cxfColorInnerValues ) {
             var cxfColorValueData = new ReflectanceSpectrum();
-            var cxfColorValueSpec = new ColorValueSpectral(ColorValueGenerated.No, colorValue.Reflectances, colorValue.FirstWavelength, colorValue.WavelengthIncrement);
+            var cxfColorValueSpec = new ColorValueSpectral(ColorValueGenerated.No, colorValue.ColorSpec, colorValue.Reflectances, colorValue.FirstWavelength, colorValue.WavelengthIncrement);
             // A throwaway illuminant wraps a copy of the spectral data only so the spec converter
             // can produce a color specification id for it. The name is not meaningful.
             var illuminantColor = new IlluminantColor("Name", cxfColorValueSpec); // Used only to generate lookup for ID

@@ -56,7 +56,7 @@ namespace WelroLio.Core.Serialization
         {
             // The clone is made with cloned colors so that replacing the bridge item below never
             // changes the caller's palette or its colors.
-            var writablePalette = palette.Clone(useColorClones: true);
+            var writablePalette = (Palette)palette.Clone();
 
             // Without a bridge item the clone is written as is; nothing needs to be swapped out.
             if (writablePalette.HasBridgeToItem)

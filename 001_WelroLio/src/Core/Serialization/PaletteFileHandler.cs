@@ -257,7 +257,7 @@ namespace WelroLio.Core.Serialization
                 var csvFilePath = RawDataRootPath + baseFileName + ".csv";
                 // Bridge CSV files use the CMYK/Lab layout with a sort index cell, unlike the
                 // spectral files read above.
-                var palette = _csvPaletteConverter.ReadFromCmykLabFile(csvFilePath, hasSortIndexCell: true);
+                var palette = _csvPaletteConverter.ReadFromCmykLabFile(csvFilePath, useZenviraColumnDefaults: true);
 
                 var cxfFileName = palette.Name + ".cxf";
                 var cxfFilePath = BridgePaletteDataRootPath + cxfFileName;
@@ -366,7 +366,7 @@ namespace WelroLio.Core.Serialization
             foreach (var cxfFilePath in CxfFilesToRewrite)
             {
                 var paletteType = cxfFilePath.StartsWith(BridgePaletteDataRootPath) 
-                    ? PaletteTypes.Bridge
+                    ? PaletteTypes.DefaultBridge
                     : PaletteTypes.System;
 
                 var palettes = _cxf2PaletteConverter.ReadFromFile(cxfFilePath, paletteType);

@@ -50,7 +50,7 @@ namespace WelroLio.Core.Utility
         public bool TryGetValue<T>(string key, out T value)
         {
             object containerObject;
-            if (TryGetValue(key, out containerObject))
+            if (base.TryGetValue(key, out containerObject))
             {
                 if (typeof(T) == typeof(int))
                 {
