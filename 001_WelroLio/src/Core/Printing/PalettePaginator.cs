@@ -156,7 +156,7 @@ namespace WelroLio.Core.Printing
           // Rows start 96 units down, which is one inch, leaving room below the header text that
           // starts at the 48-unit margin.
           double colorY = (ColorCellSize*line) + 96;
-          Color printColor = _palette.Colors[i];
+          Color printColor = (Color)_palette.Colors[i];
           SolidColorBrush printBrush = printColor.DrawBrush;
           Color bridgedColor = printColor.BridgedColor;
           // A colour without a bridged colour passes a null brush, and the painter is left to draw
