@@ -416,6 +416,11 @@ namespace WelroLio.Core.ColorObjects
 			set => Attributes.SetValueOrRemoveIfDefault(PaletteAttributes.PaletteExpiration, value);
 		}
 		public DateTime ExpirationDate { get; set; }
+		// When a generated bridge palette was last printed and last measured (kept in its bridge file).
+		[field: OptionalField]
+		public DateTime LastPrintedDate { get; set; }
+		[field: OptionalField]
+		public DateTime LastMeasuredDate { get; set; }
 
 		#region ***** CoverData
 

@@ -160,7 +160,7 @@ namespace WelroLio.Core.Serialization
             {
                 CreateAndAddAttribute(currentCxfPalette, "DeltaEToleranceName", tolerance.Name);
             }
-            CreateAndAddAttribute(currentCxfPalette, "DeltaEPrintThreshold", tolerance.PrintThreshold);
+            CreateAndAddAttribute(currentCxfPalette, "DeltaEPrintThreshold", tolerance.BridgeGamutThreshold);
             // Each constant is written only when the calculation uses it; the reader requires
             // exactly those constants the rebuilt tolerance reports as used.
             if (tolerance.UsesLConstant)
