@@ -103,6 +103,14 @@ namespace WelroLio.Core.ColorObjects
 
         public IColorSpec ColorSpec { get; private set; }
 
+        /// <summary>
+        /// The illuminant the value was computed under (the older name of its spec).
+        /// </summary>
+        public IlluminantColor IlluminantColor
+        {
+            get { return IlluminantColor.FromColorSpec(this.ColorSpec); }
+        }
+
         #endregion
 
         public abstract string[] CoordinateNames { get; }
@@ -126,8 +134,5 @@ namespace WelroLio.Core.ColorObjects
             get { return (this._attributes != null && this._attributes.Count > 0); }
         }
         #endregion
-
-        /// <summary>The illuminant of this value's colour spec, for the converters written against illuminants.</summary>
-        public IlluminantColor IlluminantColor => ColorSpec == null ? null : ColorSpec.IsSpectralIlluminant ? new IlluminantColor(ColorSpec.Name, (ColorValueSpectral)ColorSpec.SpectralIlluminant) { ObjectId = ColorSpec.ObjectId } : new IlluminantColor(ColorSpec.Name, ColorSpec.IlluminantType, ColorSpec.Observer);
     }
 }

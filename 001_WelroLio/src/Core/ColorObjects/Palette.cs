@@ -32,6 +32,8 @@ namespace WelroLio.Core.ColorObjects
 			public const string UpdateVersion = "UpdateVersion";
 			public const string UpdateDescriptionCulture = "UpdateDescriptionCulture";
 			public const string PaletteBinaryDataFormat = "PaletteBinaryDataFormat";
+			public const string LastPrintedDate = "LastPrintedDate";
+			public const string LastMeasuredDate = "LastMeasuredDate";
 		}
 
 		public PaletteOrigins PaletteOrigin { get; set; }
@@ -169,6 +171,38 @@ namespace WelroLio.Core.ColorObjects
 		{
 			NotifyPropertyChanged(nameof(Colors));
 		}
+
+		#endregion
+
+		#region Filtered colours
+
+		// The colours a property filter picked out of the palette; the views show them while
+		// UseFilteredColors is set.
+		[NonSerialized]
+		private IList<IColor> _filteredColors;
+		public IList<IColor> FilteredColors => _filteredColors ?? (_filteredColors = new List<IColor>());
+
+		[NonSerialized]
+		private bool _useFilteredColors;
+		public bool UseFilteredColors
+		{
+			get => _useFilteredColors;
+			set
+			{
+				_useFilteredColors = value;
+				NotifyPropertyChanged(nameof(UseFilteredColors));
+			}
+		}
+
+		public void ResetFilteredColors()
+		{
+			FilteredColors.Clear();
+		}
+
+		/// <summary>
+		/// The colours the filter picked when filtered is set, else all colours.
+		/// </summary>
+		public IList<IColor> GetColors(bool filtered) => filtered ? FilteredColors : Colors;
 
 		#endregion
 
@@ -416,11 +450,6 @@ namespace WelroLio.Core.ColorObjects
 			set => Attributes.SetValueOrRemoveIfDefault(PaletteAttributes.PaletteExpiration, value);
 		}
 		public DateTime ExpirationDate { get; set; }
-		// When a generated bridge palette was last printed and last measured (kept in its bridge file).
-		[field: OptionalField]
-		public DateTime LastPrintedDate { get; set; }
-		[field: OptionalField]
-		public DateTime LastMeasuredDate { get; set; }
 
 		#region ***** CoverData
 
@@ -578,6 +607,14 @@ namespace WelroLio.Core.ColorObjects
 		/// </summary>
 		public IPalette Clone()
 		{
+			return Clone(useColorClones: true);
+		}
+
+		/// <summary>
+		/// Without colour clones the copy's colour list and pages hold the original colours.
+		/// </summary>
+		public IPalette Clone(bool useColorClones)
+		{
 			// MemberwiseClone shares every reference field, so each one that must not be shared is
 			// replaced below.
 			var result = (Palette)MemberwiseClone();
@@ -592,7 +629,7 @@ namespace WelroLio.Core.ColorObjects
 				result.GenerateColors();
 				foreach (var color in Colors)
 				{
-					var color2 = color.Clone();
+					var color2 = useColorClones ? color.Clone() : color;
 					// Maps old color to its clone so pages can be rewired; a page color not in
 					// Colors would throw KeyNotFoundException at the lookup below.
 					newColors.Add(color, color2);
@@ -660,6 +697,19 @@ namespace WelroLio.Core.ColorObjects
 		{
 			get => _attributes.GetValueOrDefaultWithNullCheck(PaletteAttributes.UpdateVersion, 0);
 			set => Attributes.SetValueOrRemoveIfDefault(PaletteAttributes.UpdateVersion, value);
+		}
+
+		// Dates a generated bridge palette was last printed and measured, kept with its attributes.
+		public DateTime LastPrintedDate
+		{
+			get => _attributes.GetValueOrDefaultWithNullCheck(PaletteAttributes.LastPrintedDate, DateTime.MinValue);
+			set => Attributes.SetValueOrRemoveIfDefault(PaletteAttributes.LastPrintedDate, value);
+		}
+
+		public DateTime LastMeasuredDate
+		{
+			get => _attributes.GetValueOrDefaultWithNullCheck(PaletteAttributes.LastMeasuredDate, DateTime.MinValue);
+			set => Attributes.SetValueOrRemoveIfDefault(PaletteAttributes.LastMeasuredDate, value);
 		}
 
 		public string UpdateDescriptionCulture

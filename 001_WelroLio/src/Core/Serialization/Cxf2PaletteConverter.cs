@@ -540,7 +540,7 @@ namespace WelroLio.Core.Serialization
 
 			IlluminantColor illuminantColor = GetIlluminantFromSpec(tristimulusSpecToUseForColor);
 
-			var color = (ColorValueLab)_colorValueFactory.CreateLab(ColorValueGenerated.No, (ColorSpec)illuminantColor, cxfLab.L, cxfLab.A, cxfLab.B);
+			var color = (ColorValueLab)_colorValueFactory.CreateLab(ColorValueGenerated.No, illuminantColor, cxfLab.L, cxfLab.A, cxfLab.B);
 			return color;
 		}
 
@@ -550,7 +550,7 @@ namespace WelroLio.Core.Serialization
 
 			IlluminantColor illuminantColor = GetIlluminantFromSpec(tristimulusSpecToUseForColor);
 
-			var color = (ColorValueLch)_colorValueFactory.CreateLch(ColorValueGenerated.No, (ColorSpec)illuminantColor, cxfLch.L, cxfLch.C, cxfLch.H);
+			var color = (ColorValueLch)_colorValueFactory.CreateLch(ColorValueGenerated.No, illuminantColor, cxfLch.L, cxfLch.C, cxfLch.H);
 			return color;
 		}
 

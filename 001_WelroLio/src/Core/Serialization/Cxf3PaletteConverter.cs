@@ -437,7 +437,7 @@ namespace WelroLio.Core.Serialization
             var convertedG = _coordinateRangeUtility.ConvertValueToRange(cxfRange, DefaultRgbRange, cxfColorValue.G);
             var convertedB = _coordinateRangeUtility.ConvertValueToRange(cxfRange, DefaultRgbRange, cxfColorValue.B);
             var illuminant = _localIdTracker.GetObject<IlluminantColor>(cxfColorValue.ColorSpecification);
-            var colorValue = (ColorValueRgb)_colorValueFactory.CreateRgb(ColorSpaces.AdobeRgb, ColorValueGenerated.No, (ColorSpec)illuminant, convertedR, convertedG, convertedB);
+            var colorValue = (ColorValueRgb)_colorValueFactory.CreateRgb(ColorSpaces.AdobeRgb, ColorValueGenerated.No, illuminant, convertedR, convertedG, convertedB);
             colorValue.Attributes.AddIf(cxfColorValue.isset_Name, ColorValueAttributes.Name, cxfColorValue.Name);
             colorValue.Attributes.AddIf(cxfColorValue.isset_Alpha, ColorValueAttributes.Alpha, cxfColorValue.Alpha);
             colorValue.Attributes.AddIf(cxfColorValue.isset_ProfileSpecification, ColorValueAttributes.ProfileSpecification, cxfColorValue.ProfileSpecification);
@@ -446,13 +446,13 @@ namespace WelroLio.Core.Serialization
         }
         private ColorValueLab ConvertCxfLabColorValue(ColorCIELab cxfColorValue) {
             var illuminant = _localIdTracker.GetObject<IlluminantColor>(cxfColorValue.ColorSpecification);
-            var colorValue = (ColorValueLab)_colorValueFactory.CreateLab(ColorValueGenerated.No, (ColorSpec)illuminant, cxfColorValue.L, cxfColorValue.A, cxfColorValue.B);
+            var colorValue = (ColorValueLab)_colorValueFactory.CreateLab(ColorValueGenerated.No, illuminant, cxfColorValue.L, cxfColorValue.A, cxfColorValue.B);
             colorValue.Attributes.AddIf(cxfColorValue.isset_Name, ColorValueAttributes.Name, cxfColorValue.Name);
             return colorValue;
         }
         private ColorValueLch ConvertCxfLchColorValue(ColorCIELCh cxfColorValue) {
             var illuminant = _localIdTracker.GetObject<IlluminantColor>(cxfColorValue.ColorSpecification);
-            var colorValue = (ColorValueLch)_colorValueFactory.CreateLch(ColorValueGenerated.No, (ColorSpec)illuminant, cxfColorValue.L, cxfColorValue.C, cxfColorValue.H);
+            var colorValue = (ColorValueLch)_colorValueFactory.CreateLch(ColorValueGenerated.No, illuminant, cxfColorValue.L, cxfColorValue.C, cxfColorValue.H);
             colorValue.Attributes.AddIf(cxfColorValue.isset_Name, ColorValueAttributes.Name, cxfColorValue.Name);
             return colorValue;
         }
@@ -468,7 +468,7 @@ namespace WelroLio.Core.Serialization
             var convertedG = _coordinateRangeUtility.ConvertValueToRange(cxfRange, DefaultRgbRange, cxfColorValue.G);
             var convertedB = _coordinateRangeUtility.ConvertValueToRange(cxfRange, DefaultRgbRange, cxfColorValue.B);
             var illuminant = _localIdTracker.GetObject<IlluminantColor>(cxfColorValue.ColorSpecification);
-            var colorValue = (ColorValueRgb)_colorValueFactory.CreateSrgb(ColorValueGenerated.No, (ColorSpec)illuminant, convertedR, convertedG, convertedB);
+            var colorValue = (ColorValueRgb)_colorValueFactory.CreateSrgb(ColorValueGenerated.No, illuminant, convertedR, convertedG, convertedB);
             colorValue.Attributes.AddIf(cxfColorValue.isset_Name, ColorValueAttributes.Name, cxfColorValue.Name);
             colorValue.Attributes.Add(ColorValueAttributes.MaxRange, cxfMaxRange);
             return colorValue;
