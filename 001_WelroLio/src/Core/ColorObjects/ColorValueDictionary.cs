@@ -324,5 +324,7 @@ namespace WelroLio.Core.ColorObjects
         }
 
         #endregion IColorValueDictionary
+
+        public void Replace(IColorValue colorValue) { Replace(colorValue.DefaultKey, colorValue); }
     }
 }

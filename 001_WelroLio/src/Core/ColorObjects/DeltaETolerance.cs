@@ -340,5 +340,7 @@ namespace WelroLio.Core.ColorObjects
         }
 
         #endregion
+
+        public DeltaETolerance Clone() { return (DeltaETolerance)MemberwiseClone(); }
     }
 }

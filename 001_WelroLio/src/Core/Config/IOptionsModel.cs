@@ -95,6 +95,7 @@ namespace WelroLio.Core.Config
         bool CheckForUpdatesAtLaunch { get; set; }
         bool RunAppDiscoveryOnStartup { get; set; }
         bool LoadDefaultImageContainerAtStartup { get; set; }
+        ImportExport.DataStorageFormats DataStorageFormat { get; }
 
     }
 }

@@ -204,7 +204,7 @@ namespace WelroLio.Core.Config
 			// Must come before the listing below, or the files from the folder about to be
 			// replaced would be listed.
 			ProcessBackupDirectory(folderType, backupFolderType);
-			var result = _fileUtility.GetFullPathsOfFilesInDir(_appFileUtility.GetSpecialAppFolder(folderType), supportedLoadFileExtensions);
+			var result = _fileUtility.GetFullPathsOfFilesInDir(_appFileUtility.GetSpecialAppFolder(folderType), extensionsToInclude: supportedLoadFileExtensions);
 			if (IsLogDebugEnabled) Log.DebugFormat("Found {0} {1} to process.", result.Count, folderType);
 			return result;
 		}
@@ -515,7 +515,7 @@ namespace WelroLio.Core.Config
 							// ImagePaletteItem children.
 							var imagePaletteItem = (ImagePaletteItem)paletteItem;
 							if (IsLogDebugEnabled) Log.DebugFormat("Adding image resource palette {0}", imagePaletteItem.Palette.Name);
-							_paletteStateTracker.ResourcePalettes.Add(imagePaletteItem.Palette);
+							_paletteStateTracker.ResourcePalettes.Add((Palette)imagePaletteItem.Palette);
 						}
 						_defaultImageContainer.Icon = _imageCache.GetImage("DefaultImagesIcon.tiff");
 					}

@@ -31,7 +31,7 @@ namespace WelroLio.Core.ImportExport
 		{
 			get
 			{
-				var result = _appExportPlugins;
+				IList<IAppExportPlugin> result = _appExportPlugins;
 				if (result == null)
 				{
 					result = GenerateAppExportPlugins();

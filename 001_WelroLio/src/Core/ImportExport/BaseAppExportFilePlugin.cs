@@ -209,7 +209,7 @@ namespace WelroLio.Core.ImportExport
         {
             get
             {
-                if (base.DefaultColorSpace != ColorSpaces.None)
+                if (base.DefaultColorSpace != ColorSpaces.NotSet)
                     return base.DefaultColorSpace;
 
                 var colorSpaces = SupportedColorSpaces;
@@ -315,7 +315,7 @@ namespace WelroLio.Core.ImportExport
 
         protected static RunBatchDirective GetRunBatchDirective(WorkflowRunState workflowRunState)
         {
-            var runDirective = workflowRunState == null ? RunBatchDirective.RunBatch : RunBatchDirective.EnqueueOnly;
+            var runDirective = workflowRunState == null ? RunBatchDirective.RunImmediately : RunBatchDirective.DoNotRun;
             return runDirective;
         }
 

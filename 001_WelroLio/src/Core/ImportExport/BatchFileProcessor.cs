@@ -99,7 +99,7 @@ namespace WelroLio.Core.ImportExport {
         }
 
         private string WriteCommandToTempBatchFile(string batchFileText) {
-            var tempFilePath = _fileUtility.GetTempFilePath(extension: ".bat");
+            var tempFilePath = _fileUtility.GetTempFilePath(fileExtension: ".bat");
             _fileUtility.WriteStringToFile(batchFileText, tempFilePath);
             return tempFilePath;
         }

@@ -4,6 +4,7 @@ using System.Linq;
 using WelroLio.Core.Bridging;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
+using WelroLio.Core.ItemObjects;
 using WelroLio.Core.Utility;
 
 namespace WelroLio.Core.ImportExport
@@ -268,6 +269,26 @@ namespace WelroLio.Core.ImportExport
             }
             _logger.ErrorFormat("File [{0}] could not be processed by any known import plugin.", filePath);
             return null;
+        }
+
+        /// <summary>
+        /// Imports a file as library items: a file no plugin takes is marked unsupported and gives
+        /// null; a file that none of its plugins can read throws.
+        /// </summary>
+        public IList<PaletteItem> ImportFile(FileImportInfo info, PaletteTypes paletteType)
+        {
+            if (!FindPlugins(_fileUtility.GetExtension(info.FilePath)).Any())
+            {
+                info.IsSupportedType = false;
+                return null;
+            }
+            var origin = paletteType == PaletteTypes.System ? PaletteOrigins.SystemProvided : PaletteOrigins.UserCreated;
+            var palettes = ImportPaletteFile(info.FilePath, origin, paletteType);
+            if (palettes == null)
+            {
+                throw new ApplicationException(string.Format("File [{0}] could not be processed by any known import plugin.", info.FilePath));
+            }
+            return palettes.Select(palette => new PaletteItem((Palette)palette)).ToList();
         }
 
         private IEnumerable<IPaletteFileImportExportPlugin> FindPlugins(string fileExtension)

@@ -8,5 +8,6 @@ namespace WelroLio.Core.ImportExport
         /// This clears temporary files that plugins made while importing or exporting.
         /// </summary>
         void CleanUpWorkingFilesForPlugins();
+        System.Collections.Generic.IList<ItemObjects.PaletteItem> ImportFile(FileImportInfo info, ColorObjects.PaletteTypes paletteType);
     }
 }

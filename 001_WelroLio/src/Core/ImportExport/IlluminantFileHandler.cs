@@ -139,7 +139,7 @@ namespace WelroLio.Core.ImportExport
                 return null;
 
             // Create IlluminantColor with same ObjectId as parsed from file
-            var illuminant = new IlluminantColor(palette.Name, colorValueSpectral) {ObjectId = palette.ObjectId};
+            var illuminant = new IlluminantColor(palette.Name, (ColorValueSpectral)colorValueSpectral) {ObjectId = palette.ObjectId};
             return illuminant;
         }
     }

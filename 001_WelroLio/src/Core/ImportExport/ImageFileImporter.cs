@@ -5,6 +5,7 @@ namespace WelroLio.Core.ImportExport
   using ColorObjects;
   using ColorUtility;
   using Utility;
+  using IColorValueProvider = WelroLio.Core.ColorObjectSupport.IColorValueProvider;
   using WelroLio.UI.Core;
   using System.Collections.Generic;
   using System.Linq;

@@ -12,7 +12,7 @@ namespace WelroLio.Core.ImportExport {
       private readonly IList<ImagePaletteItem> _processList;
       private ContainerItem _rootItem;
 
-      public ImageLoadBackgroundWorker(IDelegateHelperWrapper delegateHelper, IImageUtility imageUtility) : base(delegateHelper) {
+      public ImageLoadBackgroundWorker(IDelegateHelper delegateHelper, IImageUtility imageUtility) : base(delegateHelper) {
          _imageUtility = imageUtility;
          _processList = new List<ImagePaletteItem>();
       }

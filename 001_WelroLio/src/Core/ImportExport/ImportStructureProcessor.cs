@@ -102,7 +102,7 @@ namespace WelroLio.Core.ImportExport
                 var palette = item as PaletteItem;
                 if (palette != null)
                 {
-                    _bridgeToItemNameResolver.ResolveAndSet(palette.Palette);
+                    _bridgeToItemNameResolver.ResolveAndSet((Palette)palette.Palette);
                 }
                 else
                 {

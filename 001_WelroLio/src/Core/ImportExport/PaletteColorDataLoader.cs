@@ -102,7 +102,7 @@ namespace WelroLio.Core.ImportExport
                     // Set only after the out-of-gamut flags are written. If the gamut utility
                     // throws, the flag stays unchanged and no bridge status event is sent.
                     palette.IsBridgeInfoComplete = true;
-                    _eventAggregator.Publish(new PaletteBridgeStatusChangedEventPayload(palette));
+                    _eventAggregator.Publish(new PaletteBridgeStatusChangedEventPayload(palette, false));
                 }
             }
             catch (Exception ex)

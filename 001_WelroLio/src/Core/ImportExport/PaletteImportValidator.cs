@@ -90,13 +90,13 @@ namespace WelroLio.Core.ImportExport
 
         private void ValidateColors(Palette palette)
         {
-            IColorList colors = palette.Colors;
+            var colors = palette.Colors;
             // Walks the list from the end; each color is checked against all others, so of two
             // colors sharing an ID, the later one is given the new ID first and the earlier one
             // then keeps the original.
             for (int eachIndex = colors.Count - 1; eachIndex >= 0; eachIndex--)
             {
-                Color eachColor = colors[eachIndex];
+                var eachColor = (Color)colors[eachIndex];
 
                 SetColorStringBasedFields(palette, eachColor);
             }

@@ -52,7 +52,7 @@ namespace WelroLio.Core.ImportExport {
             // This copy keeps the lambda from capturing the foreach variable, which behaves
             // differently in older C# compilers.
             Color spectralColorCopy = spectralColor;
-            Color srgbColor = srgbPalette.Colors.FirstOrDefault(color => (color.Name == spectralColorCopy.Name));
+            Color srgbColor = (Color)srgbPalette.Colors.FirstOrDefault(color => (color.Name == spectralColorCopy.Name));
             if (srgbColor == null)
                missingSpectralColors.Add(spectralColor);
             else {

@@ -72,7 +72,7 @@ namespace WelroLio.Core.ImportExport
         {
             var importInfo = new FileImportInfo { FilePath = loadFilePath };
             var importedPaletteItems = _fileImporterExporter.ImportFile(importInfo, paletteType);
-            var importedPalettes = importedPaletteItems.Select(paletteItem => paletteItem.Palette).ToList();
+            var importedPalettes = importedPaletteItems.Select(paletteItem => (Palette)paletteItem.Palette).ToList();
             SetLocalDataFilePath(loadFilePath, importedPalettes);
 
             if (paletteType == PaletteTypes.GeneratedBridge)

@@ -161,7 +161,7 @@ namespace WelroLio.Core.Models
 
             // Gets the .plist files in the group's folder. The order of the files decides which
             // palette becomes the default in the master standard group.
-            var lpSessionPaletteFilePaths  = _fileUtility.GetFullPathsOfFilesInDir(paletteGroup.SourceDirPath, false, null, ".plist");
+            var lpSessionPaletteFilePaths  = _fileUtility.GetFullPathsOfFilesInDir(paletteGroup.SourceDirPath, false, new[] { ".plist" });
             if (paletteGroup.HasOrderedObjectIds)
             {
                 var comparer = new SubstringPathComparer(paletteGroup.OrderedObjectIds);

@@ -67,5 +67,13 @@ namespace WelroLio.Core.Utility
         {
             return string.Join(", ", items.Select(item => Convert.ToString(item, formatProvider)));
         }
+
+        /// <summary>
+        /// One item per line, each indented by a tab (for log lines), as the dictionary form does.
+        /// </summary>
+        public static string ToIndentedLineSeparatedList<T>(this IEnumerable<T> items)
+        {
+            return string.Join(Environment.NewLine, items.Select(item => "\t" + item));
+        }
     }
 }

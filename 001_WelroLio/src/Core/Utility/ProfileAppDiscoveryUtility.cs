@@ -99,7 +99,7 @@ namespace WelroLio.Core.Utility
             // Files are listed with the ".exe" filter, and the true argument is passed through to
             // the file utility. The first file whose name equals any definition's ExecutableName
             // wins, not necessarily the definition matched above.
-            IList<string> filesInDir = _fileUtility.GetFullPathsOfFilesInDir(pathToDir, true, ".exe");
+            IList<string> filesInDir = _fileUtility.GetFullPathsOfFilesInDir(pathToDir, true, new[] { ".exe" });
 
             foreach (string filePath in filesInDir)
             {

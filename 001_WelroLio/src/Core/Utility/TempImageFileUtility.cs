@@ -58,8 +58,8 @@ namespace WelroLio.Core.Utility
         if (_fileUtility.FileExists(destPath))
         {
           // check if it's the same file
-          byte[] oldFileContents = _fileUtility.ReadAllBytes(imageFileName);
-          byte[] newFileContents = _fileUtility.ReadAllBytes(destPath);
+          byte[] oldFileContents = _fileUtility.ReadBytesFromFile(imageFileName);
+          byte[] newFileContents = _fileUtility.ReadBytesFromFile(destPath);
 
           if (oldFileContents.Length == newFileContents.Length)
           {

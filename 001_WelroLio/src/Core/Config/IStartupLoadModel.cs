@@ -1,0 +1,8 @@
+using WelroLio.Core.TaskProcessing;
+
+namespace WelroLio.Core.Config
+{
+    public interface IStartupLoadModel : IBaseWorkProgressModel
+    {
+    }
+}

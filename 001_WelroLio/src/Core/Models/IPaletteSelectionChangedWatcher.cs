@@ -1,0 +1,6 @@
+namespace WelroLio.Core.Models
+{
+    public interface IPaletteSelectionChangedWatcher
+    {
+    }
+}
