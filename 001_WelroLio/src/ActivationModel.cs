@@ -22,6 +22,7 @@ namespace WelroLio
     /// ActivationMode throws from the members that switch on it.
     /// </summary>
     [InjectedSingleton]
+    [ImplementsInjectionInterface(typeof(IActivationViewModel))]
     public class ActivationModel : ViewModelBase, IActivationViewModel
     {
         const string MenuAcceleratorChar = "_";

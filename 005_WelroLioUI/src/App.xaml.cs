@@ -194,7 +194,7 @@ namespace WelroLio.UI
             // This is registered once for the TextBox class, so every TextBox in the app selects
             // its whole text when it gains focus.
             EventManager.RegisterClassHandler(typeof (TextBox), UIElement.GotFocusEvent,
-                delegate(object sender, RoutedEventArgs e) { ((TextBox) sender).SelectAll(); });
+                new RoutedEventHandler(delegate(object sender, RoutedEventArgs e) { ((TextBox) sender).SelectAll(); }));
 
             // Create the main window and set visibility as hidden
             _mainWindow = new MainWindow {Visibility = Visibility.Hidden};
@@ -343,7 +343,7 @@ namespace WelroLio.UI
 
                 // For some reason, we could not present the other modal dialogs. Try to show a basic 
                 // message box, and let the application die.
-                MessageBox.Show(appExc.ToString(), Properties.Resources.SplashDialog_Error, MessageBoxButton.OK, MessageBoxImage.Hand);
+                MessageBox.Show(appExc.ToString(), WelroLio.Properties.Resources.SplashDialog_Error, MessageBoxButton.OK, MessageBoxImage.Hand);
                 if (IsLogErrorEnabled)
                 {
                     Log.Error("Shutting down application");

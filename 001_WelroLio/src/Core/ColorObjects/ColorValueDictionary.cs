@@ -324,7 +324,5 @@ namespace WelroLio.Core.ColorObjects
         }
 
         #endregion IColorValueDictionary
-
-        public void Replace(IColorValue colorValue) { Replace(colorValue.DefaultKey, colorValue); }
     }
 }

@@ -22,7 +22,6 @@ namespace WelroLio.Core.ColorObjects {
         /// </summary>
         void ReplaceAllWith(string key, IColorValue colorValue);
         IList<IColorValue> FindByColorSpaceAndDisplayValue(ColorSpaces colorSpace, string displayValue);
-        void Replace(IColorValue colorValue);
     }
 
     /// <summary>

@@ -95,7 +95,6 @@ namespace WelroLio.Core.Config
         bool CheckForUpdatesAtLaunch { get; set; }
         bool RunAppDiscoveryOnStartup { get; set; }
         bool LoadDefaultImageContainerAtStartup { get; set; }
-        ImportExport.DataStorageFormats DataStorageFormat { get; }
 
     }
 }

@@ -361,8 +361,5 @@ namespace WelroLio.Core.Config
         }
 
 	    private readonly ICommonOptionsModel _commonOptionsModel;
-
-	    public ImportExport.DataStorageFormats DataStorageFormat { get { return GetValue(DataStorageFormatOption); } }
-	    private static readonly OptionItem<ImportExport.DataStorageFormats> DataStorageFormatOption = new OptionItem<ImportExport.DataStorageFormats>("DataStorageFormat", ImportExport.DataStorageFormats.Cxf, false, false);
 	}
 }

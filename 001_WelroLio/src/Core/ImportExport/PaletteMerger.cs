@@ -59,8 +59,8 @@ namespace WelroLio.Core.ImportExport {
                mergedSrgbColors.Add(srgbColor);
                 // Only the sRGB and HTML values are replaced, and the spectral data stays as it
                 // was.
-                spectralColor.ColorValues.Replace(srgbColor.ColorValues.Srgb);
-                spectralColor.ColorValues.Replace(srgbColor.ColorValues.Html);
+                spectralColor.ColorValues.Replace(srgbColor.ColorValues.Srgb.DefaultKey, srgbColor.ColorValues.Srgb);
+                spectralColor.ColorValues.Replace(srgbColor.ColorValues.Html.DefaultKey, srgbColor.ColorValues.Html);
             }
          }
 
