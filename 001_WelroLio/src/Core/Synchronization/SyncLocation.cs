@@ -39,6 +39,7 @@ namespace WelroLio.Core.Synchronization
 
         public FileImportExportTypes FileType { get; set; }
 
+        [System.Xml.Serialization.XmlIgnore]
         public FileImportExportOption FileOption
         {
             get { return _fileOption; }

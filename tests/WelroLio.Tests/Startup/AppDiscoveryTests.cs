@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using WelroLio.Core.Config;
+using WelroLio.Core.ImportExport;
+using WelroLio.Core.Serialization;
+using WelroLio.Core.Synchronization;
+using WelroLio.Core.Utility;
+using WelroLio.PaletteFilePlugin;
+using WelroLio.Tests.Licence;
+using Xunit;
+
+namespace WelroLio.Tests.Startup
+{
+    /// <summary>
+    /// The last start-up phase: the apps listed in AppDiscovery.config beside the program whose folders
+    /// exist become sync locations of the options, and discovery is switched off for the next start.
+    /// </summary>
+    public class AppDiscoveryTests
+    {
+        private sealed class LoadedPlugins : IPluginLoader
+        {
+            private readonly IList<IPaletteFileImportExportPlugin> _plugins;
+
+            public LoadedPlugins(params IPaletteFileImportExportPlugin[] plugins)
+            {
+                _plugins = plugins;
+            }
+
+            public string DefaultPluginBasePath
+            {
+                get { return "."; }
+            }
+
+            public IList<T> LoadPluginInstances<T>(string pluginBasePath = null, string pluginFilePrefix = null, string pluginFileSuffix = "Plugin",
+                string pluginFileExtension = ".dll", IPluginAssemblyProcessor pluginAssemblyProcessor = null)
+            {
+                return (IList<T>)_plugins;
+            }
+
+            public T LoadSinglePluginInstance<T>(bool allowZeroPlugins = false)
+            {
+                throw new NotSupportedException();
+            }
+
+            public T LoadSinglePluginInstance<T>(string pluginBasePath, string pluginFilePrefix, string pluginFileSuffix, string pluginFileExtension,
+                IPluginAssemblyProcessor pluginAssemblyProcessor, bool allowZeroPlugins)
+            {
+                throw new NotSupportedException();
+            }
+        }
+
+        private static OptionsModel CreateOptions(TempAppFileUtility files)
+        {
+            var fileUtility = new FileUtility();
+            var logger = LogWrapper.CreateLogWrapper();
+            var delegateHelper = new DelegateHelper(logger);
+            var commonType = typeof(OptionsModel).Assembly.GetType("WelroLio.Core.Config.CommonOptionsModel");
+            var common = (ICommonOptionsModel)Activator.CreateInstance(commonType, fileUtility, delegateHelper, logger, files);
+            return new OptionsModel(fileUtility, delegateHelper, logger, files, common);
+        }
+
+        [Fact]
+        public void InstalledAppFoldersBecomeSyncLocationsAndDiscoveryIsSwitchedOff()
+        {
+            var fileUtility = new FileUtility();
+            var plugins = new LoadedPlugins(new Cxf3PalettePlugin(null), new AdobeAsePalettePlugin(null, null, null));
+            var optionProvider = new FileImportExportOptionProvider(
+                new FileImporterExporter(plugins, fileUtility, null, null, LogWrapper.CreateLogWrapper()), new FileFilterUtility());
+            var serializer = new AppDiscoverySerializer(fileUtility, optionProvider);
+            var specPath = fileUtility.GetPathRelativeToApp("AppDiscovery.config");
+            using (var files = new TempAppFileUtility())
+            {
+                var installedAppFolder = Directory.CreateDirectory(Path.Combine(files.Root, "Swatches")).FullName;
+                File.Delete(specPath);
+                serializer.WriteAppDiscoverySpecs(new List<SyncLocation>
+                {
+                    new SyncLocation(installedAppFolder, FileExtensions.AseExtension, FileImportExportTypes.AdobeAse),
+                    new SyncLocation(Path.Combine(files.Root, "NotInstalled"), FileExtensions.CxfExtension, FileImportExportTypes.Cxf3)
+                });
+                try
+                {
+                    var options = CreateOptions(files);
+                    Assert.True(options.RunAppDiscoveryOnStartup);
+
+                    new AppDiscoverer(options, fileUtility, serializer).AddDefaultSyncLocationsToOptions();
+
+                    var syncLocation = Assert.Single(options.SyncLocations);
+                    Assert.Equal(installedAppFolder, syncLocation.Directory);
+                    Assert.Equal(FileImportExportTypes.AdobeAse, syncLocation.FileOption.FileType);
+                    Assert.False(CreateOptions(files).RunAppDiscoveryOnStartup);
+                }
+                finally
+                {
+                    File.Delete(specPath);
+                }
+            }
+        }
+    }
+}
