@@ -277,6 +277,10 @@ namespace WelroLio.Core.ImportExport
         /// </summary>
         public IList<PaletteItem> ImportFile(FileImportInfo info, PaletteTypes paletteType)
         {
+            if (paletteType == PaletteTypes.Image)
+            {
+                return ImportImageFile(info);
+            }
             if (!FindPlugins(_fileUtility.GetExtension(info.FilePath)).Any())
             {
                 info.IsSupportedType = false;
@@ -289,6 +293,29 @@ namespace WelroLio.Core.ImportExport
                 throw new ApplicationException(string.Format("File [{0}] could not be processed by any known import plugin.", info.FilePath));
             }
             return palettes.Select(palette => new PaletteItem((Palette)palette)).ToList();
+        }
+
+        /// <summary>
+        /// An image file becomes an image item holding the palette of the colours taken from the
+        /// image; a file that is no image is marked unsupported.
+        /// </summary>
+        private static IList<PaletteItem> ImportImageFile(FileImportInfo info)
+        {
+            var imageFileImporter = InjectionContainerHolder.GetInstance<IImageFileImporter>();
+            byte[] fileData;
+            System.Windows.Media.Imaging.BitmapImage image;
+            imageFileImporter.ReadImageDataFromFile(info.FilePath, out fileData, out image);
+            if (image == null)
+            {
+                info.IsSupportedType = false;
+                return null;
+            }
+            var palette = (Palette)imageFileImporter.ImportPaletteFromImage(info.FilePath, fileData, image, null, null);
+            if (palette == null)
+            {
+                throw new ApplicationException(string.Format("No palette could be made from the image in file [{0}].", info.FilePath));
+            }
+            return new List<PaletteItem> { new ImagePaletteItem(palette, image) { ImagePath = info.FilePath } };
         }
 
         private IEnumerable<IPaletteFileImportExportPlugin> FindPlugins(string fileExtension)
