@@ -503,5 +503,31 @@ namespace WelroLio.Core
 		{
 			return eachWindow is T;
 		}
+
+		/// <summary>
+		/// Closes the open dialog of this type, or opens one when none is open; returns whether the
+		/// dialog is open afterwards.
+		/// </summary>
+		private bool ShowOrHideSingletonWindow<T>() where T : Window, new()
+		{
+			var openWindow = _currentWindows.FirstOrDefault(IsWindowOfType<T>);
+			if(openWindow != null)
+			{
+				// OnClosing removes the dialog from the list and clears its open flag.
+				openWindow.Close();
+				return false;
+			}
+
+			if(!IsBrowseAvailable)
+			{
+				return false;
+			}
+
+			var window = new T { Owner = GetNewWindowOwner() };
+			_currentWindows.Add(window);
+			window.Closing += OnClosing;
+			window.Show();
+			return true;
+		}
 	}
 }

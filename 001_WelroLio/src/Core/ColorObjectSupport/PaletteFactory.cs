@@ -67,6 +67,7 @@ namespace WelroLio.Core.ColorObjectSupport
             var palette = (Palette)Create(name, PaletteOrigins.NotSet, PaletteTypes.RelationsPalette, colors.Cast<IColor>().ToList());
             palette.SourceColor = sourceColor;
             palette.SourcePalette = sourcePalette;
+            palette.SourceColorParentPalette = parentPalette;
             palette.Columns = parentPalette != null ? parentPalette.Columns : DefaultUserPaletteColumns;
             palette.ColorsLoadedStatus = ColorLoadOperationStatuses.CompletedSolidsAndTints;
             palette.ColorFileDataLoadStatus = OperationStatuses.Completed;

@@ -124,6 +124,9 @@ namespace WelroLio.Core.ColorObjects
 		public Color SourceColor { get; set; }
 		[field: NonSerialized]
 		public Palette SourcePalette { get; set; }
+		// The palette holding the source colour; its browse window closes with it.
+		[field: NonSerialized]
+		public Palette SourceColorParentPalette { get; set; }
 
 		#endregion
 
