@@ -45,7 +45,7 @@ namespace WelroLio.Capsure.Core.Device
         ///         Gets the detailed instructions for the Capsure device.
         ///     </para>
         /// </summary>
-        public String DetailedInstructions
+        public override String DetailedInstructions
         {
             get
             {
@@ -84,7 +84,7 @@ namespace WelroLio.Capsure.Core.Device
         ///         Gets the measure description for the Capsure device.
         ///     </para>
         /// </summary>
-        public String DevicePaletteDescription
+        public override String DevicePaletteDescription
         {
             get { return Resources.CapsureDeviceBrandingSet_DevicePaletteDescription; }
         }

@@ -7,8 +7,6 @@ namespace WelroLio.Capsure.Core.Device
     /// </summary>
     public interface ICapsureDeviceBrandingSet : IDeviceBrandingSet
     {
-        string DetailedInstructions { get; }
-        string DevicePaletteDescription { get; }
         bool SupportsModeSelection { get; }
     }
 }

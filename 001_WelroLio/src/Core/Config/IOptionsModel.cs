@@ -96,5 +96,7 @@ namespace WelroLio.Core.Config
         bool RunAppDiscoveryOnStartup { get; set; }
         bool LoadDefaultImageContainerAtStartup { get; set; }
 
+        Device.DeviceModes GetDeviceMode(string deviceName);
+        void SetDeviceMode(string deviceName, Device.DeviceModes deviceMode);
     }
 }

@@ -361,5 +361,9 @@ namespace WelroLio.Core.Config
         }
 
 	    private readonly ICommonOptionsModel _commonOptionsModel;
+
+        /// <summary>The measurement mode chosen per device name, Spot (the first candidate mode) until one is chosen.</summary>
+        public Device.DeviceModes GetDeviceMode(string deviceName) { Device.DeviceModes mode; return System.Enum.TryParse(GetValue(new OptionItem<string>("DeviceMode_" + deviceName)), out mode) ? mode : Device.DeviceModes.Spot; }
+        public void SetDeviceMode(string deviceName, Device.DeviceModes deviceMode) { SetValue(new OptionItem<string>("DeviceMode_" + deviceName), deviceMode.ToString()); }
 	}
 }

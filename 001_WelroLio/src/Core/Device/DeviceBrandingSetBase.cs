@@ -104,5 +104,8 @@ namespace WelroLio.Core.Device
         public abstract BitmapSource CalibrateImage { get; }
 
         public abstract BitmapImage MeasureImage { get; }
+
+        public virtual string DetailedInstructions => null;
+        public virtual string DevicePaletteDescription => null;
 	}
 }

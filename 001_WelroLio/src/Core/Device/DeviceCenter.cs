@@ -64,12 +64,16 @@ namespace WelroLio.Core.Device
 	        SyncProcessPathToMachinePath(environmentVarUtility);
 
             RegisterDeviceCenterListeners(appLevelModel.Title);
+            // The SDK reports devices and answers commands only while its run loop turns; it turns on its own thread
+            // for the centre's life (the events go out through the delegate helper in any case).
+            new Thread(RunLoop) { IsBackground = true, Name = "DeviceCenter run loop" }.Start();
         }
 
         protected override void OnDispose()
         {
             // Observers are removed before the handle is freed. If the order were reversed, a
             // callback arriving in between would resolve a freed handle.
+            StopRunLoop();
             UnregisterDeviceCenterListeners();
 
             if (_observerHandle.IsAllocated)

@@ -36,5 +36,7 @@ namespace WelroLio.Core.Device
         /// </summary>
         bool HasCustomName { get; }
         string CustomDisplayName { get; }
+        string DetailedInstructions { get; }
+        string DevicePaletteDescription { get; }
     }
 }

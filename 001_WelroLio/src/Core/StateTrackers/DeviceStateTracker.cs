@@ -25,7 +25,7 @@ namespace WelroLio.Core.StateTrackers
         private readonly IDeviceCenter _deviceCenter;
         private readonly IFocusManager _focusManager;
         private readonly IOptionsModel _optionsModel;
-        private readonly IAppLevelModel _appLevelModel;
+        private readonly IDeviceAppLevelModel _deviceAppLevelModel;
         private readonly IItemCommandHandlerLogic _itemCommandHandlerLogic;
         private readonly IDeviceItemCommandHandlerLogic _deviceItemCommandHandlerLogic;
         private readonly IDialogShower _dialogShower;
@@ -43,7 +43,7 @@ namespace WelroLio.Core.StateTrackers
 
         public DeviceStateTracker(IPaletteStateTracker paletteStateTracker, IItemStateTracker itemStateTracker,
             IDeviceCenter deviceCenter, IFocusManager focusManager, IOptionsModel optionsModel,
-            IAppLevelModel appLevelModel, IItemCommandHandlerLogic itemCommandHandlerLogic,
+            IDeviceAppLevelModel deviceAppLevelModel, IItemCommandHandlerLogic itemCommandHandlerLogic,
             IDeviceItemCommandHandlerLogic deviceItemCommandHandlerLogic, IDialogShower dialogShower,
             IPaletteCommandHandlerLogic paletteCommandHandlerLogic, IMeasurementSetConverterBase measurementSetConverter,
             IDeviceMeasurementTargetLogic deviceMeasurementTargetLogic)
@@ -53,7 +53,7 @@ namespace WelroLio.Core.StateTrackers
             _deviceCenter = deviceCenter;
             _focusManager = focusManager;
             _optionsModel = optionsModel;
-            _appLevelModel = appLevelModel;
+            _deviceAppLevelModel = deviceAppLevelModel;
             _itemCommandHandlerLogic = itemCommandHandlerLogic;
             _deviceItemCommandHandlerLogic = deviceItemCommandHandlerLogic;
             _dialogShower = dialogShower;
@@ -189,8 +189,7 @@ namespace WelroLio.Core.StateTrackers
         {
             if (device == null) return false;
 
-            var useStandardActivationMode = _optionsModel.UseStandardActivationMode;
-            return _appLevelModel.IsDeviceAuthorized(device, requestedDeviceAction, useStandardActivationMode);
+            return _deviceAppLevelModel.IsDeviceActionAllowed(device, requestedDeviceAction);
         }
 
         public bool IsDeviceCurrentlySelected
