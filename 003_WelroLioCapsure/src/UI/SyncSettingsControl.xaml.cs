@@ -21,7 +21,7 @@ namespace WelroLio.Capsure.UI
         {
             InitializeComponent();
 
-            this.InjectViewModelReference<ISyncSettingsControl>();
+            ViewInjector.InjectViewModelReference<ISyncSettingsControl>(this);
 
             // The animation is bound to this control's Dispatcher so image updates can touch UI
             // elements.
