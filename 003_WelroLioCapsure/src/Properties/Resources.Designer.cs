@@ -282,5 +282,95 @@ namespace WelroLio.Capsure.Properties {
                 return ResourceManager.GetString("SyncSettingsViewModel_ExportMatchesInProgress", resourceCulture);
             }
         }
+        
+        internal static string SyncErrorCollector_SyncServiceError {
+            get {
+                return ResourceManager.GetString("SyncErrorCollector_SyncServiceError", resourceCulture);
+            }
+        }
+        
+        internal static string SyncErrorCollector_FileDownloadError {
+            get {
+                return ResourceManager.GetString("SyncErrorCollector_FileDownloadError", resourceCulture);
+            }
+        }
+        
+        internal static string SyncErrorCollector_FileSizeDownloadError {
+            get {
+                return ResourceManager.GetString("SyncErrorCollector_FileSizeDownloadError", resourceCulture);
+            }
+        }
+        
+        internal static string SyncErrorCollector_DeviceNotAvailableError {
+            get {
+                return ResourceManager.GetString("SyncErrorCollector_DeviceNotAvailableError", resourceCulture);
+            }
+        }
+        
+        internal static string SyncErrorCollector_DeviceFileError {
+            get {
+                return ResourceManager.GetString("SyncErrorCollector_DeviceFileError", resourceCulture);
+            }
+        }
+        
+        internal static string SyncErrorCollector_DeviceSendingFileError {
+            get {
+                return ResourceManager.GetString("SyncErrorCollector_DeviceSendingFileError", resourceCulture);
+            }
+        }
+        
+        internal static string SyncErrorCollector_DeviceCommandError {
+            get {
+                return ResourceManager.GetString("SyncErrorCollector_DeviceCommandError", resourceCulture);
+            }
+        }
+        
+        internal static string SyncErrorCollector_DeviceCommandErrorNamed {
+            get {
+                return ResourceManager.GetString("SyncErrorCollector_DeviceCommandErrorNamed", resourceCulture);
+            }
+        }
+        
+        internal static string SyncErrorCollector_ExamineMeasurementsError {
+            get {
+                return ResourceManager.GetString("SyncErrorCollector_ExamineMeasurementsError", resourceCulture);
+            }
+        }
+        
+        internal static string SyncErrorCollector_ExportMeasurementsError {
+            get {
+                return ResourceManager.GetString("SyncErrorCollector_ExportMeasurementsError", resourceCulture);
+            }
+        }
+        
+        internal static string SyncErrorCollector_ExportMeasurementsWarning {
+            get {
+                return ResourceManager.GetString("SyncErrorCollector_ExportMeasurementsWarning", resourceCulture);
+            }
+        }
+        
+        internal static string FileInfoSyncModel_SessionRefused {
+            get {
+                return ResourceManager.GetString("FileInfoSyncModel_SessionRefused", resourceCulture);
+            }
+        }
+        
+        internal static string FileInfoSyncModel_AvailableFilesFailed {
+            get {
+                return ResourceManager.GetString("FileInfoSyncModel_AvailableFilesFailed", resourceCulture);
+            }
+        }
+        
+        internal static string FileInfoSyncModel_OpenSessionProgress {
+            get {
+                return ResourceManager.GetString("FileInfoSyncModel_OpenSessionProgress", resourceCulture);
+            }
+        }
+        
+        internal static string FileInfoSyncModel_GetAvailableFilesProgress {
+            get {
+                return ResourceManager.GetString("FileInfoSyncModel_GetAvailableFilesProgress", resourceCulture);
+            }
+        }
     }
 }

@@ -10,5 +10,7 @@ namespace WelroLio.Capsure.Core.Device
         bool HasActiveDeviceId { get; }
         string ActiveDeviceId { get; }
         bool IsActiveDeviceCalibrating { get; }
+        /// <summary>The per-device key the sync service session opens with (the device's licence string).</summary>
+        string ActiveDeviceSecurityKey { get; }
     }
 }

@@ -17,7 +17,6 @@ namespace WelroLio.Capsure.Core.Sync
     {
         protected static readonly ILog Log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
         protected static readonly bool IsLogInfoEnabled = Log.IsInfoEnabled;
-        private const string SyncEndActionKey = "SyncEndAction";
 
         protected readonly ISyncDeviceStateTracker _deviceStateTracker;
         protected readonly ISimpleDelegateHolder _delegateHolder;
@@ -54,7 +53,7 @@ namespace WelroLio.Capsure.Core.Sync
         protected void BeginSync(Action syncEndAction, Action syncStartAction)
         {
             SyncDeviceId = _deviceStateTracker.ActiveDeviceId;
-            _delegateHolder.PushDelegate(SyncEndActionKey, syncEndAction);
+            _delegateHolder.PushDelegate(this, syncEndAction);
             syncStartAction();
         }
 
@@ -78,7 +77,7 @@ namespace WelroLio.Capsure.Core.Sync
 
         protected Action PopSyncEndAction()
         {
-            return _delegateHolder.HasDelegate(SyncEndActionKey) ? _delegateHolder.PopAction(SyncEndActionKey) : null;
+            return _delegateHolder.HasDelegate(this) ? _delegateHolder.PopAction(this) : null;
         }
 
         protected void NotifyPropertyChanged(string propertyName)
