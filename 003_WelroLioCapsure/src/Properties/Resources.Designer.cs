@@ -372,5 +372,101 @@ namespace WelroLio.Capsure.Properties {
                 return ResourceManager.GetString("FileInfoSyncModel_GetAvailableFilesProgress", resourceCulture);
             }
         }
+        
+        internal static string SyncStatusBuilder_Never {
+            get {
+                return ResourceManager.GetString("SyncStatusBuilder_Never", resourceCulture);
+            }
+        }
+        
+        internal static string SyncStatusBuilder_TodayAt {
+            get {
+                return ResourceManager.GetString("SyncStatusBuilder_TodayAt", resourceCulture);
+            }
+        }
+        
+        internal static string SyncStatusBuilder_YesterdayAt {
+            get {
+                return ResourceManager.GetString("SyncStatusBuilder_YesterdayAt", resourceCulture);
+            }
+        }
+        
+        internal static string SyncStatusBuilder_DaysAgo {
+            get {
+                return ResourceManager.GetString("SyncStatusBuilder_DaysAgo", resourceCulture);
+            }
+        }
+        
+        internal static string OfflineCacheSyncDialogShower_BackupTitle {
+            get {
+                return ResourceManager.GetString("OfflineCacheSyncDialogShower_BackupTitle", resourceCulture);
+            }
+        }
+        
+        internal static string OfflineCacheSyncDialogShower_RestoreTitle {
+            get {
+                return ResourceManager.GetString("OfflineCacheSyncDialogShower_RestoreTitle", resourceCulture);
+            }
+        }
+        
+        internal static string OfflineCacheSyncDialogShower_FileFilter {
+            get {
+                return ResourceManager.GetString("OfflineCacheSyncDialogShower_FileFilter", resourceCulture);
+            }
+        }
+        
+        internal static string OfflineCacheSyncDialogShower_DefaultFileName {
+            get {
+                return ResourceManager.GetString("OfflineCacheSyncDialogShower_DefaultFileName", resourceCulture);
+            }
+        }
+        
+        internal static string OfflineCacheSyncModel_RestoreFailed {
+            get {
+                return ResourceManager.GetString("OfflineCacheSyncModel_RestoreFailed", resourceCulture);
+            }
+        }
+        
+        internal static string OfflineCacheSyncModel_BackupProgress {
+            get {
+                return ResourceManager.GetString("OfflineCacheSyncModel_BackupProgress", resourceCulture);
+            }
+        }
+        
+        internal static string OfflineCacheSyncModel_RestoreProgress {
+            get {
+                return ResourceManager.GetString("OfflineCacheSyncModel_RestoreProgress", resourceCulture);
+            }
+        }
+        
+        internal static string DeviceFileLoader_UploadTitle {
+            get {
+                return ResourceManager.GetString("DeviceFileLoader_UploadTitle", resourceCulture);
+            }
+        }
+        
+        internal static string DeviceFileLoader_DecompressTitle {
+            get {
+                return ResourceManager.GetString("DeviceFileLoader_DecompressTitle", resourceCulture);
+            }
+        }
+        
+        internal static string DeviceFileLoader_DecompressTargetTitle {
+            get {
+                return ResourceManager.GetString("DeviceFileLoader_DecompressTargetTitle", resourceCulture);
+            }
+        }
+        
+        internal static string DeviceFileLoader_FileFilter {
+            get {
+                return ResourceManager.GetString("DeviceFileLoader_FileFilter", resourceCulture);
+            }
+        }
+        
+        internal static string DeviceFileLoader_DecompressFailed {
+            get {
+                return ResourceManager.GetString("DeviceFileLoader_DecompressFailed", resourceCulture);
+            }
+        }
     }
 }
