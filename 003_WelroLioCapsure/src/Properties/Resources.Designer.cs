@@ -468,5 +468,17 @@ namespace WelroLio.Capsure.Properties {
                 return ResourceManager.GetString("DeviceFileLoader_DecompressFailed", resourceCulture);
             }
         }
+        
+        internal static string SyncSettingsViewModel_SaveSettingsButtonText {
+            get {
+                return ResourceManager.GetString("SyncSettingsViewModel_SaveSettingsButtonText", resourceCulture);
+            }
+        }
+        
+        internal static string SyncSettingsViewModel_CancelSettingsButtonText {
+            get {
+                return ResourceManager.GetString("SyncSettingsViewModel_CancelSettingsButtonText", resourceCulture);
+            }
+        }
     }
 }
