@@ -2,10 +2,15 @@ using System;
 using System.Collections.Concurrent;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Linq;
 using System.Threading;
 using WelroLio.Capsure.Core.AppLevel;
+using WelroLio.Core.ColorObjects;
+using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.Config;
 using WelroLio.Core.Device;
+using WelroLio.Core.Events;
+using WelroLio.Core.Models;
 using WelroLio.Core.Utility;
 using WelroLio.Tests.Licence;
 using XRite.DeviceServices;
@@ -18,12 +23,14 @@ namespace WelroLio.Tests.Device
     {
         /// <summary>
         /// The app plug-in loader scans AppCapsurePlugin.dll, whose windows Mono cannot load; the plug-in class itself loads.
+        /// The Capsure app plug-in holds the device app level plug-in and no custom measurement converter.
         /// </summary>
         private class CapsureAppPluginLoader : IAppPluginLoader
         {
             public T LoadSinglePluginInstance<T>(bool allowZeroPlugins)
             {
-                return (T)(object)new CapsureDeviceAppLevelModelPlugin();
+                object plugin = new CapsureDeviceAppLevelModelPlugin();
+                return plugin is T ? (T)plugin : default(T);
             }
 
             public T LoadSinglePluginInstance<T>()
@@ -38,16 +45,23 @@ namespace WelroLio.Tests.Device
         }
 
         private readonly TempAppFileUtility _files = new TempAppFileUtility();
+        private readonly IInjectionContainer _previousContainer = InjectionContainerHolder.Container;
+        private readonly LogWrapper _logger = new LogWrapper(new ConsoleLogImplementation());
+        private readonly DelegateHelper _delegateHelper;
         private readonly DeviceCenter _deviceCenter;
 
         public DeviceCenterTests()
         {
             SimulatedDevice.Reset();
-            var logger = new LogWrapper(new ConsoleLogImplementation());
+            var logger = _logger;
             var fileUtility = new FileUtility();
-            var delegateHelper = new DelegateHelper(logger);
+            var delegateHelper = _delegateHelper = new DelegateHelper(logger);
             var container = new InjectionContainer(new StructureMapContainerImplementation());
             container.RegisterType<IListDictionary<IDevice, string>, ListDictionary<IDevice, string>>(false);
+            // A colour takes its value dictionary from the container, as in the program.
+            container.RegisterType<IColorValueKeyProvider, ColorValueKeyProvider>(true);
+            container.RegisterType<IColorValueDictionary, ColorValueDictionary>(false);
+            InjectionContainerHolder.Container = container;
             var commonType = typeof(OptionsModel).Assembly.GetType("WelroLio.Core.Config.CommonOptionsModel");
             var common = (ICommonOptionsModel)Activator.CreateInstance(commonType, fileUtility, delegateHelper, logger, _files);
             var options = new OptionsModel(fileUtility, delegateHelper, logger, _files, common);
@@ -82,6 +96,7 @@ namespace WelroLio.Tests.Device
         {
             _deviceCenter.Dispose();
             _files.Dispose();
+            InjectionContainerHolder.Container = _previousContainer;
             SimulatedDevice.Reset();
         }
 
@@ -125,5 +140,38 @@ namespace WelroLio.Tests.Device
             Assert.True(completed.WaitOne(10000));
             Assert.Null(response);
         }
-    }
+    
+        [Fact]
+        public void AMeasurementReceivedFromTheDeviceIsConvertedToTheLabAndSpectralColourItWasGiven()
+        {
+            var reflectances = Enumerable.Range(0, 31).Select(i => 0.2 + i / 100d).ToArray();
+            SimulatedDevice.CalibrationStatus = XRCalibrationStatus.Calibrated;
+            SimulatedDevice.SetMeasurement(
+                new XRMeasurementColor("Lab", 52.5, 10.25, -30.75) { IlluminantName = "D65", Observer = "10" },
+                new XRMeasurementColor("Spectral", reflectances) { SpectralRanges = new[] { 400 } });
+            // Making Lab and spectral values needs neither the colour engine nor the display transforms.
+            var colorValueFactory = new ColorValueFactory(null, null, null, _logger, new ColorValueKeyProvider(), null);
+            var colorSpecConverter = new ColorSpecConverter(new ColorSpecListModel(new EventAggregatorWrapper(new EventAggregatorImplementation())));
+            var converter = new MeasurementSetConverter(new MeasurementSetToColorConverter(colorValueFactory, colorSpecConverter, _logger),
+                new CapsureAppPluginLoader(), new DelegateHelperWrapper(_delegateHelper));
+            var converted = new ManualResetEvent(false);
+            _deviceCenter.MeasuredColorsReceived += (device, measurementSet) => converter.BeginConvert(measurementSet, device, () => converted.Set());
+            _deviceCenter.RunLoopOnce();
+
+            using (_deviceCenter.GetDevice(SimulatedDevice.DefaultName).SendMeasureCommand())
+            {
+            }
+            _deviceCenter.RunLoopOnce();
+
+            Assert.True(converted.WaitOne(10000));
+            var values = Assert.Single(converter.LastConvertedColors).ColorValues.Values.ToList();
+            var lab = Assert.Single(values.OfType<IColorValueLab>());
+            Assert.Equal(new[] { 52.5, 10.25, -30.75 }, new[] { lab.L, lab.A, lab.B });
+            Assert.Equal(IlluminantTypes.D65, lab.ColorSpec.IlluminantType);
+            Assert.Equal(ObserverTypes.Ten, lab.ColorSpec.Observer);
+            var spectral = Assert.Single(values.OfType<IColorValueSpectral>());
+            Assert.Equal(400, spectral.FirstWavelength);
+            Assert.Equal(reflectances, spectral.Reflectances);
+        }
+}
 }
