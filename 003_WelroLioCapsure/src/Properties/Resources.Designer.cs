@@ -282,5 +282,203 @@ namespace WelroLio.Capsure.Properties {
                 return ResourceManager.GetString("SyncSettingsViewModel_ExportMatchesInProgress", resourceCulture);
             }
         }
+        
+        internal static string SyncErrorCollector_SyncServiceError {
+            get {
+                return ResourceManager.GetString("SyncErrorCollector_SyncServiceError", resourceCulture);
+            }
+        }
+        
+        internal static string SyncErrorCollector_FileDownloadError {
+            get {
+                return ResourceManager.GetString("SyncErrorCollector_FileDownloadError", resourceCulture);
+            }
+        }
+        
+        internal static string SyncErrorCollector_FileSizeDownloadError {
+            get {
+                return ResourceManager.GetString("SyncErrorCollector_FileSizeDownloadError", resourceCulture);
+            }
+        }
+        
+        internal static string SyncErrorCollector_DeviceNotAvailableError {
+            get {
+                return ResourceManager.GetString("SyncErrorCollector_DeviceNotAvailableError", resourceCulture);
+            }
+        }
+        
+        internal static string SyncErrorCollector_DeviceFileError {
+            get {
+                return ResourceManager.GetString("SyncErrorCollector_DeviceFileError", resourceCulture);
+            }
+        }
+        
+        internal static string SyncErrorCollector_DeviceSendingFileError {
+            get {
+                return ResourceManager.GetString("SyncErrorCollector_DeviceSendingFileError", resourceCulture);
+            }
+        }
+        
+        internal static string SyncErrorCollector_DeviceCommandError {
+            get {
+                return ResourceManager.GetString("SyncErrorCollector_DeviceCommandError", resourceCulture);
+            }
+        }
+        
+        internal static string SyncErrorCollector_DeviceCommandErrorNamed {
+            get {
+                return ResourceManager.GetString("SyncErrorCollector_DeviceCommandErrorNamed", resourceCulture);
+            }
+        }
+        
+        internal static string SyncErrorCollector_ExamineMeasurementsError {
+            get {
+                return ResourceManager.GetString("SyncErrorCollector_ExamineMeasurementsError", resourceCulture);
+            }
+        }
+        
+        internal static string SyncErrorCollector_ExportMeasurementsError {
+            get {
+                return ResourceManager.GetString("SyncErrorCollector_ExportMeasurementsError", resourceCulture);
+            }
+        }
+        
+        internal static string SyncErrorCollector_ExportMeasurementsWarning {
+            get {
+                return ResourceManager.GetString("SyncErrorCollector_ExportMeasurementsWarning", resourceCulture);
+            }
+        }
+        
+        internal static string FileInfoSyncModel_SessionRefused {
+            get {
+                return ResourceManager.GetString("FileInfoSyncModel_SessionRefused", resourceCulture);
+            }
+        }
+        
+        internal static string FileInfoSyncModel_AvailableFilesFailed {
+            get {
+                return ResourceManager.GetString("FileInfoSyncModel_AvailableFilesFailed", resourceCulture);
+            }
+        }
+        
+        internal static string FileInfoSyncModel_OpenSessionProgress {
+            get {
+                return ResourceManager.GetString("FileInfoSyncModel_OpenSessionProgress", resourceCulture);
+            }
+        }
+        
+        internal static string FileInfoSyncModel_GetAvailableFilesProgress {
+            get {
+                return ResourceManager.GetString("FileInfoSyncModel_GetAvailableFilesProgress", resourceCulture);
+            }
+        }
+        
+        internal static string SyncStatusBuilder_Never {
+            get {
+                return ResourceManager.GetString("SyncStatusBuilder_Never", resourceCulture);
+            }
+        }
+        
+        internal static string SyncStatusBuilder_TodayAt {
+            get {
+                return ResourceManager.GetString("SyncStatusBuilder_TodayAt", resourceCulture);
+            }
+        }
+        
+        internal static string SyncStatusBuilder_YesterdayAt {
+            get {
+                return ResourceManager.GetString("SyncStatusBuilder_YesterdayAt", resourceCulture);
+            }
+        }
+        
+        internal static string SyncStatusBuilder_DaysAgo {
+            get {
+                return ResourceManager.GetString("SyncStatusBuilder_DaysAgo", resourceCulture);
+            }
+        }
+        
+        internal static string OfflineCacheSyncDialogShower_BackupTitle {
+            get {
+                return ResourceManager.GetString("OfflineCacheSyncDialogShower_BackupTitle", resourceCulture);
+            }
+        }
+        
+        internal static string OfflineCacheSyncDialogShower_RestoreTitle {
+            get {
+                return ResourceManager.GetString("OfflineCacheSyncDialogShower_RestoreTitle", resourceCulture);
+            }
+        }
+        
+        internal static string OfflineCacheSyncDialogShower_FileFilter {
+            get {
+                return ResourceManager.GetString("OfflineCacheSyncDialogShower_FileFilter", resourceCulture);
+            }
+        }
+        
+        internal static string OfflineCacheSyncDialogShower_DefaultFileName {
+            get {
+                return ResourceManager.GetString("OfflineCacheSyncDialogShower_DefaultFileName", resourceCulture);
+            }
+        }
+        
+        internal static string OfflineCacheSyncModel_RestoreFailed {
+            get {
+                return ResourceManager.GetString("OfflineCacheSyncModel_RestoreFailed", resourceCulture);
+            }
+        }
+        
+        internal static string OfflineCacheSyncModel_BackupProgress {
+            get {
+                return ResourceManager.GetString("OfflineCacheSyncModel_BackupProgress", resourceCulture);
+            }
+        }
+        
+        internal static string OfflineCacheSyncModel_RestoreProgress {
+            get {
+                return ResourceManager.GetString("OfflineCacheSyncModel_RestoreProgress", resourceCulture);
+            }
+        }
+        
+        internal static string DeviceFileLoader_UploadTitle {
+            get {
+                return ResourceManager.GetString("DeviceFileLoader_UploadTitle", resourceCulture);
+            }
+        }
+        
+        internal static string DeviceFileLoader_DecompressTitle {
+            get {
+                return ResourceManager.GetString("DeviceFileLoader_DecompressTitle", resourceCulture);
+            }
+        }
+        
+        internal static string DeviceFileLoader_DecompressTargetTitle {
+            get {
+                return ResourceManager.GetString("DeviceFileLoader_DecompressTargetTitle", resourceCulture);
+            }
+        }
+        
+        internal static string DeviceFileLoader_FileFilter {
+            get {
+                return ResourceManager.GetString("DeviceFileLoader_FileFilter", resourceCulture);
+            }
+        }
+        
+        internal static string DeviceFileLoader_DecompressFailed {
+            get {
+                return ResourceManager.GetString("DeviceFileLoader_DecompressFailed", resourceCulture);
+            }
+        }
+        
+        internal static string SyncSettingsViewModel_SaveSettingsButtonText {
+            get {
+                return ResourceManager.GetString("SyncSettingsViewModel_SaveSettingsButtonText", resourceCulture);
+            }
+        }
+        
+        internal static string SyncSettingsViewModel_CancelSettingsButtonText {
+            get {
+                return ResourceManager.GetString("SyncSettingsViewModel_CancelSettingsButtonText", resourceCulture);
+            }
+        }
     }
 }

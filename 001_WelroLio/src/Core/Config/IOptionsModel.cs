@@ -111,5 +111,7 @@ namespace WelroLio.Core.Config
         /// </summary>
         double GridColorCornerRadius { get; set; }
 
+        Device.DeviceModes GetDeviceMode(string deviceName);
+        void SetDeviceMode(string deviceName, Device.DeviceModes deviceMode);
     }
 }
