@@ -207,7 +207,7 @@ namespace WelroLio.UI.Controls
             var paletteHeaderControl = new PaletteHeaderControl();
             // The header is hosted in an adorner that expands to the container's width, so it
             // overlays the top of the grid instead of taking part in layout.
-            _paletteHeaderControlAdorner = new DragAdorner(this,
+            _paletteHeaderControlAdorner = new DragAdorner<PaletteHeaderControl>(this,
                                                            paletteHeaderControl)
             {
                 AdornerSizePolicy = AdornerSizePolicies.ExpandContainerWidth
@@ -1765,7 +1765,7 @@ namespace WelroLio.UI.Controls
         private Label _colorNameLabel;
         private DispatcherTimer _colorNamePopupTimer;
 
-        private DragAdorner _paletteHeaderControlAdorner;
+        private DragAdorner<PaletteHeaderControl> _paletteHeaderControlAdorner;
 
         private readonly ILibrary3DModel _library3DModel;
 

@@ -107,7 +107,7 @@ namespace WelroLio.UI.Controls
             }
         }
 
-        public Color HeaderBackgroundColor
+        public System.Windows.Media.Color HeaderBackgroundColor
         {
             get
             {

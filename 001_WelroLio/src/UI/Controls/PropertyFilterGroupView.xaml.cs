@@ -30,11 +30,11 @@ namespace WelroLio.UI.Controls
 		{
 			InitializeComponent();
 			
-			_showFoldersCheckBox.Content = Resources.PropertyFilterGroupView_ShowFoldersCheckBoxContent;
-			_closeButton.Content = Resources.PropertyFilterGroupView_CloseButton_Content;
-			_closeButton.ToolTip = Resources.PropertyFilterGroupView_CloseButton_Tooltip;
-			_applyButton.Content = Resources.PropertyFilterGroupView_ApplyButton_Content;
-			_applyButton.ToolTip = Resources.PropertyFilterGroupView_ApplyButton_Tooltip;
+			_showFoldersCheckBox.Content = Properties.Resources.PropertyFilterGroupView_ShowFoldersCheckBoxContent;
+			_closeButton.Content = Properties.Resources.PropertyFilterGroupView_CloseButton_Content;
+			_closeButton.ToolTip = Properties.Resources.PropertyFilterGroupView_CloseButton_Tooltip;
+			_applyButton.Content = Properties.Resources.PropertyFilterGroupView_ApplyButton_Content;
+			_applyButton.ToolTip = Properties.Resources.PropertyFilterGroupView_ApplyButton_Tooltip;
 		}
 
 		/// <summary>
