@@ -821,5 +821,6 @@ namespace WelroLio.Core.ColorObjects
         /// </summary>
         string UpdateDescriptionCulture { get; set; }
 
+        bool CanUserAddColors { get; }
     }
 }

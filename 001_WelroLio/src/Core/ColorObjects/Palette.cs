@@ -85,6 +85,8 @@ namespace WelroLio.Core.ColorObjects
 			set => Attributes.SetValueOrRemoveIfDefault(PaletteAttributes.ModifiedDate, value);
 		}
 
+		public void UpdateModifiedDate() => ModifiedDate = DateTime.Now;
+
 		public int Columns { get; set; }
 
 		// Column limits read from the palette file; the palette view shows Columns within them.

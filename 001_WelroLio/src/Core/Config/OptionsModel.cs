@@ -120,6 +120,12 @@ namespace WelroLio.Core.Config
 			set { SetValue(Options.IsBridgeSplitColorVisible, value); }
 		}
 
+		public bool IsOnlyBridgedColorInfoShown
+		{
+			get { return GetValue(Options.IsOnlyBridgedColorInfoShown); }
+			set { SetValue(Options.IsOnlyBridgedColorInfoShown, value); }
+		}
+
         public bool CanShowDisplayGamutWarnings
         {
             get { return GetValue(Options.CanShowDisplayGamutWarnings); }
@@ -294,6 +300,7 @@ namespace WelroLio.Core.Config
                 true,
                 true,
                 false);
+            public static readonly OptionItem<bool> IsOnlyBridgedColorInfoShown = new OptionItem<bool>("IsOnlyBridgedColorInfoShown", false, true, false);
             public static readonly OptionItem<bool> CanShowDisplayGamutWarnings = new OptionItem<bool>(
                 "CanShowDisplayGamutWarnings",
                 true,

@@ -16,6 +16,20 @@ namespace WelroLio.Core.Utility
                 collection.Add(item);
         }
 
+        /// <summary>
+        /// The items as a non-generic list (the list itself when it already is one); null stays null.
+        /// </summary>
+        public static System.Collections.IList ToNonGenericList(this System.Collections.IEnumerable items)
+        {
+            return items == null ? null : items as System.Collections.IList ?? new System.Collections.ArrayList(items.Cast<object>().ToList());
+        }
+
+        public static void InsertRange<T>(this IList<T> list, int index, IEnumerable<T> items)
+        {
+            foreach (var item in items)
+                list.Insert(index++, item);
+        }
+
         public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
         {
             foreach (var item in items)

@@ -43,7 +43,7 @@ namespace WelroLio.UI.Controls
             // Only indexed when something is selected, so clickedColorIndex is not read against
             // the palette when nothing is selected; clickedColor stays null in that case and every
             // later use is guarded by hasSelectedIndex.
-            Color clickedColor = hasSelectedIndex ? palette.Colors[_clickedColorIndex] : null;
+            Color clickedColor = hasSelectedIndex ? (Color)palette.Colors[_clickedColorIndex] : null;
 
             int menuItemIndex = 0;
 
@@ -208,7 +208,7 @@ namespace WelroLio.UI.Controls
         /// </summary>
         private void GoToBridgedColor()
         {
-            Color selectedColor = _palette.Colors[_clickedColorIndex];
+            Color selectedColor = (Color)_palette.Colors[_clickedColorIndex];
             PaletteCommands.GoToBridgedColorCommand.Execute(selectedColor, _placementTarget);
         }
 

@@ -99,7 +99,7 @@ namespace WelroLio.UI.Controls
             // control has loaded. Without a popup child the cast below fails.
             GetContentControl().Loaded += (_1, _2) =>
             {
-                _colorPopup = _controlHelper.FindFirstChildOfType<Popup>(GetContentControl(), isVisualDescedentOf: true);
+                _colorPopup = _controlHelper.FindFirstChildOfType<Popup>(GetContentControl(), checkLogicalTree: true);
                 _colorPopup.Closed += ColorPopupOnClosed;
                 _colorPopup.DataContextChanged += ColorPopupOnDataContextChanged;
                 _colorPopup.CustomPopupPlacementCallback += OnColorPopupCustomForPositionalOffset;
@@ -143,7 +143,7 @@ namespace WelroLio.UI.Controls
                 if (colorDataListBox.ItemContainerGenerator.Status ==
                     GeneratorStatus.ContainersGenerated)
                 {
-                    _scrollViewer = _controlHelper.FindFirstChildOfType<ScrollViewer>(colorDataListBox, isVisualDescedentOf: true);
+                    _scrollViewer = _controlHelper.FindFirstChildOfType<ScrollViewer>(colorDataListBox, checkLogicalTree: true);
                     _scrollViewer.ScrollChanged += (_3, _4) => _delegateHelper.Invoke(ColorListScrolled);
                 }
             };
@@ -291,7 +291,7 @@ namespace WelroLio.UI.Controls
         {
             Dispatcher.SafeDispatch(() =>
             {
-                var scrollViewer = _controlHelper.FindFirstChildOfType<ScrollViewer>(GetColorDataListBox(), isVisualDescedentOf: true);
+                var scrollViewer = _controlHelper.FindFirstChildOfType<ScrollViewer>(GetColorDataListBox(), checkLogicalTree: true);
                 if (scrollViewer != null)
                 {
                     scrollViewer.ScrollToTop();

@@ -193,7 +193,7 @@ namespace WelroLio.UI.Controls
 
             if (AllowDrillDown)
             {
-                text += System.Environment.NewLine + System.Environment.NewLine + Resources.ColorGridPreviewControl_ColorDrillDownInstructions;
+                text += System.Environment.NewLine + System.Environment.NewLine + Properties.Resources.ColorGridPreviewControl_ColorDrillDownInstructions;
             }
             return text;
         }

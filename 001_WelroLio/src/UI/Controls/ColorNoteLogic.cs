@@ -32,7 +32,7 @@ namespace WelroLio.UI.Controls
             // With ShowBridgedCategory the notes come from the bridged color, which must then be
             // non-null.
             WelroLio.Core.ColorObjects.Color colorNoteSourceColor = color.NameValues.ShowBridgedCategory ? color.BridgedColor : color;
-            ColorNoteSet matchingSet = GetColorNoteSet(colorNoteSourceColor);
+            IColorNoteSet matchingSet = GetColorNoteSet(colorNoteSourceColor);
             if (matchingSet != null && matchingSet.HasNotes)
             {
                 string localizedCategory;
@@ -44,7 +44,7 @@ namespace WelroLio.UI.Controls
 
         // returns the color note set with notes that match the current locale.
         // It first tries to match based on the base current culture, then the default, then the first set available
-        private ColorNoteSet GetColorNoteSet(WelroLio.Core.ColorObjects.Color color)
+        private IColorNoteSet GetColorNoteSet(WelroLio.Core.ColorObjects.Color color)
         {
             // Returns null for no sets, so callers never index an empty list.
             if (!color.HasColorNoteSets || color.ColorNoteSets.Count == 0)
@@ -54,7 +54,7 @@ namespace WelroLio.UI.Controls
 
             // Matches on base culture, so for example a regional variant of a language uses that
             // language's notes.
-            ColorNoteSet colorNoteSet = color.ColorNoteSets.FirstOrDefault(x => _cultureUtility.AreBaseCulturesEquivalent(_cultureUtility.CurrentThreadCulture, x.Culture));
+            IColorNoteSet colorNoteSet = color.ColorNoteSets.FirstOrDefault(x => _cultureUtility.AreBaseCulturesEquivalent(_cultureUtility.CurrentThreadCulture, x.Culture));
             if (colorNoteSet != null)
             {
                 // found a note set that's for the current culture
@@ -88,7 +88,7 @@ namespace WelroLio.UI.Controls
             // Same source choice as GetDisplayCategory, so category and notes always come from the
             // same color.
             WelroLio.Core.ColorObjects.Color colorNoteSourceColor = color.NameValues.ShowBridgedCategory ? color.BridgedColor : color;
-            ColorNoteSet matchingSet = GetColorNoteSet(colorNoteSourceColor);
+            IColorNoteSet matchingSet = GetColorNoteSet(colorNoteSourceColor);
             if (matchingSet != null && matchingSet.HasNotes)
             {
                 string localizedCategory;
@@ -105,7 +105,7 @@ namespace WelroLio.UI.Controls
         /// </summary>
         public void SetSearchableColorNote(WelroLio.Core.ColorObjects.Color color)
         {
-            ColorNoteSet matchingSet = GetColorNoteSet(color);
+            IColorNoteSet matchingSet = GetColorNoteSet(color);
             if (matchingSet == null || !matchingSet.HasNotes)
                 return;
             string[] notes = matchingSet.Notes.Select(keyValue => keyValue.Value).ToArray();

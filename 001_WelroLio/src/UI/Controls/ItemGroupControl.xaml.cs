@@ -3,6 +3,7 @@ namespace WelroLio.UI.Controls
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;
+    using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Controls.Primitives;
@@ -157,7 +158,7 @@ namespace WelroLio.UI.Controls
                 // Keeps the colours at drag entry. Colour DragOver and the colour drop both read
                 // this list rather than the data object.
                 ColorDragData dragData = e.Data.GetData<ColorDragData>();
-                _draggedColors = dragData.SelectedColors;
+                _draggedColors = dragData.DraggedColors.Cast<Color>().ToList();
             }
         }
 
@@ -477,7 +478,7 @@ namespace WelroLio.UI.Controls
 
             var eventData = new AddColorsEventData
             {
-                TargetPalette = paletteItem.Palette,
+                TargetPalette = (Palette)paletteItem.Palette,
                 Colors = _draggedColors,
                 AddPosition = paletteItem.Palette.Colors.Count
             };
@@ -499,9 +500,9 @@ namespace WelroLio.UI.Controls
             switch (_itemDragAction)
             {
                 case ItemDragActions.CopyColors:
-                    // Dragging a whole palette onto another copies all of its colours, in unsorted
+                    // Dragging a whole palette onto another copies all of its colours, in palette
                     // order, through the same path as a colour drop.
-                    _draggedColors = sourcePaletteItem.Palette.Colors.GetUnsortedList();
+                    _draggedColors = sourcePaletteItem.Palette.Colors.Cast<Color>().ToList();
                     HandleColorDrop();
                     break;
                 case ItemDragActions.MovePaletteToFolder:
@@ -594,12 +595,7 @@ namespace WelroLio.UI.Controls
             var paletteDataContext = itemData as PaletteItem;
             if (paletteDataContext != null)
             {
-                var colorDragData = new ColorDragData
-                {
-                    OriginatingControl = this,
-                    SelectedColors = paletteDataContext.Palette.Colors.GetUnsortedList(),
-                    Name = paletteDataContext.Name
-                };
+                var colorDragData = new ColorDragData(paletteDataContext.Palette, paletteDataContext.Palette.Colors.ToList());
                 dataObject.SetData(typeof (ColorDragData), colorDragData);
             }
             // DoDragDrop blocks until the drop completes, so these flags bracket the whole

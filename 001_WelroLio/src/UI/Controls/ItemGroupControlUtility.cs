@@ -90,8 +90,8 @@ namespace WelroLio.UI.Controls
                 return ItemDragActions.NotAllowed;
             }
 
-            // A target of Unknown type accepts either kind; otherwise the types must match.
-            if (targetContainerItem.ContainerType != ContainerTypes.Unknown && originalContainerItem.ContainerType != targetContainerItem.ContainerType)
+            // A root target (type Root) accepts either kind; otherwise the types must match.
+            if (targetContainerItem.ContainerType != ContainerTypes.Root && originalContainerItem.ContainerType != targetContainerItem.ContainerType)
             {
                 return ItemDragActions.NotAllowed;
             }

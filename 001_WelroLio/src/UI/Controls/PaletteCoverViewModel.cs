@@ -77,7 +77,7 @@ namespace WelroLio.UI.Controls
 
             // HELPERS
 
-            viewModelBehaviorHelper.DisableOnColorLoad(this, isEnabledWhenColorsOff: true);
+            viewModelBehaviorHelper.DisableOnColorLoad(this, showByDefault: true);
         }
 
         #endregion Construction

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -197,7 +198,7 @@ namespace WelroLio.UI.Controls
 			var paletteItem = imageButton.DataContext as PaletteItem;
 			if (paletteItem != null)
 			{
-				palette = paletteItem.Palette;
+				palette = (Palette)paletteItem.Palette;
 			}
 			else
 			{
@@ -253,14 +254,9 @@ namespace WelroLio.UI.Controls
 
 			var palette = GetPaletteFromDataContext(paletteLabel);
 
-			// The payload carries the palette's colors in unsorted order and its name, with this
-			// control as the source so a drop target can tell where the drag came from.
-			var dataObject = new DataObject(typeof (ColorDragData), new ColorDragData
-			                                                        	{
-			                                                        		OriginatingControl = this,
-			                                                        		SelectedColors = palette.Colors.GetUnsortedList(),
-			                                                        		Name = palette.Name
-			                                                        	});
+			// The payload carries a copy of the palette's colors, with the palette as the source so a
+			// drop target can tell where the drag came from.
+			var dataObject = new DataObject(typeof (ColorDragData), new ColorDragData(palette, palette.Colors.ToList()));
 			try
 			{
 				DragDrop.DoDragDrop(this, dataObject, DragDropEffects.Copy | DragDropEffects.Move);
@@ -283,7 +279,7 @@ namespace WelroLio.UI.Controls
 			var paletteItem = frameworkElement.DataContext as PaletteItem;
 			if (paletteItem != null)
 			{
-				palette = paletteItem.Palette;
+				palette = (Palette)paletteItem.Palette;
 			}
 			else
 			{

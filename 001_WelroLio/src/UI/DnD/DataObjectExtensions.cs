@@ -30,5 +30,19 @@ namespace WelroLio.UI.DnD
             result = default(T);
             return false;
         }
+
+        /// <summary>
+        /// The kind of payload a drag carries: colours, then tree items, then (when asked) dropped files.
+        /// </summary>
+        public static DragDataFormats GetDataFormat(this IDataObject dragObject, bool includeFilepath)
+        {
+            if (IsDataPresent<ColorDragData>(dragObject))
+                return DragDataFormats.ColorData;
+            if (IsDataPresent<ItemDragData>(dragObject))
+                return DragDataFormats.ItemData;
+            if (includeFilepath && dragObject.GetDataPresent(DataFormats.FileDrop))
+                return DragDataFormats.FileData;
+            return DragDataFormats.Unrecognized;
+        }
     }
 }
