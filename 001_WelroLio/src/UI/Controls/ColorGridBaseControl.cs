@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Media;
 using System.Collections.Generic;
+using System.Linq;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Windows;
@@ -358,7 +359,7 @@ namespace WelroLio.UI.Controls
             // Reset on each render so that the first cell inside the viewport records the first
             // drawn index.
             _firstIndexDrawn = -1;
-            IColorList colors = Palette.Colors;
+            IList<IColor> colors = Palette.Colors;
             for (int i = 0; i < colors.Count; i++)
             {
                 _colorGridLogic.OnNextColor();
@@ -386,7 +387,7 @@ namespace WelroLio.UI.Controls
                 }
 
                 bool drawSelectionBorder = GetDrawSelectionBorder(i);
-                Color colorToDraw = colors[i];
+                Color colorToDraw = (Color)colors[i];
 
                 SolidColorBrush brushToDraw = null;
 
@@ -783,7 +784,7 @@ namespace WelroLio.UI.Controls
                                 // is restored by matching colours.
                                 if (areAllAdditionsMeasured)
                                 {
-                                    List<int> indexes = Palette.Colors.GetIndexesOfColors(colors);
+                                    List<int> indexes = GetIndexesOfColors(Palette.Colors, colors);
                                     SelectedColorsAtIndexes(indexes);
                                     FireColorSelectionChanged();
                                 }
@@ -829,7 +830,7 @@ namespace WelroLio.UI.Controls
         {
             // Colours are matched rather than indices, so the selection follows them after inserts
             // or reorders.
-            List<int> indexes = Palette.Colors.GetIndexesOfColors(LastSelectedColors);
+            List<int> indexes = GetIndexesOfColors(Palette.Colors, LastSelectedColors);
             SelectedColorsAtIndexes(indexes);
         }
 
@@ -1396,7 +1397,7 @@ namespace WelroLio.UI.Controls
                 selectedIndex = _selectionLogic.SelectionExtensionIndex;
                 // The extension index is the most recently reached cell. That cell's colour is
                 // watched for name changes.
-                _lastWatchedColor = Palette.Colors[selectedIndex];
+                _lastWatchedColor = (Color)Palette.Colors[selectedIndex];
             }
 
             // Only the primary grid records selected colours, syncs SelectedItemIndex and runs the
@@ -1404,7 +1405,7 @@ namespace WelroLio.UI.Controls
             if (IsPrimaryGrid)
             {
                 List<int> selectedIndexes = _selectionLogic.GetSelectedIndexes();
-                _lastSelectedColors = Palette.Colors.GetColorsAtIndexes(selectedIndexes);
+                _lastSelectedColors = GetColorsAtIndexes(Palette.Colors, selectedIndexes);
 
                 // Setting SelectedItemIndex calls back into OnSelectedItemIndexChanged. The flag
                 // stops that callback from re-applying the selection and firing again.
@@ -1555,7 +1556,7 @@ namespace WelroLio.UI.Controls
 
         protected virtual string GetColorNamePopupText(int colorIndex)
         {
-            Color selectedColor = Palette.Colors[colorIndex];
+            Color selectedColor = (Color)Palette.Colors[colorIndex];
             return selectedColor.NameValues.Description;
         }
 
@@ -1600,17 +1601,11 @@ namespace WelroLio.UI.Controls
 
             List<int> selectedIndexes = _selectionLogic.GetSelectedIndexes();
 
-            IList<Color> selectedColors = Palette.Colors.GetColorsAtIndexes(selectedIndexes);
-            // The drag data carries the source control, so drop targets can recognise a drag that
-            // came from this grid.
+            IList<Color> selectedColors = GetColorsAtIndexes(Palette.Colors, selectedIndexes);
+            // The drag data carries the source palette, so drop targets can recognise a drag that
+            // came from this grid's palette.
             var data = new DataObject(typeof(ColorDragData),
-                                      new ColorDragData
-                                      {
-                                          OriginatingControl = this,
-                                          SelectedColors = selectedColors,
-                                          ColorCornerRadius = ColorCornerRadius,
-                                          Name = Palette.Name
-                                      });
+                                      new ColorDragData(Palette, selectedColors.Cast<IColor>().ToList()));
 
             try
             {
@@ -1764,6 +1759,25 @@ namespace WelroLio.UI.Controls
         private Popup _colorNamePopup;
         private Label _colorNameLabel;
         private DispatcherTimer _colorNamePopupTimer;
+
+        /// <summary>
+        /// The colours at the given indexes, in index order (the indexes are sorted in place).
+        /// </summary>
+        private static IList<Color> GetColorsAtIndexes(IList<IColor> colors, List<int> indexes)
+        {
+            indexes.Sort();
+            return indexes.Select(index => (Color)colors[index]).ToList();
+        }
+
+        /// <summary>
+        /// The sorted indexes of the given colours; a colour not found contributes -1.
+        /// </summary>
+        private static List<int> GetIndexesOfColors(IList<IColor> colors, IEnumerable<Color> colorsToFind)
+        {
+            var indexes = colorsToFind.Select(color => colors.IndexOf(color)).ToList();
+            indexes.Sort();
+            return indexes;
+        }
 
         private DragAdorner<PaletteHeaderControl> _paletteHeaderControlAdorner;
 
