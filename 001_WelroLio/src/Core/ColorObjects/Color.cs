@@ -232,6 +232,15 @@ namespace WelroLio.Core.ColorObjects
 
         public bool IsNameCustomized { get; set; }
 
+        [NonSerialized]
+        private IDisplayGamutInfoAutoProvider _autoDisplayGamutValues;
+
+        /// <summary>
+        /// The colour's display gamut checks, under its palette's tolerance until the grid sets another.
+        /// </summary>
+        public IDisplayGamutInfoAutoProvider AutoDisplayGamutValues =>
+            _autoDisplayGamutValues ?? (_autoDisplayGamutValues = InjectionContainerHolder.GetInstanceWith<IDisplayGamutInfoAutoProvider, IColorValueAutoProvider, StateTrackers.ISelectedDeltaEToleranceProvider>(AutoColorValues, ColorConditions));
+
         public string CurrentLanguageColorNote { get; set; }
 
         protected virtual void OnAutoColorValuesChanged(object sender, PropertyChangedEventArgs e)

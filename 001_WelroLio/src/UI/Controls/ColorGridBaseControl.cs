@@ -672,7 +672,7 @@ namespace WelroLio.UI.Controls
                 }
 
                 newPalette.PropertyChanged += OnPaletteDataChanged;
-                newPalette.Colors.CollectionChanged += OnPaletteColorsChanged;
+                WatchColors(newPalette.Colors, true);
 
                 // Palettes with permanent colour conditions supply their own delta E tolerance.
                 // All others use the shared default.
@@ -692,7 +692,7 @@ namespace WelroLio.UI.Controls
             if (palette != null)
             {
                 palette.PropertyChanged -= OnPaletteDataChanged;
-                palette.Colors.CollectionChanged -= OnPaletteColorsChanged;
+                WatchColors(palette.Colors, false);
             }
         }
 
@@ -720,10 +720,10 @@ namespace WelroLio.UI.Controls
                                                 // The handler is removed from both collections and
                                                 // attached only to the current one, so it is never
                                                 // attached twice.
-                                                Palette.GetColors(false).CollectionChanged -= OnPaletteColorsChanged;
-                                                Palette.GetColors(true).CollectionChanged -= OnPaletteColorsChanged;
+                                                WatchColors(Palette.GetColors(false), false);
+                                                WatchColors(Palette.GetColors(true), false);
 
-                                                Palette.Colors.CollectionChanged += OnPaletteColorsChanged;
+                                                WatchColors(Palette.Colors, true);
                                                 // Turning a filter on discards the old selection,
                                                 // since its indices refer to the unfiltered list,
                                                 // and then selects the first colour.
@@ -1759,6 +1759,27 @@ namespace WelroLio.UI.Controls
         private Popup _colorNamePopup;
         private Label _colorNameLabel;
         private DispatcherTimer _colorNamePopupTimer;
+
+        /// <summary>
+        /// Follows changes of a colour list that reports them; other lists are redrawn through the
+        /// palette's "Colors" notification.
+        /// </summary>
+        private void WatchColors(IList<IColor> colors, bool watch)
+        {
+            var notifyingColors = colors as INotifyCollectionChanged;
+            if (notifyingColors == null)
+            {
+                return;
+            }
+            if (watch)
+            {
+                notifyingColors.CollectionChanged += OnPaletteColorsChanged;
+            }
+            else
+            {
+                notifyingColors.CollectionChanged -= OnPaletteColorsChanged;
+            }
+        }
 
         /// <summary>
         /// The colours at the given indexes, in index order (the indexes are sorted in place).
