@@ -52,5 +52,10 @@ namespace WelroLio.Core.ColorUtility
         /// Folder path where system profiles are installed.
         /// </summary>
         string SystemProfilePath { get; }
+
+        /// <summary>
+        /// Opens the profile at that path: whether it opened, and whether its device space is CMYK.
+        /// </summary>
+        void CheckProfilePath(string profilePath, out bool isValidProfile, out bool isCmykProfile);
     }
 }

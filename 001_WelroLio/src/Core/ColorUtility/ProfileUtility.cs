@@ -233,5 +233,14 @@ namespace WelroLio.Core.ColorUtility
         {
             get { return _systemProfilePath ?? (_systemProfilePath = _prismWrapper.GetSystemProfilePath()); }
         }
+
+        public void CheckProfilePath(string profilePath, out bool isValidProfile, out bool isCmykProfile)
+        {
+            using (var profileHandle = CreateProfileHandle(profilePath))
+            {
+                isValidProfile = profileHandle.ObjectCreationException == null;
+                isCmykProfile = isValidProfile && profileHandle.ColorSpace == XRColorSpace.Cmyk;
+            }
+        }
     }
 }

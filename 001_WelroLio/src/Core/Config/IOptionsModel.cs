@@ -95,6 +95,12 @@ namespace WelroLio.Core.Config
         bool CheckForUpdatesAtLaunch { get; set; }
         bool RunAppDiscoveryOnStartup { get; set; }
         bool LoadDefaultImageContainerAtStartup { get; set; }
+        OptionsColor GridBackgroundColor { get; set; }
+        bool IsGridColorWidthHeightAuto { get; set; }
+        double GridColorWidthHeight { get; set; }
+        void SetDefaultGridColorWidthHeight();
+        bool IsDeltaEToleranceVisible { get; }
+        bool CreatePaletteInAutoFolder { get; set; }
 
     }
 }

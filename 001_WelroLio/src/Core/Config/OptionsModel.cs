@@ -361,5 +361,21 @@ namespace WelroLio.Core.Config
         }
 
 	    private readonly ICommonOptionsModel _commonOptionsModel;
+
+	    public OptionsColor GridBackgroundColor { get { return new OptionsColor(GetValue(DialogOptions.GridBackgroundColor)); } set { SetValue(DialogOptions.GridBackgroundColor, value.Text); } }
+	    public bool IsGridColorWidthHeightAuto { get { return GetValue(DialogOptions.IsGridColorWidthHeightAuto); } set { SetValue(DialogOptions.IsGridColorWidthHeightAuto, value); } }
+	    public double GridColorWidthHeight { get { return GetValue(DialogOptions.GridColorWidthHeight); } set { SetValue(DialogOptions.GridColorWidthHeight, value); } }
+	    public void SetDefaultGridColorWidthHeight() { GridColorWidthHeight = DialogOptions.GridColorWidthHeight.DefaultValue; }
+	    public bool IsDeltaEToleranceVisible { get { return GetValue(DialogOptions.IsDeltaEToleranceVisible); } }
+	    public bool CreatePaletteInAutoFolder { get { return GetValue(DialogOptions.CreatePaletteInAutoFolder); } set { SetValue(DialogOptions.CreatePaletteInAutoFolder, value); } }
+
+	    private static class DialogOptions
+	    {
+	        public static readonly OptionItem<string> GridBackgroundColor = new OptionItem<string>("GridBackgroundColor", "#FFFFFFFF", false, false);
+	        public static readonly OptionItem<bool> IsGridColorWidthHeightAuto = new OptionItem<bool>("IsGridColorWidthHeightAuto", true, false, false);
+	        public static readonly OptionItem<double> GridColorWidthHeight = new OptionItem<double>("GridColorWidthHeight", 90.0, false, false);
+	        public static readonly OptionItem<bool> IsDeltaEToleranceVisible = new OptionItem<bool>("IsDeltaEToleranceVisible", true, false, false);
+	        public static readonly OptionItem<bool> CreatePaletteInAutoFolder = new OptionItem<bool>("CreatePaletteInAutoFolder", false, false, false);
+	    }
 	}
 }

@@ -67,5 +67,10 @@ namespace WelroLio.Core.Utility
         {
             return string.Join(", ", items.Select(item => Convert.ToString(item, formatProvider)));
         }
+
+        public static string ToSeparatedList<T>(this IEnumerable<T> items, string itemSeparator)
+        {
+            return string.Join(itemSeparator, items);
+        }
     }
 }

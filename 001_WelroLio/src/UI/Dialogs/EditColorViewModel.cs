@@ -133,7 +133,7 @@ namespace WelroLio.UI.Dialogs
                 _originalColor = value;
                 CloneOriginalColorIntoEdited();
                 SetSlidersFromEditedColor();
-                NotifyPropertyChanged();
+                NotifyPropertyChanged("EditedColor");
             }
         }
 

@@ -12,6 +12,7 @@ namespace WelroLio.UI.Dialogs
     using log4net;
     using Properties;
     using WelroLio.Core;
+    using Color = WelroLio.Core.ColorObjects.Color;
 
     [InjectedSingleton]
     public class ImageViewerModel : DisposableBase, IImageViewerModel

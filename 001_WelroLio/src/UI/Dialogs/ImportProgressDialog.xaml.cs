@@ -14,6 +14,9 @@ namespace WelroLio.UI.Dialogs
 	/// </summary>
 	public partial class ImportProgressDialog
 	{
+		// The program's one delegate helper (it is an injected singleton, no longer a static class).
+		private static IDelegateHelper DelegateHelper => WelroLio.Core.Config.InjectionContainerHolder.GetInstance<IDelegateHelper>();
+
 		private readonly IItemImporter _itemImporter;
 		private bool _importComplete;
 		private bool _userCancelled;

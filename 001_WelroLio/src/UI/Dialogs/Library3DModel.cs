@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Reflection;
 using ColorPickerLib;
 using log4net;
@@ -232,7 +233,7 @@ namespace WelroLio.UI.Dialogs
                         return colors;
                     }
                     colors.AddRange(
-                        (IEnumerable<Color>)_itemStateTracker.TopLevelPalette.Colors.GetSortedList());
+                        _itemStateTracker.TopLevelPalette.Colors.Cast<Color>());
                 }
                 else
                 {
@@ -242,7 +243,7 @@ namespace WelroLio.UI.Dialogs
                     }
 
                     colors.AddRange(
-                        (IEnumerable<Color>)_paletteStateTracker.Palette.Colors.GetSortedList());
+                        _paletteStateTracker.Palette.Colors.Cast<Color>());
                 }
                 return colors;
             }

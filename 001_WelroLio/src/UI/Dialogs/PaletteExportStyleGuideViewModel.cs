@@ -163,7 +163,7 @@ namespace WelroLio.UI.Dialogs
             get
             {
                 // Null until a palette is assigned; assumes the palette holds at least one color.
-                return _palette == null ? null : _palette.Colors[0];
+                return _palette == null ? null : (Color)_palette.Colors[0];
             }
         }
 
@@ -271,6 +271,8 @@ namespace WelroLio.UI.Dialogs
         /// </summary>
         public class ColorSpaceLine
         {
+            // The program's one delegate helper (it is an injected singleton, no longer a static class).
+            private static IDelegateHelper DelegateHelper => InjectionContainerHolder.GetInstance<IDelegateHelper>();
             private ColorSpaces _colorSpace;
             public event Action<ColorSpaceLine> ColorSpaceUpdated;
 

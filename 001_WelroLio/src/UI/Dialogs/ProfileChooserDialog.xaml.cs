@@ -89,7 +89,7 @@ namespace WelroLio.UI.Dialogs
 
     private static string GetProfileFileFilter(out int defaultFilterIndex)
     {
-      var profileFilter = string.Format("{0} (*{1}, *{2})|*{1};*{2}",Resources.ProfileChooserDialog_Device_Profiles,".icc",".icm");
+      var profileFilter = string.Format("{0} (*{1}, *{2})|*{1};*{2}",Properties.Resources.ProfileChooserDialog_Device_Profiles,".icc",".icm");
       defaultFilterIndex = 1;
       return profileFilter;
     }
@@ -120,7 +120,7 @@ namespace WelroLio.UI.Dialogs
       {
         int defaultFilterIndex;
         var profileFilter = GetProfileFileFilter(out defaultFilterIndex);
-        var fileNames = _dialogShower.ShowFileOpenDialog(Resources.ProfileChooserDialog_Select_printer_profile, profileFilter, defaultFilterIndex, false, _profileDir);
+        var fileNames = _dialogShower.ShowFileOpenDialog(Properties.Resources.ProfileChooserDialog_Select_printer_profile, profileFilter, defaultFilterIndex, false, _profileDir);
 
         if (fileNames == null)
         {
@@ -134,11 +134,11 @@ namespace WelroLio.UI.Dialogs
         
         if (profileState == ProfileState.InvalidProfile)
         {
-          _dialogShower.ShowMessageDialog(Resources.ProfileChooserDialog_Print_Invalid_Profile_Title, Resources.ProfileChooserDialog_Print_Invalid_Profile_Message, MessageBoxImage.Error);
+          _dialogShower.ShowMessageDialog(Properties.Resources.ProfileChooserDialog_Print_Invalid_Profile_Title, Properties.Resources.ProfileChooserDialog_Print_Invalid_Profile_Message, MessageBoxImage.Error);
         }
         else if (profileState == ProfileState.WrongColorSpace)
         {
-          _dialogShower.ShowMessageDialog(Resources.ProfileChooserDialog_Print_Invalid_ColorSpace_Title, Resources.ProfileChooserDialog_Print_Invalid_ColorSpace_Message, MessageBoxImage.Error);
+          _dialogShower.ShowMessageDialog(Properties.Resources.ProfileChooserDialog_Print_Invalid_ColorSpace_Title, Properties.Resources.ProfileChooserDialog_Print_Invalid_ColorSpace_Message, MessageBoxImage.Error);
         }
         else
         {

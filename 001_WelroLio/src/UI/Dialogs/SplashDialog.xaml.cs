@@ -13,6 +13,9 @@ namespace WelroLio.UI.Dialogs
 {
     public partial class SplashDialog : Window, IDisposable
     {
+        // The program's one delegate helper (it is an injected singleton, no longer a static class).
+        private static IDelegateHelper DelegateHelper => InjectionContainerHolder.GetInstance<IDelegateHelper>();
+
         private static readonly log4net.ILog Log =
             log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
 

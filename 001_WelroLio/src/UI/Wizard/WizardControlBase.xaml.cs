@@ -7,9 +7,14 @@ using WelroLio.UI.Views;
 
 namespace WelroLio.UI.Wizard
 {
-    public class WizardControlBase : ModelReferencingControlBase, IWizardControlBase
+    public partial class WizardControlBase : ModelReferencingControlBase, IWizardControlBase
     {
         private Popup _wizardPopup;
+
+        public WizardControlBase()
+        {
+            InitializeComponent();
+        }
 
         protected void OnPopupLoaded(object sender, RoutedEventArgs e)
         {
