@@ -716,5 +716,10 @@ namespace WelroLio.Core.ColorObjects
         }
 
         #endregion
+
+        /// <summary>
+        /// Set by the image viewer on each colour it picks from an image.
+        /// </summary>
+        public bool AllowOneTimeZenviraCrossReference { get; set; }
     }
 }

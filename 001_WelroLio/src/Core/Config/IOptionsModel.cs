@@ -4,7 +4,7 @@ namespace WelroLio.Core.Config
     /// Interface for model that accepts, stores, and persists UI options
     /// regarding the preferences window.
     /// </summary>
-    public interface IOptionsModel : IColorGridViewOptions
+    public interface IOptionsModel : IColorGridViewOptions, IBridgeEnvironmentOptions
     {
         /// <summary>
         /// UI culture name chosen by the user.

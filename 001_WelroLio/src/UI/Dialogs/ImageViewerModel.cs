@@ -41,7 +41,7 @@ namespace WelroLio.UI.Dialogs
 
             _extractedColorPalette = new Palette();
 
-            Palette sourceImagePalette = _imagePaletteItem.Palette;
+            Palette sourceImagePalette = (Palette)_imagePaletteItem.Palette;
             _extractedColorPalette.SetBridgeToItem(sourceImagePalette.BridgeToItem, true);
 
             sourceImagePalette.PropertyChanged += ImagePaletteOnPropertyChanged;
@@ -51,7 +51,7 @@ namespace WelroLio.UI.Dialogs
         {
             // Unhooks the handler so the source palette no longer holds a reference to this model
             // after disposal.
-            _imagePaletteItem.Palette.PropertyChanged -= ImagePaletteOnPropertyChanged;
+            ((Palette)_imagePaletteItem.Palette).PropertyChanged -= ImagePaletteOnPropertyChanged;
         }
 
         private void ImagePaletteOnPropertyChanged(object sender, PropertyChangedEventArgs e)
