@@ -246,5 +246,14 @@ namespace WelroLio.Core.ColorUtility
         {
             return _profilePathUtility.GetResourceProfilePath(ResourceProfileTypes.Lab);
         }
+
+        public void CheckProfilePath(string profilePath, out bool isValidProfile, out bool isCmykProfile)
+        {
+            using (var profileHandle = CreateProfileHandle(profilePath))
+            {
+                isValidProfile = profileHandle.ObjectCreationException == null;
+                isCmykProfile = isValidProfile && profileHandle.ColorSpace == XRColorSpace.Cmyk;
+            }
+        }
     }
 }

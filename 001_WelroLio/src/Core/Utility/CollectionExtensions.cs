@@ -89,5 +89,10 @@ namespace WelroLio.Core.Utility
         {
             return string.Join(Environment.NewLine, items.Select(item => "\t" + item));
         }
+
+        public static string ToSeparatedList<T>(this IEnumerable<T> items, string itemSeparator)
+        {
+            return string.Join(itemSeparator, items);
+        }
     }
 }
