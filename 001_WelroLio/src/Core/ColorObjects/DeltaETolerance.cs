@@ -340,5 +340,10 @@ namespace WelroLio.Core.ColorObjects
         }
 
         #endregion
+
+        public DeltaETolerance Clone()
+        {
+            return (DeltaETolerance)MemberwiseClone();
+        }
     }
 }

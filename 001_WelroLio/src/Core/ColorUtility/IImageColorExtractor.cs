@@ -12,5 +12,6 @@ namespace WelroLio.Core.ColorUtility
         /// Extract swatches from the supplied image data.
         /// </summary>
         IList<IColor> ExtractColorsFromImageData(byte[] imageData);
+        void ExtractColorsFromImage(ItemObjects.ImagePaletteItem imagePaletteItem);
     }
 }

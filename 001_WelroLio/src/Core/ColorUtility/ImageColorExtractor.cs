@@ -85,5 +85,15 @@ namespace WelroLio.Core.ColorUtility {
 			return colors;
 		}
 		#endregion
+
+		/// <summary>
+		/// Fills the item's palette with the colours of its image: the palette's own image data, else the image file.
+		/// </summary>
+		public void ExtractColorsFromImage(ItemObjects.ImagePaletteItem imagePaletteItem) {
+			IPalette palette = imagePaletteItem.Palette;
+			IList<IColor> colors = ExtractColorsFromImageData(palette.HasSourceImageData ? palette.SourceImageData : _fileUtility.ReadBytesFromFile(imagePaletteItem.ImagePath));
+			if (colors != null)
+				palette.Colors.AddRange(colors);
+		}
 	}
 }

@@ -95,6 +95,9 @@ namespace WelroLio.Core.Config
         bool CheckForUpdatesAtLaunch { get; set; }
         bool RunAppDiscoveryOnStartup { get; set; }
         bool LoadDefaultImageContainerAtStartup { get; set; }
+        bool ShowWelcomeDialogOnStartup { get; set; }
+        bool IsNewPaletteDialogShown { get; set; }
+        bool BrowsePaletteAtCreationTime { get; set; }
 
     }
 }

@@ -11,7 +11,7 @@ namespace PrilaRo.Views
     /// <summary>
     /// Separator entry at the command-item level; it carries no name, command or submenu.
     /// </summary>
-    public class SeparatorAppExportCommandItem : ViewModelBase, ISeparatorAppExportCommandItem
+    public class SeparatorAppExportCommandItem : ViewModelBase, IAppExportCommandItem
     {
         public bool IsSeparator
         {

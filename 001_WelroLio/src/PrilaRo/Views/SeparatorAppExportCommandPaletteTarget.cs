@@ -12,7 +12,7 @@ namespace PrilaRo.Views
     /// Placeholder target that only marks a separator line in the export menu; every other member
     /// returns null or does nothing.
     /// </summary>
-    public class SeparatorAppExportCommandPaletteTarget : ISeparatorAppExportCommandPaletteTarget
+    public class SeparatorAppExportCommandPaletteTarget : IAppExportCommandPaletteTarget
     {
         public bool IsSeparator
         {

@@ -45,7 +45,7 @@ namespace WelroLio.UI.Command
             var defaultDeltaE = _defaultDeltaEToleranceProvider.DefaultTolerance;
             // A new tolerance starts from the default calculation and print threshold, under a
             // fixed resource name.
-            var tolerance = new DeltaETolerance(defaultDeltaE.DeltaECalculation, defaultDeltaE.PrintThreshold, Resources.DeltaECommandHandler_User_Tolerance);
+            var tolerance = new DeltaETolerance(defaultDeltaE.DeltaECalculation, Resources.DeltaECommandHandler_User_Tolerance, defaultDeltaE.BridgeGamutThreshold);
             var modified = _editDeltaEToleranceDialogShower.ShowEditDeltaEToleranceDialog(_targetWindow, tolerance);
             // Only a confirmed dialog adds the tolerance; it then becomes the selected edit
             // tolerance.

@@ -129,7 +129,7 @@ namespace WelroLio.UI.Command
             var paletteItem = e.Parameter as PaletteItem;
             if (paletteItem != null)
             {
-                _browsePaletteLauncher.BrowsePalette(paletteItem.Palette);
+                _browsePaletteLauncher.BrowsePalette((Palette)paletteItem.Palette);
             }
         }
 
@@ -158,7 +158,7 @@ namespace WelroLio.UI.Command
                 paletteName = _itemNamer.GetName(containerItem, true);
             }
             PaletteItem paletteItem = _itemCommandHandlerLogic.CreatePaletteItemInContainer(containerItem, paletteName, newPaletteSettings);
-            _backgroundSaveModel.SavePalette(paletteItem.Palette, true);
+            _backgroundSaveModel.SavePalette((Palette)paletteItem.Palette, true);
         }
 
         private void EnsureFilteringIsOff()
@@ -514,9 +514,9 @@ namespace WelroLio.UI.Command
                 var paletteItem = item as PaletteItem;
                 if (paletteItem != null)
                 {
-                    _itemCommandHandlerLogic.ApplyNewPaletteSettings(paletteItem.Palette, newPaletteSettings);
-                    _itemCommandHandlerLogic.AddPalette(paletteItem.Palette);
-                    _backgroundSaveModel.SavePalette(paletteItem.Palette, false);
+                    _itemCommandHandlerLogic.ApplyNewPaletteSettings((Palette)paletteItem.Palette, newPaletteSettings);
+                    _itemCommandHandlerLogic.AddPalette((Palette)paletteItem.Palette);
+                    _backgroundSaveModel.SavePalette((Palette)paletteItem.Palette, false);
                 }
                 else
                 {
@@ -539,7 +539,7 @@ namespace WelroLio.UI.Command
                 e.CanExecute = false;
                 return;
             }
-            Palette palette = paletteItem.Palette;
+            Palette palette = (Palette)paletteItem.Palette;
             e.CanExecute = palette.HasBridgeToItem && palette.IsBridgeInfoComplete && palette.PaletteType != PaletteTypes.GeneratedBridge;
         }
 
@@ -550,7 +550,7 @@ namespace WelroLio.UI.Command
             // The cast relies on the CanExecute check having ensured that the current item is a
             // PaletteItem.
             var paletteItem = (PaletteItem)_itemStateTracker.CurrentItem;
-            Palette palette = paletteItem.Palette;
+            Palette palette = (Palette)paletteItem.Palette;
             Palette newBridgePalette = _itemCommandHandlerLogic.CreateBridgePalette(palette);
             PaletteItem newPaletteItem = _itemObjectFactory.CreatePaletteItem(newBridgePalette);
             // A generated bridge palette is always added at the top level of the bridge root,

@@ -93,7 +93,7 @@ namespace WelroLio.UI.Command
 
         private void BrowsePaletteItem(PaletteItem paletteItem)
         {
-            BrowsePalette(paletteItem.Palette);
+            BrowsePalette((Palette)paletteItem.Palette);
         }
 
         public void RemovePalette(Palette palette)
@@ -150,7 +150,7 @@ namespace WelroLio.UI.Command
             var paletteItem = item as PaletteItem;
             if (paletteItem != null)
             {
-                RemovePalette(paletteItem.Palette);
+                RemovePalette((Palette)paletteItem.Palette);
                 return;
             }
 
@@ -222,12 +222,12 @@ namespace WelroLio.UI.Command
             {
                 EnsureParentContainerIsExpanded(selectedItem);
 
-                _paletteCommandHandlerLogic.SelectPalette(paletteItem.Palette);
+                _paletteCommandHandlerLogic.SelectPalette((Palette)paletteItem.Palette);
 
                 var imagePaletteItem = paletteItem as ImagePaletteItem;
                 // Image palettes are filled lazily: colours are pulled from the image only on
                 // first selection, while the palette is still empty.
-                if (imagePaletteItem != null && imagePaletteItem.Palette.GetColors(false).Count == 0)
+                if (imagePaletteItem != null && ((Palette)imagePaletteItem.Palette).GetColors(false).Count == 0)
                     _imageColorExtractor.ExtractColorsFromImage(imagePaletteItem);
 
                 return true;
@@ -281,7 +281,7 @@ namespace WelroLio.UI.Command
                         if (imageItemWrapper.CurrentImageIndex == -1)
                             imageItemWrapper.CurrentImageIndex = 0;
                         _paletteCommandHandlerLogic
-                            .SelectPalette(imageItemWrapper.ImagePaletteItems[imageItemWrapper.CurrentImageIndex].Palette);
+                            .SelectPalette((Palette)imageItemWrapper.ImagePaletteItems[imageItemWrapper.CurrentImageIndex].Palette);
                     }
                 }
 

@@ -1,3 +1,4 @@
+using WelroLio.UI.Controls;
 using System.Collections.Generic;
 
 namespace WelroLio.UI.Core

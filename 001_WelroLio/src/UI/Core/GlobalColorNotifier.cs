@@ -1,6 +1,7 @@
 using WelroLio.Core;
 using WelroLio.Core.Config;
 using WelroLio.Core.StateTrackers;
+using WelroLio.Core.Utility;
 
 namespace WelroLio.UI.Core
 {

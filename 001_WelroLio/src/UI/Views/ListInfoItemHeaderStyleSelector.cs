@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using WelroLio.UI.Core;
+using WelroLio.UI.Controls;
 
 namespace WelroLio.UI.Views
 {

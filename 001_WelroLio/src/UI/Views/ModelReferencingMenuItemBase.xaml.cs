@@ -5,10 +5,11 @@ using WelroLio.UI.Models;
 
 namespace WelroLio.UI.Views
 {
-    public class ModelReferencingMenuItemBase : MenuItem, IModelReferencingMenuItem
+    public partial class ModelReferencingMenuItemBase : MenuItem, IModelReferencingMenuItem
     {
         public ModelReferencingMenuItemBase()
         {
+            InitializeComponent();
         }
 
         #region IModelReferencingView implementation

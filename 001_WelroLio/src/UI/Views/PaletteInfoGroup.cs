@@ -1,4 +1,4 @@
-using WelroLio.UI.Core;
+using WelroLio.UI.Controls;
 
 namespace WelroLio.UI.Views
 {

@@ -1,5 +1,5 @@
 using WelroLio.Core.ColorObjects;
-using WelroLio.UI.Core;
+using WelroLio.UI.Controls;
 
 namespace WelroLio.UI.Views
 {

@@ -237,7 +237,7 @@ namespace WelroLio.UI.Views
 		private void RemoveWorkflow(Object arg)
 		{
 			String promptText = String.Format(Properties.Resources.WorkflowEditViewModel_DeleteWorkflowPrompt, SelectedWorkflow.Name);
-			Boolean? answer = _dialogShower.ShowYesNoDialog(View, Properties.Resources.WorkflowEditViewModel_DeleteWorkflowTitle, promptText, MessageBoxImage.Warning);
+			Boolean? answer = _dialogShower.ShowYesNoDialog(View as Window, Properties.Resources.WorkflowEditViewModel_DeleteWorkflowTitle, promptText, MessageBoxImage.Warning);
 			if ((answer == null) || (answer == false))
 			{
 				return;
