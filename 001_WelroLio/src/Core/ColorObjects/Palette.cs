@@ -663,5 +663,7 @@ namespace WelroLio.Core.ColorObjects
 			set => Attributes.SetValueOrRemoveIfDefault(PaletteAttributes.UpdateDescriptionCulture, value);
 		}
 		#endregion
+
+		public int InitialSelectionIndex { get; set; }
 	}
 }

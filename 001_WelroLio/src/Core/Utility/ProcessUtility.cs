@@ -298,5 +298,10 @@ namespace WelroLio.Core.Utility
 				ShowWindow(handle, SwRestore);
 			SetForegroundWindow(handle);
 		}
+
+		/// <summary>
+		/// True on Windows 8 and 8.1 (NT 6.2 and 6.3).
+		/// </summary>
+		public static bool IsWindows8 => Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version.Major == 6 && Environment.OSVersion.Version.Minor >= 2;
 	}
 }

@@ -142,8 +142,8 @@ namespace WelroLio.UI.Command {
             // queue in background thread so that Export Options dialog
             // can close even if export is long in duration
             ThreadPool.QueueUserWorkItem(
-               a => _fileImporterExporter.ExportPaletteFile(_paletteStateTracker.Palette, viewModel.ExportSettings,
-                  selectedFilename, viewModel.CurrentFileExportOptionType));
+               a => _fileImporterExporter.ExportPaletteFile(_paletteStateTracker.Palette, selectedFilename,
+                  viewModel.ExportSettings, viewModel.FileExportOptions.First(option => option.FileType == viewModel.CurrentFileExportOptionType).UniqueId));
          }
       }
 
@@ -308,7 +308,7 @@ namespace WelroLio.UI.Command {
                // none keeps showing the old values.
                _browsePaletteLauncher.CloseAllWindowsBasedOnColors(new List<Color> { changedColor });
                palette.NotifyColorChanged();
-               palette.UpdateModifiedDate();
+               palette.ModifiedDate = DateTime.Now;
             }
          }
       }
@@ -335,7 +335,7 @@ namespace WelroLio.UI.Command {
                // The edited colour is appended at the end of the palette. Only a saved dialog adds
                // anything.
                palette.Colors.Add(viewModel.EditedColor);
-               palette.UpdateModifiedDate();
+               palette.ModifiedDate = DateTime.Now;
             }
          }
       }

@@ -88,7 +88,9 @@ namespace WelroLio.UI.Command {
         /// in its list without them.
         /// </summary>
         public Palette CreatePalette(string paletteName, PaletteTypes paletteType) {
-            Palette palette = _paletteFactory.Create(paletteName, paletteType);
+            Palette palette = (Palette)(paletteType == PaletteTypes.User
+                ? _paletteFactory.CreateUserPalette(paletteName)
+                : _paletteFactory.Create(paletteName, PaletteOrigins.UserCreated, paletteType));
             _autoBridgeToProcessor.ApplyAutoBridgeToSettings(palette);
             AddPalette(palette);
             return palette;
@@ -112,7 +114,7 @@ namespace WelroLio.UI.Command {
                 case PaletteTypes.User:
                     // Audio tag files are deleted before the palette leaves the list, and only
                     // user palettes have them deleted here.
-                    _audioTagFileUtility.DeleteAudioTagFilesFor(palette.Colors);
+                    _audioTagFileUtility.DeleteAudioTagFilesFor(palette.Colors.Cast<Color>());
                     RemovePaletteFromList(_paletteStateTracker.UserPalettes, palette);
                     break;
                 default:
@@ -143,7 +145,7 @@ namespace WelroLio.UI.Command {
         }
 
         public Palette CreateBridgePalette(Palette palette) {
-            var bridgePalette = _bridgePaletteGenerator.CreateBridgePalette(palette);
+            var bridgePalette = (Palette)_bridgePaletteGenerator.CreateBridgePalette(palette);
             _paletteStateTracker.BridgePalettes.Add(bridgePalette);
             return bridgePalette;
         }
@@ -157,7 +159,7 @@ namespace WelroLio.UI.Command {
         }
 
         public void CopyColorsAtIndexes(Palette palette, List<int> colorIndexes) {
-            IList<Color> colors = palette.Colors.GetColorsAtIndexes(colorIndexes);
+            IList<Color> colors = GetColorsAtIndexes(palette, colorIndexes);
             // Copies are cloned so later edits to the palette do not change what sits on the
             // clipboard.
             Color[] colorsToCopy = colors.Select(color => color.Clone(true)).ToArray();
@@ -197,9 +199,9 @@ namespace WelroLio.UI.Command {
                 return;
             }
 
-            // The insert position is used only in default sort order; otherwise the colours are
-            // appended and addPosition is ignored.
-            if (palette.Colors.IsSortOrderDefault) {
+            // The palette's colour list keeps the order colours were added in, so the colours go
+            // in at the insert position.
+            {
                 if (IsLogErrorEnabled) {
                     // This check runs only when error logging is on, and it only logs; it does not
                     // stop the insert.
@@ -208,11 +210,11 @@ namespace WelroLio.UI.Command {
                         Log.ErrorFormat("Inserting {0} colors into palette [{1}] at index {2} will most likely generate an error.", localClones.Count, palette.Name, addPosition);
                     }
                 }
-                palette.Colors.Insert(addPosition, localClones);
-            } else {
-                palette.Colors.AddRange(localClones);
+                for (int i = 0; i < localClones.Count; i++) {
+                    palette.Colors.Insert(addPosition + i, localClones[i]);
+                }
             }
-            palette.UpdateModifiedDate();
+            palette.ModifiedDate = DateTime.Now;
 
             // Fixed colour infos are cleared and bridging is queued, so bridge results follow the
             // new colour set.
@@ -233,12 +235,22 @@ namespace WelroLio.UI.Command {
         /// be found by index.
         /// </summary>
         public void DeleteColorsAtIndexes(Palette palette, List<int> colorIndexes) {
-            IList<Color> colorsToDelete = palette.Colors.GetColorsAtIndexes(colorIndexes);
+            IList<Color> colorsToDelete = GetColorsAtIndexes(palette, colorIndexes);
 
             _browsePaletteLauncher.CloseAllWindowsBasedOnColors(colorsToDelete);
             _audioTagFileUtility.DeleteAudioTagFilesFor(colorsToDelete);
-            palette.Colors.RemoveColorsAtIndexes(colorIndexes);
-            palette.UpdateModifiedDate();
+            foreach (Color color in colorsToDelete) {
+                palette.Colors.Remove(color);
+            }
+            palette.ModifiedDate = DateTime.Now;
+        }
+
+        /// <summary>
+        /// The colours at the given indexes, in ascending index order; the list passed in is sorted.
+        /// </summary>
+        private static IList<Color> GetColorsAtIndexes(Palette palette, List<int> colorIndexes) {
+            colorIndexes.Sort();
+            return colorIndexes.Select(index => (Color)palette.Colors[index]).ToList();
         }
     }
 }

@@ -6,6 +6,7 @@ using System.Windows.Data;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
 using WelroLio.UI.Core;
+using WelroLio.UI.Controls;
 using WelroLio.Properties;
 
 namespace WelroLio.UI.Converters

@@ -38,7 +38,7 @@ namespace WelroLio.UI.Converters
         public SolidColorBrush GenerateDrawBrush(IColorValueRgb colorValueDisplayRgb)
         {
             // Alpha is always fully opaque; only the RGB display values are used.
-            var c = new Color() { R = colorValueDisplayRgb.R, G = colorValueDisplayRgb.G, B = colorValueDisplayRgb.B, A = 255 };
+            var c = new System.Windows.Media.Color() { R = colorValueDisplayRgb.R, G = colorValueDisplayRgb.G, B = colorValueDisplayRgb.B, A = 255 };
 
             var brush = new SolidColorBrush(c);
             // Frozen brushes cannot be changed and can be shared across threads.

@@ -138,7 +138,7 @@ namespace WelroLio.UI.Core
                                 }
 
                                 // ReSharper disable once UnusedVariable (the reason for the app crash is unknown.  Perhaps a hint is in http://stackoverflow.com/questions/8038436/application-crashs-when-debug-in-visual-studio)
-                                var windowHandle = view.Handle;
+                                var windowHandle = new System.Windows.Interop.WindowInteropHelper(view as Window).EnsureHandle();
                                 FireShowingModalDialogEvent();
 
                                 try
@@ -155,7 +155,7 @@ namespace WelroLio.UI.Core
                                 {
                                   // Any other failure is logged and reported as false, the same as
                                   // a cancel, so callers never see the exception.
-                                  new AppLog().TrackException(ex);
+                                  log4net.LogManager.GetLogger(typeof(AppDialogShower)).Error("Showing a dialog failed.", ex);
                                   return false;
                                 }
                               });

@@ -115,7 +115,7 @@ namespace WelroLio.UI.DnD {
 			List<IColor> normalStatusColors = new List<IColor>();
 
 			//Return an empty list if the palette is not normal.
-			if (palette.Status != PaletteStatus.None)
+			if (palette.Status != PaletteStatus.Normal)
 				return normalStatusColors;
 
 			//Return normal status colors.
@@ -126,7 +126,7 @@ namespace WelroLio.UI.DnD {
 					IList<IPalette> octaves = _paletteListModel.GetAllPalettesWithId(eachColor.OriginalPaletteObjectId);
 					IPalette parentSystemPalette = octaves.FirstOrDefault(x => x.PaletteType == PaletteTypes.System);
 
-					if (parentSystemPalette == null || parentSystemPalette.Status != PaletteStatus.None)
+					if (parentSystemPalette == null || parentSystemPalette.Status != PaletteStatus.Normal)
 						continue;
 				}
 

@@ -1,65 +1,86 @@
+using System;
+using System.Collections.Generic;
 using System.Windows;
-using System.Windows.Input;
-using WelroLio.UI.Core;
 
 namespace WelroLio.UI.DnD
 {
     /// <summary>
-    /// Lets a window be moved by dragging its body. While an item is dragged (between
-    /// ActivateGlobalDragging and DeactivateGlobalDragging) no window starts moving.
+    /// One per window (the container builds it with the window). While a drag runs anywhere in the
+    /// application, every managed window comes forward when the drag enters it, so colours can be
+    /// dropped into a window that lies behind the one the drag started in.
     /// </summary>
     public class WindowDragManager : IWindowDragManager
     {
-        private static bool _isGlobalDraggingActive;
+        /// <summary>
+        /// The managers of the open windows, switched together by the global calls.
+        /// </summary>
+        private static readonly List<WindowDragManager> Managers = new List<WindowDragManager>();
+
         private readonly Window _window;
-        private bool _isDraggingActive = true;
+        private bool _isDraggingActive;
 
         public WindowDragManager(Window window)
         {
             _window = window;
-            _window.MouseLeftButtonDown += OnWindowMouseLeftButtonDown;
+            Managers.Add(this);
         }
 
         /// <summary>
-        /// True once the mouse has moved past the system drag distance from where it was pressed.
+        /// True once the pointer has moved from the start point by more than the system's minimum
+        /// drag distance in either direction.
         /// </summary>
-        public static bool CanStartDrag(Point startPoint, Point mousePos)
+        public static bool CanStartDrag(Point startPoint, Point currentPoint)
         {
-            return new DragDropUtility().CanStartDrag(startPoint, mousePos);
+            return Math.Abs(currentPoint.X - startPoint.X) > SystemParameters.MinimumHorizontalDragDistance ||
+                   Math.Abs(currentPoint.Y - startPoint.Y) > SystemParameters.MinimumVerticalDragDistance;
         }
 
         public static void ActivateGlobalDragging()
         {
-            _isGlobalDraggingActive = true;
+            foreach (var manager in Managers.ToArray())
+            {
+                manager.ActivateDragging();
+            }
         }
 
         public static void DeactivateGlobalDragging()
         {
-            _isGlobalDraggingActive = false;
+            foreach (var manager in Managers.ToArray())
+            {
+                manager.DeactivateDragging();
+            }
         }
 
         public void ActivateDragging()
         {
-            _isDraggingActive = true;
+            if (!_isDraggingActive)
+            {
+                _isDraggingActive = true;
+                _window.PreviewDragEnter += OnWindowDragEnter;
+            }
         }
 
         public void DeactivateDragging()
         {
-            _isDraggingActive = false;
+            if (_isDraggingActive)
+            {
+                _isDraggingActive = false;
+                _window.PreviewDragEnter -= OnWindowDragEnter;
+            }
         }
 
-        private void OnWindowMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        private void OnWindowDragEnter(object sender, DragEventArgs e)
         {
-            // Clicks that a control handled (buttons, list items) never reach the window.
-            if (_isDraggingActive && !_isGlobalDraggingActive && e.ButtonState == MouseButtonState.Pressed)
+            if (!_window.IsActive)
             {
-                _window.DragMove();
+                _window.Activate();
             }
         }
 
         public void Dispose()
         {
-            _window.MouseLeftButtonDown -= OnWindowMouseLeftButtonDown;
+            DeactivateDragging();
+            Managers.Remove(this);
         }
     }
 }

@@ -41,7 +41,7 @@ namespace WelroLio.UI.ImportExport
                 ActivityItem.Message = string.Format(WelroLio.Properties.Resources.AppExportStarter_LoadingPaletteStatus, palette.Name);
                 // Loads synchronously, so the loading message stays visible until the colors are
                 // present.
-                _paletteColorDataLoader.LoadColors(palette, shouldLoadTintColors: shouldLoadTintColors);
+                _paletteColorDataLoader.LoadColors(palette, null, null, shouldLoadTintColors);
                 // Restores the exporting message once loading is finished.
                 ActivityItem.SetMessageToExportingPalette();
             }

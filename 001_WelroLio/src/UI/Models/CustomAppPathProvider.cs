@@ -81,7 +81,7 @@ namespace WelroLio.UI.Models
     {
       ReadCustomPaths();
       var removals = _customAppPaths.Where(customAppPath => customAppPath.PlugInId == plugin.UniqueId).ToList();
-      _customAppPaths.RemoveRange(removals);
+      _customAppPaths.RemoveAll(removals.Contains);
       WriteCustomPaths();
     }
 
