@@ -340,10 +340,5 @@ namespace WelroLio.Core.ColorObjects
         }
 
         #endregion
-
-        public DeltaETolerance Clone()
-        {
-            return (DeltaETolerance)MemberwiseClone();
-        }
     }
 }

@@ -212,6 +212,11 @@ namespace WelroLio.Core.ColorObjects
 		public bool HasColors => _colors != null && _colors.Count > 0;
 
 		/// <summary>
+		/// Index of the colour to select when the palette is next shown.
+		/// </summary>
+		public int InitialSelectionIndex { get; set; }
+
+		/// <summary>
 		/// The cast assumes Colors is a List&lt;IColor&gt;; a different IList assigned to _colors
 		/// would throw here.
 		/// </summary>
@@ -663,7 +668,5 @@ namespace WelroLio.Core.ColorObjects
 			set => Attributes.SetValueOrRemoveIfDefault(PaletteAttributes.UpdateDescriptionCulture, value);
 		}
 		#endregion
-
-		public int InitialSelectionIndex { get; set; }
 	}
 }

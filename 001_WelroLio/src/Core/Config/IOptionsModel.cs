@@ -16,6 +16,9 @@ namespace WelroLio.Core.Config
         /// True if a UI culture name was set.
         /// </summary>
         bool IsUICultureNameSpecified { get; }
+        bool ShowWelcomeDialogOnStartup { get; set; }
+        bool IsNewPaletteDialogShown { get; set; }
+        bool BrowsePaletteAtCreationTime { get; set; }
 
         /// <summary>
         /// URL used for auto update.
@@ -95,9 +98,6 @@ namespace WelroLio.Core.Config
         bool CheckForUpdatesAtLaunch { get; set; }
         bool RunAppDiscoveryOnStartup { get; set; }
         bool LoadDefaultImageContainerAtStartup { get; set; }
-        bool ShowWelcomeDialogOnStartup { get; set; }
-        bool IsNewPaletteDialogShown { get; set; }
-        bool BrowsePaletteAtCreationTime { get; set; }
 
     }
 }
