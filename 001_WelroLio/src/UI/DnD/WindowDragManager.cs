@@ -1,86 +1,65 @@
-using System;
-using System.Collections.Generic;
 using System.Windows;
+using System.Windows.Input;
+using WelroLio.UI.Core;
 
 namespace WelroLio.UI.DnD
 {
     /// <summary>
-    /// One per window (the container builds it with the window). While a drag runs anywhere in the
-    /// application, every managed window comes forward when the drag enters it, so colours can be
-    /// dropped into a window that lies behind the one the drag started in.
+    /// Lets a window be moved by dragging its body. While an item is dragged (between
+    /// ActivateGlobalDragging and DeactivateGlobalDragging) no window starts moving.
     /// </summary>
     public class WindowDragManager : IWindowDragManager
     {
-        /// <summary>
-        /// The managers of the open windows, switched together by the global calls.
-        /// </summary>
-        private static readonly List<WindowDragManager> Managers = new List<WindowDragManager>();
-
+        private static bool _isGlobalDraggingActive;
         private readonly Window _window;
-        private bool _isDraggingActive;
+        private bool _isDraggingActive = true;
 
         public WindowDragManager(Window window)
         {
             _window = window;
-            Managers.Add(this);
+            _window.MouseLeftButtonDown += OnWindowMouseLeftButtonDown;
         }
 
         /// <summary>
-        /// True once the pointer has moved from the start point by more than the system's minimum
-        /// drag distance in either direction.
+        /// True once the mouse has moved past the system drag distance from where it was pressed.
         /// </summary>
-        public static bool CanStartDrag(Point startPoint, Point currentPoint)
+        public static bool CanStartDrag(Point startPoint, Point mousePos)
         {
-            return Math.Abs(currentPoint.X - startPoint.X) > SystemParameters.MinimumHorizontalDragDistance ||
-                   Math.Abs(currentPoint.Y - startPoint.Y) > SystemParameters.MinimumVerticalDragDistance;
+            return new DragDropUtility().CanStartDrag(startPoint, mousePos);
         }
 
         public static void ActivateGlobalDragging()
         {
-            foreach (var manager in Managers.ToArray())
-            {
-                manager.ActivateDragging();
-            }
+            _isGlobalDraggingActive = true;
         }
 
         public static void DeactivateGlobalDragging()
         {
-            foreach (var manager in Managers.ToArray())
-            {
-                manager.DeactivateDragging();
-            }
+            _isGlobalDraggingActive = false;
         }
 
         public void ActivateDragging()
         {
-            if (!_isDraggingActive)
-            {
-                _isDraggingActive = true;
-                _window.PreviewDragEnter += OnWindowDragEnter;
-            }
+            _isDraggingActive = true;
         }
 
         public void DeactivateDragging()
         {
-            if (_isDraggingActive)
-            {
-                _isDraggingActive = false;
-                _window.PreviewDragEnter -= OnWindowDragEnter;
-            }
+            _isDraggingActive = false;
         }
 
-        private void OnWindowDragEnter(object sender, DragEventArgs e)
+        private void OnWindowMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            if (!_window.IsActive)
+            // Clicks that a control handled (buttons, list items) never reach the window.
+            if (_isDraggingActive && !_isGlobalDraggingActive && e.ButtonState == MouseButtonState.Pressed)
             {
-                _window.Activate();
+                _window.DragMove();
             }
         }
 
         public void Dispose()
         {
-            DeactivateDragging();
-            Managers.Remove(this);
+            _window.MouseLeftButtonDown -= OnWindowMouseLeftButtonDown;
         }
     }
 }
