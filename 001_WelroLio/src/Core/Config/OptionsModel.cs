@@ -167,6 +167,17 @@ namespace WelroLio.Core.Config
             set { SetValue(Options.UseStandardActivationMode, value); }
 	    }
 
+	    public bool ShowWelcomeDialogOnStartup { get { return GetValue(UIOptions.ShowWelcomeDialogOnStartup); } set { SetValue(UIOptions.ShowWelcomeDialogOnStartup, value); } }
+	    public bool IsNewPaletteDialogShown { get { return GetValue(UIOptions.IsNewPaletteDialogShown); } set { SetValue(UIOptions.IsNewPaletteDialogShown, value); } }
+	    public bool BrowsePaletteAtCreationTime { get { return GetValue(UIOptions.BrowsePaletteAtCreationTime); } set { SetValue(UIOptions.BrowsePaletteAtCreationTime, value); } }
+
+	    private static class UIOptions
+	    {
+	        public static readonly OptionItem<bool> ShowWelcomeDialogOnStartup = new OptionItem<bool>("ShowWelcomeDialogOnStartup", true, false, false);
+	        public static readonly OptionItem<bool> IsNewPaletteDialogShown = new OptionItem<bool>("IsNewPaletteDialogShown", false, false, false);
+	        public static readonly OptionItem<bool> BrowsePaletteAtCreationTime = new OptionItem<bool>("BrowsePaletteAtCreationTime", false, false, false);
+	    }
+
         public bool ShouldSaveIntermediateExportFile
         {
             get { return GetValue(Options.ShouldSaveIntermediateExportFile); }
@@ -227,17 +238,6 @@ namespace WelroLio.Core.Config
 	    {
 	        get { return GetValue(Options.LoadDefaultImageContainerAtStartup); }
 	        set { SetValue(Options.LoadDefaultImageContainerAtStartup, value); }
-	    }
-
-	    public bool ShowWelcomeDialogOnStartup { get { return GetValue(UIOptions.ShowWelcomeDialogOnStartup); } set { SetValue(UIOptions.ShowWelcomeDialogOnStartup, value); } }
-	    public bool IsNewPaletteDialogShown { get { return GetValue(UIOptions.IsNewPaletteDialogShown); } set { SetValue(UIOptions.IsNewPaletteDialogShown, value); } }
-	    public bool BrowsePaletteAtCreationTime { get { return GetValue(UIOptions.BrowsePaletteAtCreationTime); } set { SetValue(UIOptions.BrowsePaletteAtCreationTime, value); } }
-
-	    private static class UIOptions
-	    {
-	        public static readonly OptionItem<bool> ShowWelcomeDialogOnStartup = new OptionItem<bool>("ShowWelcomeDialogOnStartup", true, false, false);
-	        public static readonly OptionItem<bool> IsNewPaletteDialogShown = new OptionItem<bool>("IsNewPaletteDialogShown", false, false, false);
-	        public static readonly OptionItem<bool> BrowsePaletteAtCreationTime = new OptionItem<bool>("BrowsePaletteAtCreationTime", false, false, false);
 	    }
 
 	    #endregion // ColorGridViewOptionsModel props
