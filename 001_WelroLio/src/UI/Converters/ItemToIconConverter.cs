@@ -129,7 +129,7 @@ namespace WelroLio.UI.Converters
         {
             // Changed and Missing get their own icons; any other status uses the plain palette
             // icon.
-            switch (paletteItem.Palette.BridgeToItemStatus)
+            switch (((WelroLio.Core.ColorObjects.Palette)paletteItem.Palette).BridgeToItemStatus)
             {
                 case WelroLio.Core.ColorObjects.ItemFileStatuses.Changed:
                     return _imageCache.GetImage("PaletteIconWarning.tif");
