@@ -16,6 +16,9 @@ namespace WelroLio.Core.Config
         /// True if a UI culture name was set.
         /// </summary>
         bool IsUICultureNameSpecified { get; }
+        bool ShowWelcomeDialogOnStartup { get; set; }
+        bool IsNewPaletteDialogShown { get; set; }
+        bool BrowsePaletteAtCreationTime { get; set; }
 
         /// <summary>
         /// URL used for auto update.
