@@ -3,6 +3,7 @@ using System.Linq;
 using WelroLio.Core.Config;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Models;
+using WelroLio.Core.StateTrackers;
 
 
 namespace WelroLio.Core.ColorUtility

@@ -422,7 +422,6 @@ namespace WelroLio.Core.Config
 	    public void SetDefaultGridColorWidthHeight() { GridColorWidthHeight = DialogOptions.GridColorWidthHeight.DefaultValue; }
 	    public bool IsDeltaEToleranceVisible { get { return GetValue(DialogOptions.IsDeltaEToleranceVisible); } }
 	    public bool CreatePaletteInAutoFolder { get { return GetValue(DialogOptions.CreatePaletteInAutoFolder); } set { SetValue(DialogOptions.CreatePaletteInAutoFolder, value); } }
-	    public bool IsOnlyBridgedColorInfoShown { get { return GetValue(DialogOptions.IsOnlyBridgedColorInfoShown); } set { SetValue(DialogOptions.IsOnlyBridgedColorInfoShown, value); } }
 
 	    private static class DialogOptions
 	    {
@@ -431,7 +430,6 @@ namespace WelroLio.Core.Config
 	        public static readonly OptionItem<double> GridColorWidthHeight = new OptionItem<double>("GridColorWidthHeight", 90.0, false, false);
 	        public static readonly OptionItem<bool> IsDeltaEToleranceVisible = new OptionItem<bool>("IsDeltaEToleranceVisible", true, false, false);
 	        public static readonly OptionItem<bool> CreatePaletteInAutoFolder = new OptionItem<bool>("CreatePaletteInAutoFolder", false, false, false);
-	        public static readonly OptionItem<bool> IsOnlyBridgedColorInfoShown = new OptionItem<bool>("IsOnlyBridgedColorInfoShown", false, false, false);
 	    }
 	}
 }

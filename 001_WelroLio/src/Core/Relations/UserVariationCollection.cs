@@ -3,6 +3,7 @@ using WelroLio.Core.ColorObjects;
 using WelroLio.Core.ColorUtility;
 using WelroLio.Core.Config;
 using WelroLio.Core.Models;
+using WelroLio.Core.StateTrackers;
 using StructureMap;
 
 namespace WelroLio.Core.Relations

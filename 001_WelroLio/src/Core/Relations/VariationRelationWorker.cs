@@ -5,6 +5,7 @@ using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.ColorUtility;
 using WelroLio.Core.Config;
 using WelroLio.Core.Models;
+using WelroLio.Core.StateTrackers;
 using WelroLio.Properties;
 
 namespace WelroLio.Core.Relations
