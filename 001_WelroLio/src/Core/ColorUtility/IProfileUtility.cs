@@ -63,5 +63,10 @@ namespace WelroLio.Core.ColorUtility
         /// Path of the Lab resource profile.
         /// </summary>
         string GetLabProfilePath();
+
+        /// <summary>
+        /// Opens the profile at that path: whether it opened, and whether its device space is CMYK.
+        /// </summary>
+        void CheckProfilePath(string profilePath, out bool isValidProfile, out bool isCmykProfile);
     }
 }
