@@ -21,7 +21,7 @@ namespace WelroLio.Tests.Bridging
             var coated = Profile("Coated Press", "/profiles/coated.icc");
             var other = Profile("Coated Press", "/profiles/other.icc");
             var items = new List<INamedBridgeItem> { BridgeToItemListManager.NoneBridgeToItem, other, coated };
-            var utility = new BridgeUtility(null, null, null, null);
+            var utility = new BridgeUtility(null, null, null, null, null);
 
             // The profile was renamed since the link was saved; its file still names it.
             Assert.Same(coated, utility.FindBridgeItem(items, "Old Name", null, ItemFileLocations.System, "coated.icc", BridgeToModes.Profile));
@@ -36,7 +36,7 @@ namespace WelroLio.Tests.Bridging
             var sameName = new GenericNamedBridgeItem(BridgeToModes.Palette) { Name = "Blues" };
             var profileOfSameName = Profile("Blues", "/profiles/blues.icc");
             var items = new List<INamedBridgeItem> { profileOfSameName, sameName, renamed };
-            var utility = new BridgeUtility(null, null, null, null);
+            var utility = new BridgeUtility(null, null, null, null, null);
 
             Assert.Same(renamed, utility.FindBridgeItem(items, "Blues", renamed.ObjectId, ItemFileLocations.NotSet, null, BridgeToModes.Palette));
             Assert.Same(sameName, utility.FindBridgeItem(items, "Blues", "gone", ItemFileLocations.NotSet, null, BridgeToModes.Palette));
@@ -52,7 +52,7 @@ namespace WelroLio.Tests.Bridging
                 BridgeToItemStatus = ItemFileStatuses.Missing
             };
             var color = new Color { Name = "Coral", ColorConditions = conditions };
-            var provider = new BridgeColorInfoAutoProvider(color, new BridgeColorInfoKeyProvider(), new BridgeUtility(null, null, null, null));
+            var provider = new BridgeColorInfoAutoProvider(color, new BridgeColorInfoKeyProvider(), new BridgeUtility(null, null, null, null, null));
 
             Assert.False(provider.IsCurrentAvailable);
             Assert.Null(provider.Current);

@@ -15,9 +15,11 @@ namespace WelroLio.Core.Bridging
         private readonly IProfileRecordReader _profileRecordReader;
         private readonly ISimilarUtility _similarUtility;
         private readonly IBridgeColorInfoUtility _bridgeColorInfoUtility;
+        private readonly IBridgeColorInfoKeyProvider _bridgeColorInfoKeyProvider;
 
-        public BridgeUtility(IInjectionContainer injectionContainer, IProfileRecordReader profileRecordReader, ISimilarUtility similarUtility, IBridgeColorInfoUtility bridgeColorInfoUtility)
+        public BridgeUtility(IInjectionContainer injectionContainer, IProfileRecordReader profileRecordReader, ISimilarUtility similarUtility, IBridgeColorInfoUtility bridgeColorInfoUtility, IBridgeColorInfoKeyProvider bridgeColorInfoKeyProvider)
         {
+            _bridgeColorInfoKeyProvider = bridgeColorInfoKeyProvider;
             _injectionContainer = injectionContainer;
             _profileRecordReader = profileRecordReader;
             _similarUtility = similarUtility;
@@ -103,6 +105,16 @@ namespace WelroLio.Core.Bridging
         {
             // The reader returns the records sorted by colour space name and name.
             return _profileRecordReader.GetSystemProfiles();
+        }
+
+        public void GetAndApplyBridgeColorInfo(INamedBridgeItem bridgeToItem, DeltaETolerance deltaETolerance, Color color)
+        {
+            var bridgeColorInfo = GetBridgeColorInfo(color, bridgeToItem, deltaETolerance);
+            if (bridgeColorInfo == null)
+                return;
+            // The key the provider builds from the colour's conditions and illuminant (BridgeColorInfoAutoProvider.CurrentKey).
+            var illuminant = color.AutoBridgeColorValues.IlluminantProvider?.SelectedIlluminant;
+            color.AutoBridgeColorValues[_bridgeColorInfoKeyProvider.GenerateKey(bridgeToItem, deltaETolerance, illuminant)] = bridgeColorInfo;
         }
 
         #endregion

@@ -37,6 +37,12 @@ namespace WelroLio.Core.Bridging
         /// The system profiles, sorted by colour space name and then by name.
         /// </summary>
         IList<IProfileRecord> GetSortedProfileList();
+
+        /// <summary>
+        /// Bridges the colour to the item under the tolerance and caches the result where the
+        /// colour's bridge info provider looks it up.
+        /// </summary>
+        void GetAndApplyBridgeColorInfo(INamedBridgeItem bridgeToItem, DeltaETolerance deltaETolerance, Color color);
     }
 
     #endregion

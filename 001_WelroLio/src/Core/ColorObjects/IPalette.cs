@@ -822,5 +822,10 @@ namespace WelroLio.Core.ColorObjects
         string UpdateDescriptionCulture { get; set; }
 
         bool CanUserAddColors { get; }
+
+        /// <summary>
+        /// File version of the bridge-to item when the palette was bridged to it.
+        /// </summary>
+        string BridgeToItemOriginalFileVersion { get; set; }
     }
 }
