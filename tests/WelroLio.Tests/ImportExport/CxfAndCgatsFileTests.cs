@@ -1,7 +1,11 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using WelroLio.Core.ColorObjects;
+using WelroLio.Core.ImportExport;
 using WelroLio.Core.Serialization;
+using WelroLio.Core.Utility;
 using Xunit;
 using Cxf2 = com.colorexchangeformat.v2;
 using Cxf3 = com.colorexchangeformat.v3;
@@ -50,7 +54,7 @@ namespace WelroLio.Tests.ImportExport
                 doc.append_Palette();
                 Assert.Equal(Cxf2.elmx_error.LMX_ok, doc.writeFile(filePath));
             }
-            var converter = new Cxf2PaletteConverter(null, null, null, null, null, null, new WelroLio.Core.ImportExport.FilePathChecker(), null, null, null, null, null);
+            var converter = new Cxf2PaletteConverter(null, null, null, null, null, null, new FilePathChecker(), null, null, null, null, null);
 
             converter.UpdateFileWithBridgePaletteNames(filePath, new[] { "Print Bridge", "Web Bridge" });
             converter.UpdateFileWithBridgePaletteNames(filePath, new[] { "Coated Bridge" });
@@ -96,6 +100,27 @@ namespace WelroLio.Tests.ImportExport
             Assert.Equal(new[] { "SAMPLE_ID", "LAB_L" }, readData.data_format.field_infoCollection.Cast<field_info>().Select(f => f.name));
             var readRow = Assert.Single(readData.table.trCollection.Cast<tr>());
             Assert.Equal(new[] { "Warm Grey", "61.250000" }, readRow.tdCollection.Cast<td>().Select(td => td.Value));
+        }
+
+        [Fact]
+        public void AMalformedCxf3FileIsReportedWithTheReadersError()
+        {
+            var filePath = Path.Combine(Folder, "broken.cxf");
+            File.WriteAllText(filePath, "<cc:CxF xmlns:cc=\"http://colorexchangeformat.com/CxF3-core\"><cc:Resources>");
+            var converter = new Cxf3PaletteConverter(null, null, null, new FileUtility(), new FilePathChecker(), null, null, null, null, null, null,
+                new List<ICxf3CustomResourceConverter>());
+
+            var error = Assert.Throws<ApplicationException>(() => converter.ReadFromFile(filePath, PaletteTypes.User));
+
+            Assert.Equal("The CxF file could not be read: elmx_error_notWellFormed", error.Message);
+        }
+
+        [Fact]
+        public void MalformedCxf2TextReadsAsNoPalettes()
+        {
+            var converter = new Cxf2PaletteConverter(null, null, null, null, null, null, new FilePathChecker(), null, null, null, null, null);
+
+            Assert.Null(converter.ReadFromString("<CxF><Palette", PaletteTypes.User));
         }
     }
 }
