@@ -5,7 +5,7 @@ using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
 using WelroLio.Core.ImportExport;
-using WelroLio.Core.Models;
+using WelroLio.Core.StateTrackers;
 
 namespace WelroLio.Core.Adobe
 {
@@ -69,7 +69,7 @@ namespace WelroLio.Core.Adobe
                             case ACColorSpace.CMYK:
                             case ACColorSpace.WideCMYK:
                                 var cmykValues = _colorUtility.GetCmykValuesFromAdobe(colorCoordinates);
-                                result = (Color)_colorFactory.CreateFromCmyk(ColorValueGenerated.No, ColorSpecListModel.DefaultCmykColorSpec, cmykValues[0], cmykValues[1], cmykValues[2],cmykValues[3]);
+                                result = _colorFactory.CreateFromCmyk(ColorValueGenerated.No, cmykValues[0], cmykValues[1], cmykValues[2],cmykValues[3]);
                                 break;
                             case ACColorSpace.Grayscale:
                                 // A grey has one channel, which is copied to R, G and B.
@@ -81,16 +81,16 @@ namespace WelroLio.Core.Adobe
                                     });
                                 // The byte cast truncates. For example, 0.5 × 255 = 127.5 becomes
                                 // 127.
-                                result = (Color)_colorFactory.CreateFromSrgb(ColorValueGenerated.No,
+                                result = _colorFactory.CreateFromSrgb(ColorValueGenerated.No,
                                     (byte)graylabValues[0], (byte)graylabValues[1], (byte)graylabValues[2]);
                                 break;
                             case ACColorSpace.HSB:
                                 var lchValues=_colorUtility.GetLchValuesFromAdobe(colorCoordinates);
-                                result = (Color)_colorFactory.CreateFromLch(ColorValueGenerated.No, ColorSpecListModel.DefaultD50ColorSpec, lchValues[0], lchValues[1], lchValues[2]);
+                                result = _colorFactory.CreateFromLch(ColorValueGenerated.No, IlluminantStateTracker.DefaultD50Illuminant, lchValues[0], lchValues[1], lchValues[2]);
                                 break;
                             case ACColorSpace.Lab:
                                 var labValues = _colorUtility.GetLabFromAdobeValues(colorCoordinates[0], colorCoordinates[1], colorCoordinates[2]);
-                                result = (Color)_colorFactory.CreateFromLab(ColorValueGenerated.No, ColorSpecListModel.DefaultD50ColorSpec, labValues[0], labValues[1], labValues[2]);
+                                result = _colorFactory.CreateFromLab(ColorValueGenerated.No, IlluminantStateTracker.DefaultD50Illuminant, labValues[0], labValues[1], labValues[2]);
                                 break;
                             case ACColorSpace.RGB:
                                 var rgbValues = _colorUtility.GetRgbFromAdobeValues(new[]
@@ -99,7 +99,7 @@ namespace WelroLio.Core.Adobe
                                         colorCoordinates[1],
                                         colorCoordinates[2]
                                     });
-                                result = (Color)_colorFactory.CreateFromSrgb(ColorValueGenerated.No,
+                                result = _colorFactory.CreateFromSrgb(ColorValueGenerated.No,
                                     (byte)rgbValues[0], (byte)rgbValues[1], (byte)rgbValues[2]);
                                 break;
                             default:

@@ -13,7 +13,7 @@ using WelroLio.Core.ColorObjects;
 using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.Config;
 using WelroLio.Core.ImportExport;
-using WelroLio.Core.Models;
+using WelroLio.Core.StateTrackers;
 using WelroLio.Core.Utility;
 using WelroLio.Properties;
 
@@ -662,7 +662,7 @@ namespace WelroLio.Core.Serialization
 					var g = Convert.ToByte(fieldCollection[firstChannelIndex + 1].Value);
 					var b = Convert.ToByte(fieldCollection[firstChannelIndex + 2].Value);
 
-					newColor = (Color)_colorFactory.CreateFromSrgb(ColorValueGenerated.No, r, g, b);
+					newColor = _colorFactory.CreateFromSrgb(ColorValueGenerated.No, r, g, b);
 				}
 				else if (defaultColorSpace == CgatsLabColorSpace)
 				{
@@ -670,9 +670,9 @@ namespace WelroLio.Core.Serialization
 					var a = _cultureConverter.ToDouble(fieldCollection[firstChannelIndex + 1].Value);
 					var b = _cultureConverter.ToDouble(fieldCollection[firstChannelIndex + 2].Value);
 
-					newColor = (Color)_colorFactory.CreateFromLab(
+					newColor = _colorFactory.CreateFromLab(
 						ColorValueGenerated.No,
-						ColorSpecListModel.DefaultD50ColorSpec,
+						IlluminantStateTracker.DefaultD50Illuminant,
 						l, a, b);
 				}
 				else if (defaultColorSpace == CgatsCmykColorSpace)
@@ -682,8 +682,8 @@ namespace WelroLio.Core.Serialization
 					var y = _cultureConverter.ToDouble(fieldCollection[firstChannelIndex + 2].Value);
 					var k = _cultureConverter.ToDouble(fieldCollection[firstChannelIndex + 3].Value);
 
-					newColor = (Color)_colorFactory.CreateFromCmyk(
-						ColorValueGenerated.No, ColorSpecListModel.DefaultCmykColorSpec,
+					newColor = _colorFactory.CreateFromCmyk(
+						ColorValueGenerated.No,
 						c, m, y, k);
 				}
 				else

@@ -107,7 +107,7 @@ namespace WelroLio.Core.Serialization
                         continue;
                     }
 
-                    Color paletteColor = (Color)_colorFactory.CreateFromSrgb(ColorValueGenerated.No, r, g, b);
+                    Color paletteColor = _colorFactory.CreateFromSrgb(ColorValueGenerated.No, r, g, b);
                     // With no double space the line yields one section and the color keeps no
                     // name; otherwise the last section is the name, e.g. "R:001, G:002, B:003
                     // Sky" gives "Sky".

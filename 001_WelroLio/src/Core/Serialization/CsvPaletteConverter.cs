@@ -8,6 +8,7 @@ using WelroLio.Core.Config;
 using WelroLio.Core.Utility;
 using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.ColorObjects;
+using WelroLio.Core.StateTrackers;
 using WelroLio.Core.Models;
 
 namespace WelroLio.Core.Serialization
@@ -309,7 +310,7 @@ namespace WelroLio.Core.Serialization
 
             }
             string colorName = dataParts[columnIndexes[SpectralImportColumns.Name]];
-            Color color = ((Color)_colorFactory.CreateFromSpectral(ColorValueGenerated.No, ColorSpecListModel.DefaultD50ColorSpec, rawReflectances.ToArray(), importSpec.FirstReflWavelength)).WithName(colorName);
+            Color color = _colorFactory.CreateFromSpectral(ColorValueGenerated.No, rawReflectances.ToArray(), importSpec.FirstReflWavelength).WithName(colorName);
             // A name "Blue 5" becomes "ZENVIRA Blue 5". Names that already carry the prefix are
             // left as they are.
             if (importSpec.EnsureNamesStartWithZenvira && !color.NameHasZenviraPrefix)
@@ -418,7 +419,7 @@ namespace WelroLio.Core.Serialization
                 byte greenChannel = Convert.ToByte(dataParts[columnIndexes[SrgbHtmlImportColumns.Srgb] + 1], CultureInfo.InvariantCulture);
                 byte blueChannel = Convert.ToByte(dataParts[columnIndexes[SrgbHtmlImportColumns.Srgb] + 2], CultureInfo.InvariantCulture);
 
-                Color color = ((Color)_colorFactory.CreateFromSrgbAndHtml(ColorValueGenerated.No, redChannel, greenChannel, blueChannel, ColorValueGenerated.No, dataParts[columnIndexes[SrgbHtmlImportColumns.Html]]))
+                Color color = _colorFactory.CreateFromSrgbAndHtml(ColorValueGenerated.No, redChannel, greenChannel, blueChannel, ColorValueGenerated.No, dataParts[columnIndexes[SrgbHtmlImportColumns.Html]])
                     .WithName(colorName);
 
                 return color;
@@ -532,7 +533,7 @@ namespace WelroLio.Core.Serialization
             double cieL = _cultureConverter.ToDouble(lString);
             double cieA = _cultureConverter.ToDouble(dataParts[labFirstColumnIndex++]);
             double cieB = _cultureConverter.ToDouble(dataParts[labFirstColumnIndex]);
-            Color color = ((Color)_colorFactory.CreateFromLab(ColorValueGenerated.No, ColorSpecListModel.DefaultD50ColorSpec, cieL, cieA, cieB)).WithName(colorName);
+            Color color = _colorFactory.CreateFromLab(ColorValueGenerated.No, IlluminantStateTracker.DefaultD50Illuminant, cieL, cieA, cieB).WithName(colorName);
 
             // C, M, Y and K are four consecutive byte cells starting at the "C" column.
             var cmykColorValue = _colorValueFactory.CreateCmyk(ColorValueGenerated.No, ColorSpecListModel.DefaultCmykColorSpec, Convert.ToByte(dataParts[cmykFirstColumnIndex++], CultureInfo.InvariantCulture), Convert.ToByte(dataParts[cmykFirstColumnIndex++], CultureInfo.InvariantCulture), Convert.ToByte(dataParts[cmykFirstColumnIndex++], CultureInfo.InvariantCulture), Convert.ToByte(dataParts[cmykFirstColumnIndex], CultureInfo.InvariantCulture));
