@@ -122,5 +122,6 @@ namespace WelroLio.Core.Config
 
         Device.DeviceModes GetDeviceMode(string deviceName);
         void SetDeviceMode(string deviceName, Device.DeviceModes deviceMode);
+        ImportExport.DataStorageFormats DataStorageFormat { get; }
     }
 }

@@ -431,5 +431,9 @@ namespace WelroLio.Core.Config
 	        public static readonly OptionItem<bool> IsDeltaEToleranceVisible = new OptionItem<bool>("IsDeltaEToleranceVisible", true, false, false);
 	        public static readonly OptionItem<bool> CreatePaletteInAutoFolder = new OptionItem<bool>("CreatePaletteInAutoFolder", false, false, false);
 	    }
+
+	    /// <summary>The format the library palettes are stored in at shutdown: CxF unless set otherwise.</summary>
+	    public ImportExport.DataStorageFormats DataStorageFormat { get { return GetValue(DataStorageFormatOption); } }
+	    private static readonly OptionItem<ImportExport.DataStorageFormats> DataStorageFormatOption = new OptionItem<ImportExport.DataStorageFormats>("DataStorageFormat", ImportExport.DataStorageFormats.Cxf, false, false);
 	}
 }

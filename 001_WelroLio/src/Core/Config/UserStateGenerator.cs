@@ -67,7 +67,7 @@ namespace WelroLio.Core.Config
                     var childPaletteItem = childItem as PaletteItem;
                     if (childPaletteItem != null && childPaletteItem.Palette.HasBridgeToItem)
                     {
-                        var palette = childPaletteItem.Palette;
+                        var palette = (Palette)childPaletteItem.Palette;
                         var itemPath = palette.ObjectId;
                         if (!itemBridgeStates.ContainsKey(itemPath))
                         {
