@@ -432,8 +432,10 @@ namespace WelroLio.UI
                     {
                         // A failed or cancelled activation is recorded as an error so that later
                         // code treats the run as failed, and the main window is never made
-                        // visible.
+                        // visible; the hidden main window would keep the program running, so it
+                        // shuts down.
                         _errorOccurred = true;
+                        Current.Shutdown();
                         return;
                     }
 
