@@ -808,6 +808,10 @@ namespace WelroLio.Core.ColorObjects
 		// The palettes that are bridged to the auto bridge-to item when they have no bridge-to item of their own.
 		public bool IsEligibleForAutoBridgeTo => !IsSystemPalette && !AreColorConditionsPermanent && PaletteType != PaletteTypes.Simulation;
 
+		// Only palettes that can be bridged automatically may show their bridged colours alone (as
+		// the colour info panel decides); the others always show their original colours.
+		public bool IsOriginalColorDisplayAllowed => !IsEligibleForAutoBridgeTo;
+
 		#endregion
 
 		#region Generated bridge palette
