@@ -236,10 +236,19 @@ namespace WelroLio.Core.ColorUtility
 
         public void CheckProfilePath(string profilePath, out bool isValidProfile, out bool isCmykProfile)
         {
-            using (var profileHandle = CreateProfileHandle(profilePath))
+            isValidProfile = isCmykProfile = false;
+            try
             {
-                isValidProfile = profileHandle.ObjectCreationException == null;
-                isCmykProfile = isValidProfile && profileHandle.ColorSpace == XRColorSpace.Cmyk;
+                using (var profileHandle = CreateProfileHandle(profilePath))
+                {
+                    isValidProfile = profileHandle.ObjectCreationException == null;
+                    isCmykProfile = isValidProfile && profileHandle.ColorSpace == XRColorSpace.Cmyk;
+                }
+            }
+            catch (InteropObjectCreationException ex)
+            {
+                // A file the engine cannot open as a profile is not a valid profile.
+                _logger.ErrorFormat("Cannot open [{0}] as a profile:{1}{2}", profilePath, Environment.NewLine, ex);
             }
         }
     }
