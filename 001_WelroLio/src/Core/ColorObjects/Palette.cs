@@ -32,6 +32,8 @@ namespace WelroLio.Core.ColorObjects
 			public const string UpdateVersion = "UpdateVersion";
 			public const string UpdateDescriptionCulture = "UpdateDescriptionCulture";
 			public const string PaletteBinaryDataFormat = "PaletteBinaryDataFormat";
+			public const string LastPrintedDate = "LastPrintedDate";
+			public const string LastMeasuredDate = "LastMeasuredDate";
 		}
 
 		public PaletteOrigins PaletteOrigin { get; set; }
@@ -85,6 +87,8 @@ namespace WelroLio.Core.ColorObjects
 			set => Attributes.SetValueOrRemoveIfDefault(PaletteAttributes.ModifiedDate, value);
 		}
 
+		public void UpdateModifiedDate() => ModifiedDate = DateTime.Now;
+
 		public int Columns { get; set; }
 
 		// Column limits read from the palette file; the palette view shows Columns within them.
@@ -124,6 +128,9 @@ namespace WelroLio.Core.ColorObjects
 		public Color SourceColor { get; set; }
 		[field: NonSerialized]
 		public Palette SourcePalette { get; set; }
+		// The palette holding the source colour; its browse window closes with it.
+		[field: NonSerialized]
+		public Palette SourceColorParentPalette { get; set; }
 
 		#endregion
 
@@ -172,6 +179,38 @@ namespace WelroLio.Core.ColorObjects
 
 		#endregion
 
+		#region Filtered colours
+
+		// The colours a property filter picked out of the palette; the views show them while
+		// UseFilteredColors is set.
+		[NonSerialized]
+		private IList<IColor> _filteredColors;
+		public IList<IColor> FilteredColors => _filteredColors ?? (_filteredColors = new List<IColor>());
+
+		[NonSerialized]
+		private bool _useFilteredColors;
+		public bool UseFilteredColors
+		{
+			get => _useFilteredColors;
+			set
+			{
+				_useFilteredColors = value;
+				NotifyPropertyChanged(nameof(UseFilteredColors));
+			}
+		}
+
+		public void ResetFilteredColors()
+		{
+			FilteredColors.Clear();
+		}
+
+		/// <summary>
+		/// The colours the filter picked when filtered is set, else all colours.
+		/// </summary>
+		public IList<IColor> GetColors(bool filtered) => filtered ? FilteredColors : Colors;
+
+		#endregion
+
 		public int VersionNumber { get; set; }
 
 		// It's useful to have a string exposed without going through Microsoft's horribly-slow
@@ -210,6 +249,11 @@ namespace WelroLio.Core.ColorObjects
 		/// Checks the field directly so asking does not create the list.
 		/// </summary>
 		public bool HasColors => _colors != null && _colors.Count > 0;
+
+		/// <summary>
+		/// Index of the colour to select when the palette is next shown.
+		/// </summary>
+		public int InitialSelectionIndex { get; set; }
 
 		/// <summary>
 		/// The cast assumes Colors is a List&lt;IColor&gt;; a different IList assigned to _colors
@@ -549,6 +593,9 @@ namespace WelroLio.Core.ColorObjects
 		string INamedBridgeItem.FilePath => LocalDataFilePath;
 		string INamedBridgeItem.FileVersion => null;
 		bool INamedBridgeItem.IsMissingOnLocalSystem { get; set; }
+		// A palette is found again by its ObjectId and name, not by a file.
+		ItemFileLocations INamedBridgeItem.FileLocation => ItemFileLocations.NotSet;
+		string INamedBridgeItem.FileName => null;
 
 		#endregion
 
@@ -573,6 +620,14 @@ namespace WelroLio.Core.ColorObjects
 		/// </summary>
 		public IPalette Clone()
 		{
+			return Clone(useColorClones: true);
+		}
+
+		/// <summary>
+		/// Without colour clones the copy's colour list and pages hold the original colours.
+		/// </summary>
+		public IPalette Clone(bool useColorClones)
+		{
 			// MemberwiseClone shares every reference field, so each one that must not be shared is
 			// replaced below.
 			var result = (Palette)MemberwiseClone();
@@ -587,7 +642,7 @@ namespace WelroLio.Core.ColorObjects
 				result.GenerateColors();
 				foreach (var color in Colors)
 				{
-					var color2 = color.Clone();
+					var color2 = useColorClones ? color.Clone() : color;
 					// Maps old color to its clone so pages can be rewired; a page color not in
 					// Colors would throw KeyNotFoundException at the lookup below.
 					newColors.Add(color, color2);
@@ -657,11 +712,117 @@ namespace WelroLio.Core.ColorObjects
 			set => Attributes.SetValueOrRemoveIfDefault(PaletteAttributes.UpdateVersion, value);
 		}
 
+		// Dates a generated bridge palette was last printed and measured, kept with its attributes.
+		public DateTime LastPrintedDate
+		{
+			get => _attributes.GetValueOrDefaultWithNullCheck(PaletteAttributes.LastPrintedDate, DateTime.MinValue);
+			set => Attributes.SetValueOrRemoveIfDefault(PaletteAttributes.LastPrintedDate, value);
+		}
+
+		public DateTime LastMeasuredDate
+		{
+			get => _attributes.GetValueOrDefaultWithNullCheck(PaletteAttributes.LastMeasuredDate, DateTime.MinValue);
+			set => Attributes.SetValueOrRemoveIfDefault(PaletteAttributes.LastMeasuredDate, value);
+		}
+
 		public string UpdateDescriptionCulture
 		{
 			get => _attributes.GetValueOrDefaultWithNullCheck<string>(PaletteAttributes.UpdateDescriptionCulture, null);
 			set => Attributes.SetValueOrRemoveIfDefault(PaletteAttributes.UpdateDescriptionCulture, value);
 		}
+		#endregion
+
+		#region Bridge-to link state
+
+		// Whether the palette is offered in the bridge-to list for the selected palette (BridgeStateTracker).
+		// Runtime state, not stored: a palette read back is available until the tracker says otherwise.
+		[NonSerialized]
+		private bool? _isAvailable;
+		public bool IsAvailable
+		{
+			get => _isAvailable ?? true;
+			set
+			{
+				_isAvailable = value;
+				NotifyPropertyChanged(nameof(IsAvailable));
+			}
+		}
+
+		// Missing or Changed once the bridge-to item is looked up after load (BridgeToItemStatusDeterminer).
+		[NonSerialized]
+		private ItemFileStatuses _bridgeToItemStatus;
+		public ItemFileStatuses BridgeToItemStatus
+		{
+			get => _bridgeToItemStatus;
+			set
+			{
+				_bridgeToItemStatus = value;
+				NotifyPropertyChanged(nameof(BridgeToItemStatus));
+			}
+		}
+
+		// File version of the bridge-to item when the palette was bridged to it.
+		[field: OptionalField]
+		public string BridgeToItemOriginalFileVersion { get; set; }
+
+		/// <summary>
+		/// Links the palette to a bridge-to item under its current tolerance and lighting; the bridge
+		/// info must then be generated again. The flag records the item's file version as the one
+		/// the palette was bridged to (a new link, or one read from a file).
+		/// </summary>
+		public void SetBridgeToItem(INamedBridgeItem bridgeToItem, bool isStaticImport = false)
+		{
+			lock (this)
+			{
+				// The "none" item of the bridge-to list unlinks the palette.
+				if (bridgeToItem?.BridgeToMode == BridgeToModes.None)
+					bridgeToItem = null;
+				var lightingSpec = BridgeConditions?.LightingSpec ?? Models.ColorSpecListModel.DefaultD50ColorSpec;
+				BridgeConditions = new BridgeConditionsSet(bridgeToItem, SelectedTolerance, lightingSpec);
+				IsBridgeInfoComplete = false;
+				if (isStaticImport)
+					BridgeToItemOriginalFileVersion = bridgeToItem?.FileVersion;
+			}
+			BridgeToItemStatus = ItemFileStatuses.NotSet;
+			NotifyPropertyChanged(nameof(BridgeToItem));
+		}
+
+		// Tolerance the palette is bridged under; a bridge palette keeps the one it was made with.
+		[OptionalField]
+		private DeltaETolerance _selectedTolerance;
+		public DeltaETolerance SelectedTolerance
+		{
+			get => BridgeConditions?.DeltaETolerance as DeltaETolerance ?? _selectedTolerance;
+			set
+			{
+				_selectedTolerance = value;
+				if (BridgeConditions != null)
+					BridgeConditions = new BridgeConditionsSet(BridgeConditions.BridgeToItem, value, BridgeConditions.LightingSpec);
+				NotifyPropertyChanged(nameof(SelectedTolerance));
+			}
+		}
+
+		// Bridge palettes carry the conditions they were made under; other palettes follow the user's selection.
+		public bool AreColorConditionsPermanent => PaletteType == PaletteTypes.DefaultBridge || PaletteType == PaletteTypes.GeneratedBridge;
+
+		// The palettes that are bridged to the auto bridge-to item when they have no bridge-to item of their own.
+		public bool IsEligibleForAutoBridgeTo => !IsSystemPalette && !AreColorConditionsPermanent && PaletteType != PaletteTypes.Simulation;
+
+		#endregion
+
+		#region Generated bridge palette
+
+		// Percentage of colours in gamut of the bridge-to item (BridgeAccuracyCalculator), stored in the bridge file.
+		[field: OptionalField]
+		public int AccuracyRating { get; set; }
+
+		[field: OptionalField]
+		public bool IsEligibleForOptimization { get; set; }
+
+		// The bridged colours before optimization, kept with a generated bridge palette.
+		[field: NonSerialized]
+		public Palette UnoptimizedBridgeToPalette { get; set; }
+
 		#endregion
 	}
 }

@@ -54,6 +54,17 @@ namespace WelroLio.Core.ColorUtility
         string SystemProfilePath { get; }
 
         /// <summary>
+        /// True when the Lab value sent through the display's profile and back moves by more than the
+        /// tolerance's display gamut threshold.
+        /// </summary>
+        bool IsLabValueOutOfDisplayGamut(int displayIndex, ColorObjects.DeltaETolerance deltaETolerance, double labL, double labA, double labB);
+
+        /// <summary>
+        /// Path of the Lab resource profile.
+        /// </summary>
+        string GetLabProfilePath();
+
+        /// <summary>
         /// Opens the profile at that path: whether it opened, and whether its device space is CMYK.
         /// </summary>
         void CheckProfilePath(string profilePath, out bool isValidProfile, out bool isCmykProfile);

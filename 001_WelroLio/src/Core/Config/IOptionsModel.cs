@@ -16,6 +16,9 @@ namespace WelroLio.Core.Config
         /// True if a UI culture name was set.
         /// </summary>
         bool IsUICultureNameSpecified { get; }
+        bool ShowWelcomeDialogOnStartup { get; set; }
+        bool IsNewPaletteDialogShown { get; set; }
+        bool BrowsePaletteAtCreationTime { get; set; }
 
         /// <summary>
         /// URL used for auto update.
@@ -102,5 +105,22 @@ namespace WelroLio.Core.Config
         bool IsDeltaEToleranceVisible { get; }
         bool CreatePaletteInAutoFolder { get; set; }
 
+        /// <summary>
+        /// Raised with the option's name when an option is set, and as "SyncLocations" when the sync locations change.
+        /// </summary>
+        event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Name of the item palettes without a bridge-to item are bridged to automatically.
+        /// </summary>
+        string AutoBridgeToItemName { get; set; }
+
+        /// <summary>
+        /// Corner radius of the colour swatches in the grid.
+        /// </summary>
+        double GridColorCornerRadius { get; set; }
+
+        Device.DeviceModes GetDeviceMode(string deviceName);
+        void SetDeviceMode(string deviceName, Device.DeviceModes deviceMode);
     }
 }

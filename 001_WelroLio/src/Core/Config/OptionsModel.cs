@@ -23,6 +23,7 @@ namespace WelroLio.Core.Config
             // Load and save events from the common store are re-raised as this model's own events.
             _commonOptionsModel.OptionsLoaded += FireOptionsLoaded;
             _commonOptionsModel.OptionsSaved += FireOptionsSaved;
+            SyncLocations.CollectionChanged += (sender, e) => NotifyPropertyChanged(nameof(SyncLocations));
 	    }
 
 	    public override void Load()
@@ -66,6 +67,7 @@ namespace WelroLio.Core.Config
 	        if (!optionItem.ShouldStoreInCommonLocation)
 	        {
 	            base.SetValue(optionItem, value);
+	            NotifyPropertyChanged(optionItem.Key);
 	            return;
 	        }
 
@@ -73,6 +75,15 @@ namespace WelroLio.Core.Config
             base.RemoveOption(optionItem);
 
 	        _commonOptionsModel.SetValue(optionItem, value);
+	        NotifyPropertyChanged(optionItem.Key);
+	    }
+
+	    // Option keys are the names of the properties that read them.
+	    public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+	    private void NotifyPropertyChanged(string propertyName)
+	    {
+	        PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
 	    }
 
 	    public override bool HasValueFor<T>(OptionItem<T> optionItem)
@@ -120,6 +131,12 @@ namespace WelroLio.Core.Config
 			set { SetValue(Options.IsBridgeSplitColorVisible, value); }
 		}
 
+		public bool IsOnlyBridgedColorInfoShown
+		{
+			get { return GetValue(Options.IsOnlyBridgedColorInfoShown); }
+			set { SetValue(Options.IsOnlyBridgedColorInfoShown, value); }
+		}
+
         public bool CanShowDisplayGamutWarnings
         {
             get { return GetValue(Options.CanShowDisplayGamutWarnings); }
@@ -165,6 +182,17 @@ namespace WelroLio.Core.Config
 	    {
             get { return GetValue(Options.UseStandardActivationMode); }
             set { SetValue(Options.UseStandardActivationMode, value); }
+	    }
+
+	    public bool ShowWelcomeDialogOnStartup { get { return GetValue(UIOptions.ShowWelcomeDialogOnStartup); } set { SetValue(UIOptions.ShowWelcomeDialogOnStartup, value); } }
+	    public bool IsNewPaletteDialogShown { get { return GetValue(UIOptions.IsNewPaletteDialogShown); } set { SetValue(UIOptions.IsNewPaletteDialogShown, value); } }
+	    public bool BrowsePaletteAtCreationTime { get { return GetValue(UIOptions.BrowsePaletteAtCreationTime); } set { SetValue(UIOptions.BrowsePaletteAtCreationTime, value); } }
+
+	    private static class UIOptions
+	    {
+	        public static readonly OptionItem<bool> ShowWelcomeDialogOnStartup = new OptionItem<bool>("ShowWelcomeDialogOnStartup", true, false, false);
+	        public static readonly OptionItem<bool> IsNewPaletteDialogShown = new OptionItem<bool>("IsNewPaletteDialogShown", false, false, false);
+	        public static readonly OptionItem<bool> BrowsePaletteAtCreationTime = new OptionItem<bool>("BrowsePaletteAtCreationTime", false, false, false);
 	    }
 
         public bool ShouldSaveIntermediateExportFile
@@ -229,6 +257,18 @@ namespace WelroLio.Core.Config
 	        set { SetValue(Options.LoadDefaultImageContainerAtStartup, value); }
 	    }
 
+	    public string AutoBridgeToItemName
+	    {
+	        get { return GetValue(Options.AutoBridgeToItemName); }
+	        set { SetValue(Options.AutoBridgeToItemName, value); }
+	    }
+
+	    public double GridColorCornerRadius
+	    {
+	        get { return GetValue(Options.GridColorCornerRadius); }
+	        set { SetValue(Options.GridColorCornerRadius, value); }
+	    }
+
 	    #endregion // ColorGridViewOptionsModel props
 		
 	    /// <summary>
@@ -288,12 +328,23 @@ namespace WelroLio.Core.Config
 	            true,
 	            false,
 	            false);
+	        public static readonly OptionItem<string> AutoBridgeToItemName = new OptionItem<string>(
+	            "AutoBridgeToItemName",
+	            null,
+	            false,
+	            false);
+	        public static readonly OptionItem<double> GridColorCornerRadius = new OptionItem<double>(
+	            "GridColorCornerRadius",
+	            0d,
+	            false,
+	            false);
 
             public static readonly OptionItem<bool> IsBridgeSplitColorVisible = new OptionItem<bool>(
                 "IsBridgeSplitColorVisible",
                 true,
                 true,
                 false);
+            public static readonly OptionItem<bool> IsOnlyBridgedColorInfoShown = new OptionItem<bool>("IsOnlyBridgedColorInfoShown", false, true, false);
             public static readonly OptionItem<bool> CanShowDisplayGamutWarnings = new OptionItem<bool>(
                 "CanShowDisplayGamutWarnings",
                 true,
@@ -362,6 +413,9 @@ namespace WelroLio.Core.Config
 
 	    private readonly ICommonOptionsModel _commonOptionsModel;
 
+        /// <summary>The measurement mode chosen per device name, Spot (the first candidate mode) until one is chosen.</summary>
+        public Device.DeviceModes GetDeviceMode(string deviceName) { Device.DeviceModes mode; return System.Enum.TryParse(GetValue(new OptionItem<string>("DeviceMode_" + deviceName)), out mode) ? mode : Device.DeviceModes.Spot; }
+        public void SetDeviceMode(string deviceName, Device.DeviceModes deviceMode) { SetValue(new OptionItem<string>("DeviceMode_" + deviceName), deviceMode.ToString()); }
 	    public OptionsColor GridBackgroundColor { get { return new OptionsColor(GetValue(DialogOptions.GridBackgroundColor)); } set { SetValue(DialogOptions.GridBackgroundColor, value.Text); } }
 	    public bool IsGridColorWidthHeightAuto { get { return GetValue(DialogOptions.IsGridColorWidthHeightAuto); } set { SetValue(DialogOptions.IsGridColorWidthHeightAuto, value); } }
 	    public double GridColorWidthHeight { get { return GetValue(DialogOptions.GridColorWidthHeight); } set { SetValue(DialogOptions.GridColorWidthHeight, value); } }

@@ -52,15 +52,15 @@ namespace WelroLio.Core.ImportExport {
             // This copy keeps the lambda from capturing the foreach variable, which behaves
             // differently in older C# compilers.
             Color spectralColorCopy = spectralColor;
-            Color srgbColor = srgbPalette.Colors.FirstOrDefault(color => (color.Name == spectralColorCopy.Name));
+            Color srgbColor = (Color)srgbPalette.Colors.FirstOrDefault(color => (color.Name == spectralColorCopy.Name));
             if (srgbColor == null)
                missingSpectralColors.Add(spectralColor);
             else {
                mergedSrgbColors.Add(srgbColor);
                 // Only the sRGB and HTML values are replaced, and the spectral data stays as it
                 // was.
-                spectralColor.ColorValues.Replace(srgbColor.ColorValues.Srgb);
-                spectralColor.ColorValues.Replace(srgbColor.ColorValues.Html);
+                spectralColor.ColorValues.Replace(srgbColor.ColorValues.Srgb.DefaultKey, srgbColor.ColorValues.Srgb);
+                spectralColor.ColorValues.Replace(srgbColor.ColorValues.Html.DefaultKey, srgbColor.ColorValues.Html);
             }
          }
 
