@@ -105,6 +105,15 @@ namespace WelroLio.Core.Bridging
             return _profileRecordReader.GetSystemProfiles();
         }
 
+        public void GetAndApplyBridgeColorInfo(INamedBridgeItem bridgeToItem, DeltaETolerance deltaETolerance, Color color)
+        {
+            var info = GetBridgeColorInfo(color, bridgeToItem, deltaETolerance);
+            if (info != null)
+            {
+                color.SetFixedBridgedColorValues(info.BridgedColor, info.BridgedValueDescription, info.BridgedValue, info.IsOutOfGamutForBridgedColor);
+            }
+        }
+
         #endregion
     }
 }

@@ -37,6 +37,12 @@ namespace WelroLio.Core.Bridging
         /// The system profiles, sorted by colour space name and then by name.
         /// </summary>
         IList<IProfileRecord> GetSortedProfileList();
+
+        /// <summary>
+        /// Bridges the colour to the item under the tolerance and fixes the result on the colour; nothing when the
+        /// item bridges nothing.
+        /// </summary>
+        void GetAndApplyBridgeColorInfo(INamedBridgeItem bridgeToItem, DeltaETolerance deltaETolerance, Color color);
     }
 
     #endregion

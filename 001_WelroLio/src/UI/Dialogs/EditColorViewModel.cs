@@ -144,7 +144,7 @@ namespace WelroLio.UI.Dialogs
 
         private void CloneOriginalColorIntoEdited()
         {
-            _editedColor = _originalColor.Clone();
+            _editedColor = (Color)_originalColor.Clone();
         }
 
         public bool SaveColorChanges { get; private set; }

@@ -27,7 +27,7 @@ namespace WelroLio.UI.Dialogs
 
 			DataContext = _imageViewerModel;
 
-			_windowDragManager = Core.Config.InjectionContainerHolder.GetInstanceWith<IWindowDragManager, Window>(this);
+			_windowDragManager = WelroLio.Core.Config.InjectionContainerHolder.GetInstanceWith<IWindowDragManager, Window>(this);
 		}
 
 		/// <summary>
@@ -186,15 +186,9 @@ namespace WelroLio.UI.Dialogs
 			// also disable ourselves
 			WindowDragManager.ActivateGlobalDragging();
 
-			IList<Color> selectedColors = new List<Color> { ImageViewerModel.Color };
+			IList<IColor> selectedColors = new List<IColor> { ImageViewerModel.Color };
 
-			ColorDragData colorDragData = new ColorDragData
-				{
-					Name = selectedColors[0].Name,
-					OriginatingControl = this,
-					ColorCornerRadius = _colorControl.ColorCornerRadius,
-					SelectedColors = selectedColors,
-				};
+			ColorDragData colorDragData = new ColorDragData(ImageViewerModel.ImagePaletteItem.Palette, selectedColors);
 			DataObject dataObject = new DataObject(typeof(ColorDragData), colorDragData);
 
 			try
