@@ -523,7 +523,9 @@ namespace WelroLio.Core
 				return false;
 			}
 
-			var window = new T { Owner = GetNewWindowOwner() };
+			// Built by the container, so the relations and tags dialogs get their collaborators (their fullest constructors).
+			var window = InjectionContainerHolder.GetInstance<T>();
+			window.Owner = GetNewWindowOwner();
 			_currentWindows.Add(window);
 			window.Closing += OnClosing;
 			window.Show();
