@@ -308,7 +308,7 @@ namespace WelroLio.UI.Command {
                // none keeps showing the old values.
                _browsePaletteLauncher.CloseAllWindowsBasedOnColors(new List<Color> { changedColor });
                palette.NotifyColorChanged();
-               palette.ModifiedDate = DateTime.Now;
+               palette.UpdateModifiedDate();
             }
          }
       }
@@ -335,7 +335,7 @@ namespace WelroLio.UI.Command {
                // The edited colour is appended at the end of the palette. Only a saved dialog adds
                // anything.
                palette.Colors.Add(viewModel.EditedColor);
-               palette.ModifiedDate = DateTime.Now;
+               palette.UpdateModifiedDate();
             }
          }
       }

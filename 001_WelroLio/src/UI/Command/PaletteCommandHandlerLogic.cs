@@ -214,7 +214,7 @@ namespace WelroLio.UI.Command {
                     palette.Colors.Insert(addPosition + i, localClones[i]);
                 }
             }
-            palette.ModifiedDate = DateTime.Now;
+            palette.UpdateModifiedDate();
 
             // Fixed colour infos are cleared and bridging is queued, so bridge results follow the
             // new colour set.
@@ -242,7 +242,7 @@ namespace WelroLio.UI.Command {
             foreach (Color color in colorsToDelete) {
                 palette.Colors.Remove(color);
             }
-            palette.ModifiedDate = DateTime.Now;
+            palette.UpdateModifiedDate();
         }
 
         /// <summary>
