@@ -151,5 +151,20 @@ namespace WelroLio.Tests.Colour
             Assert.True(distances.First() > distances.Last() + 10);
             Assert.All(mixes, mix => Assert.True(mix.ColorValues.HasSpectral));
         }
+
+        [Fact]
+        public void AColourIsRedrawnWhenItsFirstValueArrivesOnly()
+        {
+            var color = new Color { Name = "Teal" };
+            var changes = new System.Collections.Generic.List<string>();
+            color.PropertyChanged += (sender, e) => changes.Add(e.PropertyName);
+            Assert.False(color.AutoColorValues.HasValues);
+
+            color.ColorValues.Add(_colorValueFactory.CreateD50Lab(ColorValueGenerated.No, 50, -30, -10));
+            color.ColorValues.Add(_colorValueFactory.CreateLch(ColorValueGenerated.No, IlluminantStateTracker.DefaultD50Illuminant, 50, 31.6, 198.4));
+
+            Assert.Equal(new[] { "AutoColorValues" }, changes);
+            Assert.Equal(50, color.AutoColorValues.DisplayLab.L, 6);
+        }
     }
 }

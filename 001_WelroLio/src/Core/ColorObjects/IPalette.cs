@@ -821,5 +821,12 @@ namespace WelroLio.Core.ColorObjects
         /// </summary>
         string UpdateDescriptionCulture { get; set; }
 
+        /// <summary>
+        /// The colours a property filter picked when filtered is set, else all colours.
+        /// </summary>
+        IList<IColor> GetColors(bool filtered);
+
+        bool UseFilteredColors { get; set; }
+
     }
 }
