@@ -234,6 +234,15 @@ namespace WelroLio.Core.ColorObjects
 
         public bool IsNameCustomized { get; set; }
 
+        [NonSerialized]
+        private IDisplayGamutInfoAutoProvider _autoDisplayGamutValues;
+
+        /// <summary>
+        /// The colour's display gamut checks, under its palette's tolerance until the grid sets another.
+        /// </summary>
+        public IDisplayGamutInfoAutoProvider AutoDisplayGamutValues =>
+            _autoDisplayGamutValues ?? (_autoDisplayGamutValues = InjectionContainerHolder.GetInstanceWith<IDisplayGamutInfoAutoProvider, IColorValueAutoProvider, StateTrackers.ISelectedDeltaEToleranceProvider>(AutoColorValues, ColorConditions));
+
         public string CurrentLanguageColorNote { get; set; }
 
         /// <summary>
@@ -767,5 +776,10 @@ namespace WelroLio.Core.ColorObjects
         }
 
         #endregion
+
+        /// <summary>
+        /// Set by the image viewer on each colour it picks from an image.
+        /// </summary>
+        public bool AllowOneTimeZenviraCrossReference { get; set; }
     }
 }

@@ -828,5 +828,6 @@ namespace WelroLio.Core.ColorObjects
 
         bool UseFilteredColors { get; set; }
 
+        bool CanUserAddColors { get; }
     }
 }

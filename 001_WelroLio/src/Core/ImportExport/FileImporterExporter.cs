@@ -4,6 +4,7 @@ using System.Linq;
 using WelroLio.Core.Bridging;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
+using WelroLio.Core.ItemObjects;
 using WelroLio.Core.Utility;
 
 namespace WelroLio.Core.ImportExport
@@ -270,6 +271,53 @@ namespace WelroLio.Core.ImportExport
             return null;
         }
 
+        /// <summary>
+        /// Imports a file as library items: a file no plugin takes is marked unsupported and gives
+        /// null; a file that none of its plugins can read throws.
+        /// </summary>
+        public IList<PaletteItem> ImportFile(FileImportInfo info, PaletteTypes paletteType)
+        {
+            if (paletteType == PaletteTypes.Image)
+            {
+                return ImportImageFile(info);
+            }
+            if (!FindPlugins(_fileUtility.GetExtension(info.FilePath)).Any())
+            {
+                info.IsSupportedType = false;
+                return null;
+            }
+            var origin = paletteType == PaletteTypes.System ? PaletteOrigins.SystemProvided : PaletteOrigins.UserCreated;
+            var palettes = ImportPaletteFile(info.FilePath, origin, paletteType);
+            if (palettes == null)
+            {
+                throw new ApplicationException(string.Format("File [{0}] could not be processed by any known import plugin.", info.FilePath));
+            }
+            return palettes.Select(palette => new PaletteItem((Palette)palette)).ToList();
+        }
+
+        /// <summary>
+        /// An image file becomes an image item holding the palette of the colours taken from the
+        /// image; a file that is no image is marked unsupported.
+        /// </summary>
+        private static IList<PaletteItem> ImportImageFile(FileImportInfo info)
+        {
+            var imageFileImporter = InjectionContainerHolder.GetInstance<IImageFileImporter>();
+            byte[] fileData;
+            System.Windows.Media.Imaging.BitmapImage image;
+            imageFileImporter.ReadImageDataFromFile(info.FilePath, out fileData, out image);
+            if (image == null)
+            {
+                info.IsSupportedType = false;
+                return null;
+            }
+            var palette = (Palette)imageFileImporter.ImportPaletteFromImage(info.FilePath, fileData, image, null, null);
+            if (palette == null)
+            {
+                throw new ApplicationException(string.Format("No palette could be made from the image in file [{0}].", info.FilePath));
+            }
+            return new List<PaletteItem> { new ImagePaletteItem(palette, image) { ImagePath = info.FilePath } };
+        }
+
         private IEnumerable<IPaletteFileImportExportPlugin> FindPlugins(string fileExtension)
         {
             var plugins = new List<IPaletteFileImportExportPlugin>();
@@ -380,13 +428,6 @@ namespace WelroLio.Core.ImportExport
             palette.ColorFileDataLoadStatus = OperationStatuses.Completed;
             _logger.DebugFormat("Done loading color file data for palette [{0}]", palette);
             return true;
-        }
-
-        public IList<ItemObjects.PaletteItem> ImportFile(FileImportInfo info, PaletteTypes paletteType)
-        {
-            var palettes = ImportPaletteFile(info.FilePath, paletteType == PaletteTypes.System ? PaletteOrigins.SystemProvided : PaletteOrigins.UserCreated, paletteType);
-            info.IsSupportedType = palettes != null;
-            return palettes == null ? new List<ItemObjects.PaletteItem>() : palettes.Select(palette => new ItemObjects.PaletteItem((Palette)palette)).ToList();
         }
     }
 }

@@ -12,6 +12,7 @@ namespace WelroLio.UI.Dialogs
     using log4net;
     using Properties;
     using WelroLio.Core;
+    using Color = WelroLio.Core.ColorObjects.Color;
 
     [InjectedSingleton]
     public class ImageViewerModel : DisposableBase, IImageViewerModel
@@ -40,7 +41,7 @@ namespace WelroLio.UI.Dialogs
 
             _extractedColorPalette = new Palette();
 
-            Palette sourceImagePalette = _imagePaletteItem.Palette;
+            Palette sourceImagePalette = (Palette)_imagePaletteItem.Palette;
             _extractedColorPalette.SetBridgeToItem(sourceImagePalette.BridgeToItem, true);
 
             sourceImagePalette.PropertyChanged += ImagePaletteOnPropertyChanged;
@@ -50,7 +51,7 @@ namespace WelroLio.UI.Dialogs
         {
             // Unhooks the handler so the source palette no longer holds a reference to this model
             // after disposal.
-            _imagePaletteItem.Palette.PropertyChanged -= ImagePaletteOnPropertyChanged;
+            ((Palette)_imagePaletteItem.Palette).PropertyChanged -= ImagePaletteOnPropertyChanged;
         }
 
         private void ImagePaletteOnPropertyChanged(object sender, PropertyChangedEventArgs e)
