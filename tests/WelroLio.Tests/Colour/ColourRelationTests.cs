@@ -20,6 +20,7 @@ namespace WelroLio.Tests.Colour
     [Collection(PrismCollection.Name)]
     public class ColourRelationTests : IDisposable
     {
+        private readonly IInjectionContainer _previousContainer = InjectionContainerHolder.Container;
         private readonly PrismWrapper _prismWrapper = new PrismWrapper();
         private readonly IColorValueKeyProvider _keyProvider;
         private readonly ColorValueFactory _colorValueFactory;
@@ -61,6 +62,7 @@ namespace WelroLio.Tests.Colour
 
         public void Dispose()
         {
+            InjectionContainerHolder.Container = _previousContainer;
             PrismTestLicence.Set(false);
         }
 
@@ -165,6 +167,19 @@ namespace WelroLio.Tests.Colour
 
             Assert.Equal(new[] { "AutoColorValues" }, changes);
             Assert.Equal(50, color.AutoColorValues.DisplayLab.L, 6);
+        }
+
+        [Fact]
+        public void ACopiedColourShowsItsOwnValues()
+        {
+            var color = new ColorFactory(_colorValueFactory).CreateFromLab(ColorValueGenerated.No, IlluminantStateTracker.DefaultD50Illuminant, 40, 20, 20);
+            Assert.Equal(40, color.AutoColorValues.DisplayLab.L, 6);
+
+            var copy = color.Clone(false);
+            copy.ColorValues.Replace(_keyProvider.D50LabKey, _colorValueFactory.CreateD50Lab(ColorValueGenerated.No, 70, 20, 20));
+
+            Assert.Equal(70, copy.AutoColorValues.DisplayLab.L, 6);
+            Assert.Equal(40, color.AutoColorValues.DisplayLab.L, 6);
         }
     }
 }

@@ -711,6 +711,13 @@ namespace WelroLio.Core.ColorObjects
                 // MemberwiseClone shares every reference field; each collection below is replaced
                 // with a new one so the copies do not share containers.
                 newInstance = (Color)this.MemberwiseClone();
+                // The copy starts without the original's listeners and makes its own derived values,
+                // names and checks over its own dictionary.
+                newInstance.PropertyChanged = null;
+                newInstance._autoColorValues = null;
+                newInstance._autoBridgeColorValues = null;
+                newInstance._nameValues = null;
+                newInstance._autoDisplayGamutValues = null;
 
                 if (_colorValues != null)
                 {
