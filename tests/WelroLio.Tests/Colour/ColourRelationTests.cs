@@ -20,6 +20,7 @@ namespace WelroLio.Tests.Colour
     [Collection(PrismCollection.Name)]
     public class ColourRelationTests : IDisposable
     {
+        private readonly IInjectionContainer _previousContainer = InjectionContainerHolder.Container;
         private readonly PrismWrapper _prismWrapper = new PrismWrapper();
         private readonly IColorValueKeyProvider _keyProvider;
         private readonly ColorValueFactory _colorValueFactory;
@@ -61,6 +62,7 @@ namespace WelroLio.Tests.Colour
 
         public void Dispose()
         {
+            InjectionContainerHolder.Container = _previousContainer;
             PrismTestLicence.Set(false);
         }
 
@@ -150,6 +152,34 @@ namespace WelroLio.Tests.Colour
             Assert.Equal(distances.OrderByDescending(distance => distance), distances);
             Assert.True(distances.First() > distances.Last() + 10);
             Assert.All(mixes, mix => Assert.True(mix.ColorValues.HasSpectral));
+        }
+
+        [Fact]
+        public void AColourIsRedrawnWhenItsFirstValueArrivesOnly()
+        {
+            var color = new Color { Name = "Teal" };
+            var changes = new System.Collections.Generic.List<string>();
+            color.PropertyChanged += (sender, e) => changes.Add(e.PropertyName);
+            Assert.False(color.AutoColorValues.HasValues);
+
+            color.ColorValues.Add(_colorValueFactory.CreateD50Lab(ColorValueGenerated.No, 50, -30, -10));
+            color.ColorValues.Add(_colorValueFactory.CreateLch(ColorValueGenerated.No, IlluminantStateTracker.DefaultD50Illuminant, 50, 31.6, 198.4));
+
+            Assert.Equal(new[] { "AutoColorValues" }, changes);
+            Assert.Equal(50, color.AutoColorValues.DisplayLab.L, 6);
+        }
+
+        [Fact]
+        public void ACopiedColourShowsItsOwnValues()
+        {
+            var color = new ColorFactory(_colorValueFactory).CreateFromLab(ColorValueGenerated.No, IlluminantStateTracker.DefaultD50Illuminant, 40, 20, 20);
+            Assert.Equal(40, color.AutoColorValues.DisplayLab.L, 6);
+
+            var copy = color.Clone(false);
+            copy.ColorValues.Replace(_keyProvider.D50LabKey, _colorValueFactory.CreateD50Lab(ColorValueGenerated.No, 70, 20, 20));
+
+            Assert.Equal(70, copy.AutoColorValues.DisplayLab.L, 6);
+            Assert.Equal(40, color.AutoColorValues.DisplayLab.L, 6);
         }
     }
 }
