@@ -87,6 +87,8 @@ namespace WelroLio.Core.ColorObjects
 			set => Attributes.SetValueOrRemoveIfDefault(PaletteAttributes.ModifiedDate, value);
 		}
 
+		public void UpdateModifiedDate() => ModifiedDate = DateTime.Now;
+
 		public int Columns { get; set; }
 
 		// Column limits read from the palette file; the palette view shows Columns within them.
@@ -126,6 +128,9 @@ namespace WelroLio.Core.ColorObjects
 		public Color SourceColor { get; set; }
 		[field: NonSerialized]
 		public Palette SourcePalette { get; set; }
+		// The palette holding the source colour; its browse window closes with it.
+		[field: NonSerialized]
+		public Palette SourceColorParentPalette { get; set; }
 
 		#endregion
 
@@ -244,6 +249,11 @@ namespace WelroLio.Core.ColorObjects
 		/// Checks the field directly so asking does not create the list.
 		/// </summary>
 		public bool HasColors => _colors != null && _colors.Count > 0;
+
+		/// <summary>
+		/// Index of the colour to select when the palette is next shown.
+		/// </summary>
+		public int InitialSelectionIndex { get; set; }
 
 		/// <summary>
 		/// The cast assumes Colors is a List&lt;IColor&gt;; a different IList assigned to _colors

@@ -4,7 +4,7 @@ namespace WelroLio.Core.Config
     /// Interface for model that accepts, stores, and persists UI options
     /// regarding the preferences window.
     /// </summary>
-    public interface IOptionsModel : IColorGridViewOptions
+    public interface IOptionsModel : IColorGridViewOptions, IBridgeEnvironmentOptions
     {
         /// <summary>
         /// UI culture name chosen by the user.
@@ -16,6 +16,9 @@ namespace WelroLio.Core.Config
         /// True if a UI culture name was set.
         /// </summary>
         bool IsUICultureNameSpecified { get; }
+        bool ShowWelcomeDialogOnStartup { get; set; }
+        bool IsNewPaletteDialogShown { get; set; }
+        bool BrowsePaletteAtCreationTime { get; set; }
 
         /// <summary>
         /// URL used for auto update.
@@ -95,6 +98,12 @@ namespace WelroLio.Core.Config
         bool CheckForUpdatesAtLaunch { get; set; }
         bool RunAppDiscoveryOnStartup { get; set; }
         bool LoadDefaultImageContainerAtStartup { get; set; }
+        OptionsColor GridBackgroundColor { get; set; }
+        bool IsGridColorWidthHeightAuto { get; set; }
+        double GridColorWidthHeight { get; set; }
+        void SetDefaultGridColorWidthHeight();
+        bool IsDeltaEToleranceVisible { get; }
+        bool CreatePaletteInAutoFolder { get; set; }
 
         /// <summary>
         /// Raised with the option's name when an option is set, and as "SyncLocations" when the sync locations change.

@@ -131,6 +131,12 @@ namespace WelroLio.Core.Config
 			set { SetValue(Options.IsBridgeSplitColorVisible, value); }
 		}
 
+		public bool IsOnlyBridgedColorInfoShown
+		{
+			get { return GetValue(Options.IsOnlyBridgedColorInfoShown); }
+			set { SetValue(Options.IsOnlyBridgedColorInfoShown, value); }
+		}
+
         public bool CanShowDisplayGamutWarnings
         {
             get { return GetValue(Options.CanShowDisplayGamutWarnings); }
@@ -176,6 +182,17 @@ namespace WelroLio.Core.Config
 	    {
             get { return GetValue(Options.UseStandardActivationMode); }
             set { SetValue(Options.UseStandardActivationMode, value); }
+	    }
+
+	    public bool ShowWelcomeDialogOnStartup { get { return GetValue(UIOptions.ShowWelcomeDialogOnStartup); } set { SetValue(UIOptions.ShowWelcomeDialogOnStartup, value); } }
+	    public bool IsNewPaletteDialogShown { get { return GetValue(UIOptions.IsNewPaletteDialogShown); } set { SetValue(UIOptions.IsNewPaletteDialogShown, value); } }
+	    public bool BrowsePaletteAtCreationTime { get { return GetValue(UIOptions.BrowsePaletteAtCreationTime); } set { SetValue(UIOptions.BrowsePaletteAtCreationTime, value); } }
+
+	    private static class UIOptions
+	    {
+	        public static readonly OptionItem<bool> ShowWelcomeDialogOnStartup = new OptionItem<bool>("ShowWelcomeDialogOnStartup", true, false, false);
+	        public static readonly OptionItem<bool> IsNewPaletteDialogShown = new OptionItem<bool>("IsNewPaletteDialogShown", false, false, false);
+	        public static readonly OptionItem<bool> BrowsePaletteAtCreationTime = new OptionItem<bool>("BrowsePaletteAtCreationTime", false, false, false);
 	    }
 
         public bool ShouldSaveIntermediateExportFile
@@ -327,6 +344,7 @@ namespace WelroLio.Core.Config
                 true,
                 true,
                 false);
+            public static readonly OptionItem<bool> IsOnlyBridgedColorInfoShown = new OptionItem<bool>("IsOnlyBridgedColorInfoShown", false, true, false);
             public static readonly OptionItem<bool> CanShowDisplayGamutWarnings = new OptionItem<bool>(
                 "CanShowDisplayGamutWarnings",
                 true,
@@ -398,5 +416,20 @@ namespace WelroLio.Core.Config
         /// <summary>The measurement mode chosen per device name, Spot (the first candidate mode) until one is chosen.</summary>
         public Device.DeviceModes GetDeviceMode(string deviceName) { Device.DeviceModes mode; return System.Enum.TryParse(GetValue(new OptionItem<string>("DeviceMode_" + deviceName)), out mode) ? mode : Device.DeviceModes.Spot; }
         public void SetDeviceMode(string deviceName, Device.DeviceModes deviceMode) { SetValue(new OptionItem<string>("DeviceMode_" + deviceName), deviceMode.ToString()); }
+	    public OptionsColor GridBackgroundColor { get { return new OptionsColor(GetValue(DialogOptions.GridBackgroundColor)); } set { SetValue(DialogOptions.GridBackgroundColor, value.Text); } }
+	    public bool IsGridColorWidthHeightAuto { get { return GetValue(DialogOptions.IsGridColorWidthHeightAuto); } set { SetValue(DialogOptions.IsGridColorWidthHeightAuto, value); } }
+	    public double GridColorWidthHeight { get { return GetValue(DialogOptions.GridColorWidthHeight); } set { SetValue(DialogOptions.GridColorWidthHeight, value); } }
+	    public void SetDefaultGridColorWidthHeight() { GridColorWidthHeight = DialogOptions.GridColorWidthHeight.DefaultValue; }
+	    public bool IsDeltaEToleranceVisible { get { return GetValue(DialogOptions.IsDeltaEToleranceVisible); } }
+	    public bool CreatePaletteInAutoFolder { get { return GetValue(DialogOptions.CreatePaletteInAutoFolder); } set { SetValue(DialogOptions.CreatePaletteInAutoFolder, value); } }
+
+	    private static class DialogOptions
+	    {
+	        public static readonly OptionItem<string> GridBackgroundColor = new OptionItem<string>("GridBackgroundColor", "#FFFFFFFF", false, false);
+	        public static readonly OptionItem<bool> IsGridColorWidthHeightAuto = new OptionItem<bool>("IsGridColorWidthHeightAuto", true, false, false);
+	        public static readonly OptionItem<double> GridColorWidthHeight = new OptionItem<double>("GridColorWidthHeight", 90.0, false, false);
+	        public static readonly OptionItem<bool> IsDeltaEToleranceVisible = new OptionItem<bool>("IsDeltaEToleranceVisible", true, false, false);
+	        public static readonly OptionItem<bool> CreatePaletteInAutoFolder = new OptionItem<bool>("CreatePaletteInAutoFolder", false, false, false);
+	    }
 	}
 }

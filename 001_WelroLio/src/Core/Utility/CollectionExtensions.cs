@@ -16,6 +16,20 @@ namespace WelroLio.Core.Utility
                 collection.Add(item);
         }
 
+        /// <summary>
+        /// The items as a non-generic list (the list itself when it already is one); null stays null.
+        /// </summary>
+        public static System.Collections.IList ToNonGenericList(this System.Collections.IEnumerable items)
+        {
+            return items == null ? null : items as System.Collections.IList ?? new System.Collections.ArrayList(items.Cast<object>().ToList());
+        }
+
+        public static void InsertRange<T>(this IList<T> list, int index, IEnumerable<T> items)
+        {
+            foreach (var item in items)
+                list.Insert(index++, item);
+        }
+
         public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
         {
             foreach (var item in items)
@@ -66,6 +80,19 @@ namespace WelroLio.Core.Utility
         private static string ToCsvList<T>(IEnumerable<T> items, IFormatProvider formatProvider)
         {
             return string.Join(", ", items.Select(item => Convert.ToString(item, formatProvider)));
+        }
+
+        /// <summary>
+        /// One item per line, each indented by a tab (for log lines), as the dictionary form does.
+        /// </summary>
+        public static string ToIndentedLineSeparatedList<T>(this IEnumerable<T> items)
+        {
+            return string.Join(Environment.NewLine, items.Select(item => "\t" + item));
+        }
+
+        public static string ToSeparatedList<T>(this IEnumerable<T> items, string itemSeparator)
+        {
+            return string.Join(itemSeparator, items);
         }
     }
 }
