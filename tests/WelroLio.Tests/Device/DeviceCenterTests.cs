@@ -48,6 +48,7 @@ namespace WelroLio.Tests.Device
         private readonly IInjectionContainer _previousContainer = InjectionContainerHolder.Container;
         private readonly LogWrapper _logger = new LogWrapper(new ConsoleLogImplementation());
         private readonly DelegateHelper _delegateHelper;
+        private readonly DeviceAppLevelModel _deviceAppLevelModel;
         private readonly DeviceCenter _deviceCenter;
 
         public DeviceCenterTests()
@@ -65,7 +66,7 @@ namespace WelroLio.Tests.Device
             var commonType = typeof(OptionsModel).Assembly.GetType("WelroLio.Core.Config.CommonOptionsModel");
             var common = (ICommonOptionsModel)Activator.CreateInstance(commonType, fileUtility, delegateHelper, logger, _files);
             var options = new OptionsModel(fileUtility, delegateHelper, logger, _files, common);
-            var deviceAppLevelModel = new DeviceAppLevelModel(new CapsureAppPluginLoader(), logger, options);
+            var deviceAppLevelModel = _deviceAppLevelModel = new DeviceAppLevelModel(new CapsureAppPluginLoader(), logger, options);
             var pluginLoader = new PluginLoader(fileUtility, container, logger, new DefaultPluginAssemblyProcessor(container));
             var deviceFactory = new DeviceFactory(new DevicePluginLoader(pluginLoader, new DevicePluginAssemblyProcessor(container, logger)));
             _deviceCenter = CreateDeviceCenter(deviceAppLevelModel, deviceFactory, logger, container, delegateHelper);
@@ -172,6 +173,20 @@ namespace WelroLio.Tests.Device
             var spectral = Assert.Single(values.OfType<IColorValueSpectral>());
             Assert.Equal(400, spectral.FirstWavelength);
             Assert.Equal(reflectances, spectral.Reflectances);
+        }
+
+        [Fact]
+        public void OnlyADeviceTheAppLevelSupportsMayMeasure()
+        {
+            _deviceCenter.RunLoopOnce();
+            var device = _deviceCenter.GetDevice(SimulatedDevice.DefaultName);
+
+            var capsureAllowed = _deviceAppLevelModel.IsDeviceActionAllowed(device, DeviceActions.HandheldMeasurement);
+            SimulatedDevice.Name = DeviceConstants.EyeOneProDeviceName;
+            var otherAllowed = _deviceAppLevelModel.IsDeviceActionAllowed(device, DeviceActions.HandheldMeasurement);
+
+            Assert.True(capsureAllowed);
+            Assert.False(otherAllowed);
         }
 }
 }
