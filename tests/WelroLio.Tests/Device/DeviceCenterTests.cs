@@ -5,6 +5,8 @@ using System.Runtime.Serialization;
 using System.Linq;
 using System.Threading;
 using WelroLio.Capsure.Core.AppLevel;
+using WelroLio.Capsure.Core.Device;
+using WelroLio.Capsure.Core.Sync;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.Config;
@@ -49,6 +51,7 @@ namespace WelroLio.Tests.Device
         private readonly LogWrapper _logger = new LogWrapper(new ConsoleLogImplementation());
         private readonly DelegateHelper _delegateHelper;
         private readonly DeviceAppLevelModel _deviceAppLevelModel;
+        private readonly DeviceFactory _deviceFactory;
         private readonly DeviceCenter _deviceCenter;
 
         public DeviceCenterTests()
@@ -68,7 +71,7 @@ namespace WelroLio.Tests.Device
             var options = new OptionsModel(fileUtility, delegateHelper, logger, _files, common);
             var deviceAppLevelModel = _deviceAppLevelModel = new DeviceAppLevelModel(new CapsureAppPluginLoader(), logger, options);
             var pluginLoader = new PluginLoader(fileUtility, container, logger, new DefaultPluginAssemblyProcessor(container));
-            var deviceFactory = new DeviceFactory(new DevicePluginLoader(pluginLoader, new DevicePluginAssemblyProcessor(container, logger)));
+            var deviceFactory = _deviceFactory = new DeviceFactory(new DevicePluginLoader(pluginLoader, new DevicePluginAssemblyProcessor(container, logger)));
             _deviceCenter = CreateDeviceCenter(deviceAppLevelModel, deviceFactory, logger, container, delegateHelper);
         }
 
@@ -187,6 +190,23 @@ namespace WelroLio.Tests.Device
 
             Assert.True(capsureAllowed);
             Assert.False(otherAllowed);
+        }
+
+        [Fact]
+        public void ACleanCommandTheDeviceRefusesLeavesItUncleanedWithTheDeviceErrorCollected()
+        {
+            SimulatedDevice.SerialNumber = "SN-1";
+            _deviceCenter.RunLoopOnce();
+            var errors = new SyncErrorCollector();
+            var cleanModel = new DeviceCleanModel(_deviceCenter, _deviceFactory, errors, _delegateHelper);
+            var ended = new ManualResetEvent(false);
+
+            cleanModel.CleanDevice("SN-1", () => ended.Set());
+            _deviceCenter.RunLoopOnce();
+
+            Assert.True(ended.WaitOne(10000));
+            Assert.False(cleanModel.WasDeviceCleanedByLastRequest);
+            Assert.Contains(DeviceCleanModel.CleanDeviceCommandName, Assert.Single(errors.Errors));
         }
 }
 }
