@@ -11,6 +11,7 @@ namespace XRite.DeviceServices
     public static class SimulatedDevice
     {
         public const string DefaultName = "Capsure";
+        public const string DefaultSerialNumber = "SIM-0001";
         public const string MeasureCommandName = "Measure";
         public const string CalibrateCommandName = "Calibrate";
         public const string BeginMeasureCommandName = "BeginMeasure";
@@ -41,14 +42,14 @@ namespace XRite.DeviceServices
         internal static Dictionary<string, string> Attributes { get; private set; }
         private static XRMeasurementColor[] Measurement { get; set; }
 
-        /// <summary>Back to one connected, answering, uncalibrated reflective device with no measurement.</summary>
+        /// <summary>Back to one connected, answering, uncalibrated reflective device (serial SIM-0001) with no measurement.</summary>
         public static void Reset()
         {
             lock (Lock)
             {
                 Name = DefaultName;
                 ModelNumber = null;
-                SerialNumber = null;
+                SerialNumber = DefaultSerialNumber;
                 IsConnected = true;
                 AnswersCommands = true;
                 CalibrationStatus = XRCalibrationStatus.NotCalibrated;

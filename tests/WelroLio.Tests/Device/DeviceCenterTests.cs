@@ -195,13 +195,12 @@ namespace WelroLio.Tests.Device
         [Fact]
         public void ACleanCommandTheDeviceRefusesLeavesItUncleanedWithTheDeviceErrorCollected()
         {
-            SimulatedDevice.SerialNumber = "SN-1";
             _deviceCenter.RunLoopOnce();
             var errors = new SyncErrorCollector();
             var cleanModel = new DeviceCleanModel(_deviceCenter, _deviceFactory, errors, _delegateHelper);
             var ended = new ManualResetEvent(false);
 
-            cleanModel.CleanDevice("SN-1", () => ended.Set());
+            cleanModel.CleanDevice(SimulatedDevice.DefaultSerialNumber, () => ended.Set());
             _deviceCenter.RunLoopOnce();
 
             Assert.True(ended.WaitOne(10000));
