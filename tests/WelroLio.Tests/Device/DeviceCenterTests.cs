@@ -5,6 +5,8 @@ using System.Runtime.Serialization;
 using System.Linq;
 using System.Threading;
 using WelroLio.Capsure.Core.AppLevel;
+using WelroLio.Capsure.Core.Device;
+using WelroLio.Capsure.Core.Sync;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.Config;
@@ -48,6 +50,8 @@ namespace WelroLio.Tests.Device
         private readonly IInjectionContainer _previousContainer = InjectionContainerHolder.Container;
         private readonly LogWrapper _logger = new LogWrapper(new ConsoleLogImplementation());
         private readonly DelegateHelper _delegateHelper;
+        private readonly DeviceAppLevelModel _deviceAppLevelModel;
+        private readonly DeviceFactory _deviceFactory;
         private readonly DeviceCenter _deviceCenter;
 
         public DeviceCenterTests()
@@ -65,9 +69,9 @@ namespace WelroLio.Tests.Device
             var commonType = typeof(OptionsModel).Assembly.GetType("WelroLio.Core.Config.CommonOptionsModel");
             var common = (ICommonOptionsModel)Activator.CreateInstance(commonType, fileUtility, delegateHelper, logger, _files);
             var options = new OptionsModel(fileUtility, delegateHelper, logger, _files, common);
-            var deviceAppLevelModel = new DeviceAppLevelModel(new CapsureAppPluginLoader(), logger, options);
+            var deviceAppLevelModel = _deviceAppLevelModel = new DeviceAppLevelModel(new CapsureAppPluginLoader(), logger, options);
             var pluginLoader = new PluginLoader(fileUtility, container, logger, new DefaultPluginAssemblyProcessor(container));
-            var deviceFactory = new DeviceFactory(new DevicePluginLoader(pluginLoader, new DevicePluginAssemblyProcessor(container, logger)));
+            var deviceFactory = _deviceFactory = new DeviceFactory(new DevicePluginLoader(pluginLoader, new DevicePluginAssemblyProcessor(container, logger)));
             _deviceCenter = CreateDeviceCenter(deviceAppLevelModel, deviceFactory, logger, container, delegateHelper);
         }
 
@@ -172,6 +176,36 @@ namespace WelroLio.Tests.Device
             var spectral = Assert.Single(values.OfType<IColorValueSpectral>());
             Assert.Equal(400, spectral.FirstWavelength);
             Assert.Equal(reflectances, spectral.Reflectances);
+        }
+
+        [Fact]
+        public void OnlyADeviceTheAppLevelSupportsMayMeasure()
+        {
+            _deviceCenter.RunLoopOnce();
+            var device = _deviceCenter.GetDevice(SimulatedDevice.DefaultName);
+
+            var capsureAllowed = _deviceAppLevelModel.IsDeviceActionAllowed(device, DeviceActions.HandheldMeasurement);
+            SimulatedDevice.Name = DeviceConstants.EyeOneProDeviceName;
+            var otherAllowed = _deviceAppLevelModel.IsDeviceActionAllowed(device, DeviceActions.HandheldMeasurement);
+
+            Assert.True(capsureAllowed);
+            Assert.False(otherAllowed);
+        }
+
+        [Fact]
+        public void ACleanCommandTheDeviceRefusesLeavesItUncleanedWithTheDeviceErrorCollected()
+        {
+            _deviceCenter.RunLoopOnce();
+            var errors = new SyncErrorCollector();
+            var cleanModel = new DeviceCleanModel(_deviceCenter, _deviceFactory, errors, _delegateHelper);
+            var ended = new ManualResetEvent(false);
+
+            cleanModel.CleanDevice(SimulatedDevice.DefaultSerialNumber, () => ended.Set());
+            _deviceCenter.RunLoopOnce();
+
+            Assert.True(ended.WaitOne(10000));
+            Assert.False(cleanModel.WasDeviceCleanedByLastRequest);
+            Assert.Contains(DeviceCleanModel.CleanDeviceCommandName, Assert.Single(errors.Errors));
         }
 }
 }
