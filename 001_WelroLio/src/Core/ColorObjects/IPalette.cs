@@ -490,7 +490,7 @@ namespace WelroLio.Core.ColorObjects
         /// Colors in palette. This will be non-null with zero <see cref="Count"/> even
         /// if palette was not deserialized with color data.
         /// </summary>
-        IList<IColor> Colors { get; }
+        PaletteColorList Colors { get; }
 
         /// <summary>
         /// Flag indicating if <see cref="Colors"/> has been populated with values.

@@ -229,7 +229,7 @@ namespace WelroLio.Core.ColorObjects
 			set => _colorCount = value;
 		}
 
-		private IList<IColor> _colors;
+		private PaletteColorList _colors;
 		// Warning: Do NOT serialize ColorPages! It would just duplicate all the colors in the Colors list, bloating serialization!
 		[NonSerialized]
 		private IList<IColorPage> _colorPages;
@@ -238,11 +238,11 @@ namespace WelroLio.Core.ColorObjects
 		/// Lazily creates an empty list on first access, so reading Colors never returns null but
 		/// does allocate.
 		/// </summary>
-		public IList<IColor> Colors => _colors ?? GenerateColors();
+		public PaletteColorList Colors => _colors ?? GenerateColors();
 
-		private IList<IColor> GenerateColors()
+		private PaletteColorList GenerateColors()
 		{
-			return _colors = new List<IColor>();
+			return _colors = new PaletteColorList();
 		}
 
 		/// <summary>
@@ -255,14 +255,10 @@ namespace WelroLio.Core.ColorObjects
 		/// </summary>
 		public int InitialSelectionIndex { get; set; }
 
-		/// <summary>
-		/// The cast assumes Colors is a List&lt;IColor&gt;; a different IList assigned to _colors
-		/// would throw here.
-		/// </summary>
 		public void SortColors(Comparison<IColor> sortAction)
 		{
-			// Use List<T>.Sort directly to get an unstable, but more efficient sort.
-			((List<IColor>)Colors).Sort(sortAction);
+			// Use List<T>.Sort (inside PaletteColorList.Sort) to get an unstable, but more efficient sort.
+			Colors.Sort(sortAction);
 		}
 
 		/// <summary>

@@ -214,7 +214,7 @@ namespace WelroLio.UI.Controls
 
       var colorsToConvert = _paletteFilterModel.IsFilterInEffect ?
         _paletteFilterModel.FilteredColors : _paletteSelectionModel.HasSelectedPalette ?
-        _paletteSelectionModel.SelectedPalette.Colors : new List<IColor>();
+        (IList<IColor>)_paletteSelectionModel.SelectedPalette.Colors : new List<IColor>();
 
       // Items are built on the calling thread, which is often the drag worker. Only the swap into
       // the bound collection is dispatched.
