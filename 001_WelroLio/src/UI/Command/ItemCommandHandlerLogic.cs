@@ -227,7 +227,7 @@ namespace WelroLio.UI.Command
                 var imagePaletteItem = paletteItem as ImagePaletteItem;
                 // Image palettes are filled lazily: colours are pulled from the image only on
                 // first selection, while the palette is still empty.
-                if (imagePaletteItem != null && !imagePaletteItem.Palette.HasColors)
+                if (imagePaletteItem != null && imagePaletteItem.Palette.GetColors(false).Count == 0)
                     _imageColorExtractor.ExtractColorsFromImage(imagePaletteItem);
 
                 return true;

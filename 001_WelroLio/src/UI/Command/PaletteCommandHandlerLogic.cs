@@ -8,6 +8,7 @@ using WelroLio.Core.Config;
 using WelroLio.Core.ColorObjectSupport;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.StateTrackers;
+using WelroLio.Core.Utility;
 using WelroLio.Core.UI;
 using WelroLio.UI.Core;
 
@@ -199,9 +200,9 @@ namespace WelroLio.UI.Command {
                 return;
             }
 
-            // The palette's colour list keeps the order colours were added in, so the colours go
-            // in at the insert position.
-            {
+            // The insert position is used only in default sort order; otherwise the colours are
+            // appended and addPosition is ignored.
+            if (palette.Colors.SortOrder == ColorSortOrder.DefaultSortOrder) {
                 if (IsLogErrorEnabled) {
                     // This check runs only when error logging is on, and it only logs; it does not
                     // stop the insert.
@@ -213,6 +214,8 @@ namespace WelroLio.UI.Command {
                 for (int i = 0; i < localClones.Count; i++) {
                     palette.Colors.Insert(addPosition + i, localClones[i]);
                 }
+            } else {
+                palette.Colors.AddRange(localClones);
             }
             palette.UpdateModifiedDate();
 
