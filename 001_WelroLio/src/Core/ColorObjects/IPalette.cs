@@ -490,7 +490,7 @@ namespace WelroLio.Core.ColorObjects
         /// Colors in palette. This will be non-null with zero <see cref="Count"/> even
         /// if palette was not deserialized with color data.
         /// </summary>
-        IList<IColor> Colors { get; }
+        PaletteColorList Colors { get; }
 
         /// <summary>
         /// Flag indicating if <see cref="Colors"/> has been populated with values.
@@ -820,6 +820,13 @@ namespace WelroLio.Core.ColorObjects
         /// Culture name that UpdateDescription is written in.
         /// </summary>
         string UpdateDescriptionCulture { get; set; }
+
+        /// <summary>
+        /// The colours a property filter picked when filtered is set, else all colours.
+        /// </summary>
+        IList<IColor> GetColors(bool filtered);
+
+        bool UseFilteredColors { get; set; }
 
         bool CanUserAddColors { get; }
 
