@@ -17,8 +17,6 @@ namespace WelroLio.Tests.ImportExport
     /// cannot load it and the converters' palette paths run only on Windows. These go through the converters'
     /// parts that do not build palettes, and the CGATS.17 document model with the converter's serializer.
     /// </summary>
-    // Runs with the other tests that set the container holder (the device tests), one after another.
-    [Collection("SimulatedDevice")]
     public class CxfAndCgatsFileTests : PaletteFileContext
     {
         [Fact]
