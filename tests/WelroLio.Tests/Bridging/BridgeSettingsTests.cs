@@ -14,22 +14,12 @@ namespace WelroLio.Tests.Bridging
 {
     public class BridgeSettingsTests
     {
-        private static OptionsModel CreateOptions(TempAppFileUtility files)
-        {
-            var fileUtility = new FileUtility();
-            var logger = new LogWrapper(new ConsoleLogImplementation());
-            var delegateHelper = new DelegateHelper(logger);
-            var commonType = typeof(OptionsModel).Assembly.GetType("WelroLio.Core.Config.CommonOptionsModel");
-            var common = (ICommonOptionsModel)Activator.CreateInstance(commonType, fileUtility, delegateHelper, logger, files);
-            return new OptionsModel(fileUtility, delegateHelper, logger, files, common);
-        }
-
         [Fact]
         public void TheAutoBridgeToItemAndTheSyncLocationsAreAnnouncedUnderTheNamesTheirWatchersListenFor()
         {
             using (var files = new TempAppFileUtility())
             {
-                var options = CreateOptions(files);
+                var options = OptionsAndUpdateCheckTests.CreateOptions(files);
                 var changed = new List<string>();
                 options.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
 
@@ -38,7 +28,7 @@ namespace WelroLio.Tests.Bridging
                 options.Save();
 
                 Assert.Equal(new[] { "AutoBridgeToItemName", "SyncLocations" }, changed);
-                Assert.Equal("Corals", CreateOptions(files).AutoBridgeToItemName);
+                Assert.Equal("Corals", OptionsAndUpdateCheckTests.CreateOptions(files).AutoBridgeToItemName);
             }
         }
 

@@ -13,7 +13,7 @@ namespace WelroLio.Tests.ImportExport
     /// </summary>
     public class FileOptionTests
     {
-        private sealed class LoadedPlugins : IPluginLoader
+        internal sealed class LoadedPlugins : IPluginLoader
         {
             private readonly IList<IPaletteFileImportExportPlugin> _plugins;
 

@@ -8,7 +8,7 @@ namespace WelroLio.Tests.Licence
 {
     public class OptionsAndUpdateCheckTests
     {
-        private static OptionsModel CreateOptions(TempAppFileUtility files)
+        internal static OptionsModel CreateOptions(TempAppFileUtility files)
         {
             var fileUtility = new FileUtility();
             var logger = new LogWrapper(new ConsoleLogImplementation());

@@ -18,53 +18,11 @@ namespace WelroLio.Tests.Startup
     /// </summary>
     public class AppDiscoveryTests
     {
-        private sealed class LoadedPlugins : IPluginLoader
-        {
-            private readonly IList<IPaletteFileImportExportPlugin> _plugins;
-
-            public LoadedPlugins(params IPaletteFileImportExportPlugin[] plugins)
-            {
-                _plugins = plugins;
-            }
-
-            public string DefaultPluginBasePath
-            {
-                get { return "."; }
-            }
-
-            public IList<T> LoadPluginInstances<T>(string pluginBasePath = null, string pluginFilePrefix = null, string pluginFileSuffix = "Plugin",
-                string pluginFileExtension = ".dll", IPluginAssemblyProcessor pluginAssemblyProcessor = null)
-            {
-                return (IList<T>)_plugins;
-            }
-
-            public T LoadSinglePluginInstance<T>(bool allowZeroPlugins = false)
-            {
-                throw new NotSupportedException();
-            }
-
-            public T LoadSinglePluginInstance<T>(string pluginBasePath, string pluginFilePrefix, string pluginFileSuffix, string pluginFileExtension,
-                IPluginAssemblyProcessor pluginAssemblyProcessor, bool allowZeroPlugins)
-            {
-                throw new NotSupportedException();
-            }
-        }
-
-        private static OptionsModel CreateOptions(TempAppFileUtility files)
-        {
-            var fileUtility = new FileUtility();
-            var logger = LogWrapper.CreateLogWrapper();
-            var delegateHelper = new DelegateHelper(logger);
-            var commonType = typeof(OptionsModel).Assembly.GetType("WelroLio.Core.Config.CommonOptionsModel");
-            var common = (ICommonOptionsModel)Activator.CreateInstance(commonType, fileUtility, delegateHelper, logger, files);
-            return new OptionsModel(fileUtility, delegateHelper, logger, files, common);
-        }
-
         [Fact]
         public void InstalledAppFoldersBecomeSyncLocationsAndDiscoveryIsSwitchedOff()
         {
             var fileUtility = new FileUtility();
-            var plugins = new LoadedPlugins(new Cxf3PalettePlugin(null), new AdobeAsePalettePlugin(null, null, null));
+            var plugins = new ImportExport.FileOptionTests.LoadedPlugins(new Cxf3PalettePlugin(null), new AdobeAsePalettePlugin(null, null, null));
             var optionProvider = new FileImportExportOptionProvider(
                 new FileImporterExporter(plugins, fileUtility, null, null, LogWrapper.CreateLogWrapper()), new FileFilterUtility());
             var serializer = new AppDiscoverySerializer(fileUtility, optionProvider);
@@ -80,7 +38,7 @@ namespace WelroLio.Tests.Startup
                 });
                 try
                 {
-                    var options = CreateOptions(files);
+                    var options = OptionsAndUpdateCheckTests.CreateOptions(files);
                     Assert.True(options.RunAppDiscoveryOnStartup);
 
                     new AppDiscoverer(options, fileUtility, serializer).AddDefaultSyncLocationsToOptions();
@@ -88,7 +46,7 @@ namespace WelroLio.Tests.Startup
                     var syncLocation = Assert.Single(options.SyncLocations);
                     Assert.Equal(installedAppFolder, syncLocation.Directory);
                     Assert.Equal(FileImportExportTypes.AdobeAse, syncLocation.FileOption.FileType);
-                    Assert.False(CreateOptions(files).RunAppDiscoveryOnStartup);
+                    Assert.False(OptionsAndUpdateCheckTests.CreateOptions(files).RunAppDiscoveryOnStartup);
                 }
                 finally
                 {

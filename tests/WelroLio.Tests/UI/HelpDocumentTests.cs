@@ -33,10 +33,7 @@ namespace WelroLio.Tests.UI
             {
                 try
                 {
-                    var delegateHelper = new DelegateHelper(logger);
-                    var commonType = typeof(OptionsModel).Assembly.GetType("WelroLio.Core.Config.CommonOptionsModel");
-                    var common = (ICommonOptionsModel)Activator.CreateInstance(commonType, fileUtility, delegateHelper, logger, files);
-                    var options = new OptionsModel(fileUtility, delegateHelper, logger, files, common);
+                    var options = OptionsAndUpdateCheckTests.CreateOptions(files);
                     var finder = new LocalizedDocFinder(fileUtility,
                         new CultureUtility(options, logger, new EventAggregatorWrapper(new EventAggregatorImplementation()), appPluginLoader));
                     var relativePath = Path.Combine(folder, "{0}", "Guide.pdf");

@@ -6,7 +6,6 @@ using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
 using WelroLio.Core.ImportExport;
 using WelroLio.Core.UI;
-using WelroLio.UI.Core;
 using WelroLio.UI.Dialogs;
 using WelroLio.Core.Events;
 using WelroLio.Properties;
