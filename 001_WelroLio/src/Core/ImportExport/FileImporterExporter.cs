@@ -292,6 +292,10 @@ namespace WelroLio.Core.ImportExport
             {
                 throw new ApplicationException(string.Format("File [{0}] could not be processed by any known import plugin.", info.FilePath));
             }
+            // An imported palette is a new library palette, saved in the library's own format;
+            // a library load sets the path again (PaletteStorageModel.LoadPalettes).
+            foreach (var palette in palettes)
+                palette.LocalDataFilePath = null;
             return palettes.Select(palette => new PaletteItem((Palette)palette)).ToList();
         }
 
