@@ -45,14 +45,18 @@ namespace WelroLio.Tests.ImportExport
             }
         }
 
-        private static FileImportExportOptionProvider CreateProvider()
+        private static FileImporterExporter CreateImporterExporter()
         {
             var loader = new LoadedPlugins(
                 new Cxf3PalettePlugin(null), new Cxf2PalettePlugin(null), new Cxf2CompressedPalettePlugin(null, null),
                 new CorelColorPalettePlugin(null), new BinaryPalettePlugin(null),
                 new AdobeAsePalettePlugin(null, null, null), new AdobeAcoPalettePlugin(null, null, null));
-            var fileImporterExporter = new FileImporterExporter(loader, new FileUtility(), null, null, LogWrapper.CreateLogWrapper());
-            return new FileImportExportOptionProvider(fileImporterExporter, new FileFilterUtility());
+            return new FileImporterExporter(loader, new FileUtility(), null, null, LogWrapper.CreateLogWrapper());
+        }
+
+        private static FileImportExportOptionProvider CreateProvider()
+        {
+            return new FileImportExportOptionProvider(CreateImporterExporter(), new FileFilterUtility());
         }
 
         [Fact]
@@ -86,6 +90,19 @@ namespace WelroLio.Tests.ImportExport
             Assert.Equal("BinaryPalette", provider.GetByExtensionAndFileType(".bplt", FileImportExportTypes.BinaryPalette).UniqueId);
             Assert.Null(provider.GetByExtensionAndFileType(".bplt", FileImportExportTypes.Cxf3));
             Assert.Equal(FileImportExportTypes.Unknown, provider.GetFirstFileTypeFromExtension(".xyz"));
+        }
+
+        [Fact]
+        public void TheDefaultSaveExtensionHasOneExportPluginWhileCxfHasTwo()
+        {
+            var fileImporterExporter = CreateImporterExporter();
+
+            // Palette holds WPF images, which Mono cannot load: ImportFile leaves an imported palette without a
+            // path, so PaletteSaver picks the plug-in by the default save extension, which one plug-in owns; the
+            // source file's .cxf is owned by both CxF plug-ins and cannot be saved by its extension.
+            Assert.Single(fileImporterExporter.ExportFileOptions, x => x.Extension == new DefaultFileExtensionProvider().DefaultSaveExtension);
+            var e = Assert.Throws<System.ApplicationException>(() => fileImporterExporter.ExportPaletteFile(null, "/tmp/swatches.cxf", null));
+            Assert.Contains("[.cxf]", e.Message);
         }
     }
 }
