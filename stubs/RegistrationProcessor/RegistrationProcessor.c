@@ -5,6 +5,7 @@
  * a failure. The trial is real: BeginTrial records its start and length in the trial file the code
  * names, and GetTrialTimeRemaining counts the days left from that start with the real clock.
  */
+#include <limits.h>
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
@@ -101,7 +102,8 @@ int BeginTrial(const uint16_t *trialFileName, int32_t trialTime)
 
 /*
  * Reads the result code the server sent. Without the real service's key nothing can be confirmed,
- * so an answer claiming success, or one that holds no code, counts as a server error.
+ * so an answer claiming success, one that holds no code, or one past an int (which would wrap)
+ * counts as a server error.
  */
 void DecodeResponse(const char *response, const char *activationCode, const char *serialNumber,
 	const uint16_t *registrationFileName, decode_cb callback)
@@ -109,6 +111,6 @@ void DecodeResponse(const char *response, const char *activationCode, const char
 	(void)activationCode; (void)serialNumber; (void)registrationFileName;
 	char *end = NULL;
 	long code = response ? strtol(response, &end, 10) : 0;
-	if (!response || end == response || code <= 0) code = FAILURE_SERVER_ERROR;
+	if (!response || end == response || code <= 0 || code > INT_MAX) code = FAILURE_SERVER_ERROR;
 	callback(1, (int)code);
 }

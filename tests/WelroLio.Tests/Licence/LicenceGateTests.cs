@@ -3,6 +3,7 @@ using System.IO;
 using WelroLio.Core.Activation;
 using WelroLio.Core.Config;
 using WelroLio.Core.Utility;
+using WelroLio.Core.Web;
 using Xunit;
 
 namespace WelroLio.Tests.Licence
@@ -59,6 +60,23 @@ namespace WelroLio.Tests.Licence
                 Assert.False(gate.IsActivated);
                 Assert.False(gate.CanRunApplication);
                 Assert.False(gate.StoreComputerActivationCode());
+            }
+        }
+
+        [Fact]
+        public void AnAnswerClaimingSuccessOrWrappingToItDecodesAsAFailure()
+        {
+            using (var files = new TempAppFileUtility())
+            {
+                var gate = CreateGate(files);
+
+                // 4294967296 wraps to 0 (success) when read into an int.
+                foreach (var answer in new[] { "0", "4294967296" })
+                {
+                    int webResult;
+                    gate.DecodeResponse(answer, "SERIAL-1", gate.ComputerActivationCode, out webResult);
+                    Assert.NotEqual(ERegistrationResult.SUCCESS, (ERegistrationResult)webResult);
+                }
             }
         }
     }
