@@ -4,6 +4,7 @@ using System.Windows.Media.Imaging;
 using StructureMap;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
+using WelroLio.Core.StateTrackers;
 using WelroLio.UI.Core;
 
 
@@ -16,7 +17,7 @@ namespace WelroLio.Core.ItemObjects
 	[Serializable]
 	public class PaletteItem : SelectableItem<IPalette>, IPaletteItem, IItem
 	{
-		private const string PaletteKey = "Palette";
+		private const string PaletteObjectIdKey = "PaletteObjectId";
 
 		private bool _isEditingName;
 
@@ -125,15 +126,22 @@ namespace WelroLio.Core.ItemObjects
 			get { return false; }
 		}
 
-		// The tree is saved with the user state: a palette node keeps its palette.
+		// The tree is saved with the user state: a palette node keeps its palette's object id and,
+		// read back after the palettes are loaded, finds that palette (null when it is gone).
 		protected PaletteItem(SerializationInfo info, StreamingContext context)
-			: this((Palette)info.GetValue(PaletteKey, typeof(Palette)))
+			: this(FindLoadedPalette(info.GetString(PaletteObjectIdKey)))
 		{
+		}
+
+		private static Palette FindLoadedPalette(string objectId)
+		{
+			var paletteDictionary = InjectionContainerHolder.GetInstance<IPaletteDictionary>();
+			return paletteDictionary.ContainsPalette(objectId) ? paletteDictionary[objectId] : null;
 		}
 
 		public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
 		{
-			info.AddValue(PaletteKey, DataItem);
+			info.AddValue(PaletteObjectIdKey, DataItem == null ? null : DataItem.ObjectId);
 		}
 
 		object ICloneable.Clone()
