@@ -1,4 +1,5 @@
 using System;
+using WelroLio.Core.Config;
 using WelroLio.Core.Device;
 using WelroLio.UI.Device;
 
@@ -14,6 +15,7 @@ namespace WelroLio.Capsure.UI
     /// <summary>
     /// Devices whose branding offers file synchronization get the sync settings control; others keep the default.
     /// </summary>
+    [ImplementsInjectionInterface(typeof(ICapsureDeviceControlSelectorPlugin))]
     public class CapsureDeviceControlSelector : ICapsureDeviceControlSelectorPlugin
     {
         public Type GetSettingsControlType(IDeviceInfo deviceInfo)

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using WelroLio.Capsure.UI;
 using WelroLio.Core.Config;
 using WelroLio.Core.Events;
 using WelroLio.Core.Utility;
+using WelroLio.UI.Device;
 using Xunit;
 
 namespace WelroLio.Tests.Container
@@ -76,6 +78,18 @@ namespace WelroLio.Tests.Container
 
             Assert.Equal("WelroLio.Tests.Plugin.FixtureCultureConfigurator", configurator.GetType().FullName);
             Assert.Equal("FixtureCulturePlugin.dll", Path.GetFileName(configurator.GetType().Assembly.Location));
+        }
+
+        [Fact]
+        public void AppPluginClassIsResolvedThroughThePluginInterfaceItsAttributeNames()
+        {
+            // The app plug-in assembly's windows keep Mono from scanning it: its selector class is registered by the
+            // convention alone, then got as the plug-in loader gets the plug-in interface it found in the assembly.
+            var container = CreateContainer(typeof(CapsureDeviceControlSelector));
+
+            var selector = new DefaultPluginAssemblyProcessor(container).GetInstance<IDeviceControlSelectorPlugin>(typeof(ICapsureDeviceControlSelectorPlugin));
+
+            Assert.IsType<CapsureDeviceControlSelector>(selector);
         }
 
         [Fact]
