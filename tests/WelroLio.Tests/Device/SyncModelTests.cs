@@ -1,14 +1,18 @@
 using System;
 using System.ComponentModel;
+using System.IO;
 using System.ServiceModel;
 using System.Threading;
 using WelroLio.Capsure.Core.Device;
 using WelroLio.Capsure.Core.Sync;
 using WelroLio.Capsure.Core.WebService;
 using WelroLio.Capsure.SyncWebService;
+using WelroLio.Capsure.UI;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
 using WelroLio.Core.Utility;
+using WelroLio.Tests.ImportExport;
+using WelroLio.Tests.Licence;
 using Xunit;
 
 namespace WelroLio.Tests.Device
@@ -60,6 +64,13 @@ namespace WelroLio.Tests.Device
             public ISyncWebServiceClient SyncWebServiceClient { get; }
         }
 
+        private class ChosenArchive : IOfflineCacheSyncDialogShower
+        {
+            public string ArchiveFilePath;
+            public string GetSaveCacheArchiveFilePath() => ArchiveFilePath;
+            public string GetOpenCacheArchiveFilePath() => ArchiveFilePath;
+        }
+
         private readonly IInjectionContainer _previousContainer = InjectionContainerHolder.Container;
 
         public SyncModelTests()
@@ -103,6 +114,31 @@ namespace WelroLio.Tests.Device
                 Assert.Null(webServiceModel.SessionId);
                 // The export of the device's measurements still runs after the refused file info step.
                 Assert.Equal(1, exportStep.ExportCount);
+            }
+        }
+
+        [Fact]
+        public void ABackupRestoredGivesTheOfflineCacheBackTheFilesItHeldWhenBackedUp()
+        {
+            using (var files = new TempAppFileUtility())
+            {
+                var cachedFile = Path.Combine(files.GetSpecialAppFolder(SpecialAppFolder.AppDataRootUser), OfflineCacheSyncModel.CacheFolderName, "Fandecks", "deck.cxf");
+                Directory.CreateDirectory(Path.GetDirectoryName(cachedFile));
+                File.WriteAllText(cachedFile, "backed up");
+                var archive = new ChosenArchive { ArchiveFilePath = Path.Combine(files.Root, "cache.archive") };
+                var logger = new ConsoleLogImplementation();
+                var delegateHolder = new SimpleDelegateHolder(new DelegateHolder<string, object>(), new DelegateHelper(logger));
+                var model = new OfflineCacheSyncModel(new ConnectedDevice(), delegateHolder, new SyncErrorCollector(), archive, FolderArchiveTests.CreateCompressor(), files);
+                var ended = new AutoResetEvent(false);
+
+                model.BeginCacheSync(true, () => ended.Set());
+                Assert.True(ended.WaitOne(20000));
+                File.WriteAllText(cachedFile, "changed after the backup");
+                model.BeginCacheSync(false, () => ended.Set());
+                Assert.True(ended.WaitOne(20000));
+
+                Assert.Equal(SyncResults.FinishedWithSuccess, model.LastSyncResult);
+                Assert.Equal("backed up", File.ReadAllText(cachedFile));
             }
         }
     }

@@ -14,16 +14,20 @@ namespace WelroLio.Tests.ImportExport
     public class FolderArchiveTests : IDisposable
     {
         private readonly string _root = Path.Combine(Path.GetTempPath(), "FolderArchiveTests-" + Guid.NewGuid().ToString("N"));
-        private readonly FolderCompressor _compressor;
+        private readonly FolderCompressor _compressor = CreateCompressor();
 
         public FolderArchiveTests()
         {
             Directory.CreateDirectory(_root);
+        }
+
+        internal static FolderCompressor CreateCompressor()
+        {
             var logger = LogWrapper.CreateLogWrapper();
             var fileUtility = new FileUtility();
             var delegateHelper = new DelegateHelper(logger);
             var fileDataCompressor = new FileDataCompressor(new Compressor(), logger);
-            _compressor = new FolderCompressor(
+            return new FolderCompressor(
                 new FolderArchiveBuilder(fileUtility, fileDataCompressor),
                 new BinarySerializerWrapper<FolderRecord>(logger, fileUtility),
                 new SimpleDelegateHolder(new DelegateHolder<string, object>(), delegateHelper),

@@ -57,7 +57,7 @@ namespace WelroLio.Capsure.Core.Sync
                 }
                 else
                 {
-                    _folderCompressor.BeginDecompress(archiveFilePath, CacheFolder, isRestored =>
+                    _folderCompressor.BeginDecompress(archiveFilePath, Path.GetDirectoryName(CacheFolder), isRestored =>
                     {
                         if (!isRestored)
                         {
