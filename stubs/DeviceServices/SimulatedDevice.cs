@@ -17,6 +17,7 @@ namespace XRite.DeviceServices
         public const string BeginMeasureCommandName = "BeginMeasure";
         public const string SetAttributeCommandName = "SetAttribute";
         public const string GetSupportedCommandsCommandName = "GetSupportedCommands";
+        public const string CleanDeviceCommandName = "CleanDevice";
 
         internal static readonly object Lock = new object();
         internal static readonly XRDeviceWrapper Wrapper = new XRDeviceWrapper();
@@ -119,6 +120,9 @@ namespace XRite.DeviceServices
                 case SetAttributeCommandName:
                     Attributes[command.AttributeName] = command.AttributeValue;
                     return new XRDeviceCommandResponseWrapper(command, XRError.XRErrorNone, null, null);
+                case CleanDeviceCommandName:
+                    // Removes the synced files from the device; the simulated device is given none, so none is left.
+                    return new XRDeviceCommandResponseWrapper(command, XRError.XRErrorNone, null, null);
                 case GetSupportedCommandsCommandName:
                     var dictionary = new XRDictionaryWrapper();
                     dictionary.Add(MeasureCommandName);
@@ -126,6 +130,7 @@ namespace XRite.DeviceServices
                     dictionary.Add(BeginMeasureCommandName);
                     dictionary.Add(SetAttributeCommandName, "name", "value");
                     dictionary.Add(GetSupportedCommandsCommandName);
+                    dictionary.Add(CleanDeviceCommandName);
                     return new XRDeviceCommandResponseWrapper(command, XRError.XRErrorNone, null, new XRDataWrapper(dictionary));
                 default:
                     return new XRDeviceCommandResponseWrapper(command, XRError.XRErrorCommandNotSupported, null, null);

@@ -193,7 +193,7 @@ namespace WelroLio.Tests.Device
         }
 
         [Fact]
-        public void ACleanCommandTheDeviceRefusesLeavesItUncleanedWithTheDeviceErrorCollected()
+        public void ACleanCommandAnsweredByTheDeviceLeavesItCleanedWithNoError()
         {
             _deviceCenter.RunLoopOnce();
             var errors = new SyncErrorCollector();
@@ -204,8 +204,8 @@ namespace WelroLio.Tests.Device
             _deviceCenter.RunLoopOnce();
 
             Assert.True(ended.WaitOne(10000));
-            Assert.False(cleanModel.WasDeviceCleanedByLastRequest);
-            Assert.Contains(DeviceCleanModel.CleanDeviceCommandName, Assert.Single(errors.Errors));
+            Assert.True(cleanModel.WasDeviceCleanedByLastRequest);
+            Assert.Empty(errors.Errors);
         }
 }
 }
