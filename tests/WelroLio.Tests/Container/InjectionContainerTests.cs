@@ -54,17 +54,22 @@ namespace WelroLio.Tests.Container
         }
 
         [Fact]
-        public void ConstructorArgumentIsGivenByItsType()
+        public void ConstructorArgumentIsGivenToTheParameterItIsAssignableTo()
         {
-            CreateContainer(typeof(EventAggregatorWrapper), typeof(EventAggregatorImplementation));
+            // A new wrapper on each resolve through its interface, as the bridge worker is.
+            var container = CreateContainer(typeof(EventAggregatorImplementation));
+            container.RegisterType<IEventAggregatorWrapper, EventAggregatorWrapper>(false);
             var givenImplementation = new EventAggregatorImplementation();
             var received = new List<CultureConfiguredEventPayload>();
             givenImplementation.Subscribe<CultureConfiguredEventPayload>(received.Add);
 
-            var eventAggregator = InjectionContainerHolder.GetInstanceWith<EventAggregatorWrapper, IEventAggregatorImplementation>(givenImplementation);
-            eventAggregator.Publish(new CultureConfiguredEventPayload());
+            // Given as the interface the constructor takes, then as the class that implements it.
+            InjectionContainerHolder.GetInstanceWith<EventAggregatorWrapper, IEventAggregatorImplementation>(givenImplementation)
+                .Publish(new CultureConfiguredEventPayload());
+            InjectionContainerHolder.GetInstanceWith<IEventAggregatorWrapper, EventAggregatorImplementation>(givenImplementation)
+                .Publish(new CultureConfiguredEventPayload());
 
-            Assert.Single(received);
+            Assert.Equal(2, received.Count);
         }
 
         [Fact]

@@ -1,13 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using StructureMap;
 using StructureMap.Pipeline;
 
 namespace WelroLio.Core.Config
 {
     /// <summary>
-    /// Type registration and instance retrieval on a StructureMap container. Constructor arguments
-    /// given to GetInstance are matched to constructor parameters by their type.
+    /// Type registration and instance retrieval on a StructureMap container. A constructor argument
+    /// given to GetInstance is used for each constructor parameter whose type it is assignable to.
     /// </summary>
     public class StructureMapContainerImplementation : IInjectionContainerImplementation
     {
@@ -89,12 +90,37 @@ namespace WelroLio.Core.Config
 
         public T GetInstance<T, TParam>(TParam param1)
         {
-            return _container.With(param1).GetInstance<T>();
+            return _container.GetInstance<T>(ArgumentsFor(typeof(T), new ExplicitArguments().Set(param1)));
         }
 
         public T GetInstance<T, TParam1, TParam2>(TParam1 param1, TParam2 param2)
         {
-            return _container.With(param1).With(param2).GetInstance<T>();
+            return _container.GetInstance<T>(ArgumentsFor(typeof(T), new ExplicitArguments().Set(param1).Set(param2)));
+        }
+
+        /// <summary>
+        /// StructureMap matches an explicit argument by its declared type only, so each argument is
+        /// also set for every constructor parameter type of the built class that it is assignable
+        /// to, e.g. a Palette for an IPalette parameter.
+        /// </summary>
+        private ExplicitArguments ArgumentsFor(Type type, ExplicitArguments args)
+        {
+            var builtType = type.IsInterface || type.IsAbstract ? _container.Model.DefaultTypeFor(type) : type;
+            if (builtType == null)
+            {
+                return args;
+            }
+
+            var givenArgs = args.Defaults.Values.Where(arg => arg != null).ToList();
+            foreach (var parameter in builtType.GetConstructors().SelectMany(constructor => constructor.GetParameters()))
+            {
+                var arg = givenArgs.FirstOrDefault(parameter.ParameterType.IsInstanceOfType);
+                if (arg != null && !args.Has(parameter.ParameterType))
+                {
+                    args.Set(parameter.ParameterType, arg);
+                }
+            }
+            return args;
         }
 
         public object GetInstance(Type type)
@@ -104,7 +130,7 @@ namespace WelroLio.Core.Config
 
         public object GetInstance<TParam>(Type type, TParam param1)
         {
-            return _container.With(param1).GetInstance(type);
+            return _container.GetInstance(type, ArgumentsFor(type, new ExplicitArguments().Set(param1)));
         }
 
         /// <summary>
@@ -126,7 +152,7 @@ namespace WelroLio.Core.Config
         {
             try
             {
-                return _container.With(param1).TryGetInstance<T>();
+                return _container.TryGetInstance<T>(ArgumentsFor(typeof(T), new ExplicitArguments().Set(param1)));
             }
             catch (StructureMapException)
             {
