@@ -532,9 +532,9 @@ namespace WelroLio.UI.Command
             e.Handled = true;
 
             var paletteItem = _itemStateTracker.CurrentItem as PaletteItem;
-            // A bridge can only be generated for a palette that has no colors yet, that has
-            // complete bridge information, and that is not itself a generated bridge.
-            if (paletteItem == null || paletteItem.Palette.HasColors)
+            // A bridge can only be generated for a palette that has colors, that has complete
+            // bridge information, and that is not itself a generated bridge.
+            if (paletteItem == null || !paletteItem.Palette.HasColors)
             {
                 e.CanExecute = false;
                 return;
