@@ -18,5 +18,13 @@ namespace WelroLio.Tests.Printing
             Assert.True(session.ShowPageSetupDialog());
             Assert.False(session.IsCmyk());
         }
+
+        [Fact]
+        public void PagesAreCountedOnTheHeightBetweenHeaderAndFooter()
+        {
+            // The stand-in's page, 576 x 756 points: 8 columns make 72-point swatches, and below the
+            // 36-point header and above the 20-point footer 9 rows (72 colours) fit on a page.
+            Assert.Equal(2, XRPrintSession.GetNumberOfPagesForSize(new double[] { 576, 756 }, 8, 75));
+        }
     }
 }

@@ -279,21 +279,19 @@ namespace WelroLio.Core.Printing
 		}
 
 		/// <summary>
-		/// Swatches are square, each as wide as the page width divided by the column count. For
-		/// example, width 540, 6 columns and height 700 give 90-point swatches, 7 rows and 42 per
-		/// page, so 100 colors need 3 pages. This ignores header and footer heights, so it can
-		/// count fewer pages than the drawing loop produces.
+		/// Swatches are square, each as wide as the page width divided by the column count. Rows are
+		/// counted on the height between the header and the footer, where the drawing loop puts them.
+		/// For example, width 540, 6 columns and height 700 give 90-point swatches, 7 rows and 42
+		/// per page, so 100 colors need 3 pages.
 		/// </summary>
-		private int GetNumberOfPagesForSize(double[] s)
+		public static int GetNumberOfPagesForSize(double[] s, double cols, double swatches)
 		{
-			double cols = _palette.Columns;
-			double swatches = _palette.Colors.Count;
 			var s2 = new double[2];
 
 			s2[0] = s[0] / cols;
 			s2[1] = s2[0];
 
-			var rowsPerPage = Math.Floor(s[1]/s2[1]);
+			var rowsPerPage = Math.Floor((s[1] - PrintHeaderHeight - PrintFooterHeight)/s2[1]);
 
 			var swatchesPerPage = rowsPerPage * cols;
 
@@ -591,7 +589,7 @@ namespace WelroLio.Core.Printing
 			// is the size of the printable area.
 			s[0] = sr.right - sr.left;
 			s[1] = sr.bottom - sr.top;
-			int pageCount = GetNumberOfPagesForSize(s);
+			int pageCount = GetNumberOfPagesForSize(s, _palette.Columns, _palette.Colors.Count);
 			UInt64 firstPage = GetFirstPage();
 			UInt64 lastPage = GetLastPage();
 			// Limits the dialog's last page to the computed page count, because the dialog may
