@@ -1,5 +1,9 @@
 using System;
+using System.IO;
+using System.Linq;
 using WelroLio.Core.Config;
+using WelroLio.Core.ImportExport;
+using WelroLio.Core.Synchronization;
 using WelroLio.Core.Utility;
 using WelroLio.Core.Web;
 using Xunit;
@@ -29,6 +33,8 @@ namespace WelroLio.Tests.Licence
                 options.PortalCredentials = new PortalCredentials("ann@example.org", "secret");
                 options.CheckForUpdatesAtLaunch = false;
                 options.SetValue(new OptionItem<string>("PortalAddress", null, false, true), "http://127.0.0.1:1/backend/api");
+                options.SyncLocations.Add(new SyncLocation(files.Root, FileExtensions.AseExtension, FileImportExportTypes.AdobeAse));
+                options.SyncLocations.Add(new SyncLocation(files.Root, FileExtensions.AcoExtension, FileImportExportTypes.AdobeAco));
                 options.Save();
 
                 var reread = CreateOptions(files);
@@ -39,6 +45,40 @@ namespace WelroLio.Tests.Licence
                 Assert.False(reread.CheckForUpdatesAtLaunch);
                 Assert.Equal("http://127.0.0.1:1/backend/api", reread.PortalAddress);
                 Assert.True(reread.UseStandardActivationMode);
+                Assert.Equal(new[] { ".ase AdobeAse " + files.Root, ".aco AdobeAco " + files.Root },
+                    reread.SyncLocations.Select(l => l.Extension + " " + l.FileType + " " + l.Directory));
+            }
+        }
+
+        [Fact]
+        public void TheProgramsSettingsPointTheRegistrationAndPortalAddressesAtTheStandInsOnThisMachine()
+        {
+            var setup = new AppDomainSetup
+            {
+                ApplicationBase = AppDomain.CurrentDomain.BaseDirectory,
+                ConfigurationFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Shipped", "WelroLioUI.exe.config")
+            };
+            var program = AppDomain.CreateDomain("Program settings", null, setup);
+            try
+            {
+                program.DoCallBack(ReadAddresses);
+
+                Assert.Equal("http://127.0.0.1:8732/registrationwebservice.asmx", program.GetData("ActivationUrl"));
+                Assert.Equal("http://127.0.0.1:8733/backend/api", program.GetData("PortalAddress"));
+            }
+            finally
+            {
+                AppDomain.Unload(program);
+            }
+        }
+
+        private static void ReadAddresses()
+        {
+            using (var files = new TempAppFileUtility())
+            {
+                var options = CreateOptions(files);
+                AppDomain.CurrentDomain.SetData("ActivationUrl", options.ActivationUrl);
+                AppDomain.CurrentDomain.SetData("PortalAddress", options.PortalAddress);
             }
         }
 

@@ -1,3 +1,5 @@
+using System.Configuration;
+using System.Linq;
 using WelroLio.Core.Network;
 using WelroLio.Core.Utility;
 using WelroLio.Core.Web;
@@ -17,7 +19,7 @@ namespace WelroLio.Core.Config
             ILogger logger,
             IAppFileUtility appFileUtility,
             ICommonOptionsModel commonOptionsModel) :
-            base(fileUtility, delegateHelper, logger, appFileUtility.GetUserOptionsFilePath(), typeof(PortalCredentials))
+            base(fileUtility, delegateHelper, logger, appFileUtility.GetUserOptionsFilePath(), typeof(PortalCredentials), typeof(Synchronization.SyncLocation[]))
 	    {
 	        _commonOptionsModel = commonOptionsModel;
             // Load and save events from the common store are re-raised as this model's own events.
@@ -35,6 +37,29 @@ namespace WelroLio.Core.Config
             {
                 _commonOptionsModel.Load();
             }
+
+            // The stored locations come back without their file option (it is not serialized), so they are matched
+            // by folder, extension and type: only the differences change the collection the options watcher follows.
+            var storedLocations = GetValue(Options.SyncLocations) ?? new Synchronization.SyncLocation[0];
+            foreach (var location in SyncLocations.Where(l => !storedLocations.Any(s => IsSameLocation(s, l))).ToList())
+            {
+                SyncLocations.Remove(location);
+            }
+            foreach (var location in storedLocations.Where(s => !SyncLocations.Any(l => IsSameLocation(s, l))))
+            {
+                SyncLocations.Add(location);
+            }
+	    }
+
+	    private static bool IsSameLocation(Synchronization.SyncLocation x, Synchronization.SyncLocation y)
+	    {
+	        return x.Directory == y.Directory && x.Extension == y.Extension && x.FileType == y.FileType;
+	    }
+
+	    protected override void OnStartingDataSave()
+	    {
+	        // The base setter: storing the locations is no option change to announce.
+	        base.SetValue(Options.SyncLocations, SyncLocations.Count > 0 ? SyncLocations.ToArray() : null);
 	    }
 
         public override void Save()
@@ -290,12 +315,12 @@ namespace WelroLio.Core.Config
 	            true);
 	        public static readonly OptionItem<string> ActivationUrl = new OptionItem<string>(
 	            "ActivationUrl",
-	            "https://registration.example/registrationwebservice.asmx",
+	            ConfigurationManager.AppSettings["ActivationUrl"],
 	            false,
                 true);
 	        public static readonly OptionItem<string> PortalAddress = new OptionItem<string>(
 	            "PortalAddress",
-	            "https://portal.example/backend/api",
+	            ConfigurationManager.AppSettings["PortalAddress"],
 	            false,
 	            true);
 	        public static readonly OptionItem<PortalCredentials> PortalCredentials = new OptionItem<PortalCredentials>(
@@ -310,6 +335,11 @@ namespace WelroLio.Core.Config
 	            true);
 	        public static readonly OptionItem<string> UserActivationCode = new OptionItem<string>(
 	            "UserActivationCode",
+	            null,
+	            false,
+	            false);
+	        public static readonly OptionItem<Synchronization.SyncLocation[]> SyncLocations = new OptionItem<Synchronization.SyncLocation[]>(
+	            "SyncLocations",
 	            null,
 	            false,
 	            false);
