@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using WelroLio.Core.Config;
 using WelroLio.Core.ImportExport;
 using WelroLio.Core.Serialization;
@@ -22,10 +23,7 @@ namespace WelroLio.Tests.Startup
         public void InstalledAppFoldersBecomeSyncLocationsAndDiscoveryIsSwitchedOff()
         {
             var fileUtility = new FileUtility();
-            var plugins = new ImportExport.FileOptionTests.LoadedPlugins(new Cxf3PalettePlugin(null), new AdobeAsePalettePlugin(null, null, null));
-            var optionProvider = new FileImportExportOptionProvider(
-                new FileImporterExporter(plugins, fileUtility, null, null, LogWrapper.CreateLogWrapper()), new FileFilterUtility());
-            var serializer = new AppDiscoverySerializer(fileUtility, optionProvider);
+            var serializer = CreateSerializer(new Cxf3PalettePlugin(null), new AdobeAsePalettePlugin(null, null, null));
             var specPath = fileUtility.GetPathRelativeToApp("AppDiscovery.config");
             using (var files = new TempAppFileUtility())
             {
@@ -53,6 +51,36 @@ namespace WelroLio.Tests.Startup
                     File.Delete(specPath);
                 }
             }
+        }
+
+        [Fact]
+        public void TheShippedSpecsNameASwatchFolderOnTheProgramsDriveForEachFileTypeThePlugInsOfferOtherPrograms()
+        {
+            var fileUtility = new FileUtility();
+            var serializer = CreateSerializer(new AdobeAsePalettePlugin(null, null, null), new AdobeAcoPalettePlugin(null, null, null),
+                new CorelColorPalettePlugin(null));
+            var specPath = fileUtility.GetPathRelativeToApp("AppDiscovery.config");
+            File.Copy(fileUtility.GetPathRelativeToApp(Path.Combine("Shipped", "AppDiscovery.config")), specPath, true);
+            try
+            {
+                var specs = serializer.ReadAppDiscoverySpecs();
+
+                Assert.Equal(new[] { FileImportExportTypes.AdobeAse, FileImportExportTypes.AdobeAco, FileImportExportTypes.CorelColor },
+                    specs.Select(spec => spec.FileOption.FileType).ToArray());
+                Assert.All(specs, spec => Assert.False(Path.IsPathRooted(spec.Directory)));
+            }
+            finally
+            {
+                File.Delete(specPath);
+            }
+        }
+
+        private static AppDiscoverySerializer CreateSerializer(params IPaletteFileImportExportPlugin[] plugins)
+        {
+            var fileUtility = new FileUtility();
+            var optionProvider = new FileImportExportOptionProvider(new FileImporterExporter(
+                new ImportExport.FileOptionTests.LoadedPlugins(plugins), fileUtility, null, null, LogWrapper.CreateLogWrapper()), new FileFilterUtility());
+            return new AppDiscoverySerializer(fileUtility, optionProvider);
         }
     }
 }
