@@ -6,6 +6,7 @@ using WelroLio.Core.ColorObjects;
 using WelroLio.Core.ImportExport;
 using WelroLio.Core.ItemObjects;
 using WelroLio.Core.ItemObjectSupport;
+using WelroLio.Core.Models;
 using WelroLio.Core.StateTrackers;
 using WelroLio.Core.TaskProcessing;
 using WelroLio.Core.Update;
@@ -45,6 +46,9 @@ namespace WelroLio.Core.Config
 		private readonly IItemObjectFactory _itemObjectFactory;
 		private readonly IStartupPluginModel _startupPluginModel;
 		private readonly IBridgeToItemNameResolver _bridgeToItemNameResolver;
+		private readonly IPaletteListModel _paletteListModel;
+		private readonly IPaletteExpirationModel _paletteExpirationModel;
+		private readonly IDelegateHelper _delegateHelper;
 
 		// Progress phase tracking
 		private IList<string> _systemPaletteFiles;
@@ -104,7 +108,8 @@ namespace WelroLio.Core.Config
 			IItemStateTracker itemStateTracker, IUserStateModel userStateModel, IImageLoadBackgroundWorker imageLoadBackgroundWorker,
 			IOptionsModel optionsModel, IAppDiscoverer appDiscoverer, IAppLevelModel appLevelModel, IUpdateCheckModel updateCheckModel, IPaletteStorageModel paletteStorageModel,
 			IAutoBridgeToProcessor autoBridgeToProcessor, IBridgeToItemListManager bridgeToItemListManager, IDeviceStateTracker deviceStateTracker,
-			IImageCache imageCache, IItemObjectFactory itemObjectFactory, IStartupPluginModel startupPluginModel, IBridgeToItemNameResolver bridgeToItemNameResolver)
+			IImageCache imageCache, IItemObjectFactory itemObjectFactory, IStartupPluginModel startupPluginModel, IBridgeToItemNameResolver bridgeToItemNameResolver,
+			IPaletteListModel paletteListModel, IPaletteExpirationModel paletteExpirationModel, IDelegateHelper delegateHelper)
 		{
 			// Injected
 			_paletteStateTracker = paletteStateTracker;
@@ -126,6 +131,9 @@ namespace WelroLio.Core.Config
 			_itemObjectFactory = itemObjectFactory;
 			_startupPluginModel = startupPluginModel;
 			_bridgeToItemNameResolver = bridgeToItemNameResolver;
+			_paletteListModel = paletteListModel;
+			_paletteExpirationModel = paletteExpirationModel;
+			_delegateHelper = delegateHelper;
 
 			if (IsLogDebugEnabled)
 			{
@@ -339,6 +347,10 @@ namespace WelroLio.Core.Config
 				    // Apply the saved AutoBridgeTo settings
                     //
 				    ApplyAutoBridgeToSettingsToRootLists();
+
+					// The palette list holds every palette loaded; their expiration is checked once, in the background.
+					_paletteListModel.AddPalettes(_paletteStateTracker.AllPaletteLists.SelectMany(list => list).Cast<IPalette>().ToList());
+					_delegateHelper.BeginInvoke(_paletteExpirationModel.CheckAllPalettesExpiration);
 
 					break;
 				case StartupPhase.AppDiscovery:

@@ -78,9 +78,6 @@ namespace WelroLio.Core.Models
 
             _paletteListModel.AllInitialPalettesLoaded = true;
             _eventAggregator.Publish<AllPalettesLoadedEventPayload>();
-
-            // Expired palettes in the list are marked once they are all there, in the background like the load itself.
-            _delegateHelper.BeginInvoke(_paletteExpirationModel.CheckAllPalettesExpiration);
         }
 
         public void BeginLoadPalettes()
