@@ -1326,6 +1326,18 @@ namespace WelroLio.Properties {
             }
         }
         
+        public static string PaletteCommandHandler_Export_Style_Guide {
+            get {
+                return ResourceManager.GetString("PaletteCommandHandler_Export_Style_Guide", resourceCulture);
+            }
+        }
+        
+        public static string PaletteCommandHandler_Style_Guide_File_Filter {
+            get {
+                return ResourceManager.GetString("PaletteCommandHandler_Style_Guide_File_Filter", resourceCulture);
+            }
+        }
+        
         public static string PaletteCommandHandler_Palette_print_error_caption {
             get {
                 return ResourceManager.GetString("PaletteCommandHandler_Palette_print_error_caption", resourceCulture);

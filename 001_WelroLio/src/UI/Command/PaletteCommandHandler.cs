@@ -162,7 +162,22 @@ namespace WelroLio.UI.Command {
       }
 
       private void ExportPaletteStyleGuide() {
-         _appDialogShower.ShowExportPaletteStyleGuideView(_paletteStateTracker.Palette);
+         var palette = _paletteStateTracker.Palette;
+         var viewModel = _appDialogShower.ShowExportPaletteStyleGuideView(palette);
+         if (!viewModel.ProceedWithExport)
+            return;
+
+         var saveDialogResult = _dialogShower.ShowFileSaveDialog(Resources.PaletteCommandHandler_Export_Style_Guide,
+            Resources.PaletteCommandHandler_Style_Guide_File_Filter, palette.Name, 1);
+         if (saveDialogResult == null)
+            return;
+
+         // The PDF library's licence check stops the export with an ApplicationException.
+         try {
+            viewModel.ExportStyleGuide(saveDialogResult.FilePath);
+         } catch (ApplicationException exc) {
+            _dialogShower.ShowMessageDialog(Resources.PaletteCommandHandler_Export_Style_Guide, exc.Message, MessageBoxImage.Hand);
+         }
       }
 
       #endregion

@@ -252,13 +252,14 @@ namespace WelroLio.UI.Core
       dialog.ShowDialog();
     }
 
-    public void ShowExportPaletteStyleGuideView(Palette palette)
+    public IPaletteExportStyleGuideViewModel ShowExportPaletteStyleGuideView(Palette palette)
     {
       var view = _injectionContainer.GetInstance<IPaletteExportStyleGuideView>();
       view.Owner = GetNewWindowOwner();
-      var vm = (IPaletteExportStyleGuideViewModel)view.DataContext;
+      var vm = ViewInjector.GetTypedDataContext<IPaletteExportStyleGuideViewModel>(view);
       vm.Palette = palette;
       view.ShowDialog();
+      return vm;
     }
 
     public bool ShowEditDeltaEToleranceDialog(Window ownerWindow, DeltaETolerance deltaETolerance)

@@ -31,7 +31,7 @@ namespace WelroLio.UI.Core
         void ShowEditColorDialog(IEditColorViewModel editColorViewModel);
         INewPaletteSettings ShowNewPaletteDialog(string containerFullPath, string rootContainerPath, bool allowEditingPaletteName, string defaultPaletteName);
         void ShowExportPaletteDialog(IPaletteExportViewModel paletteExportViewModel);
-        void ShowExportPaletteStyleGuideView(Palette palette);
+        IPaletteExportStyleGuideViewModel ShowExportPaletteStyleGuideView(Palette palette);
         void ShowErrorDialog(Window window, Exception ex);
     }
 }

@@ -28,6 +28,12 @@ namespace WelroLio.UI.Dialogs
         Boolean ProceedWithExport { get; }
 
         /// <summary>
+        /// Writes the style guide of the palette's colors, with the selected color spaces, to a
+        /// new PDF file.
+        /// </summary>
+        void ExportStyleGuide(string filePath);
+
+        /// <summary>
         /// Adds a color space line to SelectedColorSpaces.
         /// </summary>
         ICommand AddColorSpaceCommand { get; }

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Input;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
+using WelroLio.Core.Pdf;
 using WelroLio.Core.StateTrackers;
 using WelroLio.Core.UI;
 using WelroLio.UI.Core;
@@ -29,6 +30,7 @@ namespace WelroLio.UI.Dialogs
 
         #region Fields
 
+        private readonly IPdfUtility _pdfUtility;
         private Palette _palette;
         private ICommand _addColorSpaceCommand;
         private ICommand _removeColorSpaceCommand;
@@ -37,9 +39,10 @@ namespace WelroLio.UI.Dialogs
 
         #endregion Fields
 
-        public PaletteExportStyleGuideViewModel(ISelectedIlluminantProvider selectedIlluminantProvider, IDispatcherWrapper dispatcherWrapper)
+        public PaletteExportStyleGuideViewModel(ISelectedIlluminantProvider selectedIlluminantProvider, IDispatcherWrapper dispatcherWrapper, IPdfUtility pdfUtility)
             : base(dispatcherWrapper)
         {
+            _pdfUtility = pdfUtility;
             InitializeLists(selectedIlluminantProvider);
         }
 
@@ -81,6 +84,9 @@ namespace WelroLio.UI.Dialogs
             set
             {
                 _palette = value;
+                // Each showing starts undecided, so closing the shared dialog without Continue
+                // does not repeat an earlier export.
+                ProceedWithExport = false;
 
                 // PreviewColor reads Colors[0], so a palette with no colors fails here; a null
                 // palette fails too, because PreviewColor then returns null.
@@ -115,7 +121,7 @@ namespace WelroLio.UI.Dialogs
             newLine.ColorSpaceUpdated += OnLineColorSpaceUpdated;
             SelectedColorSpaces.Insert(insertAfterIndex, newLine);
 
-            var previewLine = GetPreviewLine(colorSpace);
+            var previewLine = GetPreviewLine(PreviewColor, colorSpace);
             PreviewLines.Insert(insertAfterIndex, previewLine);
         }
 
@@ -128,31 +134,31 @@ namespace WelroLio.UI.Dialogs
             var lineIndex = SelectedColorSpaces.IndexOf(colorSpaceLine);
 
             PreviewLines.RemoveAt(lineIndex);
-            var previewLine = GetPreviewLine(colorSpaceLine.ColorSpace);
+            var previewLine = GetPreviewLine(PreviewColor, colorSpaceLine.ColorSpace);
             PreviewLines.Insert(lineIndex, previewLine);
         }
 
         /// <summary>
-        /// Every preview is computed from the palette's first color only; an unknown enum value
-        /// throws.
+        /// The preview gives the palette's first color, the style guide each color; an unknown
+        /// enum value throws.
         /// </summary>
-        private string GetPreviewLine(ColorSpaces colorSpace)
+        private static string GetPreviewLine(Color color, ColorSpaces colorSpace)
         {
             switch (colorSpace)
             {
                 case ColorSpaces.Cmyk:
                     return string.Format(PreviewFormatString, Resources.ExportPaletteViewModel_CMYK,
-                        PreviewColor.AutoColorValues.Cmyk.DisplayValue);
+                        color.AutoColorValues.Cmyk.DisplayValue);
                 case ColorSpaces.Html:
                     return string.Format(PreviewFormatString, Resources.ExportPaletteViewModel_HTML,
-                        PreviewColor.AutoColorValues.Html.DisplayValue);
+                        color.AutoColorValues.Html.DisplayValue);
                 case ColorSpaces.Lab:
-                    return string.Format(PreviewFormatString, "L*a*b*", PreviewColor.AutoColorValues.DisplayLab.DisplayValue);
+                    return string.Format(PreviewFormatString, "L*a*b*", color.AutoColorValues.DisplayLab.DisplayValue);
                 case ColorSpaces.Lch:
-                    return string.Format(PreviewFormatString, "L*C*h", PreviewColor.AutoColorValues.DisplayLch.DisplayValue);
+                    return string.Format(PreviewFormatString, "L*C*h", color.AutoColorValues.DisplayLch.DisplayValue);
                 case ColorSpaces.sRgb:
                     return string.Format(PreviewFormatString, Resources.EditColorViewModel_sRGB,
-                        PreviewColor.AutoColorValues.Srgb.DisplayValue);
+                        color.AutoColorValues.Srgb.DisplayValue);
                 default:
                     throw new ArgumentOutOfRangeException("colorSpace");
             }
@@ -175,6 +181,35 @@ namespace WelroLio.UI.Dialogs
         public bool ProceedWithExport { get; private set; }
 
         #endregion Properties
+
+        /// <summary>
+        /// Draws the style guide on one letter page: for each palette color a swatch of its sRGB
+        /// value beside its name and its values in the chosen color spaces, in the order of the
+        /// lines (CMYK only for colors that carry it). Colors past the page's end are cut off.
+        /// </summary>
+        public void ExportStyleGuide(string filePath)
+        {
+            const double pageHeight = 792, margin = 36, swatchSize = 48, lineHeight = 14, textLeft = margin + swatchSize + 12;
+            var directives = new List<PdfDrawDirective>();
+            var top = pageHeight - margin;
+            foreach (Color color in _palette.Colors)
+            {
+                var srgb = color.AutoColorValues.Srgb;
+                directives.Add(new PdfDrawBoxDirective(System.Windows.Media.Colors.Black, System.Windows.Media.Color.FromRgb(srgb.R, srgb.G, srgb.B),
+                    PdfDrawBoxOptions.FillAndOutline, 1, margin, top, swatchSize, swatchSize));
+
+                var texts = new List<string> { color.DisplayName };
+                texts.AddRange(SelectedColorSpaces.Where(line => line.ColorSpace != ColorSpaces.Cmyk || color.AutoColorValues.HasCmyk)
+                    .Select(line => GetPreviewLine(color, line.ColorSpace)));
+                for (var i = 0; i < texts.Count; i++)
+                {
+                    directives.Add(new PdfDrawTextDirective(texts[i], System.Windows.Media.Colors.Black, i == 0 ? PdfFonts.HelveticaBold : PdfFonts.Helvetica, 11,
+                        maxLines: 1, xOffset: textLeft, yOffset: top - (i + 1) * lineHeight, maxWidth: 612 - margin - textLeft));
+                }
+                top -= Math.Max(swatchSize, texts.Count * lineHeight) + lineHeight;
+            }
+            _pdfUtility.DrawDirectivesToNewFile(filePath, directives);
+        }
 
         #region Commands
 
