@@ -33,7 +33,7 @@ enum { XR_OK = 0, XR_ERROR = 1, XR_UNSUPPORTED = 2, XR_MISS_TAG = 32, XR_LICENSE
 enum { CS_XYZ = 0, CS_LAB = 1, CS_RGB = 5, CS_GRAY = 6, CS_CMYK = 9, CS_CMY = 10, CS_SPECTRAL = 12, CS_LCH = 17, CS_UNKNOWN = 18 };
 /* XRIlluminantType numbering. */
 enum { IL_CUSTOM = 0, IL_D50 = 1, IL_D55 = 2, IL_D65 = 3, IL_D75 = 4, IL_DAYLIGHT = 5, IL_TUNGSTEN = 6, IL_A = 7,
-       IL_STUDIO_TUNGSTEN = 8, IL_E = 9 };
+       IL_STUDIO_TUNGSTEN = 8, IL_E = 9, IL_F1 = 10, IL_F12 = 18 };
 enum { TAG_COLOR = 0x58524331, TAG_STRING, TAG_DEF, TAG_ILLUM, TAG_PROFILE, TAG_TRANSFORM, TAG_DISPLAY, TAG_DISPPROF,
        TAG_DISPPARAMS, TAG_VARIANCE };
 
@@ -370,10 +370,32 @@ static double planck_value(double temp, double wl)
     return 100.0 * pow(560.0 / wl, 5) * (exp(c2 / (temp * 560.0)) - 1.0) / (exp(c2 / (temp * wl)) - 1.0);
 }
 
+/* Row in FSeries of an F-series illuminant (F1, F2, F3, F7, F8, F9, F10, F11, F12 in the numbering), or -1. */
+static int fseries_row(int type)
+{
+    static const int rows[] = {-1, 0, 1, 2, -1, 3, 4, 5, 6};
+    return type >= IL_F1 && type <= IL_F12 ? rows[type - IL_F1] : -1;
+}
+
+/* Power of an F-series illuminant at a wavelength, averaged with triangular weights over the sampling step, so
+ * that its lines between the samples (5 nm apart in the table) still count. */
+static double fseries_value(const double *table, double wl, double step)
+{
+    int half = step > FSERIES_STEP ? (int)(step / FSERIES_STEP) : 1;
+    double sum = 0;
+    for (int k = 1 - half; k < half; k++) {
+        double pos = (wl + k * FSERIES_STEP - FSERIES_START) / FSERIES_STEP;
+        if (pos < 0 || pos > FSERIES_COUNT - 1) continue;
+        int i = (int)pos < FSERIES_COUNT - 1 ? (int)pos : FSERIES_COUNT - 2;
+        sum += (1.0 - fabs((double)k) / half) * (table[i] + (table[i + 1] - table[i]) * (pos - i));
+    }
+    return sum / half;
+}
+
 static int illuminant_supported(int type)
 {
     return type == IL_D50 || type == IL_D55 || type == IL_D65 || type == IL_D75 || type == IL_DAYLIGHT ||
-           type == IL_TUNGSTEN || type == IL_A || type == IL_STUDIO_TUNGSTEN || type == IL_E;
+           type == IL_TUNGSTEN || type == IL_A || type == IL_STUDIO_TUNGSTEN || type == IL_E || fseries_row(type) >= 0;
 }
 
 /* Power of an illuminant at a wavelength; a custom curve without its own sampling takes the sample's. */
@@ -389,6 +411,7 @@ static double illuminant_value(const XRIlluminant *il, double wl, double start, 
     case IL_E: return 100.0;
     default: break;
     }
+    if (fseries_row(il->type) >= 0) return fseries_value(FSeries[fseries_row(il->type)], wl, step);
     if (il->hasParams) { start = il->start; step = il->step; }
     double pos = (wl - start) / step;
     if (il->count == 0) return 0;
