@@ -51,7 +51,7 @@ typedef struct { int tag; uint16_t *data; } XRUniString;
 typedef struct { int tag; int type; int count; double *spd; double start, step; int hasParams; } XRIlluminant;
 typedef struct { int tag; int space; int observer; XRIlluminant *illuminant; } XRColorSpaceDef;
 typedef struct { int tag; cmsHPROFILE profile; } XRProfile;
-typedef struct { int tag; cmsHTRANSFORM transform; int inSpace, outSpace, inChannels, outChannels; } XRTransform;
+typedef struct XRTransform { int tag; cmsHTRANSFORM transform; int inSpace, outSpace, inChannels, outChannels; struct XRTransform *next; } XRTransform;
 typedef struct { int tag; int id; int primary; } XRDisplayInfo;
 typedef struct { int tag; int nativeWhite; } XRDisplayParams;
 typedef struct { int tag; char *path; } XRDisplayProfile;
@@ -1185,13 +1185,75 @@ static cmsUInt32Number format_of(int space)
 
 /* Scale between the program's values (RGB and gray 0-255, CMY(K) 0-100, Lab and XYZ as such) and Little CMS's. */
 static double to_cms(int space, double v) { return space == CS_RGB || space == CS_GRAY ? v / 255.0 : space == CS_XYZ ? v / 100.0 : v; }
-static double from_cms(int space, double v) { return space == CS_RGB || space == CS_GRAY ? v * 255.0 : space == CS_XYZ ? v * 100.0 : v; }
+static double from_cms(int space, double v)
+{
+    /* Device values are clipped to their range, as Little CMS's float transforms leave them unbounded. */
+    if (space == CS_RGB || space == CS_GRAY) return fmin(255.0, fmax(0.0, v * 255.0));
+    if (space == CS_CMYK || space == CS_CMY) return fmin(100.0, fmax(0.0, v));
+    return space == CS_XYZ ? v * 100.0 : v;
+}
 
 static int profile_input_space(cmsHPROFILE h) { return space_from_signature(cmsGetColorSpace(h)); }
 static int profile_output_space(cmsHPROFILE h)
 {
     cmsProfileClassSignature cls = cmsGetDeviceClass(h);
     return space_from_signature(cls == cmsSigLinkClass ? cmsGetPCS(h) : cmsGetColorSpace(h));
+}
+
+static int is_device_profile(cmsHPROFILE h)
+{
+    cmsColorSpaceSignature space = cmsGetColorSpace(h);
+    cmsProfileClassSignature cls = cmsGetDeviceClass(h);
+    return space != cmsSigLabData && space != cmsSigXYZData && cls != cmsSigLinkClass && cls != cmsSigAbstractClass;
+}
+
+static void transform_free(XRTransform *t)
+{
+    if (!t || t->tag != TAG_TRANSFORM) return;
+    t->tag = 0;
+    transform_free(t->next);
+    cmsDeleteTransform(t->transform);
+    free(t);
+}
+
+/* Little CMS takes each profile one way only: a device profile between two others (e.g. Lab, display, Lab) ends
+ * one transform, as its output, and starts the next, as its input; the device values in between are clipped to
+ * their range. */
+static XRTransform *transform_chain(cmsHPROFILE *hs, int count, int intent, cmsUInt32Number flags, int *status)
+{
+    int last = count - 1;
+    for (int i = 1; i < count - 1 && last == count - 1; i++)
+        if (is_device_profile(hs[i])) last = i;
+    int inSpace = profile_input_space(hs[0]), outSpace = profile_output_space(hs[last]);
+    if (!format_of(inSpace) || !format_of(outSpace)) { SET(status, XR_UNSUPPORTED); return NULL; }
+    cmsHTRANSFORM t = cmsCreateMultiprofileTransform(hs, last + 1, format_of(inSpace), format_of(outSpace), intent, flags);
+    if (!t) { SET(status, XR_ERROR); return NULL; }
+    XRTransform *xt = calloc(1, sizeof(XRTransform));
+    xt->tag = TAG_TRANSFORM;
+    xt->transform = t;
+    xt->inSpace = inSpace;
+    xt->outSpace = outSpace;
+    xt->inChannels = channels_of(inSpace);
+    xt->outChannels = channels_of(outSpace);
+    if (last < count - 1 && !(xt->next = transform_chain(hs + last, count - last, intent, flags, status))) {
+        transform_free(xt);
+        return NULL;
+    }
+    SET(status, XR_OK);
+    return xt;
+}
+
+/* One colour in the program's values through the chain; out takes the last transform's channels. */
+static void transform_values(const XRTransform *t, const double *src, double *out)
+{
+    double in[8], res[8];
+    for (int i = 0; i < t->inChannels; i++) in[i] = to_cms(t->inSpace, src[i]);
+    for (;; t = t->next) {
+        cmsDoTransform(t->transform, in, res, 1);
+        if (!t->next) break;
+        for (int i = 0; i < t->outChannels; i++) in[i] = to_cms(t->outSpace, from_cms(t->outSpace, res[i]));
+    }
+    for (int i = 0; i < t->outChannels; i++) out[i] = from_cms(t->outSpace, res[i]);
 }
 
 EXPORT XRTransform *XRTransformCreate(XRProfile **profiles, int32_t count, const int32_t *intents, int32_t *status)
@@ -1207,40 +1269,18 @@ EXPORT XRTransform *XRTransformCreate(XRProfile **profiles, int32_t count, const
     int intent = intents ? intents[0] : 0;
     cmsUInt32Number flags = cmsFLAGS_NOCACHE;
     if (intent == 4) { intent = INTENT_RELATIVE_COLORIMETRIC; flags |= cmsFLAGS_BLACKPOINTCOMPENSATION; }
-    int inSpace = profile_input_space(hs[0]), outSpace = profile_output_space(hs[count - 1]);
-    if (!format_of(inSpace) || !format_of(outSpace)) { SET(status, XR_UNSUPPORTED); return NULL; }
-    cmsHTRANSFORM t = cmsCreateMultiprofileTransform(hs, count, format_of(inSpace), format_of(outSpace), intent, flags);
-    if (!t) { SET(status, XR_ERROR); return NULL; }
-    XRTransform *xt = calloc(1, sizeof(XRTransform));
-    xt->tag = TAG_TRANSFORM;
-    xt->transform = t;
-    xt->inSpace = inSpace;
-    xt->outSpace = outSpace;
-    xt->inChannels = channels_of(inSpace);
-    xt->outChannels = channels_of(outSpace);
-    SET(status, XR_OK);
-    return xt;
+    return transform_chain(hs, count, intent, flags, status);
 }
 
-EXPORT void XRTransformRelease(XRTransform *t)
-{
-    if (!t || t->tag != TAG_TRANSFORM) return;
-    t->tag = 0;
-    cmsDeleteTransform(t->transform);
-    free(t);
-}
+EXPORT void XRTransformRelease(XRTransform *t) { transform_free(t); }
 
 EXPORT void XRTransformDoTransformWrapper(XRTransform *t, const double *src, int count, int space, double *out, int32_t *status)
 {
     LICENSED_OR(status, );
     if (!t || t->tag != TAG_TRANSFORM || !src || !out || space != t->inSpace || count % t->inChannels) { SET(status, XR_ERROR); return; }
-    int pixels = count / t->inChannels;
-    double in[8], res[8];
-    for (int p = 0; p < pixels; p++) {
-        for (int i = 0; i < t->inChannels; i++) in[i] = to_cms(t->inSpace, src[p * t->inChannels + i]);
-        cmsDoTransform(t->transform, in, res, 1);
-        for (int i = 0; i < t->outChannels; i++) out[p * t->outChannels + i] = from_cms(t->outSpace, res[i]);
-    }
+    int pixels = count / t->inChannels, outChannels = t->outChannels;
+    for (const XRTransform *s = t; s; s = s->next) outChannels = s->outChannels;
+    for (int p = 0; p < pixels; p++) transform_values(t, src + p * t->inChannels, out + p * outChannels);
     SET(status, XR_OK);
 }
 
@@ -1467,10 +1507,10 @@ EXPORT XRVariance *XRVarianceCreateEngine(const double *base, const double *mix,
     char *labPath = string_to_utf8(labProfile), *devPath = string_to_utf8(deviceProfile);
     cmsHPROFILE hLab = labPath && *labPath ? open_profile(labPath) : cmsCreateLab4Profile(NULL);
     cmsHPROFILE hDev = devPath && *devPath ? open_profile(devPath) : NULL;
-    cmsHTRANSFORM roundtrip = NULL;
+    XRTransform *roundtrip = NULL;
     if (hLab && hDev) {
         cmsHPROFILE chain[3] = {hLab, hDev, hLab};
-        roundtrip = cmsCreateMultiprofileTransform(chain, 3, TYPE_Lab_DBL, TYPE_Lab_DBL, intents ? intents[0] : INTENT_ABSOLUTE_COLORIMETRIC, cmsFLAGS_NOCACHE);
+        roundtrip = transform_chain(chain, 3, intents ? intents[0] : INTENT_ABSOLUTE_COLORIMETRIC, cmsFLAGS_NOCACHE, NULL);
     }
     XRVariance *v = calloc(1, sizeof(XRVariance));
     v->tag = TAG_VARIANCE;
@@ -1492,13 +1532,13 @@ EXPORT XRVariance *XRVarianceCreateEngine(const double *base, const double *mix,
         d50_lab_of(refl, cur);
         if (roundtrip) {
             double back[3];
-            cmsDoTransform(roundtrip, cur, back, 1);
+            transform_values(roundtrip, cur, back);
             if (delta_e76(cur, back) > dE) break;
         }
         memcpy(v->refl[v->count++], refl, sizeof refl);
         memcpy(last, cur, sizeof cur);
     }
-    if (roundtrip) cmsDeleteTransform(roundtrip);
+    transform_free(roundtrip);
     if (hLab) cmsCloseProfile(hLab);
     if (hDev) cmsCloseProfile(hDev);
     free(labPath);
