@@ -39,7 +39,7 @@ namespace WelroLio.Core.Bridging
             {
                 foreach (var palette in paletteList)
                 {
-                    ApplyAutoBridgeToSettingsToPalette(palette);
+                    ApplyAutoBridgeToSettings(palette);
                 }
             }
         }
