@@ -126,6 +126,7 @@ namespace WelroLio.Core.Bridging
 				{
 					_bridgeToItems.Clear();
 					_bridgePalettes.Clear();
+					_allPalettesSet = null;
 				});
 		}
 
