@@ -113,7 +113,7 @@ namespace WelroLio.Core.Bridging
 			{
 				foreach (var palette in paletteList)
 				{
-					if (palette.HasBridgeToItem && palette.BridgeToItemStatus != ItemFileStatuses.Missing)
+					if (palette.HasBridgeToItem && palette.BridgeToItemStatus == ItemFileStatuses.Missing)
 					{
 						// always reset, otherwise if bridge item logic is in play but not actually missing, this could
 						// be an endless loop if RetryBridgeToResolution sees status != ItemFileStatuses.Missing
