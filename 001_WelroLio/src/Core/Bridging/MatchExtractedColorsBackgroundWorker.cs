@@ -134,7 +134,7 @@ namespace WelroLio.Core.Bridging
                 double actualDeltaE;
 
                 _similarUtility.GetClosestColor(color, palettes, _deltaEToleranceSelectionModel.SelectedTolerance, ColorSpecListModel.DefaultD50ColorSpec, out mostSimilarColor, out mostSimilarPalette, out actualDeltaE);
-                if (_enforceMaxDeltaE && actualDeltaE > MaxSimilarDeltaEToUse)
+                if (mostSimilarColor == null || (_enforceMaxDeltaE && actualDeltaE > MaxSimilarDeltaEToUse))
 				    continue;
 
 				// A reference color already matched is not added twice, so several extracted
