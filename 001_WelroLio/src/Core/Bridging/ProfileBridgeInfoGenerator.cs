@@ -53,11 +53,17 @@ namespace WelroLio.Core.Bridging
         }
 
         /// <summary>
-        /// Later calls replace the settings but leave any transformer already built for the earlier
-        /// profile path in place.
+        /// Later calls replace the settings and release any transformer already built, so the next
+        /// transform builds one for the new profile path.
         /// </summary>
         public void Configure(ProfileRecord profileRecord, IDeltaETolerance deltaETolerance, IColorSpec lightingSpec)
         {
+            if (_profileLabTransformer != null)
+            {
+                _profileLabTransformer.Dispose();
+                _profileLabTransformer = null;
+            }
+
             _profileRecord = profileRecord;
             _deltaETolerance = deltaETolerance;
             _lightingSpec = lightingSpec;
