@@ -28,7 +28,7 @@ namespace WelroLio.Core.ColorObjectSupport
 
             palette.ColorPages.Clear();
             ColorPage currentColorPage = null;
-            // Offsets are 1-based. The first color on a page sits at startOffset 1.
+            // Offsets are 1-based. startOffset holds the offset of the last color placed; a new page starts at 0.
             var startOffset = 1;
 
             for (var index = 0; index < palette.Colors.Count; index++)
@@ -44,14 +44,14 @@ namespace WelroLio.Core.ColorObjectSupport
                     };
 
                     palette.AddColorPage(currentColorPage);
-                    startOffset = 1;
+                    startOffset = 0;
                 }
 
                 // Pad out the page to the requested offset with NULL colors
                 var requiredOffset = color.PageOffset - startOffset;
 
-                // This adds requiredOffset - 1 nulls. Starting from 1, a color at offset 4 gets 2
-                // nulls, not 3. Offsets that repeat or go backward add no padding.
+                // This adds requiredOffset - 1 nulls. Starting from 0, a color at offset 4 gets 3
+                // nulls. Offsets that repeat or go backward add no padding.
                 for (var i = 1; i < requiredOffset; i++)
                 {
                     currentColorPage.AddColor(null);
