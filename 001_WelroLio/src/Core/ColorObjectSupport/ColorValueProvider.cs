@@ -83,10 +83,10 @@ namespace WelroLio.Core.ColorObjectSupport {
               colorValues.Add(key, newColorValueLab);
               return newColorValueLab;
             }
+            return (IColorValueLab)colorValues[key];
           }
         }
-        // Reached when spectral cannot be obtained. It is also reached if the re-check found the
-        // key already added, in which case Add may hit a duplicate key.
+        // Reached when spectral cannot be obtained.
         if (HasRgb(colorValues)) {
           var newColorValueLab = _colorValueFactory.CreateLab(colorValues.Rgb, colorSpec);
           colorValues.Add(key, newColorValueLab);
