@@ -42,6 +42,7 @@ namespace WelroLio.Core.ColorObjectSupport
 
             public PaletteExportColorSpaceItem Item { get; private set; }
             public int Count { get; set; }
+            public bool CountedForColor { get; set; }
 
             public override string ToString()
             {
@@ -124,6 +125,9 @@ namespace WelroLio.Core.ColorObjectSupport
 
             foreach (var color in palette.Colors)
             {
+                foreach (var itemCount in colorSpaceCounts.Values)
+                    itemCount.CountedForColor = false;
+
                 GetExportColorSpaceCountForColor(color, skipSpectralColorSpaces, skipGeneratedColorSpaces, skipLabColorSpace, requireLightingNameInExportItems, colorSpaceCounts, false, lightingSpecToMatch);
 
                 if (!color.HasBridgeInfos)
@@ -153,8 +157,7 @@ namespace WelroLio.Core.ColorObjectSupport
             }
 
             // An item survives only if its count equals the palette's color count. A color that
-            // supplies the same key through several values or bridges adds more than once, so a
-            // count can reach the total without every color having it.
+            // supplies the same key through several values or bridges adds only once.
             var uniqueSortedExportColorSpaceItems =
                 from keyValue in colorSpaceCounts
                 where keyValue.Value.Count == palette.Colors.Count // all colors must have the color space.
@@ -167,7 +170,7 @@ namespace WelroLio.Core.ColorObjectSupport
         }
 
         /// <summary>
-        /// Adds one count per accepted color value to the item keyed by its export name. Display
+        /// Adds one count per palette color to the item keyed by each accepted value's export name. Display
         /// RGB, generated values when skipped, Lab when skipped, and spectrals when skipped are
         /// left out.
         /// </summary>
@@ -339,7 +342,7 @@ namespace WelroLio.Core.ColorObjectSupport
 
         /// <summary>
         /// The first value seen for a key sets the item's name, color space and bridge fields;
-        /// later values only add their value key and raise the count.
+        /// later values only add their value key. The count rises once per palette color.
         /// </summary>
         private static void UpdateExportColorSpaceCount(KeyValuePair<string, IColorValue> colorKeyValue, IDictionary<string, ExportColorSpaceItemCount> colorSpaceCounts, string key, string name, bool isBridgeColorValue, string bridgeInfoKey, string bridgeToItemName)
         {
@@ -370,8 +373,12 @@ namespace WelroLio.Core.ColorObjectSupport
             {
                 colorSpaceItem.AddColorValueKey(colorValueKey);
             }
-            // The count rises for every value, including repeats of a value key already recorded.
-            colorSpaceItemCount.Count += 1;
+            // The count rises once per palette color, however many of its values share the key.
+            if (!colorSpaceItemCount.CountedForColor)
+            {
+                colorSpaceItemCount.Count += 1;
+                colorSpaceItemCount.CountedForColor = true;
+            }
         }
 
         /// <summary>
