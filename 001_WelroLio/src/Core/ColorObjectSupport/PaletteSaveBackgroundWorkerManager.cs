@@ -201,7 +201,8 @@ namespace WelroLio.Core.ColorObjectSupport
                 // Quit is suspended before the task starts so the suspension is in place before
                 // the worker can finish and resume it.
                 _appQuitRequestTracker.SuspendQuit(MoveFileDebugSource);
-                StartTaskFor(palette, worker => worker.Configure(palette, MoveFileDebugSource, true));
+                if (!StartTaskFor(palette, worker => worker.Configure(palette, MoveFileDebugSource, true)))
+                    _appQuitRequestTracker.ResumeQuit(MoveFileDebugSource);
             }
         }
     }
