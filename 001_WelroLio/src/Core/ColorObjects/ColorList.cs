@@ -81,9 +81,14 @@ namespace WelroLio.Core.ColorObjects
 			UpdateSortedList();
 
 	        var addCount = colors.Count;
-			RaiseColorIndexesAdded(Count - addCount, addCount);
-			if (CollectionChanged != null)
-				CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, colors, (Count - addCount)));
+			if (IsSortOrderDefault)
+			{
+				RaiseColorIndexesAdded(Count - addCount, addCount);
+				if (CollectionChanged != null)
+					CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, colors, (Count - addCount)));
+			}
+			else
+				RaiseCollectionChangeReset();
         }
 
         #endregion
@@ -295,7 +300,9 @@ namespace WelroLio.Core.ColorObjects
 
             UpdateSortedList();
             if (CollectionChanged != null)
-				CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Move, colorsToMove, targetIndex, targetIndex));
+				CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Move, colorsToMove,
+					unsortedIndexes.Count > 0 ? unsortedIndexes[0] : targetIndex,
+					indexesToMove.Count > 0 ? indexesToMove[0] : targetIndex));
 			return unsortedIndexes;
 		}
 
