@@ -216,9 +216,9 @@ namespace WelroLio.Core.ColorObjects
                 // alike.
                 var hashCode = _firstWavelength != null ? _firstWavelength.Value : 0;
                 hashCode = (hashCode*397) ^ (Name != null ? Name.GetHashCode() : 0);
-                // Hashes the attribute dictionary by reference, so equal specs with separate
-                // dictionaries can hash differently.
-                hashCode = (hashCode*397) ^ (_attributes != null ? _attributes.GetHashCode() : 0);
+                // Hashes only the attribute count, so equal specs with separate or empty
+                // dictionaries hash alike.
+                hashCode = (hashCode*397) ^ (HasAttributes ? _attributes.Count : 0);
                 hashCode = (hashCode*397) ^ IlluminantType.GetHashCode();
                 hashCode = (hashCode*397) ^ Observer.GetHashCode();
                 hashCode = (hashCode*397) ^ MeasurementGeometry.GetHashCode();
