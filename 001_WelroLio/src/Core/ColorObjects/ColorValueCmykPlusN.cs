@@ -7,6 +7,7 @@ namespace WelroLio.Core.ColorObjects
     /// <summary>
     /// Represents a C, M, Y, K, +N color value.
     /// </summary>
+    [Serializable]
     [InjectedSingleton]
     public class ColorValueCmykPlusN : ColorValueCmyk, IColorValueCmykPlusN
     {
