@@ -178,9 +178,14 @@ namespace WelroLio.Core.ColorObjects
             {
                 int hashCode = FirstWavelength;
                 hashCode = (hashCode*397) ^ WavelengthIncrement;
-                // The array's reference hash, so two equal spectra with separate arrays can hash
-                // differently.
-                hashCode = (hashCode*397) ^ (Reflectances != null ? Reflectances.GetHashCode() : 0);
+                // Hashes the values, so equal spectra held in separate arrays hash alike.
+                if (Reflectances != null)
+                {
+                    foreach (var reflectance in Reflectances)
+                    {
+                        hashCode = (hashCode*397) ^ reflectance.GetHashCode();
+                    }
+                }
                 return hashCode;
             }
         }
