@@ -81,7 +81,7 @@ namespace WelroLio.Core.ColorObjects
 		public IAttributeDictionary Attributes
 		{
 			// Attributes are created on first read, so reading this property makes HasAttributes
-			// true and changes equality against an object that never read it.
+			// true.
 			get { return _attributes ?? GenerateAttributes(); }
 		}
 
@@ -113,7 +113,7 @@ namespace WelroLio.Core.ColorObjects
 			if (ReferenceEquals(null, other)) return false;
 			if (ReferenceEquals(this, other)) return true;
 			return (ignoreName || Equals(other.Name, Name)) && 
-				   Equals(other._attributes, _attributes) &&
+				   ((other._attributes == null || other._attributes.Count == 0) && (_attributes == null || _attributes.Count == 0) || Equals(other._attributes, _attributes)) &&
 				   Equals(other.IlluminantType, IlluminantType) &&
 				   Equals(other.Observer, Observer) &&
 				   Equals(other.ColorValues.BestSpectral, ColorValues.BestSpectral);
@@ -133,10 +133,9 @@ namespace WelroLio.Core.ColorObjects
 		{
 			unchecked
 			{
-				// Name and color values are left out of the hash, so objects equal by either
+				// Name, attributes and color values are left out of the hash, so objects equal by either
 				// Equals overload always hash alike.
-				var result = _attributes != null ? _attributes.GetHashCode() : 0;
-				result = (result*397) ^ IlluminantType.GetHashCode();
+				var result = IlluminantType.GetHashCode();
 				result = (result*397) ^ Observer.GetHashCode();
 				return result;
 			}
