@@ -137,8 +137,7 @@ namespace WelroLio.Core.ColorObjects
 			{
 				return true;
 			}
-			// Compares the extra names by content, while GetHashCode below hashes the list
-			// reference, so two equal records can hash differently.
+			// Compares the extra names by content; GetHashCode below hashes only their count.
 			return Equals(other.Name, Name)
 				   && Equals(other.ColorSpace, ColorSpace)
 				   && _extraColorNames.EqualsEnumerable(other._extraColorNames)
@@ -153,8 +152,8 @@ namespace WelroLio.Core.ColorObjects
 			{
 				var result = ColorSpace.GetHashCode();
 				result = (result * 397) ^ (Name != null ? Name.GetHashCode() : 0);
-				// Hashes the list instance, not its contents.
-				result = (result * 397) ^ (_extraColorNames != null ? _extraColorNames.GetHashCode() : 0);
+				// Hashes the number of extra names, which equal records share.
+				result = (result * 397) ^ (_extraColorNames != null ? _extraColorNames.Count : 0);
 				result = (result * 397) ^ (FileVersion != null ? FileVersion.GetHashCode() : 0);
 				result = (result * 397) ^ (DeviceClass != null ? DeviceClass.GetHashCode() : 0);
 				result = (result * 397) ^ CreatedDate.GetHashCode();
