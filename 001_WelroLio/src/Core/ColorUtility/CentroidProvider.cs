@@ -47,12 +47,12 @@ namespace WelroLio.Core.ColorUtility
 			{
 				double[] l50AB2Centroid = _prismWrapper.GetCentroidLabColor(centroidNumber);
 				ColorValueLab d50Lab = (ColorValueLab)_colorValueFactory.CreateD50Lab(ColorValueGenerated.Yes, l50AB2Centroid[0], l50AB2Centroid[1], l50AB2Centroid[2]);
+				int resolvedNumber;
 				string name;
 				string category;
-				// Overwrites the loop variable with the number resolved from the Lab value; if
-				// that number differs, the loop counter jumps, and a repeated number makes Add
-				// throw.
-				_prismWrapper.GetCentroidInformationFromLab(d50Lab.L, d50Lab.A, d50Lab.B, out centroidNumber, out name, out category);
+				// The number resolved from the Lab value is kept apart from the loop variable, so
+				// each queried centroid is stored under its own number.
+				_prismWrapper.GetCentroidInformationFromLab(d50Lab.L, d50Lab.A, d50Lab.B, out resolvedNumber, out name, out category);
 				string localName = _colorNameLocalizer.LocalizeColorName(name);
 				string localCategory = _colorNameLocalizer.LocalizeColorCategory(category);
 				var centroid = new Centroid(centroidNumber, name, category, localName, localCategory, d50Lab);
