@@ -49,7 +49,7 @@ namespace WelroLio.Core.ColorUtility
         public IColorValueRgb GenerateColorFromCoors(double percentX, double percentY)
         {
             var pixelFormat = Image.Format;
-            int x = (int) (percentX*Image.PixelWidth);
+            int x = System.Math.Min((int) (percentX*Image.PixelWidth), Image.PixelWidth - 1);
             // Y is capped at 0.99 so a value of 1.0 still falls on the last row, not one past it.
             int y = (int) (System.Math.Min(percentY, 0.99)*Image.PixelHeight);
 
