@@ -45,25 +45,33 @@ namespace WelroLio.Core.Compression
 		}
 
 		public void Decompress(string sourceFilePath, string targetPath) {
-			var sourceFolder = _binarySerializer.ReadFromFile(sourceFilePath);
-			var destFolderPath = _fileUtility.CombinePath(targetPath, sourceFolder.Name, false);
 			var success = true;
-			if (_fileUtility.DirectoryExists(destFolderPath)) {
-				var backupFolderName = BackupSuffix + _dateTimeUtility.NowDirFormat;
-				var backupPath = destFolderPath + backupFolderName;
-				try {
-					_fileUtility.MoveDirectory(destFolderPath, backupPath);
+			try {
+				var sourceFolder = _binarySerializer.ReadFromFile(sourceFilePath);
+				var destFolderPath = _fileUtility.CombinePath(targetPath, sourceFolder.Name, false);
+				if (_fileUtility.DirectoryExists(destFolderPath)) {
+					var backupFolderName = BackupSuffix + _dateTimeUtility.NowDirFormat;
+					var backupPath = destFolderPath + backupFolderName;
+					try {
+						_fileUtility.MoveDirectory(destFolderPath, backupPath);
+					}
+					catch (System.IO.IOException ex) {
+						_logger.ErrorFormat("Got an error moving target path [{0}] to backup dir [{1}]:{2}{3}", destFolderPath, backupFolderName, Environment.NewLine, ex);
+						success = false;
+					}
 				}
-				catch (System.IO.IOException ex) {
-					_logger.ErrorFormat("Got an error moving target path [{0}] to backup dir [{1}]:{2}{3}", destFolderPath, backupFolderName, Environment.NewLine, ex);
-					success = false;
-				}
+				if (success)
+					_folderArchiveBuilder.DecompressFileStructureToDisk(sourceFolder, targetPath);
 			}
-			if (success)
-				_folderArchiveBuilder.DecompressFileStructureToDisk(sourceFolder, targetPath);
-			if (_delegateHolder.HasDelegate(this)) {
-				var endAction = _delegateHolder.PopDelegate<Action<bool>>(this);
-				_delegateHelper.BeginInvoke(endAction, success);
+			catch {
+				success = false;
+				throw;
+			}
+			finally {
+				if (_delegateHolder.HasDelegate(this)) {
+					var endAction = _delegateHolder.PopDelegate<Action<bool>>(this);
+					_delegateHelper.BeginInvoke(endAction, success);
+				}
 			}
 		}
 	}
