@@ -130,9 +130,14 @@ namespace WelroLio.Core.Config
 
         public OptionsData Clone()
         {
-            // Shallow copy: the clone shares the same Hashtable, so changes to either are seen by
-            // both.
-            return (OptionsData) MemberwiseClone();
+            // Shallow copy: the clone has its own Hashtable, but the stored values themselves are
+            // shared.
+            var clone = new OptionsData();
+            foreach (DictionaryEntry entry in _optionsMap)
+            {
+                clone._optionsMap[entry.Key] = entry.Value;
+            }
+            return clone;
         }
 
         #endregion // ICloneable impl
