@@ -45,7 +45,10 @@ namespace WelroLio.Core.Config
             _filterViewModel.ResetAndClose();
 
             _bridgeFolderBackupPath = MoveDirToBackupDir(SpecialAppFolder.BridgePalettes, SpecialAppFolder.BridgePalettesBackup);
-            _deviceFolderBackupPath = MoveDirToBackupDir(SpecialAppFolder.DevicePalettes, SpecialAppFolder.DevicePalettesBackup);
+            if (_shutdownPluginModel.ShouldStoreDevicePalettes)
+            {
+                _deviceFolderBackupPath = MoveDirToBackupDir(SpecialAppFolder.DevicePalettes, SpecialAppFolder.DevicePalettesBackup);
+            }
             _userFolderBackupPath = MoveDirToBackupDir(SpecialAppFolder.UserPalettes, SpecialAppFolder.UserPalettesBackup);
 
             _bridgeFolderPath = _appFileUtility.GetSpecialAppFolder(SpecialAppFolder.BridgePalettes);
@@ -116,7 +119,10 @@ namespace WelroLio.Core.Config
             _userStateModel.GenerateAndWrite();
 
             _fileUtility.DeleteDirectory(_bridgeFolderBackupPath);
-            _fileUtility.DeleteDirectory(_deviceFolderBackupPath);
+            if (_deviceFolderBackupPath != null)
+            {
+                _fileUtility.DeleteDirectory(_deviceFolderBackupPath);
+            }
             _fileUtility.DeleteDirectory(_userFolderBackupPath);
         }
 
