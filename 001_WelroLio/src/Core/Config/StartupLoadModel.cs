@@ -340,6 +340,7 @@ namespace WelroLio.Core.Config
 					else
 					{
 						// We might have replaced the default bridges with whatever the user has in their storage. Need to reconcile this.
+						AddPalettesToRootItem(_itemStateTracker.BridgePalettesRootItem, _paletteStateTracker.BridgePalettes);
 						AddPalettesToRootItem(_itemStateTracker.UserPalettesRootItem, _paletteStateTracker.UserPalettes);
 					}
 
