@@ -468,8 +468,9 @@ namespace WelroLio.Core.Device
                     return false;
                 }
 
-                // This checks whether Spot is a supported mode, not whether it is the current one.
-                return Modes.Contains(DeviceModes.Spot);
+                // This checks whether the current mode is one of the reflective modes.
+                DeviceModes mode = CurrentMode;
+                return mode == DeviceModes.Spot || mode == DeviceModes.DualSpot || mode == DeviceModes.Strip || mode == DeviceModes.DualStrip;
             }
         }
 
@@ -663,9 +664,8 @@ namespace WelroLio.Core.Device
         /// </summary>
         public bool IsLimitedToM0IlluminationMode
         {
-            // Branding is dereferenced without a null check, so this throws when no branding set
-            // is present.
-            get { return !Branding.IsEyeOneProGen2 && IsInM0IlluminationMode; }
+            // Without a branding set the device is not treated as an Eye-One Pro Gen2.
+            get { return !(HasBranding && Branding.IsEyeOneProGen2) && IsInM0IlluminationMode; }
         }
 
         /// <summary>
