@@ -31,7 +31,8 @@ namespace WelroLio.Core.Device
         }
 
         /// <summary>
-        /// Every measurement must yield at least one usable color value, otherwise the whole
+        /// A measurement holding only readings of the discarded UV condition is left out; every
+        /// other measurement must yield at least one usable color value, otherwise the whole
         /// conversion throws and no list is returned.
         /// </summary>
         public IList<IColor> Convert(IXRMeasurementSetWrapper measurementSet, string deviceModelNumber,
@@ -41,9 +42,9 @@ namespace WelroLio.Core.Device
             var measurementCount = measurementSet.NumberOfMeasurements;
             for (var i = 0; i < measurementCount; i++)
             {
-                workingColors.Add(
-                    ConvertMeasurementToColor(
-                        measurementSet, i, deviceModelNumber, shouldDiscardMismatchMeasurements, mCondition));
+                var measuredColor = ConvertMeasurementToColor(
+                        measurementSet, i, deviceModelNumber, shouldDiscardMismatchMeasurements, mCondition);
+                if (measuredColor != null) workingColors.Add(measuredColor);
             }
             return workingColors;
         }
@@ -60,6 +61,7 @@ namespace WelroLio.Core.Device
             var colorValueDict = color.ColorValues;
             var wrapper = measurementSet.GetMeasurement(measurementIndex);
             int colorCount = wrapper.NumberOfColors;
+            var anyMatched = false;
             for (var i = 0; i < colorCount; i++)
             {
                 var measurementColor = wrapper.GetColor(i);
@@ -81,6 +83,7 @@ namespace WelroLio.Core.Device
                             break;
                     }
 
+                anyMatched = true;
                 ColorSpaces colorSpaceType;
                 // Color space names are matched case-insensitively; an unrecognised name is logged
                 // and that color skipped instead of failing the measurement.
@@ -151,7 +154,11 @@ namespace WelroLio.Core.Device
                     else colorValueDict.Add(colorValue);
                 }
             }
-            // Reached when every color was filtered out, unsupported or duplicated.
+            if (shouldDiscardMismatchMeasurements && colorCount > 0 && !anyMatched)
+            {
+                return null;
+            }
+            // Reached when every remaining color was unsupported or duplicated.
             if (colorValueDict.Count <= 0)
             {
                 throw new ApplicationException(string.Format(
