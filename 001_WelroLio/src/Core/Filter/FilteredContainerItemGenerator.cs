@@ -144,7 +144,7 @@ namespace WelroLio.Core.Filter
                     }
                     // Items that do not match are still deselected, so nothing hidden by the
                     // filter keeps a stale selection.
-                    containerItem.Items.Add(item);
+                    containerItem.FilteredItems.Add(item);
                 }
                 item.IsSelected = false;
                 
