@@ -69,14 +69,17 @@ namespace WelroLio.Core.ImportExport.AppExport {
         }
 
         public void WriteWorkflows() {
-            // Writes the field directly, so calling this before any load passes null to the
-            // writer.
+            // Loads the list first if nothing has been read yet, so the saved file is never
+            // overwritten with null.
+            if (_workflows == null) {
+                GenerateWorkflows();
+            }
             _workflowReaderWriter.WriteWorkflows(_workflows, null);
             _delegateHelper.Invoke(WorkflowDataWritten);
         }
 
         public Workflow FindWorkflowByName(string name) {
-            if (!HasWorkflows) {
+            if (Workflows.Count == 0) {
                 return null;
             }
 
