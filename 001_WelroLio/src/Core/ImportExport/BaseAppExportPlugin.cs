@@ -171,14 +171,14 @@ namespace WelroLio.Core.ImportExport
             bool? succeeded;
             try
             {
-                // EndInvoke rethrows any exception raised inside ExportPalette; it is logged and
-                // rethrown here, so the done action is never invoked for a failed export.
+                // EndInvoke rethrows any exception raised inside ExportPalette; it is logged here
+                // and the export is reported to the done action as failed.
                 succeeded = userobj.ExportDelegate.EndInvoke(ar);
             }
             catch (Exception ex)
             {
                 _logger.ErrorFormat("Error ending invocation of delegate:{0}{1}", Environment.NewLine, ex);
-                throw;
+                succeeded = false;
             }
 
             // A null result is passed through unchanged, so the done action has to handle success,
