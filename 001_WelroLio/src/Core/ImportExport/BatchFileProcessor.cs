@@ -158,9 +158,11 @@ namespace WelroLio.Core.ImportExport {
                             return true;
                         }
                         break;
+                    case BatchFileOperationTypes.Custom:
+                        // Custom actions run in process and touch no path checked here.
+                        break;
                     default:
-                        // A Custom operation lands here and throws, so any queue holding one
-                        // cannot be checked for elevation.
+                        // An unknown operation type lands here and throws.
                         throw new ArgumentOutOfRangeException();
                 }
             }
