@@ -364,6 +364,7 @@ namespace WelroLio.Core.ImportExport
             catch (Exception ex) {
                 _logger.ErrorFormat("Error loading palette [{0}] color data ([{1}] is most likely a corrupt file):{2}{3}",
                                     palette, localDataFilePath, Environment.NewLine, ex);
+                return false;
             }
 
             _logger.DebugFormat("Done loading colors for palette [{0}], setting bridge item reference", palette);
