@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using WelroLio.Core.ColorObjects;
 using WelroLio.Core.Config;
 using WelroLio.Core.Serialization;
@@ -98,6 +99,8 @@ namespace WelroLio.Core.ImportExport
 
         void OnNewIlluminantDetected(string filePath)
         {
+            if (IlluminantToFileMap.ContainsKey(filePath))
+                return;
             var palettes = ParseFile(filePath);
             if (palettes != null)
             {
@@ -105,7 +108,6 @@ namespace WelroLio.Core.ImportExport
                 if (illuminant == null)
                     return;
                 _illuminantStateTracker.AddIlluminant(illuminant);
-                // Dictionary.Add throws if this path already has an entry.
                 IlluminantToFileMap.Add(filePath, illuminant);
             }
         }
@@ -126,11 +128,11 @@ namespace WelroLio.Core.ImportExport
         /// </summary>
         static IlluminantColor GetIlluminantFromPaletteList(IList<Palette> palettes)
         {
-            var palette = palettes[0];
+            var palette = palettes.FirstOrDefault();
             if (palette == null)
                 return null;
 
-            var color = palette.Colors[0];
+            var color = palette.Colors.FirstOrDefault();
             if (color == null)
                 return null;
 
