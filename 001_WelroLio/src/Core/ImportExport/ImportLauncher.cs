@@ -53,12 +53,18 @@ namespace WelroLio.Core.ImportExport
 
         ContainerItem ImportPathsAfterStatusCheck(string[] paths)
         {
-            _itemImporter.Configure(paths, PaletteTypes.User);
-            // The dialog drives the importer. Only a true result returns the built tree; false or
-            // null returns null.
-            var result = _appDialogShower.ShowImportingImagesDialog(_itemImporter);
-            SetImportEndedStatus();
-            return result == true ? _itemImporter.RootContainerItem : null;
+            try
+            {
+                _itemImporter.Configure(paths, PaletteTypes.User);
+                // The dialog drives the importer. Only a true result returns the built tree; false or
+                // null returns null.
+                var result = _appDialogShower.ShowImportingImagesDialog(_itemImporter);
+                return result == true ? _itemImporter.RootContainerItem : null;
+            }
+            finally
+            {
+                SetImportEndedStatus();
+            }
         }
 
         void SetImportEndedStatus()
