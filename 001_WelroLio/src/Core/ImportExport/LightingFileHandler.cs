@@ -1,7 +1,9 @@
 namespace WelroLio.Core.ImportExport
 {
+  using System.Collections.Concurrent;
   using System.Collections.Generic;
   using System.Linq;
+  using System.Threading;
   using Config;
   using ColorObjects;
   using ColorObjectSupport;
@@ -54,7 +56,7 @@ namespace WelroLio.Core.ImportExport
         /// <summary>
         /// Created on first use, so every handler can read the map without a null check.
         /// </summary>
-        private IDictionary<string, IColorSpec> FileToColorSpecMap => _fileToColorSpecMap ?? (_fileToColorSpecMap = new Dictionary<string, IColorSpec>());
+        private IDictionary<string, IColorSpec> FileToColorSpecMap => _fileToColorSpecMap ?? (Interlocked.CompareExchange(ref _fileToColorSpecMap, new ConcurrentDictionary<string, IColorSpec>(), null) ?? _fileToColorSpecMap);
 
         /// <summary>
         /// A delete for a path that was never registered, such as a file that failed to parse, is
