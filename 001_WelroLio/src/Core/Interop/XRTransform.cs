@@ -73,16 +73,15 @@ namespace WelroLio.Core.Interop
         /// <param name="profileHandles">The list of profile handles that will go into the color transform.</param>
         /// <param name="renderingIntent"><see cref="RenderingIntents"/>  to use before sending to Prism.</param>
         /// <remarks>
-        /// The given rendering intent is used for both profiles of the pair in the transform.
+        /// The given rendering intent is used for every profile in the transform.
         /// </remarks>
         public XRTransform(IEnumerable<IXRProfileHandle> profileHandles, RenderingIntents renderingIntent)
         {
             // Each handle's native pointer is passed in list order. The order decides the
             // direction of the transform, source first.
             var profileHandlePointers = profileHandles.Select(profileHandle => profileHandle.Pointer).ToArray();
-            // The intent array always holds two entries. The count passed to native code is the
-            // number of profiles, so this matches only transforms built from exactly two profiles.
-            var renderingIntentAsNumber = new int[] { (int)renderingIntent, (int)renderingIntent };
+            // The intent array holds one entry per profile, matching the count passed to native code.
+            var renderingIntentAsNumber = Enumerable.Repeat((int)renderingIntent, profileHandlePointers.Length).ToArray();
 
             int xrStatus = -1;
             Pointer = XRTransformCreate(profileHandlePointers, profileHandlePointers.Length, renderingIntentAsNumber, ref xrStatus);
