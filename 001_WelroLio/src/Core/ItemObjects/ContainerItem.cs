@@ -260,10 +260,10 @@ namespace WelroLio.Core.ItemObjects
         public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             info.AddValue(NameKey, Name);
-            info.AddValue(IsExpandedKey, IsExpanded);
+            info.AddValue(IsExpandedKey, _isExpanded);
             info.AddValue(IsExpandableKey, IsExpandable);
             info.AddValue(ContainerTypeKey, ContainerType);
-            info.AddValue("Items", Items.ToArray());
+            info.AddValue("Items", GetItems(false).ToArray());
         }
 
         [OnDeserialized]
