@@ -51,8 +51,8 @@ namespace WelroLio.Core.ItemObjects
         public override string Name
         {
             // A name set on the item takes priority. Otherwise the palette's own bridge name is
-            // used.
-            get { return HasName ? base.Name : Palette.NameWithBridgeToItem; }
+            // used, if there is a palette.
+            get { return HasName || Palette == null ? base.Name : Palette.NameWithBridgeToItem; }
             set
             {
                 base.Name = value;
