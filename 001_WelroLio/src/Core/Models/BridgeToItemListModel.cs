@@ -237,7 +237,12 @@ namespace WelroLio.Core.Models
                 BridgeToItems.Remove(eachProfile);
             }
 
+            var countAfterRemoval = _bridgeToItems.Count;
             FillBridgeToItemListFromCurrentItems();
+            if (itemsToRemove.Count > 0 && _bridgeToItems.Count == countAfterRemoval)
+            {
+                _delegateHelper.Invoke((Action)BridgeToItemsListChanged);
+            }
             return itemsToRemove;
         }
     }
