@@ -67,7 +67,14 @@ namespace WelroLio.Core.Models
             {
                 // The model has finished loading all palettes already, so fire that event now to prevent out-of-order
                 // messages from not being handled.
-                OnAllPalettesLoaded(null);
+                if (_subscribedToPaletteListEvents)
+                {
+                    _delegateHelper.Invoke(_allLoadedListener, (AllPalettesLoadedEventPayload)null);
+                }
+                else
+                {
+                    OnAllPalettesLoaded(null);
+                }
             }
         }
 
