@@ -76,7 +76,9 @@ namespace WelroLio.Core.Models
                 var window = Application.Current.MainWindow;
                 if (window != null)
                 {
-                    window.Title = string.Format("{0} - {1}", e.SelectedPalette.Name, _appLevelModel.Title);
+                    window.Title = e.SelectedPalette == null
+                        ? _appLevelModel.Title
+                        : string.Format("{0} - {1}", e.SelectedPalette.Name, _appLevelModel.Title);
                 }
             });
         }
@@ -110,7 +112,10 @@ namespace WelroLio.Core.Models
                 }
             }
 
-            _prevSelectedPalettes.Add(palette);
+            if (palette != null)
+            {
+                _prevSelectedPalettes.Add(palette);
+            }
         }
 
         private void OnPaletteRemovedFromList(PaletteRemovedFromListEventPayload e)
