@@ -27,6 +27,7 @@ namespace WelroLio.Core.Network
         private readonly ILogger _logger;
         private readonly IOptionsModel _optionsModel;
         private bool _allowShowingSignInPrompt;
+        private readonly object _syncRoot = new object();
 
         public NetworkConnVerifier(INetworkFactory networkFactory,
             INetworkCredentialsModel networkCredentialsModel,
@@ -58,6 +59,7 @@ namespace WelroLio.Core.Network
         public void BeginVerifyConnection(Action finishAction, bool allowShowingSignInPrompt = true)
         {
             bool invokeImmediately = false;
+            lock (_syncRoot)
             switch (VerificationStatus)
             {
                 case VerificationStatuses.NotVerified:
@@ -128,14 +130,18 @@ namespace WelroLio.Core.Network
                     Environment.NewLine, exc);
             }
 
-            VerificationStatus = response == null ? VerificationStatuses.NotVerified : VerificationStatuses.Verified;
-            _logger.DebugFormat("Finished network connection verification with status [{0}].", VerificationStatus);
+            Action finishAction;
+            lock (_syncRoot)
+            {
+                VerificationStatus = response == null ? VerificationStatuses.NotVerified : VerificationStatuses.Verified;
+                _logger.DebugFormat("Finished network connection verification with status [{0}].", VerificationStatus);
 
-            // The callbacks are taken and cleared before being invoked, so callers that register
-            // afterwards belong to the next check. The prompt permission is reset along with them.
-            Action finishAction = FinishedVerification;
-            FinishedVerification = null;
-            _allowShowingSignInPrompt = false;
+                // The callbacks are taken and cleared before being invoked, so callers that register
+                // afterwards belong to the next check. The prompt permission is reset along with them.
+                finishAction = FinishedVerification;
+                FinishedVerification = null;
+                _allowShowingSignInPrompt = false;
+            }
 
             _delegateHelper.BeginInvoke(finishAction);
         }
