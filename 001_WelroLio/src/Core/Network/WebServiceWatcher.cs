@@ -20,9 +20,11 @@ namespace WelroLio.Core.Network
             _logger = logger;
 
             var queuedValidation = System.Net.ServicePointManager.ServerCertificateValidationCallback;
-            System.Net.ServicePointManager.ServerCertificateValidationCallback = queuedValidation + new RemoteCertificateValidationCallback(
+            System.Net.ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(
                 (sender, certificate, chain, sslPolicyErrors) =>
                 {
+                    if (queuedValidation != null && !queuedValidation(sender, certificate, chain, sslPolicyErrors)) return false;
+
                     // Only chain problems (unsigned or self-signed certificates) are tolerated.
                     if (certificate == null || (sslPolicyErrors & ~SslPolicyErrors.RemoteCertificateChainErrors) != SslPolicyErrors.None) return false;
 
