@@ -44,7 +44,7 @@ namespace WelroLio.Core.Serialization
         {
             var path = GetAppDiscoverySpecFilename();
 
-            using (var fileStream = new FileStream(path, FileMode.CreateNew))
+            using (var fileStream = new FileStream(path, FileMode.Create))
             {
                 _serializer.Serialize(fileStream, appDiscoverySpecs);
             }
@@ -64,7 +64,7 @@ namespace WelroLio.Core.Serialization
             }
 
             List<SyncLocation> syncLocations;
-            using (var fileStream = new FileStream(path, FileMode.Open))
+            using (var fileStream = new FileStream(path, FileMode.Open, FileAccess.Read))
             using (var xmlReader = XmlReader.Create(fileStream, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
             {
                 syncLocations = (List<SyncLocation>) _serializer.Deserialize(xmlReader);
