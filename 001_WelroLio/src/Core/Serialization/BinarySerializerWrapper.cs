@@ -45,7 +45,7 @@ namespace WelroLio.Core.Serialization
 
         public T ReadFromFile(string filePath)
         {
-            using (var stream = new FileStream(filePath, FileMode.Open))
+            using (var stream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
                 try
                 {
