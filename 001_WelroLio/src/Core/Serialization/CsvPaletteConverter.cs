@@ -340,7 +340,7 @@ namespace WelroLio.Core.Serialization
                 {
                     Color colorToCheck = (Color)palette.Colors[0];
                     var name = colorToCheck.Name.Replace("ZENVIRA ", "");
-                    if (char.IsNumber(name[0]))
+                    if (name.Length > 0 && char.IsNumber(name[0]))
                     {
                         break;
                     }
