@@ -732,7 +732,9 @@ namespace WelroLio.Core.Serialization
 				{
 					case sg_ColorSpace.elmx_chosen.ID_colorspacelab:
 					case sg_ColorSpace.elmx_chosen.ID_colorspacelch:
-						colorSpecTristimulus = colorSpace.ColorSpaceCIELab.ColorSpaceSpecificationSpectrumTristimulus;
+						colorSpecTristimulus = colorSpace.getchosen() == sg_ColorSpace.elmx_chosen.ID_colorspacelch
+							? colorSpace.ColorSpaceCIELCh.ColorSpaceSpecificationSpectrumTristimulus
+							: colorSpace.ColorSpaceCIELab.ColorSpaceSpecificationSpectrumTristimulus;
 						// Nil embedded specs mean "use the collection spec", so they neither
 						// trigger checks nor count as a found spec.
 						if (colorSpecTristimulus.isnil_ColorSpaceSpecificationSpectrumTristimulus())
@@ -1035,10 +1037,9 @@ namespace WelroLio.Core.Serialization
 				{
 					// Output retained colorspaces (if possible) and export all colorspaces not explicitly skipped but skip any already exported.
 					var colorSpacesExported = ConvertRetainedColorValues(exportColor, localColor, localColorSet, convertSettings);
-					// The additional colorspaces are taken from origColor, not exportColor. The
-					// retained ones come from exportColor, which is the bridged color in a bridged
-					// export.
-					ConvertAdditionalColorValues(origColor, localColor, localColorSet, convertSettings.ColorSpacesToExport, colorSpacesExported, true);
+					// The additional colorspaces and the retained ones both come from exportColor,
+					// which is the bridged color in a bridged export.
+					ConvertAdditionalColorValues(exportColor, localColor, localColorSet, convertSettings.ColorSpacesToExport, colorSpacesExported, true);
 				}
 				else
 				{
@@ -1495,7 +1496,7 @@ namespace WelroLio.Core.Serialization
 			if (utcOffset.Hours == 0)
 				date.is_utc = true; // Offset not valid when is UTC.
 			else
-				date.set_offset(utcOffset.Hours, (uint)utcOffset.Minutes);
+				date.set_offset(utcOffset.Hours, (uint)Math.Abs(utcOffset.Minutes));
 
 			return date;
 		}
