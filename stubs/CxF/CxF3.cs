@@ -185,6 +185,7 @@ namespace com.colorexchangeformat.v3
         public bool isset_GUID() { return Has("GUID"); }
         public string GUID { get { return Attr("GUID"); } }
         public string ObjectType { get { return Attr("ObjectType"); } }
+        public bool isset_CreationDate() { return Has("CreationDate"); }
         public c_datetime CreationDate { get { return Date("CreationDate"); } }
         public bool isset_Comment() { return Has("Comment"); }
         public string Comment { get { return Text("Comment"); } }

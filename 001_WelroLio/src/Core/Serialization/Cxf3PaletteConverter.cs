@@ -343,8 +343,9 @@ namespace WelroLio.Core.Serialization
                 color.Attributes.Add(ColorAttributes.WasGuidMissingInSourceData, true);
             }
             color.Attributes.Add(ColorAttributes.ObjectType, cxfColor.ObjectType);
-            // CreationDate is read without an isset check, unlike the other optional fields.
-            color.Attributes.Add(ColorAttributes.CreationDate, ConvertCxfDateTime(cxfColor.CreationDate, true));
+            // CreationDate is read only when set, like the other optional fields.
+            if (cxfColor.isset_CreationDate())
+                color.Attributes.Add(ColorAttributes.CreationDate, ConvertCxfDateTime(cxfColor.CreationDate, true));
             if (cxfColor.isset_Comment())
                 color.Attributes.Add(ColorAttributes.Comment, cxfColor.Comment);
             if (cxfColor.size_TagCollection() > 0u) {
@@ -657,18 +658,17 @@ namespace WelroLio.Core.Serialization
             AssertNoLmxError(cxfColor.set_CreationDate(ConvertDotNetDate(color.Attributes.GetValueOrDefault(ColorAttributes.CreationDate, defaultColorCreatedDate))));
             if (color.Attributes.ContainsKey(ColorAttributes.Comment))
                 AssertNoLmxError(cxfColor.set_Comment(color.Attributes.GetString(ColorAttributes.Comment)));
-            if (color.Attributes.ContainsKey(ColorAttributes.Tags)) {
-                // This enumerates every dictionary-valued attribute on the color, not just the
-                // Tags entry, so each one becomes a tag collection.
-                foreach (var tagCollectionKvp in color.Attributes.EnumerateAs<IAttributeDictionary>()) {
+            if (color.Attributes.TryGetValue(ColorAttributes.Tags, out IAttributeDictionary tagCollections)) {
+                // Each dictionary inside the Tags entry becomes a tag collection.
+                foreach (var tagCollectionKvp in tagCollections.EnumerateAs<IAttributeDictionary>()) {
                     AssertNoLmxError(cxfColor.append_TagCollection());
                     var tagCollection = cxfColor.back_TagCollection();
                     AssertNoLmxError(tagCollection.set_Name(tagCollectionKvp.Key));
-                    foreach (var tagKvp in tagCollectionKvp.Value.EnumerateAs<IAttributeDictionary>()) {
+                    foreach (var tagKvp in tagCollectionKvp.Value.EnumerateAs<string>()) {
                         AssertNoLmxError(tagCollection.append_Tag());
                         var tag = tagCollection.back_Tag();
                         AssertNoLmxError(tag.set_Name(tagKvp.Key));
-                        AssertNoLmxError(tag.set_Value(tagKvp.Value.GetString(tagKvp.Key)));
+                        AssertNoLmxError(tag.set_Value(tagKvp.Value));
                         AssertObjectIsValid(tag.is_occurs_ok());
                     }
                     AssertObjectIsValid(tagCollection.is_occurs_ok());
