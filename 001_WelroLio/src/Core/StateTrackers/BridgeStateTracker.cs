@@ -205,9 +205,9 @@ namespace WelroLio.Core.StateTrackers
                     var eachPalette = (Palette) eachBridgeToItem;
 
                     // Ignore any non-system palettes.
-                    bool isAvailable = currentSelectedPalette.PaletteType == PaletteTypes.System
+                    bool isAvailable = eachPalette.PaletteType == PaletteTypes.System
                         ? isPaletteZenvira == eachPalette.NameHasZenviraPrefix
-                        : true;
+                        : eachPalette.IsAvailable;
 
                     // Assigns only on change to avoid raising redundant notifications.
                     if (eachPalette.IsAvailable != isAvailable)
