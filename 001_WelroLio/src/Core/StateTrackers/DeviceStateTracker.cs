@@ -170,6 +170,7 @@ namespace WelroLio.Core.StateTrackers
             IDeviceItem deviceItem;
             // Falls back to the current item when the device is not in the dictionary, comparing
             // by reference rather than by equality.
+            if (device == null) return null;
             if (DeviceItemDictionary.TryGetValue(device, out deviceItem)) return deviceItem;
 
             var lastDeviceItem = _itemStateTracker.CurrentItem as IDeviceItem;
@@ -441,6 +442,7 @@ namespace WelroLio.Core.StateTrackers
             if (!ListenForDeviceCenterEvents) return;
 
             var deviceItem = GetDeviceItem(device);
+            if (deviceItem == null) return;
             // An unselected device is not calibrated now; the user is asked to select it, and
             // calibration waits for a later request.
             if (!deviceItem.IsSelected)
