@@ -159,6 +159,7 @@ namespace WelroLio.Core.StateTrackers
                 CommandManager.InvalidateRequerySuggested();
 
                 NotifyChanged("AreSearchResultsSelected");
+                NotifyChanged("AreFilterResultsSelected");
                 NotifyChanged("CurrentImageItemWrapper");
                 NotifyChanged("CurrentItem");
                 NotifyChanged("CurrentItemBasedTitle");
