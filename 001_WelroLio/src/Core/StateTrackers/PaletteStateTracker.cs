@@ -224,12 +224,13 @@ namespace WelroLio.Core.StateTrackers
         }
 
         /// <summary>
-        /// Device palettes are not included in this refresh.
+        /// Device palettes are included in this refresh.
         /// </summary>
         public void NotifyColorChanged()
         {
             SystemPalettes.NotifyColorChanged();
             BridgePalettes.NotifyColorChanged();
+            DevicePalettes.NotifyColorChanged();
 
             ResourcePalettes.NotifyColorChanged();
             UserPalettes.NotifyColorChanged();
