@@ -210,7 +210,7 @@ namespace WelroLio.Core.StateTrackers
 
         public bool HasUserVariationsPalettes
         {
-            get { return _userVariationsPalettes.Count > 0 || _userVariationRelationWorker.HasHistoryColors; }
+            get { return _userVariationsPalettes.Count > 0 || (_userVariationRelationWorker != null && _userVariationRelationWorker.HasHistoryColors); }
         }
 	}
 }
