@@ -146,7 +146,7 @@ namespace WelroLio.Core.StateTrackers
                 color.AutoBridgeColorValues.IlluminantProvider = color.AutoColorValues.IlluminantProvider;
                 if (color.HasBridgedColor)
                 {
-                    Color bridgedColor = color.BridgedColor;
+                    Color bridgedColor = (Color)color.BridgedColor.Clone();
                     // Conditions are stripped on a clone so the shared bridged color is not
                     // modified.
                     if (bridgedColor.HasColorConditions)
