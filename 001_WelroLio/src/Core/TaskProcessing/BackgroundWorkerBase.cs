@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Threading;
+using log4net;
 using WelroLio.Core.Utility;
 
 namespace WelroLio.Core.TaskProcessing
@@ -11,6 +12,7 @@ namespace WelroLio.Core.TaskProcessing
     /// </summary>
     public abstract class BackgroundWorkerBase : IBackgroundWorkerBase
     {
+        private static readonly ILog Log = LogManager.GetLogger(typeof(BackgroundWorkerBase));
         public event Action<IBackgroundWorkerBase> WorkComplete;
         #region member fields
         protected readonly IDelegateHelper _delegateHelper;
@@ -120,6 +122,7 @@ namespace WelroLio.Core.TaskProcessing
         {
             CompleteWork();
             _delegateHelper.Invoke(WorkComplete, this);
+            if (e.Error != null) Log.Error("The background task failed.", e.Error);
         }
         #endregion
         protected virtual void CompleteWork()
