@@ -70,9 +70,9 @@ namespace WelroLio.Core.TaskProcessing
                     // registered.
                     var hours = new TimeSpan(intervalModifier, 0, 0);
                     trigger.Repetition.Interval = hours;
-                    // The duration is the interval plus one day, so a 6 hour interval repeats
-                    // across 30 hours and then starts again on the next daily cycle.
-                    trigger.Repetition.Duration = hours.Add(new TimeSpan(1, 0, 0, 0)); //Repeat for one day
+                    // A zero duration repeats the interval indefinitely, so a 6 hour interval
+                    // keeps firing every 6 hours.
+                    trigger.Repetition.Duration = TimeSpan.Zero; //Repeat indefinitely
                     break;
                 case TimeInterval.Daily:
                     trigger = new DailyTrigger(1);
