@@ -28,7 +28,7 @@ namespace WelroLio.Core.UI
             _processUtility = processUtility;
             DelegateHelper = delegateHelper;
             // The timer raises Tick on the dispatcher of the thread that builds this object.
-            _timer = new DispatcherTimer { Interval = new TimeSpan(TimerInterval) };
+            _timer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(TimerInterval) };
             _timer.Tick += OnTimerTick;
         }
 
