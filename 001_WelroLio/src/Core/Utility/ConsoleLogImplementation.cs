@@ -20,7 +20,7 @@ namespace WelroLio.Core.Utility
 
         public override void Error(string message)
         {
-            Write("ERROR", message);
+            Write("ERROR", "{0}", message);
         }
 
         public override void ErrorFormat(string format, params object[] args)
@@ -35,7 +35,7 @@ namespace WelroLio.Core.Utility
 
         public override void Info(string message)
         {
-            Write("INFO", message);
+            Write("INFO", "{0}", message);
         }
 
         public override void InfoFormat(string format, params object[] args)
@@ -50,7 +50,7 @@ namespace WelroLio.Core.Utility
 
         public override void Debug(string message)
         {
-            Write("DEBUG", message);
+            Write("DEBUG", "{0}", message);
         }
 
         public override void DebugFormat(string format, params object[] args)
@@ -61,8 +61,8 @@ namespace WelroLio.Core.Utility
         #endregion
 
         /// <summary>
-        /// The timestamp and level prefix is prepended to the format string, so braces in a plain
-        /// message are still treated as format placeholders.
+        /// The timestamp and level prefix is prepended to the format string; plain messages are
+        /// passed as an argument so their braces are written as-is.
         /// </summary>
         private static void Write(string level, string format, params object[] args)
         {
