@@ -26,10 +26,10 @@ namespace WelroLio.Core.Utility
     /// <typeparam name = "TUserObjectType">user object type</typeparam>
     public class DelegateHolder<TKeyType, TUserObjectType> : IDelegateHolder<TKeyType, TUserObjectType>
     {
-        ConcurrentDictionary<TKeyType, DelegateHolderItem<TUserObjectType>> _delegateHolderDictionary;
+        ConcurrentDictionary<TKeyType, DelegateHolderItem<TUserObjectType>> _delegateHolderDictionary = new ConcurrentDictionary<TKeyType, DelegateHolderItem<TUserObjectType>>();
         /// <summary>
-        /// The dictionary is created lazily without a lock. Two first calls made at the same moment
-        /// could each create a dictionary, and one of them would be discarded.
+        /// The dictionary is created with the holder, so calls made at the same moment
+        /// all share one dictionary.
         /// </summary>
         ConcurrentDictionary<TKeyType, DelegateHolderItem<TUserObjectType>> DelegateHolderDictionary { get { return _delegateHolderDictionary = _delegateHolderDictionary ?? new ConcurrentDictionary<TKeyType, DelegateHolderItem<TUserObjectType>>(); } }
 
