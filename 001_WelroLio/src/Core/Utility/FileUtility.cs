@@ -530,7 +530,7 @@ namespace WelroLio.Core.Utility
                         throw;
                     }
                 }
-            } while (retriesLeft > 0);
+            } while (retriesLeft >= 0);
 
             // Reached only when retriesAllowed is negative: the first failure is swallowed and the
             // loop ends without rethrowing.
