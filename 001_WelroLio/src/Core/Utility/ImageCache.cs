@@ -143,9 +143,9 @@ namespace WelroLio.Core.Utility
     {
       lock(_lockObject)
       {
-        // The cache key is imageName only, so the same name requested from another assembly or
-        // folder returns the first image cached.
-        if (!_imageDict.ContainsKey(imageName))
+        // The cache key combines assembly, folder and image name, so each source is cached apart.
+        var imageKey = string.Format(ImageResourcePathRelativeFormat, assemblyName, imageRelativePath, imageName);
+        if (!_imageDict.ContainsKey(imageKey))
         {
           Uri imageUri;
           try
@@ -167,7 +167,7 @@ namespace WelroLio.Core.Utility
           {
             var image = new BitmapImage(imageUri);
             // Only a successfully created image is cached.
-            _imageDict.Add(imageName, image);
+            _imageDict.Add(imageKey, image);
             return image;
           }
           catch (Exception e)
@@ -176,7 +176,7 @@ namespace WelroLio.Core.Utility
             return null;
           }
         }
-        return _imageDict[imageName];
+        return _imageDict[imageKey];
       }
     }
     
@@ -233,8 +233,9 @@ namespace WelroLio.Core.Utility
       var iconPath = string.Format("{0}.UI.Resources.Images.{1}", iconSourcePrefix, iconName);
       lock(_lockObject)
       { 
-        // As with images, the key is iconName alone, whatever the assembly or prefix.
-        if (!_iconDict.ContainsKey(iconName))
+        // As with images, the key combines the assembly with the prefixed resource name.
+        var iconKey = string.Format("{0}/{1}", iconSourceAssembly.FullName, iconPath);
+        if (!_iconDict.ContainsKey(iconKey))
         {
           using (var stream = iconSourceAssembly.GetManifestResourceStream(iconPath))
           {
@@ -246,10 +247,10 @@ namespace WelroLio.Core.Utility
             _dispatcherWrapper.SafeDispatch(
               () => frame = BitmapFrame.Create(stream));
             // The frame is cached whatever it holds, so a failed load is not retried.
-            _iconDict.Add(iconName, frame);
+            _iconDict.Add(iconKey, frame);
           }     
         }
-        return _iconDict[iconName];
+        return _iconDict[iconKey];
       }
     }
   }
