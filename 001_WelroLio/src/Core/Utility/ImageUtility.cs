@@ -73,7 +73,8 @@ namespace WelroLio.Core.Utility
                 try
                 {
                     // The stream may already have been partly read by the failed attempt; this
-                    // retry uses it as it is without rewinding.
+                    // retry rewinds it to the start first.
+                    streamSource.Position = 0;
                     var image = CreateImage(streamSource, decodePixelWidth, true);
                     return image;
                 } catch 
@@ -140,6 +141,12 @@ namespace WelroLio.Core.Utility
             {
                 return false;
             }
+
+            image = _dispatcherWrapper.SafeDispatch(() =>
+            {
+                image.Freeze();
+                return image;
+            });
 
             //Create a TIFF encoder to save with LZW compression support
             var encoder = new TiffBitmapEncoder();
