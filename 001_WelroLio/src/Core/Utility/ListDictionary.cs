@@ -41,17 +41,14 @@ namespace WelroLio.Core.Utility
         public void AddValue(TKeyType key, TListItemType value)
         {
             List<TListItemType> current;
-            // Get and add are separate steps: if another thread adds the key in between, TryAdd
-            // fails and the value goes into a list that is not stored.
-            if (!InternalDictionary.TryGetValue(key, out current))
-            {
-                current = new List<TListItemType>();
-                InternalDictionary.TryAdd(key, current);
-            }
+            // Get and add happen in one step, so every thread gets the list that is stored.
+            current = InternalDictionary.GetOrAdd(key, k => new List<TListItemType>());
 
-            // The inner List is not thread-safe, so concurrent adds to the same key can corrupt it
-            // despite the concurrent dictionary.
-            current.Add(value);
+            // The inner List is not thread-safe, so adds to it are made under a lock on the list.
+            lock (current)
+            {
+                current.Add(value);
+            }
         }
 
         /// <summary>
