@@ -83,7 +83,12 @@ namespace WelroLio.Core.Utility
         private string FindExePathFromUninstallPath(string uninstallPath)
         {
             //Get rid of the last file name, which is the uninstaller
-            string parentDirectory = uninstallPath.Substring(0, uninstallPath.LastIndexOf('\\'));
+            int lastSeparator = uninstallPath.LastIndexOf('\\');
+            if ( lastSeparator < 0 )
+            {
+                return "";
+            }
+            string parentDirectory = uninstallPath.Substring(0, lastSeparator);
 
             //If we can find the expected executable in the directory, return it. Otherwise return empty
             return FindExeInDir(parentDirectory);
