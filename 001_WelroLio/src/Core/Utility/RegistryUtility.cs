@@ -72,6 +72,7 @@ namespace WelroLio.Core.Utility
                 // The first call, with a zero size, fills lpcb with the needed size; the second
                 // call reads the data using it.
                 RegQueryValueEx(hKey, valueName, 0, out tmp, lpData, ref lpcb);
+                lpcb = Math.Min(lpcb, (uint)lpData.Capacity);
                 RegQueryValueEx(hKey, valueName, 0, out tmp, lpData, ref lpcb);
 
                 retVal = lpData.ToString();
