@@ -112,13 +112,13 @@ namespace WelroLio.Core.Utility
         }
 
         /// <summary>
-        /// The current culture with default number styles is tried first, so "1,5" may give 15
-        /// under en-US before the fr-FR attempt is reached.
+        /// The current culture without thousands separators is tried first, so "1,5" under en-US
+        /// falls through to the fr-FR attempt.
         /// </summary>
         public static float ToFloat(this string input)
         {
             float result;
-            if (Single.TryParse(input, out result))
+            if (Single.TryParse(input, NumberStyles.Float, CultureInfo.CurrentCulture, out result))
             {
                 return result;
             }
