@@ -132,9 +132,11 @@ namespace WelroLio.Core.Web
                 {
                     // This will recursively call itself until a request has
                     // been successfully made where the response URI matches the request URI.
-                    DownloadData(webResponse.ResponseUri.AbsoluteUri);
+                    string redirectedUrl = webResponse.ResponseUri.AbsoluteUri;
+                    webResponse.Close();
+                    DownloadData(redirectedUrl);
                     // The redirected URL is downloaded synchronously on this thread; this response
-                    // is not disposed here.
+                    // is closed before that.
                     return null; 
                 }
             }
