@@ -491,12 +491,17 @@ namespace WelroLio.UI.Command
         private void DoImportOperation(Action action)
         {
             // Blocks the import commands through CanAnImportExecute while an import runs,
-            // including imports started by the folder watcher. The flag is not reset when the
-            // action throws, so a failed import leaves every import command disabled until the
-            // handler is rebuilt.
+            // including imports started by the folder watcher. The flag is reset even when the
+            // action throws, so a failed import does not leave the import commands disabled.
             _isImporting = true;
-            action();
-            _isImporting = false;
+            try
+            {
+                action();
+            }
+            finally
+            {
+                _isImporting = false;
+            }
         }
 
         private void CanAnImportExecute(object sender, CanExecuteRoutedEventArgs e)
