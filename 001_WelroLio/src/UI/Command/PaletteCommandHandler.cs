@@ -231,6 +231,7 @@ namespace WelroLio.UI.Command {
          var printSession =
             InjectionContainerHolder.GetInstanceWith<XRPrintSession, Palette>(_paletteStateTracker.Palette);
          var originalAppDir = Environment.CurrentDirectory;
+         var isPrintQueued = false;
 
          try {
             var result = printSession.ShowPrintDialog();
@@ -244,8 +245,8 @@ namespace WelroLio.UI.Command {
                profileChooserDialog.ShowDialog();
                if (profileChooserDialog.ProceedWithPrint) {
                   // Set just before the print job is queued, so the relative profile path is
-                  // resolved from the application base. The finally block below restores the
-                  // original directory on this thread, possibly before the background print runs.
+                  // resolved from the application base. The background print restores the
+                  // original directory once it has run.
                   _fileUtility.SetCurrentDirectoryToAppBase();
                   var profilePath = profileChooserDialog.ProfilePath;
 
@@ -261,9 +262,12 @@ namespace WelroLio.UI.Command {
                         } catch (ApplicationException exc) {
                            // ReSharper disable once AccessToModifiedClosure
                            profileChooserDialog.Dispatcher.SafeDispatch(() => ShowPrintException(exc));
+                        } finally {
+                           Environment.CurrentDirectory = originalAppDir;
                         }
                      }
                      );
+                  isPrintQueued = true;
                }
             }
          } catch (ApplicationException exc) {
@@ -272,7 +276,9 @@ namespace WelroLio.UI.Command {
             // Restores the working directory even when printing fails or is cancelled; the profile
             // step switched it to the application base, and the rest of the application would
             // otherwise keep resolving relative paths from there.
-            Environment.CurrentDirectory = originalAppDir;
+            if (!isPrintQueued) {
+               Environment.CurrentDirectory = originalAppDir;
+            }
          }
       }
 
