@@ -1094,6 +1094,10 @@ namespace WelroLio.UI.Controls
                 // remain on an owner that is no longer used.
                 UnsubscribeFromScrollOwnerEvents();
                 _scrollOwner = value;
+                if (!HasScrollOwner)
+                {
+                    return;
+                }
                 // Keys are taken in the preview phase on the owner, because the scroll viewer
                 // would otherwise consume the arrow keys for its own scrolling.
                 _scrollOwner.PreviewKeyDown += OnKeyDown;
@@ -1119,7 +1123,7 @@ namespace WelroLio.UI.Controls
             _keyTracker.ProcessKeyDown(e.Key);
             SelectionDirections direction = _keyTracker.SelectionDirection;
 
-            if (direction != SelectionDirections.None)
+            if (direction != SelectionDirections.None && Palette != null)
             {
                 int index = _keySelectionLogic.DetermineIndexFromDirection(_selectionLogic.SelectionExtensionIndex,
                                                                            direction,
