@@ -44,6 +44,16 @@ namespace WelroLio.UI.Controls
                     _colorGridRowsListBox.ScrollIntoView(colorGridRow);
 
                     var listBoxItem = (ListBoxItem)_colorGridRowsListBox.ItemContainerGenerator.ContainerFromItem(colorGridRow);
+                    if (listBoxItem == null)
+                    {
+                        // A virtualized row far out of view has no container until layout runs.
+                        _colorGridRowsListBox.UpdateLayout();
+                        listBoxItem = (ListBoxItem)_colorGridRowsListBox.ItemContainerGenerator.ContainerFromItem(colorGridRow);
+                        if (listBoxItem == null)
+                        {
+                            return;
+                        }
+                    }
                     // After ScrollIntoView the container may exist but not be laid out yet;
                     // showing the popup then would place it against an unrendered row, so it waits
                     // for Loaded instead.
