@@ -90,6 +90,7 @@ namespace WelroLio.UI.Controls
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
+            Loaded -= OnLoaded;
             if (DesignModeHelper.IsInDesignMode)
             {
                 return;
@@ -100,8 +101,11 @@ namespace WelroLio.UI.Controls
             GetContentControl().Loaded += (_1, _2) =>
             {
                 _colorPopup = _controlHelper.FindFirstChildOfType<Popup>(GetContentControl(), checkLogicalTree: true);
+                _colorPopup.Closed -= ColorPopupOnClosed;
                 _colorPopup.Closed += ColorPopupOnClosed;
+                _colorPopup.DataContextChanged -= ColorPopupOnDataContextChanged;
                 _colorPopup.DataContextChanged += ColorPopupOnDataContextChanged;
+                _colorPopup.CustomPopupPlacementCallback -= OnColorPopupCustomForPositionalOffset;
                 _colorPopup.CustomPopupPlacementCallback += OnColorPopupCustomForPositionalOffset;
                 _colorPopupBalloonCallout = (BalloonCalloutImageBorder)_colorPopup.Child;
                 var window = Window.GetWindow(this);
@@ -109,6 +113,7 @@ namespace WelroLio.UI.Controls
                 {
                     // A Popup does not follow its owner window when the window is moved, so a
                     // window move triggers a re-placement.
+                    window.LocationChanged -= RepositionColorPopup;
                     window.LocationChanged += RepositionColorPopup;
                 }
             };
@@ -136,7 +141,7 @@ namespace WelroLio.UI.Controls
         {
             var colorDataListBox = GetColorDataListBox();
             // The ScrollViewer is only in the visual tree after containers are generated. This
-            // handler runs on every generation pass, so each pass adds another ScrollChanged
+            // handler runs on every generation pass, so each pass replaces the ScrollChanged
             // subscription.
             colorDataListBox.ItemContainerGenerator.StatusChanged += (_1, _2) =>
             {
@@ -144,11 +149,17 @@ namespace WelroLio.UI.Controls
                     GeneratorStatus.ContainersGenerated)
                 {
                     _scrollViewer = _controlHelper.FindFirstChildOfType<ScrollViewer>(colorDataListBox, checkLogicalTree: true);
-                    _scrollViewer.ScrollChanged += (_3, _4) => _delegateHelper.Invoke(ColorListScrolled);
+                    _scrollViewer.ScrollChanged -= OnScrollViewerScrollChanged;
+                    _scrollViewer.ScrollChanged += OnScrollViewerScrollChanged;
                 }
             };
 
             colorDataListBox.PreviewMouseLeftButtonDown += OnColorDataListBoxPreviewMouseLeftButtonDown;
+        }
+
+        private void OnScrollViewerScrollChanged(object sender, ScrollChangedEventArgs e)
+        {
+            _delegateHelper.Invoke(ColorListScrolled);
         }
 
         private void ColorPopupOnClosed(object sender, EventArgs e)
