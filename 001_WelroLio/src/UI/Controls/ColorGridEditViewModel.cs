@@ -147,7 +147,7 @@ namespace WelroLio.UI.Controls
 
     private bool CanDeleteColors(IPalette palette, out IList<IColor> selectedColors)
     {
-      var canEdit = palette.IsUserCreatedUserPalette;
+      var canEdit = palette != null && palette.IsUserCreatedUserPalette;
       selectedColors = GetSelectedColors();
       // This parses as (selectedColors.Count > 0 && IsUIEnabled) ? canEdit : false. Deleting needs
       // at least one selected color, an enabled UI and a palette the user created.
@@ -555,12 +555,16 @@ namespace WelroLio.UI.Controls
           var positionIndex = palette.Colors.IndexOf(ColorGridLogic.NullColor);
           if(positionIndex == -1)
           {
-            positionIndex = _colorGridLogic.LastPlaceholderIndex;
+            positionIndex = Math.Max(0, Math.Min(_colorGridLogic.LastPlaceholderIndex,
+              palette.Colors.Count));
             _logger.ErrorFormat("Null color not found at drop time, using last known " +
               "placeholder index of {0}.", positionIndex);
           }
-          // The marker is removed first, so the inserted colors take its exact position.
-          palette.Colors.RemoveAt(positionIndex);
+          else
+          {
+            // The marker is removed first, so the inserted colors take its exact position.
+            palette.Colors.RemoveAt(positionIndex);
+          }
 
           if(isFileDrop)
           {
