@@ -238,6 +238,7 @@ namespace WelroLio.UI.Controls
         {
             if (InternalPopupColor == null)
             {
+                PopupColor = null;
                 return;
             }
 
