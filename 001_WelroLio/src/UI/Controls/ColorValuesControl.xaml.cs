@@ -36,6 +36,11 @@ namespace WelroLio.UI.Controls
 				// Same image as last time: the tooltip is already set, so nothing is rebuilt.
 				if (!ReferenceEquals(_lastImage, image))
 				{
+					if (_lastImage != null && _lastImage.ToolTip != null)
+					{
+						((ToolTip)_lastImage.ToolTip).IsOpen = false;
+						_lastImage.ToolTip = null;
+					}
 					_lastImage = image;
 					var imageInfoItem = _lastImage.DataContext as ListInfoItem<String>;
 					// The image is still tracked even without a string info item, so the next move
