@@ -92,8 +92,15 @@ namespace WelroLio.UI.Controls
 			// Normalizes to 0..1; for example 50 px across a 200 px width gives 0.25.
 			var imageXCoordinate = point.X / actualSize.Width;
 			var imageYCoordinate = point.Y / actualSize.Height;
-			// Returns null when the image is not a BitmapImage; drag requests then do nothing.
-			_lastHoverColorValueRgb = ImagePixelColorReader.GenerateColorFromCoors(imageXCoordinate, imageYCoordinate);
+			// The reader is null when the image is not a BitmapImage; nothing is sampled then and
+			// drag requests do nothing.
+			var imagePixelColorReader = ImagePixelColorReader;
+			if (imagePixelColorReader == null)
+			{
+				_lastHoverColorValueRgb = null;
+				return;
+			}
+			_lastHoverColorValueRgb = imagePixelColorReader.GenerateColorFromCoors(imageXCoordinate, imageYCoordinate);
 			// Hides the system cursor only if it is still at its default, so the adorner stands in
 			// for it; a Cross set for small images is left alone.
 			if (View.Cursor == null)
