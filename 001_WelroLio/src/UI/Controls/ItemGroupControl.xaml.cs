@@ -45,8 +45,7 @@ namespace WelroLio.UI.Controls
         private ItemDragActions _itemDragAction;
         /// <summary>
         /// Stays -1 until TreeView_SelectedItemChanged measures the first root container. Until
-        /// then ScrollNearEdges moves the offset by -1, so edge scrolling runs in the wrong
-        /// direction: one unit down at the top edge and one unit up at the bottom edge.
+        /// then ScrollNearEdges does not scroll.
         /// </summary>
         private double _treeViewItemHeight = -1;
         private TreeViewItem _lastHighlightedItem;
@@ -660,6 +659,11 @@ namespace WelroLio.UI.Controls
         /// <param name="relativeMousePos">The mouse position relative to the TreeView.</param>
         private  void ScrollNearEdges(Point relativeMousePos)
         {
+            if (_treeViewItemHeight == -1)
+            {
+                return;
+            }
+
             if (_scrollViewer == null)
             {
                 // The scroll viewer is looked up once from the TreeView template by its part name
