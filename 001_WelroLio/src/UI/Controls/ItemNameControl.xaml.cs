@@ -20,13 +20,16 @@ namespace WelroLio.UI.Controls
 		}
 
 		/// <summary>
-		/// Subscribes to the new item but never unsubscribes the old one, so earlier items keep
-		/// raising icon updates. A null new value throws.
+		/// Unsubscribes from the old item and subscribes to the new one, if any.
 		/// </summary>
 		private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
 		{
+			var oldItem = e.OldValue as IItem;
+			if (oldItem != null)
+				oldItem.PropertyChanged -= OnItemDataChanged;
 			var item = ((IItem) e.NewValue);
-			item.PropertyChanged += OnItemDataChanged;
+			if (item != null)
+				item.PropertyChanged += OnItemDataChanged;
 		}
 
 		/// <summary>
