@@ -76,7 +76,10 @@ namespace WelroLio.UI.Controls
             textBox.LostKeyboardFocus += OnLostKeyboardFocus;
 
             // Formats right away so the first value shown is already clamped and masked.
-            ApplyFormattingRules(textBox);
+            if (GetMode(textBox) != NumericTextBoxModes.NotSet)
+            {
+                ApplyFormattingRules(textBox);
+            }
         }
 
         public static string GetFormatMask(DependencyObject obj)
@@ -137,9 +140,10 @@ namespace WelroLio.UI.Controls
                     }
 
                     var minDc = GetMinValue(textBox);
-                    // Out-of-range values are clamped at once. For example, with MinValue 0,
+                    // Values below the minimum that further digits cannot raise are clamped at
+                    // once; others are left for the focus-loss pass. For example, with MinValue 0,
                     // typing "-5" becomes "0".
-                    if (dc < minDc)
+                    if (dc < minDc && dc < 0)
                     {
                         dc = minDc;
                         textBox.Text = dc.ToString();
