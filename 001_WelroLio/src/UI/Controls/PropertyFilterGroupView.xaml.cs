@@ -38,12 +38,12 @@ namespace WelroLio.UI.Controls
 		}
 
 		/// <summary>
-		/// The property is registered as List&lt;IPropertyFilter&gt;, but the getter casts to
-		/// List&lt;PropertyFilter&gt;.
+		/// The property is registered as List&lt;IPropertyFilter&gt;, the type the filter models
+		/// hold.
 		/// </summary>
-		public List<PropertyFilter> Filters
+		public List<IPropertyFilter> Filters
 		{
-			get { return (List<PropertyFilter>) GetValue(FiltersProperty); }
+			get { return (List<IPropertyFilter>) GetValue(FiltersProperty); }
 			set { SetValue(FiltersProperty, value); }
 		}
 
