@@ -24,12 +24,12 @@ namespace WelroLio.UI.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             var builder = new StringBuilder();
-            // Each text goes through AppendFormat with no arguments, so a literal brace must be
+            // PrependText and AppendText go through AppendFormat with no arguments, so a literal brace must be
             // doubled and a placeholder such as {0} throws FormatException.
             builder.AppendFormat(PrependText);
-            // The value must be a non-null string; other types fail the cast and null fails
-            // AppendFormat.
-            builder.AppendFormat((string)value);
+            // The value must be a string; other types fail the cast, and null appends
+            // nothing.
+            builder.Append((string)value);
             // Two line breaks, which leaves one blank line between the value and AppendText.
             if (WhitespaceBeforeAppendText)
             {
