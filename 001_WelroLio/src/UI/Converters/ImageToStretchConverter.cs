@@ -22,10 +22,10 @@ namespace WelroLio.UI.Converters
 
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // Value must be a BitmapImage, and parameter must be numeric text parsed with the
-            // current culture. A null parameter, non-numeric text or another image type throws.
+            // Value must be a BitmapImage, and parameter must be a number or numeric text parsed with the
+            // invariant culture. Non-numeric text or another image type throws.
             var image = (BitmapImage) value;
-            var aspectRatio = double.Parse(parameter.ToString());
+            var aspectRatio = System.Convert.ToDouble(parameter, System.Globalization.CultureInfo.InvariantCulture);
             var stretch = _imageUtility.DetermineStretch(image, aspectRatio);
             return stretch;
         }
