@@ -333,10 +333,12 @@ namespace WelroLio.UI.Core
                 return;
             }
 
-            // Reset always releases, even with no earlier apply; the zero clamp keeps counters
-            // from going negative.
-            SetIsUIEnabledForFilter(e, true);
-            SetIsUIVisibleForFilter(e, true);
+            // Reset releases only what an earlier apply added, so other causes keep their counts.
+            if (_areViewModelsProcessedForFilter)
+            {
+                SetIsUIEnabledForFilter(e, true);
+                SetIsUIVisibleForFilter(e, true);
+            }
 
             _areViewModelsProcessedForFilter = false;
         }
