@@ -60,9 +60,13 @@ namespace WelroLio.UI.Device
                     NotifyPropertyChanged("DeviceMessageText");
                     break;
 
-                // Any other tracker change only re-queries CanExecute; property bindings are not
-                // refreshed.
+                // Any other tracker change refreshes the measurement-mode bindings and re-queries
+                // CanExecute.
                 default:
+                    NotifyPropertyChanged("IsMeasurementModeSetVisible");
+                    NotifyPropertyChanged("IsMeasurementModeSetEnabled");
+                    NotifyPropertyChanged("MeasurementModes");
+                    NotifyPropertyChanged("CurrentMeasurementMode");
                     ForceCommandCanExecuteCheck();
                     break;
             }
