@@ -92,7 +92,7 @@ namespace WelroLio.UI.Dialogs
             {
                 // Assumes rows have no padding; for 3-byte pixels with width 5 this gives 15 bytes
                 // per row.
-                return (Image.PixelWidth * Image.Format.BitsPerPixel) / 8;
+                return (Image.PixelWidth * Image.Format.BitsPerPixel + 7) / 8;
             }
         }
 
@@ -133,12 +133,20 @@ namespace WelroLio.UI.Dialogs
             int offset = (pixelY * ImageStride) + (pixelX * (format.BitsPerPixel / 8));
 
             // Formats of 24 bits or more are read as blue, green, red byte order; smaller formats
-            // reuse the first byte for all three channels, giving a gray.
+            // reuse the first byte for all three channels, giving a gray, unless an 8-bit image
+            // has a palette, in which case the byte is looked up in it.
             bool hasAlpha = (format.BitsPerPixel >= 24);
 
             byte red = (hasAlpha) ? PixelArray[offset + 2] : PixelArray[offset];
             byte green = (hasAlpha) ? PixelArray[offset + 1] : PixelArray[offset];
             byte blue = PixelArray[offset];
+            if (format.BitsPerPixel == 8 && Image.Palette != null)
+            {
+                var paletteColor = Image.Palette.Colors[PixelArray[offset]];
+                red = paletteColor.R;
+                green = paletteColor.G;
+                blue = paletteColor.B;
+            }
 
             Color = _colorFactory.CreateFromSrgb(ColorValueGenerated.No, red, green, blue);
             // Set on every new pick, because a new Color object is created each time.
