@@ -288,12 +288,11 @@ namespace WelroLio.UI.Dialogs
         }
 
         /// <summary>
-        /// True only when bridged-only info is shown, the same case in which the color type items
-        /// are unavailable.
+        /// True only when at least one color type item is available for choosing.
         /// </summary>
         public bool ShouldShowColorTypes
         {
-            get { return _bridgeEnvironmentOptions.IsOnlyBridgedColorInfoShown; }
+            get { return ColorTypes.Any(item => item.IsAvailable); }
         } 
 
         public bool ProceedWithExport { get; private set; }
