@@ -97,8 +97,8 @@ namespace WelroLio.UI.Dialogs
         {
             if (!_disposed)
             {
-                _relationStateTracker.Dispose();
-                _windowDragManager.Dispose();
+                if (_relationStateTracker != null) _relationStateTracker.Dispose();
+                if (_windowDragManager != null) _windowDragManager.Dispose();
 
                 _disposed = true;
             }
