@@ -110,7 +110,7 @@ namespace WelroLio.UI.ImportExport
 			// exported, so later reads try again.
 			if (!_hasPaletteTargets || !CanExportUsingPlugin(null))
 			{
-				return null;
+				return _paletteTargets = null;
 			}
 
 			var instance = _injectionContainer.GetInstance<IAppExportCommandPaletteTarget>().Configure(Palette, LightingSpec, _appExportPlugin, 
