@@ -97,14 +97,13 @@ namespace WelroLio.UI.Views
 				else if (runTrigger.TriggerType == WorkflowRunTriggerTypes.Palette)
 				{
 					// A palette-specific trigger fires only when that palette was updated with
-					// Normal status, yet it then adds every updated palette, including ones that
-					// are not Normal.
+					// Normal status, and it then adds only that palette.
 					if (updatedPalettes.Count(x => x.ObjectId == runTrigger.PaletteObjectId && x.Status == PaletteStatus.Normal) > 0)
 					{
 						doTriggerWorkflow = true;
 						foreach (IPalette palette in updatedPalettes)
 						{
-							if (!affectedPalettes.Contains(palette))
+							if (palette.ObjectId == runTrigger.PaletteObjectId && palette.Status == PaletteStatus.Normal && !affectedPalettes.Contains(palette))
 							{
 								affectedPalettes.Add(palette);
 							}
