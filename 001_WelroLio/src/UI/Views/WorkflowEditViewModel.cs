@@ -260,9 +260,9 @@ namespace WelroLio.UI.Views
 			}
 			_workflows = null;
 			NotifyPropertyChanged("Workflows");
-			// The backing field is set directly because the removed workflow's event handlers stay
-			// attached; going through the setter would persist again and reset trigger items.
-			_selectedWorkflow = newSelectedWorkflow;
+			// Going through the setter moves the name handlers to the new selection and rebuilds
+			// the trigger items from its triggers.
+			SelectedWorkflow = newSelectedWorkflow;
 			_selectedWorkflowStep = null;
 			NotifyAllPublicPropertiesChanged();
 			_commandHandler.RaiseCanExecuteChanged(RemoveWorkflowCommand);
@@ -466,7 +466,7 @@ namespace WelroLio.UI.Views
 			_selectedWorkflow = null;
 			NotifyPropertyChanged("SelectedWorkflow");
 			_selectedWorkflow = workflow;
-			_selectedWorkflowStep = selectedStep;
+			SelectedWorkflowStep = selectedStep;
 			NotifyAllPublicPropertiesChanged();
 			_commandHandler.RaiseCanExecuteChanged(RemoveWorkflowStepCommand);
 			_commandHandler.RaiseCanExecuteChanged(MoveWorkflowStepUpCommand);
