@@ -69,7 +69,19 @@ namespace WelroLio.UI.Wizard
             if (!_wizardController.CurrentPage.ShouldCloseOnFocusLost)
             {
                 // If the current wizard page should not be closed upon losing focus, base the wizard activity on the focus state.
-                IsWizardActive = e.IsFocused;
+                if (!e.IsFocused)
+                {
+                    if (_isWizardActive)
+                    {
+                        _isInactiveForFocusLoss = true;
+                        IsWizardActive = false;
+                    }
+                }
+                else if (_isInactiveForFocusLoss)
+                {
+                    _isInactiveForFocusLoss = false;
+                    IsWizardActive = true;
+                }
             }
         }
 
@@ -108,6 +120,7 @@ namespace WelroLio.UI.Wizard
 
         protected void OnWizardDone()
         {
+            _isInactiveForFocusLoss = false;
             IsWizardActive = false;
         }
 
@@ -141,6 +154,8 @@ namespace WelroLio.UI.Wizard
         }
 
         private bool _isWizardActive;
+
+        private bool _isInactiveForFocusLoss;
 
         public bool IsWizardActive
         {
