@@ -286,28 +286,28 @@ namespace ColorPickerLib
             // Draw the short lines first so they'll be in front of the tiny color cube. 
             GL.Begin(BeginMode.Lines);
             {
-                GL.Color4(this.AxisColor_MinusX.R, AxisColor_MinusX.G, AxisColor_MinusX.B, 1.0);
+                GL.Color4(this.AxisColor_MinusX.R, AxisColor_MinusX.G, AxisColor_MinusX.B, (byte)255);
                 GL.Vertex3(0, 0, 0);
                 GL.Vertex3(-axisLength, 0, 0);
             }
             {
-                GL.Color4(this.AxisColor_PlusX.R, AxisColor_PlusX.G, AxisColor_PlusX.B, 1.0);
+                GL.Color4(this.AxisColor_PlusX.R, AxisColor_PlusX.G, AxisColor_PlusX.B, (byte)255);
                 GL.Vertex3(0, 0, 0);
                 GL.Vertex3(+axisLength, 0, 0);
             }
             {
-                GL.Color4(this.AxisColor_MinusY.R, AxisColor_MinusY.G, AxisColor_MinusY.B, 1.0);
+                GL.Color4(this.AxisColor_MinusY.R, AxisColor_MinusY.G, AxisColor_MinusY.B, (byte)255);
                 GL.Vertex3(0, 0, 0);
                 GL.Vertex3(0, -axisLength, 0);
             }
             {
-                GL.Color4(this.AxisColor_PlusY.R, this.AxisColor_PlusY.G, this.AxisColor_PlusY.B, 1.0);
+                GL.Color4(this.AxisColor_PlusY.R, this.AxisColor_PlusY.G, this.AxisColor_PlusY.B, (byte)255);
                 GL.Vertex3(0, 0, 0);
                 GL.Vertex3(0, +axisLength, 0);
 
             }
             {
-                GL.Color4(this.AxisColor_Z.R, this.AxisColor_Z.G, this.AxisColor_Z.B, 1.0);
+                GL.Color4(this.AxisColor_Z.R, this.AxisColor_Z.G, this.AxisColor_Z.B, (byte)255);
                 GL.Vertex3(0, 0, 0);
                 GL.Vertex3(0.0, 0.0, rodLength);
             }
@@ -315,17 +315,17 @@ namespace ColorPickerLib
 
             GL.PushMatrix();
             {   // Draw arrow heads at the ends of the lines.
-                GL.Color4(this.AxisColor_PlusX.R, this.AxisColor_PlusX.G, this.AxisColor_PlusX.B, 1.0);
+                GL.Color4(this.AxisColor_PlusX.R, this.AxisColor_PlusX.G, this.AxisColor_PlusX.B, (byte)255);
                 UT.DrawCone(axisLength, 0, 0, arrowHeadLength, arrowHeadLength * .3);
-                GL.Color4(this.AxisColor_PlusY.R, this.AxisColor_PlusY.G, this.AxisColor_PlusY.B, 1.0);
+                GL.Color4(this.AxisColor_PlusY.R, this.AxisColor_PlusY.G, this.AxisColor_PlusY.B, (byte)255);
                 // Each 90° turn about z points the next cone along the next axis, in the order
                 // +a*, +b*, -a*, -b*, each with that axis's color.
                 GL.Rotate(90.0, 0, 0, 1);
                 UT.DrawCone(axisLength, 0, 0, arrowHeadLength, arrowHeadLength * .3);
-                GL.Color4(this.AxisColor_MinusX.R, this.AxisColor_MinusX.G, this.AxisColor_MinusX.B, 1.0);
+                GL.Color4(this.AxisColor_MinusX.R, this.AxisColor_MinusX.G, this.AxisColor_MinusX.B, (byte)255);
                 GL.Rotate(90.0, 0, 0, 1);
                 UT.DrawCone(axisLength, 0, 0, arrowHeadLength, arrowHeadLength * .3);
-                GL.Color4(this.AxisColor_MinusY.R, this.AxisColor_MinusY.G, this.AxisColor_MinusY.B, 1.0);
+                GL.Color4(this.AxisColor_MinusY.R, this.AxisColor_MinusY.G, this.AxisColor_MinusY.B, (byte)255);
                 GL.Rotate(90.0, 0, 0, 1);
                 UT.DrawCone(axisLength, 0, 0, arrowHeadLength, arrowHeadLength * .3);
             }
@@ -333,7 +333,7 @@ namespace ColorPickerLib
 
             GL.PushMatrix();
             {   // Third arrow
-                GL.Color4(this.AxisColor_Z.R, this.AxisColor_Z.G, this.AxisColor_Z.B, 1.0);
+                GL.Color4(this.AxisColor_Z.R, this.AxisColor_Z.G, this.AxisColor_Z.B, (byte)255);
                 // Rotating -90° about y turns the cone's +x direction onto +z, so it caps the L*
                 // rod at rodLength.
                 GL.Rotate(-90, 0.0f, 1.0f, 0.0f);
