@@ -296,7 +296,7 @@ namespace ColorPickerLib
             int numberOfPages = _listOfPages.Count;
 
             // full circle, 360 degrees, wrapping back to zero
-            double pageFraction = (360 - _gapBetweenSelectedPageAndPrevious) / (numberOfPages - 1);
+            double pageFraction = (360 - _gapBetweenSelectedPageAndPrevious) / Math.Max(1, numberOfPages - 1);
 
             double cumulativeAngle = 0;
 
@@ -470,7 +470,7 @@ namespace ColorPickerLib
 
             // Must match the page step in CalculatePagePositions, because the alpha fade and
             // showEdge compare page angles against it.
-            double pageFraction = (360 - _gapBetweenSelectedPageAndPrevious) / (numberOfPages - 1);
+            double pageFraction = (360 - _gapBetweenSelectedPageAndPrevious) / Math.Max(1, numberOfPages - 1);
 
             // geometry constants
             double borderRadius = _tileSize * 2;
@@ -1097,9 +1097,9 @@ namespace ColorPickerLib
                 _listOfPages.Clear();
             }
 
-            // Starting from an empty name means a first colour with an empty page name does not
-            // open a page, and currentPageInfo is still null when the else branch runs.
-            string lastPage = "";
+            // Starting from no name means the first colour always opens a page, even when its
+            // page name is empty.
+            string lastPage = null;
             PageInfo currentPageInfo = null;
 
             int currentPageMaxChroma = -1;
