@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using System.IO;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Windows.Media.Media3D;
 namespace ColorPickerLib
@@ -114,9 +115,9 @@ namespace ColorPickerLib
         colorIndex = 0;
         string name = colorArr[fieldIndices[colorIndex++]];
         string page = colorArr[fieldIndices[colorIndex++]];
-        double X = double.Parse(colorArr[fieldIndices[colorIndex++]]);
-        double Y = double.Parse(colorArr[fieldIndices[colorIndex++]]);
-        double Z = double.Parse(colorArr[fieldIndices[colorIndex++]]);
+        double X = double.Parse(colorArr[fieldIndices[colorIndex++]], CultureInfo.InvariantCulture);
+        double Y = double.Parse(colorArr[fieldIndices[colorIndex++]], CultureInfo.InvariantCulture);
+        double Z = double.Parse(colorArr[fieldIndices[colorIndex++]], CultureInfo.InvariantCulture);
         byte r = byte.Parse(colorArr[fieldIndices[colorIndex++]]);
         byte g = byte.Parse(colorArr[fieldIndices[colorIndex++]]);
         byte b = byte.Parse(colorArr[fieldIndices[colorIndex++]]);
