@@ -21,8 +21,7 @@ namespace ColorPickerLib
 
         public static void DrawCircle(double radius, double x, double y, double z)
         {
-            GL.Begin(BeginMode.Lines);
-            GL.Vertex3(x, y, z);
+            GL.Begin(BeginMode.LineStrip);
             int steps = 360; //or any number you want, it's the number of vertex of the polygon
             // Running to steps inclusive repeats the 0° point at 360°, so the ring ends where it
             // started.
