@@ -46,8 +46,7 @@ namespace ColorPickerLib
 		{
             InitializeComponent();
 			// In design mode no WinForms control is created, so _colorControl stays null. Only
-			// some wrappers check for null. SelectedColor, PageCount, SetColorList and the
-			// selected colour index setter would throw.
+			// some wrappers check for null. SelectedColor, PageCount and SetColorList would throw.
 			if (!DesignerProperties.GetIsInDesignMode(this))
 			{
                 _colorControl = new ColorPickerPaged();
@@ -100,7 +99,8 @@ namespace ColorPickerLib
             }
             set
             {
-                _colorControl.SelectedColorIndex = value;
+                if (_colorControl != null)
+                    _colorControl.SelectedColorIndex = value;
             }
         }
 
@@ -112,12 +112,12 @@ namespace ColorPickerLib
 
         static void OnColorsInfoPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			// The value must be a List<ColorInfo>. Any other IList passes the type check on the
-			// property but is ignored here, and null is ignored too.
-			var colorList = e.NewValue as List<ColorInfo>;
+			// Any IList<ColorInfo> is accepted. A value that is not a List<ColorInfo> is copied
+			// into one before it is passed on, and null is ignored.
+			var colorList = e.NewValue as IList<ColorInfo>;
 			var oPicker = d as WPFColorPickerPaged;
             if (oPicker != null && colorList != null)
-                oPicker.SetColorList(colorList);
+                oPicker.SetColorList(colorList as List<ColorInfo> ?? new List<ColorInfo>(colorList));
 		}
 
         static void TileSizeProperty_Changed(DependencyObject sender, DependencyPropertyChangedEventArgs e)
