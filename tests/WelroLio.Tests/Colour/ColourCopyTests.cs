@@ -1,4 +1,8 @@
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using WelroLio.Core.ColorObjects;
+using WelroLio.Core.ColorObjectSupport;
+using WelroLio.Core.Config;
 using Xunit;
 
 namespace WelroLio.Tests.Colour
@@ -17,6 +21,38 @@ namespace WelroLio.Tests.Colour
             Assert.Equal(color.ObjectId, moved.ObjectId);
             Assert.Equal("Coral", pasted.Name);
             Assert.Equal("Red, Pink", pasted.Category);
+        }
+
+        [Fact]
+        public void AFiveInkColourValueCanBeSavedAndReadBack()
+        {
+            var keyProvider = new ColorValueKeyProvider();
+            var values = new ColorValueDictionary(keyProvider);
+            var cmyk5 = new ColorValueCmykPlusN(ColorValueGenerated.No, new ColorSpec(IlluminantTypes.D50, ObserverTypes.Two), 10, 20, 30, 40) { Color5Value = 50, ValueCount = 5 };
+            cmyk5.DefaultKey = keyProvider.GenerateKey(cmyk5);
+            values.Add(cmyk5);
+
+            // Reading back takes the key provider from the program's container.
+            var previousContainer = InjectionContainerHolder.Container;
+            var container = new InjectionContainer(new StructureMapContainerImplementation());
+            container.RegisterType<IColorValueKeyProvider, ColorValueKeyProvider>(true);
+            InjectionContainerHolder.Container = container;
+            var formatter = new BinaryFormatter();
+            using (var stream = new MemoryStream())
+            {
+                formatter.Serialize(stream, values);
+                stream.Position = 0;
+                try
+                {
+                    var read = (ColorValueDictionary)formatter.Deserialize(stream);
+
+                    Assert.Equal(50, ((IColorValueCmykPlusN)read[cmyk5.DefaultKey]).Color5Value);
+                }
+                finally
+                {
+                    InjectionContainerHolder.Container = previousContainer;
+                }
+            }
         }
     }
 }
