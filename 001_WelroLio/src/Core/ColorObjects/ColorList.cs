@@ -167,7 +167,7 @@ namespace WelroLio.Core.ColorObjects
 
             while (sourceList.Count > 0)
             {
-                baseColor = _similarUtility.GetClosestColor(baseColor, sourceList);
+                baseColor = _similarUtility.GetClosestColor(baseColor, sourceList) ?? sourceList[0];
                 // The removal takes out the first equal item, so each color is placed only once
                 // and the loop terminates.
                 sourceList.Remove(baseColor);
