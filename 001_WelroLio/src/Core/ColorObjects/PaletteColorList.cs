@@ -100,7 +100,7 @@ namespace WelroLio.Core.ColorObjects
             sortedList.Add(baseColor);
             while (sourceList.Count > 0)
             {
-                baseColor = similarUtility.GetClosestColor(baseColor, sourceList);
+                baseColor = similarUtility.GetClosestColor(baseColor, sourceList) ?? sourceList[0];
                 sourceList.Remove(baseColor);
                 sortedList.Add(baseColor);
             }
