@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using WelroLio.Core.Compression;
 using WelroLio.Core.ImportExport;
 using WelroLio.Core.Utility;
@@ -21,7 +22,7 @@ namespace WelroLio.Tests.ImportExport
             Directory.CreateDirectory(_root);
         }
 
-        internal static FolderCompressor CreateCompressor()
+        internal static FolderCompressor CreateCompressor(ISimpleDelegateHolder delegateHolder = null)
         {
             var logger = LogWrapper.CreateLogWrapper();
             var fileUtility = new FileUtility();
@@ -30,7 +31,7 @@ namespace WelroLio.Tests.ImportExport
             return new FolderCompressor(
                 new FolderArchiveBuilder(fileUtility, fileDataCompressor),
                 new BinarySerializerWrapper<FolderRecord>(logger, fileUtility),
-                new SimpleDelegateHolder(new DelegateHolder<string, object>(), delegateHelper),
+                delegateHolder ?? new SimpleDelegateHolder(new DelegateHolder<string, object>(), delegateHelper),
                 delegateHelper, fileUtility, new DateTimeUtility(), logger);
         }
 
@@ -79,6 +80,23 @@ namespace WelroLio.Tests.ImportExport
             var backups = Directory.GetDirectories(target, "PalettesBackup*");
             Assert.Single(backups);
             Assert.Equal("old", File.ReadAllText(Path.Combine(backups[0], "old.txt")));
+        }
+
+        [Fact]
+        public void UnpackingAFileThatIsNoArchiveStillTellsTheCallerItFailed()
+        {
+            var notAnArchive = Path.Combine(_root, "notes.txt");
+            File.WriteAllText(notAnArchive, "not an archive");
+            var delegateHolder = new SimpleDelegateHolder(new DelegateHolder<string, object>(), new DelegateHelper(LogWrapper.CreateLogWrapper()));
+            var compressor = CreateCompressor(delegateHolder);
+            var ended = new ManualResetEvent(false);
+            var restored = true;
+            delegateHolder.PushDelegate(compressor, new Action<bool>(isRestored => { restored = isRestored; ended.Set(); }));
+
+            Assert.ThrowsAny<Exception>(() => compressor.Decompress(notAnArchive, _root));
+
+            Assert.True(ended.WaitOne(5000));
+            Assert.False(restored);
         }
     }
 }
