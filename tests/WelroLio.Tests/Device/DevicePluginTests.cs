@@ -83,5 +83,18 @@ namespace WelroLio.Tests.Device
             Assert.Equal(XRCalibrationStatus.Calibrated, device.CalibrationStatus);
             Assert.True(device.IsAvailableToMeasureReflective);
         }
+
+        [Fact]
+        public void ACalibratedDeviceTurnedToEmissiveIsNotReadyToMeasureReflective()
+        {
+            SimulatedDevice.Modes.Add(WelroLio.Core.Device.Device.DeviceModeEmissive);
+            SimulatedDevice.CalibrationStatus = XRCalibrationStatus.Calibrated;
+            var device = new WelroLio.Core.Device.Device(ArrivedDeviceWrapper(), null, null);
+
+            device.CurrentMode = DeviceModes.Emissive;
+
+            Assert.False(device.IsAvailableToMeasureReflective);
+            Assert.True(device.IsCalibratedNotAvailableToMeasureReflective);
+        }
     }
 }
