@@ -108,11 +108,16 @@ namespace WelroLio.Core.ImportExport
         }
 
         /// <summary>
-        /// Add on the map throws if the path is already registered, so a second create event for
-        /// the same path without a delete in between will fault.
+        /// A second create event for a path already registered, without a delete in between, is
+        /// ignored.
         /// </summary>
         public void HandleNewLighting(string filePath)
         {
+            if (FileToColorSpecMap.ContainsKey(filePath))
+            {
+                return;
+            }
+
             var palettes = ParseFile(filePath);
             if (palettes == null)
             {
@@ -150,18 +155,18 @@ namespace WelroLio.Core.ImportExport
         }
 
         /// <summary>
-        /// Only the first palette and its first color define the lighting. The indexing assumes
-        /// both lists are non-empty, since only null entries are checked for.
+        /// Only the first palette and its first color define the lighting. A missing palette or
+        /// color gives null.
         /// </summary>
         private IColorSpec GetLightingSpecFromPalettes(IList<IPalette> palettes)
         {
-            var palette = palettes[0];
+            var palette = palettes.FirstOrDefault();
             if (palette == null)
             {
                 return null;
             }
 
-            var color = palette.Colors[0];
+            var color = palette.Colors.FirstOrDefault();
             if (color == null)
             {
                 return null;
