@@ -84,9 +84,6 @@ namespace WelroLio.Core.Utility
                     {
                         _logger.ErrorFormat("Error ending invocation of delegate:{0}{1}",
                             Environment.NewLine, ex);
-                        // The rethrow happens on a pool thread with no caller to catch it, after
-                        // it has been logged.
-                        throw;
                     }
                 });
 
@@ -121,7 +118,6 @@ namespace WelroLio.Core.Utility
                     {
                         _logger.ErrorFormat("Error ending invocation of delegate:{0}{1}",
                             Environment.NewLine, ex);
-                        throw;
                     }
                 });
 
@@ -154,7 +150,6 @@ namespace WelroLio.Core.Utility
                     {
                         _logger.ErrorFormat("Error ending invocation of delegate:{0}{1}",
                             Environment.NewLine, ex);
-                        throw;
                     }
                 });
 
@@ -187,7 +182,6 @@ namespace WelroLio.Core.Utility
                 {
                     _logger.ErrorFormat("Error ending invocation of delegate:{0}{1}",
                         Environment.NewLine, ex);
-                    throw;
                 }
             });
 
@@ -220,7 +214,6 @@ namespace WelroLio.Core.Utility
                 {
                     _logger.ErrorFormat("Error ending invocation of delegate:{0}{1}",
                         Environment.NewLine, ex);
-                    throw;
                 }
             });
 
