@@ -48,7 +48,7 @@ namespace WelroLio.Core.Serialization
         {
             // Opened with default sharing for reading; a missing file throws before the try, so it
             // is not logged here.
-            using (var fileStream = new FileStream(filePath, FileMode.Open))
+            using (var fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
             {
                 try
                 {
