@@ -465,6 +465,7 @@ namespace WelroLio.Core.StateTrackers
             if (!ListenForDeviceCenterEvents) return;
 
             var deviceItem = GetDeviceItem(device);
+            if (deviceItem == null) return;
             // Stores the target in a field read by EndConvert, so it assumes one conversion at a
             // time.
             _targetPalette = _deviceMeasurementTargetLogic.GetMeasurementTargetPalette(deviceItem.Palette);
