@@ -12,12 +12,11 @@ namespace WelroLio.Core.Utility
     {
         #region Properties
 
-        private ConcurrentDictionary<TKeyType, List<TListItemType>> _internalDictionary;
+        private ConcurrentDictionary<TKeyType, List<TListItemType>> _internalDictionary = new ConcurrentDictionary<TKeyType, List<TListItemType>>();
 
         private ConcurrentDictionary<TKeyType, List<TListItemType>> InternalDictionary
         {
-            // Created lazily on first use; two threads that both find it null can each create one,
-            // and one set of entries is lost.
+            // Created with the dictionary, so threads that use it at the same moment all share one.
             get { return _internalDictionary ?? (_internalDictionary = new ConcurrentDictionary<TKeyType, List<TListItemType>>()); }
         }
 
