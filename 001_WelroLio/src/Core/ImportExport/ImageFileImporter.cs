@@ -91,8 +91,9 @@ namespace WelroLio.Core.ImportExport
             else
             {
                 // We need to resize
-                image = _imageUtility.CreateImage(originalFileData, MaxImageWidth);
-                fileData = _imageUtility.ConvertImageToTiffData(image);
+                var resizedImage = _imageUtility.CreateImage(originalFileData, MaxImageWidth);
+                image = resizedImage;
+                fileData = _dispatcherWrapper.SafeDispatch(() => _imageUtility.ConvertImageToTiffData(resizedImage));
             }
         }
 
