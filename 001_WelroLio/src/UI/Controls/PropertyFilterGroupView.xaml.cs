@@ -47,9 +47,9 @@ namespace WelroLio.UI.Controls
 			set { SetValue(FiltersProperty, value); }
 		}
 
-		public ICommand IsContainerStructureRetained
+		public bool IsContainerStructureRetained
 		{
-			get { return (ICommand) GetValue(IsContainerStructureRetainedProperty); }
+			get { return (bool) GetValue(IsContainerStructureRetainedProperty); }
 			set { SetValue(IsContainerStructureRetainedProperty, value); }
 		}
 
