@@ -30,9 +30,11 @@ namespace WelroLio.UI.Wizard
                 return;
             }
 
-            // Handlers are attached on every load and never detached, so repeated loads add
-            // duplicate handlers.
+            // Handlers are attached on every load; removing them first keeps repeated loads from
+            // adding duplicates.
+            parentWindow.LocationChanged -= RepositionPopup;
             parentWindow.LocationChanged += RepositionPopup;
+            parentWindow.SizeChanged -= RepositionPopup;
             parentWindow.SizeChanged += RepositionPopup;
         }
 
