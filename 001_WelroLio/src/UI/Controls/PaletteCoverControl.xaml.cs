@@ -65,7 +65,9 @@ namespace WelroLio.UI.Controls
             Window window = Window.GetWindow(this);
             if (window != null)
             {
+                window.LocationChanged -= RepositionPopup;
                 window.LocationChanged += RepositionPopup;
+                window.SizeChanged     -= RepositionPopup;
                 window.SizeChanged     += RepositionPopup;
             }
         }
