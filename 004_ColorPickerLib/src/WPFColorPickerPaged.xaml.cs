@@ -46,7 +46,7 @@ namespace ColorPickerLib
 		{
             InitializeComponent();
 			// In design mode no WinForms control is created, so _colorControl stays null. Only
-			// some wrappers check for null. SelectedColor, PageCount and SetColorList would throw.
+			// some wrappers check for null. SelectedColor and PageCount would throw.
 			if (!DesignerProperties.GetIsInDesignMode(this))
 			{
                 _colorControl = new ColorPickerPaged();
@@ -204,6 +204,8 @@ namespace ColorPickerLib
         
         private void SetColorList(List<ColorInfo> colorList)
         {
+            if (_colorControl == null)
+                return;
             _colorControl.SetColorList(colorList);
         }
 
