@@ -208,9 +208,9 @@ namespace ColorPickerLib
         byte B = byte.Parse(colorArr[fieldIndices[colIndex++]]);    //5
 
 
-        double value = double.Parse(colorArr[fieldIndices[colIndex++]]);     //6
-        double chroma = double.Parse(colorArr[fieldIndices[colIndex++]]);
-        double hue = double.Parse(colorArr[fieldIndices[colIndex++]]);
+        double value = double.Parse(colorArr[fieldIndices[colIndex++]], CultureInfo.InvariantCulture);     //6
+        double chroma = double.Parse(colorArr[fieldIndices[colIndex++]], CultureInfo.InvariantCulture);
+        double hue = double.Parse(colorArr[fieldIndices[colIndex++]], CultureInfo.InvariantCulture);
 
         // colorIndex counts only accepted rows, so the first row gets 0, the second 1, and so on.
         ColorInfo colInfo = new ColorInfo(colorIndex,name,   pageIndex,  index,   value,   chroma,
