@@ -487,9 +487,7 @@ namespace ColorPickerLib {
 		}
 
         protected void DrawCircle(double radius, double x, double y, double z) {
-            GL.Begin(BeginMode.Lines);
-
-            GL.Vertex3(x, y, z);
+            GL.Begin(BeginMode.LineStrip);
 
             int numSegments = 360;
 
