@@ -87,7 +87,7 @@ namespace WelroLio.UI.Views
 						doTriggerWorkflow = true;
 						foreach (IPalette palette in updatedPalettes)
 						{
-							if (!affectedPalettes.Contains(palette))
+							if (palette.Status == PaletteStatus.Normal && !affectedPalettes.Contains(palette))
 							{
 								affectedPalettes.Add(palette);
 							}
