@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using System.IO;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Windows.Media.Media3D;
 namespace ColorPickerLib
@@ -114,9 +115,9 @@ namespace ColorPickerLib
         colorIndex = 0;
         string name = colorArr[fieldIndices[colorIndex++]];
         string page = colorArr[fieldIndices[colorIndex++]];
-        double X = double.Parse(colorArr[fieldIndices[colorIndex++]]);
-        double Y = double.Parse(colorArr[fieldIndices[colorIndex++]]);
-        double Z = double.Parse(colorArr[fieldIndices[colorIndex++]]);
+        double X = double.Parse(colorArr[fieldIndices[colorIndex++]], CultureInfo.InvariantCulture);
+        double Y = double.Parse(colorArr[fieldIndices[colorIndex++]], CultureInfo.InvariantCulture);
+        double Z = double.Parse(colorArr[fieldIndices[colorIndex++]], CultureInfo.InvariantCulture);
         byte r = byte.Parse(colorArr[fieldIndices[colorIndex++]]);
         byte g = byte.Parse(colorArr[fieldIndices[colorIndex++]]);
         byte b = byte.Parse(colorArr[fieldIndices[colorIndex++]]);
@@ -207,9 +208,9 @@ namespace ColorPickerLib
         byte B = byte.Parse(colorArr[fieldIndices[colIndex++]]);    //5
 
 
-        double value = double.Parse(colorArr[fieldIndices[colIndex++]]);     //6
-        double chroma = double.Parse(colorArr[fieldIndices[colIndex++]]);
-        double hue = double.Parse(colorArr[fieldIndices[colIndex++]]);
+        double value = double.Parse(colorArr[fieldIndices[colIndex++]], CultureInfo.InvariantCulture);     //6
+        double chroma = double.Parse(colorArr[fieldIndices[colIndex++]], CultureInfo.InvariantCulture);
+        double hue = double.Parse(colorArr[fieldIndices[colIndex++]], CultureInfo.InvariantCulture);
 
         // colorIndex counts only accepted rows, so the first row gets 0, the second 1, and so on.
         ColorInfo colInfo = new ColorInfo(colorIndex,name,   pageIndex,  index,   value,   chroma,

@@ -12,12 +12,11 @@ namespace WelroLio.Core.Utility
     {
         #region Properties
 
-        private ConcurrentDictionary<TKeyType, List<TListItemType>> _internalDictionary;
+        private ConcurrentDictionary<TKeyType, List<TListItemType>> _internalDictionary = new ConcurrentDictionary<TKeyType, List<TListItemType>>();
 
         private ConcurrentDictionary<TKeyType, List<TListItemType>> InternalDictionary
         {
-            // Created lazily on first use; two threads that both find it null can each create one,
-            // and one set of entries is lost.
+            // Created with the dictionary, so threads that use it at the same moment all share one.
             get { return _internalDictionary ?? (_internalDictionary = new ConcurrentDictionary<TKeyType, List<TListItemType>>()); }
         }
 
@@ -41,17 +40,14 @@ namespace WelroLio.Core.Utility
         public void AddValue(TKeyType key, TListItemType value)
         {
             List<TListItemType> current;
-            // Get and add are separate steps: if another thread adds the key in between, TryAdd
-            // fails and the value goes into a list that is not stored.
-            if (!InternalDictionary.TryGetValue(key, out current))
-            {
-                current = new List<TListItemType>();
-                InternalDictionary.TryAdd(key, current);
-            }
+            // Get and add happen in one step, so every thread gets the list that is stored.
+            current = InternalDictionary.GetOrAdd(key, k => new List<TListItemType>());
 
-            // The inner List is not thread-safe, so concurrent adds to the same key can corrupt it
-            // despite the concurrent dictionary.
-            current.Add(value);
+            // The inner List is not thread-safe, so adds to it are made under a lock on the list.
+            lock (current)
+            {
+                current.Add(value);
+            }
         }
 
         /// <summary>
