@@ -89,9 +89,9 @@ namespace ColorPickerLib
         /// </summary>
         public static int PackedRGB(byte r, byte g, byte b)
         {
-            int rgb = (int)r << 16;
-            rgb |= (int)g << 8;
-            rgb |= (int)b;
+            int rgb = r << 16;
+            rgb |= g << 8;
+            rgb |= b;
             return rgb;
         }
         

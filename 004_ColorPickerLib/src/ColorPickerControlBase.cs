@@ -171,8 +171,8 @@ namespace ColorPickerLib {
                 SpinRotation = _yRot + (int)(0.5 * dx);
             }
             else if(EnablePanTiltAndZoom && e.Button == MouseButtons.Right) {
-                _xPan += (float)dx * factor;
-                _yPan += (float)(-dy) * factor;
+                _xPan += dx * factor;
+                _yPan += -dy * factor;
             }
 			else {
 				int hit = SelectAt(e.X, e.Y);
@@ -600,8 +600,8 @@ namespace ColorPickerLib {
             // The order is pan, then tilt about X, then spin about Y, then the top-down matrix, so
             // spin turns the model about its own vertical axis before it is tilted.
             GL.Translate(worldPanX + _xPan, worldPanY + _yPan, this._viewingDistance);
-            GL.Rotate((double)_xRot, 1.0, 0.0, 0.0);
-            GL.Rotate((double)_yRot, 0.0, 1.0, 0.0);
+            GL.Rotate(_xRot, 1.0, 0.0, 0.0);
+            GL.Rotate(_yRot, 0.0, 1.0, 0.0);
 
 			GL.MultMatrix(ref _projectionMatrix);
 

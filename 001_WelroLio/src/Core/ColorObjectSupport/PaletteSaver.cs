@@ -97,7 +97,7 @@ namespace WelroLio.Core.ColorObjectSupport
                 // The file name is the ObjectId plus the extension, so saving the same palette
                 // again overwrites the same file.
                 var filePath = _fileUtility.CombinePath(folderPath, palette.ObjectId + fileExtension, false);
-                var colorExportType = (ColorExportTypes) (palette.HasBridgeToItem ? ColorExportTypes.VisibleValues | ColorExportTypes.BridgeValues : ColorExportTypes.VisibleValues);
+                var colorExportType = palette.HasBridgeToItem ? ColorExportTypes.VisibleValues | ColorExportTypes.BridgeValues : ColorExportTypes.VisibleValues;
                 var paletteExportSettings = new PaletteExportSettings {ColorExportType = colorExportType};
                 _fileImporterExporter.ExportPaletteFile(palette, filePath, paletteExportSettings);
                 palette.LocalDataFilePath = filePath;

@@ -41,7 +41,7 @@ namespace WelroLio.Core.ColorObjects
 			// key.
 			return BridgeToItem!=null
 				? $"{ColorValue.DefaultKey} ({BridgeToItem})"
-				: (string)ColorValue.DefaultKey;
+				: ColorValue.DefaultKey;
 		}
 	}
 }

@@ -94,7 +94,7 @@ namespace WelroLio.Core.Config
 
         private IEnumerable<Palette> GetPalettesSetToSync()
         {
-            var locationsSynchedPalettes = _paletteList.Where(palette => (bool)palette.IsSynchronized);
+            var locationsSynchedPalettes = _paletteList.Where(palette => palette.IsSynchronized);
             return locationsSynchedPalettes;
         }
 

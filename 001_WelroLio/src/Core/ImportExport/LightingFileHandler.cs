@@ -148,7 +148,7 @@ namespace WelroLio.Core.ImportExport
                 return null;
             }
 
-            var palettes = ((IPaletteFileImporter) _fileImporterExporter)
+            var palettes = _fileImporterExporter
                 .ImportPaletteFile(filePath, PaletteOrigins.UserCreated, PaletteTypes.User, ColorLoadMode.SolidsAndTints);
 
             return palettes;

@@ -168,7 +168,7 @@ namespace WelroLio.Core.Printing
         DrawFooter(dc, pageNumber);
       }
 
-      return new DocumentPage((Visual) dvPage);
+      return new DocumentPage(dvPage);
     }
   }
 }

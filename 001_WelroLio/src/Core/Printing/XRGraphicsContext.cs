@@ -206,13 +206,13 @@ namespace WelroLio.Core.Printing
         ThrowDetailedException("Could not get text height");
       const Int32 kATSULineAscentTag = 8;
       const Int32 kATSULineAscentSize = 4;
-      err = ATSUGetLineControl(textLayout, 0, (int)kATSULineAscentTag, (int)kATSULineAscentSize, ref altValue, 0);
+      err = ATSUGetLineControl(textLayout, 0, kATSULineAscentTag, kATSULineAscentSize, ref altValue, 0);
       if ((err != 0) && (err != -8801))
         ThrowDetailedException("Could not get text height");
       int ascent = altValue;
       const Int32 kATSULineDescentTag = 9;
       const Int32 kATSULineDescentSize = 4;
-      err = ATSUGetLineControl(textLayout, 0, (int)kATSULineDescentTag, (int)kATSULineDescentSize, ref altValue, 0);
+      err = ATSUGetLineControl(textLayout, 0, kATSULineDescentTag, kATSULineDescentSize, ref altValue, 0);
       if ((err != 0) && (err != -8801))
         ThrowDetailedException("Could not get text height");
       int descent = altValue;
@@ -272,7 +272,7 @@ namespace WelroLio.Core.Printing
         yp = (int) (_contextSize.height - y);
       }
 
-      err = ATSUDrawText(textLayout, 0, (int)text.Length, xp, yp);
+      err = ATSUDrawText(textLayout, 0, text.Length, xp, yp);
       if (err != 0)
         ThrowDetailedException("Could not draw string");
       RestoreState();

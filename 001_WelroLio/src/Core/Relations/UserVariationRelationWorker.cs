@@ -65,7 +65,7 @@ namespace WelroLio.Core.Relations
                     _autoBridgeToProcessor.ApplyAutoBridgeToSettings(palette);
                 }
 
-                return palette as Palette;
+                return palette;
             }
 
             return null;

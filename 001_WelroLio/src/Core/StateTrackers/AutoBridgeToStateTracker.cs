@@ -37,7 +37,7 @@ namespace WelroLio.Core.StateTrackers
 
             // A private clone of the "none" item is used, so reference checks against it can tell
             // the selection apart from the shared instance.
-            _noneBridgeToItem = (GenericNamedBridgeItem)BridgeToItemListManager.NoneBridgeToItem.Clone();
+            _noneBridgeToItem = BridgeToItemListManager.NoneBridgeToItem.Clone();
             // The "none" item is offered only when automatic bridging is not required.
             _noneBridgeToItem.IsAvailable = !IsAutoBridgeToRequired;
 

@@ -37,7 +37,7 @@ namespace WelroLio.Core.StateTrackers
             _filteredContainerItemGenerator = filteredContainerItemGenerator;
             _itemCommandHandlerLogic = itemCommandHandlerLogic;
 
-            ((IFilterable)_filteredContainerItemGenerator).Configure(_itemStateTracker.FilterResultsRootItem, _itemStateTracker.AllRootItems);
+            _filteredContainerItemGenerator.Configure(_itemStateTracker.FilterResultsRootItem, _itemStateTracker.AllRootItems);
             
             _propertyFilterGroup = _filteredContainerItemGenerator.PropertyFilterGroup;
             _propertyFilterGroup.PropertyChanged += OnPropertyFilterGroupPropertyChanged;

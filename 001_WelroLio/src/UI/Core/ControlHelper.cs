@@ -176,7 +176,7 @@ namespace WelroLio.UI.Core {
                 {
                     return (T)child;
                 }
-                var childMatchCandidate = FindChildWithDataContext<T>(child as DependencyObject, dataContext) as DependencyObject;
+                var childMatchCandidate = FindChildWithDataContext<T>(child, dataContext) as DependencyObject;
                 if (childMatchCandidate != null)
                 {
                     return (T)childMatchCandidate;

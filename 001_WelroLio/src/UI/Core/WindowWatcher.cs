@@ -64,7 +64,7 @@ namespace WelroLio.UI.Core
                 throw new ApplicationException("Call Configure before watching any windows.");
             }
             window.Title = _appLevelModel.Title;
-            window.Icon = (ImageSource)_appLevelModel.AppIcon;
+            window.Icon = _appLevelModel.AppIcon;
 
             RegisterListeners(window, quitAppOnWindowClose, supportFileDropInWindow);
         }
