@@ -97,8 +97,7 @@ namespace WelroLio.Core.Printing
       }
       set
       {
-        int sz = (int)value;
-        int ret = SetTextSize(_styleRef, sz);
+        int ret = SetTextSize(_styleRef, value);
         if (ret != 0)
           ThrowDetailedException("Could not set text size");
       }
@@ -116,8 +115,7 @@ namespace WelroLio.Core.Printing
       }
       set
       {
-        bool val = (bool)value;
-        int ret = SetTextBoldFlag(_styleRef, val);
+        int ret = SetTextBoldFlag(_styleRef, value);
         if (ret != 0)
           ThrowDetailedException("Could not set boldness");
       }
