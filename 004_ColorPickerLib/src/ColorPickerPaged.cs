@@ -19,7 +19,7 @@ namespace ColorPickerLib
 
         private double _gapBetweenSelectedPageAndPrevious = 110;
 
-        private int _animationNSteps = 10;
+        private int _animationNSteps = SlowAnimationSteps;
         
         private int _animationDirection = 1;
 

@@ -641,9 +641,8 @@ namespace WelroLio.Core.Interop
 			string deviceProfilePath,
 			ref int mixSteps)
 		{
-			// Both intents are absolute colorimetric, the same value as
-			// RenderingIntentAbsoluteColorimetric.
-			var intents = new int[] { 3, 3 };//3 AbsoluteColorimetric
+			// Both intents are absolute colorimetric.
+			var intents = new int[] { RenderingIntentAbsoluteColorimetric, RenderingIntentAbsoluteColorimetric };
 			var xrStatus = -1;
 			using (var wrapLabProfile = new XRString(labProfilePath))
 			using (var wrapDevProfile = new XRString(deviceProfilePath))
