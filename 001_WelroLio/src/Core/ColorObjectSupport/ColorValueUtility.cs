@@ -19,8 +19,8 @@ namespace WelroLio.Core.ColorObjectSupport {
       int? wavelengthStep = null;
       int lastWavelength = 0;
       int? firstWavelengthNullable = null;
-      foreach (var wavelenthDouble in spectralValuesDictionary) {
-        var wavelength = wavelenthDouble.Key;
+      foreach (var wavelengthValue in spectralValuesDictionary) {
+        var wavelength = wavelengthValue.Key;
         if (!firstWavelengthNullable.HasValue) {
           firstWavelengthNullable = wavelength;
         } else if (!wavelengthStep.HasValue) {

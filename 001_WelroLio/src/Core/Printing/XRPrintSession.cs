@@ -286,12 +286,12 @@ namespace WelroLio.Core.Printing
 		/// </summary>
 		public static int GetNumberOfPagesForSize(double[] s, double cols, double swatches)
 		{
-			var s2 = new double[2];
+			var swatchSize = new double[2];
 
-			s2[0] = s[0] / cols;
-			s2[1] = s2[0];
+			swatchSize[0] = s[0] / cols;
+			swatchSize[1] = swatchSize[0];
 
-			var rowsPerPage = Math.Floor((s[1] - PrintHeaderHeight - PrintFooterHeight)/s2[1]);
+			var rowsPerPage = Math.Floor((s[1] - PrintHeaderHeight - PrintFooterHeight)/swatchSize[1]);
 
 			var swatchesPerPage = rowsPerPage * cols;
 
@@ -403,8 +403,8 @@ namespace WelroLio.Core.Printing
 			// The graphics context size comes from the printable page rect, not the paper rect.
 			var rect = GetAdjustedPageRect();
 			var context = new XRGraphicsContext(tempContext, PMRectToGraphicsRect(rect).dims);
-			var apr = GetAdjustedPageRect();
-			var apaper = GetAdjustedPaperRect();
+			var adjustedPageRect = GetAdjustedPageRect();
+			var adjustedPaperRect = GetAdjustedPaperRect();
 			
 			bool isFlipped = FlipRequired(_sessionRef);
 			bool isPostscript = IsPostScript(_sessionRef);
@@ -415,17 +415,17 @@ namespace WelroLio.Core.Printing
 				// Moves the origin to the paper bottom and mirrors the y axis so that y grows
 				// downward like the layout code expects. The next translate shifts by the margin
 				// between paper and printable area.
-				context.Translate(0, apaper.bottom - apaper.top);
+				context.Translate(0, adjustedPaperRect.bottom - adjustedPaperRect.top);
 				context.Scale(1, -1);
 				if (isPostscript)
 				{
 					// For PostScript output the vertical offset is the average of the top and
 					// bottom margins.
-					context.Translate(Math.Abs(apaper.left - apr.left), (Math.Abs(apaper.bottom - apr.bottom) + Math.Abs(apaper.top - apr.top)) / 2);
+					context.Translate(Math.Abs(adjustedPaperRect.left - adjustedPageRect.left), (Math.Abs(adjustedPaperRect.bottom - adjustedPageRect.bottom) + Math.Abs(adjustedPaperRect.top - adjustedPageRect.top)) / 2);
 				}
 				else
 				{
-					context.Translate(Math.Abs(apaper.left - apr.left), Math.Abs(apaper.top - apr.top));
+					context.Translate(Math.Abs(adjustedPaperRect.left - adjustedPageRect.left), Math.Abs(adjustedPaperRect.top - adjustedPageRect.top));
 				}
 				context.IsFlipped = true;
 			}
@@ -463,7 +463,7 @@ namespace WelroLio.Core.Printing
 			double cols = _palette.Columns;
 			double swatches = _palette.Colors.Count;
 			var rows = Math.Ceiling(swatches / cols);
-			var s2 = new double[2];
+			var swatchSize = new double[2];
 
 			// The last slot is alpha, always 1, giving opaque black text: RGB has 4 components and
 			// CMYK has 5.
@@ -478,27 +478,27 @@ namespace WelroLio.Core.Printing
 			}
 
 			// Calculate swatch height and width.
-			s2[0] = (gr.dims.width/cols);
-			s2[1] = s2[0];
+			swatchSize[0] = (gr.dims.width/cols);
+			swatchSize[1] = swatchSize[0];
             // To look much closer to the old output, we limit the margins to some value. Also looks nicer.
-			var printHorzSpace = Math.Min(Math.Max(s2[0] * .05, 2.0), 6.0);
+			var printHorzSpace = Math.Min(Math.Max(swatchSize[0] * .05, 2.0), 6.0);
 			// Corner radius is 10% of the swatch size.
-			var printVertSpace = s2[0] * .1;
+			var swatchCornerRadius = swatchSize[0] * .1;
 
 			// Loop to draw.
 			var colorIndex = 0;
-			var s2_0 = s2[0];
-			var s2_1 = s2[1];
+			var swatchWidth = swatchSize[0];
+			var swatchHeight = swatchSize[1];
 			var x = printHorzSpace;
 			var y = PrintHeaderHeight;
-			var cols_1 = (int) (cols - 1);
-			var rows_1 = (int) (rows - 1);
+			var lastColumnIndex = (int) (cols - 1);
+			var lastRowIndex = (int) (rows - 1);
 			XRGraphicsContext context = BeginPage();
 			DisplayHeaderAndFooterToContext(context, gr, _currentPageNum, cvals);
 			
-			for (var i = 0; i <= rows_1; i++)
+			for (var i = 0; i <= lastRowIndex; i++)
 			{
-				for (var j = 0; j <= cols_1; j++)
+				for (var j = 0; j <= lastColumnIndex; j++)
 				{
 					if (context != null)
 					{
@@ -531,13 +531,13 @@ namespace WelroLio.Core.Printing
 						context.FillRoundRect(XRGraphicsMakeRect(
 								x + printHorzSpace,
 								y + printHorzSpace,
-								s2_0 - printHorzSpace * 2,
-								s2_1 - printHorzSpace * 2),
-							printVertSpace,
-							printVertSpace);
+								swatchWidth - printHorzSpace * 2,
+								swatchHeight - printHorzSpace * 2),
+							swatchCornerRadius,
+							swatchCornerRadius);
 					}
 					
-					x += s2_0;
+					x += swatchWidth;
 					colorIndex++;
 					// The last row may be partial, so stop as soon as every color is drawn.
 					if(colorIndex >= swatches) {
@@ -545,9 +545,9 @@ namespace WelroLio.Core.Printing
 					}
 				}
 				x = printHorzSpace;
-				y += s2_1;
+				y += swatchHeight;
 				// A new page starts when the next row would run into the footer area.
-				if (y + s2_1 > gr.dims.height - PrintFooterHeight)
+				if (y + swatchHeight > gr.dims.height - PrintFooterHeight)
 				{
 					y = PrintHeaderHeight;
 					if(EndPage() == false) {
