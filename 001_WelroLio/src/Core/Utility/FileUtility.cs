@@ -532,8 +532,6 @@ namespace WelroLio.Core.Utility
                 }
             } while (retriesLeft >= 0);
 
-            // Reached only when retriesAllowed is negative: the first failure is swallowed and the
-            // loop ends without rethrowing.
             throw new ApplicationException(string.Format("Unable to read specified file [{0}] after {1} retries", filePath, retriesAllowed));
         }
         public IEnumerable<string> OpenReadStreamLines(string filePath)
