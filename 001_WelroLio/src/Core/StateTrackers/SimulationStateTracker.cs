@@ -151,7 +151,6 @@ namespace WelroLio.Core.StateTrackers
                     // modified.
                     if (bridgedColor.HasColorConditions)
                     {
-                        bridgedColor = (Color)bridgedColor.Clone();
                         bridgedColor.ColorConditions = null;
                     }
                     bridgedColor.AutoColorValues.IlluminantProvider = color.AutoColorValues.IlluminantProvider;
