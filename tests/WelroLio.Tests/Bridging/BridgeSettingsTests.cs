@@ -46,14 +46,14 @@ namespace WelroLio.Tests.Bridging
             Assert.Throws<InvalidOperationException>(() => tracker.GetDefaultTolerance(DeltaECalculations.NotSet));
         }
 
-        private class Defaults : IDeltaEDefaultsProvider
+        internal class Defaults : IDeltaEDefaultsProvider
         {
             public DeltaECalculations DefaultDeltaECalculation => DeltaECalculations.CMC;
             public double DefaultDeltaEDisplayGamutThreshold => 2.5;
             public double DefaultDeltaEBridgeGamutThreshold => 3.5;
         }
 
-        private class Notifier : IGlobalColorNotifier
+        internal class Notifier : IGlobalColorNotifier
         {
             public void NotifyColorChanged()
             {

@@ -6,7 +6,7 @@ using WelroLio.Core.ColorUtility;
 using WelroLio.Core.Config;
 using WelroLio.Core.Interop;
 using WelroLio.Core.StateTrackers;
-using WelroLio.UI.Core;
+using WelroLio.Tests.Bridging;
 using Xunit;
 
 namespace WelroLio.Tests.Colour
@@ -23,7 +23,7 @@ namespace WelroLio.Tests.Colour
             var container = new InjectionContainer(new StructureMapContainerImplementation());
             container.RegisterType<IColorValueKeyProvider, ColorValueKeyProvider>(true);
             container.RegisterType<IColorValueDictionary, ColorValueDictionary>(false);
-            var tolerances = new DeltaEToleranceTracker(new Notifier(), new Defaults(), null);
+            var tolerances = new DeltaEToleranceTracker(new BridgeSettingsTests.Notifier(), new BridgeSettingsTests.Defaults(), null);
             container.RegisterSingletonInstance<ISimilarUtility>(new SimilarUtility(new DeltaEUtility(new PrismWrapper(), null), tolerances));
             InjectionContainerHolder.Container = container;
         }
@@ -48,20 +48,6 @@ namespace WelroLio.Tests.Colour
 
             Assert.True(sort.Wait(5000));
             Assert.Equal(new IColor[] { measured, named }, colors);
-        }
-
-        private class Defaults : IDeltaEDefaultsProvider
-        {
-            public DeltaECalculations DefaultDeltaECalculation => DeltaECalculations.CMC;
-            public double DefaultDeltaEDisplayGamutThreshold => 2.5;
-            public double DefaultDeltaEBridgeGamutThreshold => 3.5;
-        }
-
-        private class Notifier : IGlobalColorNotifier
-        {
-            public void NotifyColorChanged()
-            {
-            }
         }
     }
 }
