@@ -31,7 +31,7 @@ namespace WelroLio.Core.Utility
         /// The dictionary is created with the holder, so calls made at the same moment
         /// all share one dictionary.
         /// </summary>
-        ConcurrentDictionary<TKeyType, DelegateHolderItem<TUserObjectType>> DelegateHolderDictionary { get { return _delegateHolderDictionary = _delegateHolderDictionary ?? new ConcurrentDictionary<TKeyType, DelegateHolderItem<TUserObjectType>>(); } }
+        ConcurrentDictionary<TKeyType, DelegateHolderItem<TUserObjectType>> DelegateHolderDictionary { get { return _delegateHolderDictionary; } }
 
         /// <returns>true if able to add</returns>
         public bool PushDelegate(TKeyType key, Delegate action, TUserObjectType userObject)

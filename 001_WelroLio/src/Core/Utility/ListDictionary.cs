@@ -17,7 +17,7 @@ namespace WelroLio.Core.Utility
         private ConcurrentDictionary<TKeyType, List<TListItemType>> InternalDictionary
         {
             // Created with the dictionary, so threads that use it at the same moment all share one.
-            get { return _internalDictionary ?? (_internalDictionary = new ConcurrentDictionary<TKeyType, List<TListItemType>>()); }
+            get { return _internalDictionary; }
         }
 
         /// <summary>
