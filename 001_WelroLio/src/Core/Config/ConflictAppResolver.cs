@@ -93,6 +93,8 @@ namespace WelroLio.Core.Config
                         Log.InfoFormat(@"Conflicting process [{0}] was found, so this instance should not start.", conflictingProcessName);
                     }
                     return false;
+                case ConfictAppBehaviors.NotSet: // no behavior asked for, so start as with no config
+                    return true;
                 default:
                     throw new ArgumentOutOfRangeException();
             }
