@@ -85,38 +85,29 @@ namespace WelroLio.Core.Web
             set;
         }
 
-        private object UserData
-        {
-            get;
-            set;
-        }
-
         public event Action<WebFileDownloadProgressEventArgs> WebFileDownloadProgress;
 
         public event Action<WebFileDownloadCompletedEventArgs> WebFileDownloadCompleted;
 
         public void BeginDownloadData(string downloadUrl, bool shouldRetryFailingDownload = true, object userData = null)
         {
-            // UserData is a single instance field, so overlapping downloads on this singleton
-            // share whichever value was set last.
-            UserData = userData;
             // Requests failing without any response will be retried up to a specified number of attempts (MaxRequestRetries)
             _retryCountKeeper.MaxRetries = shouldRetryFailingDownload ? MaxRequestRetries : 0;
             // Runs the download off the calling thread; events are raised through the same helper.
-            _delegateHelper.BeginInvoke<string>(DownloadData, downloadUrl);
+            _delegateHelper.BeginInvoke<string, object>(DownloadData, downloadUrl, userData);
         }
 
-        private void DownloadData(string downloadUrl)
+        private void DownloadData(string downloadUrl, object userData)
         {
             // A null response means a redirect was followed or the failure was already handed to
             // retry or fail, so nothing is left to read here.
-            WebResponse webResponse = RequestDataFromUrl(downloadUrl);
+            WebResponse webResponse = RequestDataFromUrl(downloadUrl, userData);
             if (webResponse == null)
                 return;
-            ReadDataFromResponseStream(webResponse);
+            ReadDataFromResponseStream(webResponse, userData);
         }
 
-        private WebResponse RequestDataFromUrl(string downloadUrl)
+        private WebResponse RequestDataFromUrl(string downloadUrl, object userData)
         {
             // Trim tolerates stray whitespace; an invalid URL throws here, outside the try, so no
             // completed event is raised for it.
@@ -134,7 +125,7 @@ namespace WelroLio.Core.Web
                     // been successfully made where the response URI matches the request URI.
                     string redirectedUrl = webResponse.ResponseUri.AbsoluteUri;
                     webResponse.Close();
-                    DownloadData(redirectedUrl);
+                    DownloadData(redirectedUrl, userData);
                     // The redirected URL is downloaded synchronously on this thread; this response
                     // is closed before that.
                     return null; 
@@ -146,8 +137,8 @@ namespace WelroLio.Core.Web
                 // resets MaxRetries from its argument.
                 bool shouldRetryFailingDownload = _retryCountKeeper.MaxRetries > 0;
                 RetryOrFailAfterExc(downloadUrl, "Error downloading file from server", exc,
-                    () => BeginDownloadData(downloadUrl, shouldRetryFailingDownload, UserData),
-                    () => FireWebFileDownloadCompleted(exc));
+                    () => BeginDownloadData(downloadUrl, shouldRetryFailingDownload, userData),
+                    () => FireWebFileDownloadCompleted(exc, userData));
                 return null;
             }
             // Clears the failure count for this URL so a later download starts from attempt 1.
@@ -164,12 +155,12 @@ namespace WelroLio.Core.Web
             _retryCountKeeper.RetryOrFail(retryKey, retryAction, failAction);
         }
 
-        private void FireWebFileDownloadCompleted(Exception exc)
+        private void FireWebFileDownloadCompleted(Exception exc, object userData)
         {
-            _delegateHelper.BeginInvoke(WebFileDownloadCompleted, new WebFileDownloadCompletedEventArgs(null, exc, UserData));
+            _delegateHelper.BeginInvoke(WebFileDownloadCompleted, new WebFileDownloadCompletedEventArgs(null, exc, userData));
         }
         
-        private void ReadDataFromResponseStream(WebResponse webResponse)
+        private void ReadDataFromResponseStream(WebResponse webResponse, object userData)
         {
             try
             {
@@ -190,19 +181,19 @@ namespace WelroLio.Core.Web
                             // after the stream has ended. ContentLength is -1 when the server
                             // sends none.
                             _delegateHelper.BeginInvoke(WebFileDownloadProgress,
-                                new WebFileDownloadProgressEventArgs(webResponse.ContentLength, memStream.Length, UserData));
+                                new WebFileDownloadProgressEventArgs(webResponse.ContentLength, memStream.Length, userData));
                         }
                     }
                     // Exactly one completed event per successful read, carrying the whole body;
                     // Error is null.
                     _delegateHelper.BeginInvoke(WebFileDownloadCompleted,
-                        new WebFileDownloadCompletedEventArgs(memStream.ToArray(), null, UserData));
+                        new WebFileDownloadCompletedEventArgs(memStream.ToArray(), null, userData));
                 }
             }
             catch (Exception ex)
             {
                 // Read failures are not retried; the caller gets the exception with null bytes.
-                FireWebFileDownloadCompleted(ex);
+                FireWebFileDownloadCompleted(ex, userData);
             }
         }
     }
