@@ -829,9 +829,6 @@ namespace WelroLio.Core.Serialization
 				dataFormat.field_infoCollection.Add(fieldInfo);
 			}
 
-			// The set count is the full palette size. It includes colors that are skipped below,
-			// and each skipped color still leaves a row holding only an empty name cell.
-			dataSectionData.number_of_sets.Value = palette.Colors.Count.ToString();
 			var table = dataSectionData.table;
 
 			var useBridged = convertSettings.ColorExportType == ColorExportTypes.Bridged;
@@ -839,7 +836,6 @@ namespace WelroLio.Core.Serialization
 			foreach (var decoratedColor in palette.Colors)
 			{
 				var row = new tr();
-				table.trCollection.Add(row);
 				var fieldInfo = new td();
 				row.tdCollection.Add(fieldInfo);
 
@@ -855,6 +851,7 @@ namespace WelroLio.Core.Serialization
 					continue;
 				}
 
+				table.trCollection.Add(row);
 				fieldInfo.Value = color.Name;
 				fieldInfo = new td();
 				row.tdCollection.Add(fieldInfo);
@@ -869,6 +866,8 @@ namespace WelroLio.Core.Serialization
 				row.tdCollection.Add(fieldInfo);
 				fieldInfo.Value = string.Format(CultureInfo.InvariantCulture, "{0:0.000000}", colorLab.B);
 			}
+			// The set count is the number of rows written, which leaves out the skipped colors.
+			dataSectionData.number_of_sets.Value = table.trCollection.Count.ToString();
 		}
 
 		private static cgats17 ConvertFromPalette(Palette palette, IPaletteExportSettings convertSettings)
