@@ -72,9 +72,7 @@ int PMSessionBeginCGDocument(Session *session, Session *settings, Session *forma
 
 int PMSessionEndDocument(Session *session)
 {
-    if (!session->in_document) return kPMInvalidParameter;
-    /* A page begun and never ended (the print loop stops after the last requested page) is dropped. */
-    session->in_page = 0;
+    if (!session->in_document || session->in_page) return kPMInvalidParameter;
     session->in_document = 0;
     return noErr;
 }

@@ -553,12 +553,12 @@ namespace WelroLio.Core.Printing
 					if(EndPage() == false) {
 						return;
 					}
-					context = BeginPage();
-					// Stops at the last requested page. The page just begun is not ended here, and
-					// the document is still ended by Print.
-					if(_currentPageNum > _lastPage) {
+					// Stops after the last requested page, before a page past it is begun; the
+					// document is still ended by Print.
+					if(_currentPageNum >= _lastPage) {
 						return;
 					}
+					context = BeginPage();
 					DisplayHeaderAndFooterToContext(context, gr, _currentPageNum, cvals);
 				}
 			}
