@@ -546,8 +546,8 @@ namespace WelroLio.Core.Printing
 				}
 				x = printHorzSpace;
 				y += swatchHeight;
-				// A new page starts when the next row would run into the footer area.
-				if (y + swatchHeight > gr.dims.height - PrintFooterHeight)
+				// A new page starts when a next row remains and would run into the footer area.
+				if (i < lastRowIndex && y + swatchHeight > gr.dims.height - PrintFooterHeight)
 				{
 					y = PrintHeaderHeight;
 					if(EndPage() == false) {
