@@ -546,19 +546,19 @@ namespace WelroLio.Core.Printing
 				}
 				x = printHorzSpace;
 				y += swatchHeight;
-				// A new page starts when the next row would run into the footer area.
-				if (y + swatchHeight > gr.dims.height - PrintFooterHeight)
+				// A new page starts when a next row remains and would run into the footer area.
+				if (i < lastRowIndex && y + swatchHeight > gr.dims.height - PrintFooterHeight)
 				{
 					y = PrintHeaderHeight;
 					if(EndPage() == false) {
 						return;
 					}
-					context = BeginPage();
-					// Stops at the last requested page. The page just begun is not ended here, and
-					// the document is still ended by Print.
-					if(_currentPageNum > _lastPage) {
+					// Stops after the last requested page, before a page past it is begun; the
+					// document is still ended by Print.
+					if(_currentPageNum >= _lastPage) {
 						return;
 					}
+					context = BeginPage();
 					DisplayHeaderAndFooterToContext(context, gr, _currentPageNum, cvals);
 				}
 			}
