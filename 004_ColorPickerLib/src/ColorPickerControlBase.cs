@@ -296,17 +296,17 @@ namespace ColorPickerLib {
         /// <summary>
         /// Keeps one packed RGB key per color at the same index as _colorList, so a lookup index
         /// can be used directly as a color index. It must be rebuilt whenever the list changes, and
-        /// it needs _colorList to be set first.
+        /// it is left empty while no list has been set.
         /// </summary>
         public void UpdateColorLookupList() {
 			if(_lookupList != null) {
 				_lookupList.Clear();
 			}
 			else {
-				_lookupList = new List<int>(_colorList.Count);
+				_lookupList = new List<int>(_colorList != null ? _colorList.Count : 0);
 			}
 
-            for(int i = 0; i < _colorList.Count; i++) {
+            for(int i = 0; _colorList != null && i < _colorList.Count; i++) {
                 _lookupList.Add(ColorInfo.PackedRGB(_colorList[i].R,
                     _colorList[i].G, _colorList[i].B));
             }
@@ -326,8 +326,8 @@ namespace ColorPickerLib {
 			// share a key and IndexOf returns the first of them.
 			int colorIndex = ColorInfo.PackedRGB(r, g, b);
 
-			// Builds the lookup lazily when SelectAt runs before any list has been set. _colorList
-			// must already exist for this to work.
+			// Builds the lookup lazily when SelectAt runs before any list has been set. It is then
+			// empty, so nothing is hit.
 			if(_lookupList == null) {
 				UpdateColorLookupList();
 			}
