@@ -514,8 +514,9 @@ namespace ColorPickerLib {
 		}
 
 		protected override void OnResize(EventArgs e) {
-			// Resizes that arrive before load, or in the designer, are ignored because there is no
-			// usable GL context yet.
+			base.OnResize(e);
+			// Resizes that arrive before load, or in the designer, ask for no redraw because there
+			// is no usable GL context yet.
 			if(!_isLoaded) {
 				return;
 			}
