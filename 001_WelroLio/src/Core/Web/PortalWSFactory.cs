@@ -9,11 +9,13 @@ namespace WelroLio.Core.Web
     public class PortalWSFactory : IPortalWSFactory
     {
         private readonly IOptionsModel _optionsModel;
+        private readonly IUrlLogic _urlLogic;
 
         private IPortalWSClient _portalWsClient;
-        public PortalWSFactory(IOptionsModel optionsModel)
+        public PortalWSFactory(IOptionsModel optionsModel, IUrlLogic urlLogic)
         {
             _optionsModel = optionsModel;
+            _urlLogic = urlLogic;
             Configure();
         }
 
@@ -30,7 +32,7 @@ namespace WelroLio.Core.Web
             // picked up.
             if (_portalWsClient == null)
             {
-                var binding = new BasicHttpBinding();
+                var binding = new BasicHttpBinding(_urlLogic.GetDefaultSecurityModeForUrl(_optionsModel.PortalAddress));
                 // Both limits are raised above the binding defaults to 1,024,000 bytes.
                 binding.ReaderQuotas.MaxStringContentLength = 1024000;
                 binding.MaxReceivedMessageSize = 1024000L;
