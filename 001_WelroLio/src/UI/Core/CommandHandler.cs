@@ -30,7 +30,7 @@ namespace WelroLio.UI.Core
     {
       var command = _commandInvalidatorImpl != null ?
         _commandInvalidatorImpl.CreateCommand(executeMethod, canExecuteMethod)
-        : new RelayCommand(arg => executeMethod((T)arg), () => canExecuteMethod(default(T)));
+        : new RelayCommand(arg => executeMethod((T)arg), arg => canExecuteMethod((T)arg));
       return command;
     }
 

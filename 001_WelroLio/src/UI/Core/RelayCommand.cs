@@ -11,6 +11,7 @@ namespace WelroLio.UI.Core
         private readonly Action _execute;
         private readonly Action<object> _executeWithParam;
         private readonly Func<bool> _canExecute;
+        private readonly Func<object, bool> _canExecuteWithParam;
         /// <summary>
         /// Creates a new command that can always execute.
         /// </summary>
@@ -22,7 +23,7 @@ namespace WelroLio.UI.Core
         /// Creates a new command that can always execute.
         /// </summary>
         /// <param name="execute">The execution logic.</param>
-        public RelayCommand(Action<object> execute) : this(execute, null)
+        public RelayCommand(Action<object> execute) : this(execute, (Func<bool>)null)
         {
         }
         /// <summary>
@@ -36,6 +37,13 @@ namespace WelroLio.UI.Core
                 throw new ArgumentNullException("execute");
             _executeWithParam = execute;
             _canExecute = canExecute;
+        }
+        /// <summary>
+        /// Creates a new command whose execution status depends on the command parameter.
+        /// </summary>
+        public RelayCommand(Action<object> execute, Func<object, bool> canExecute) : this(execute)
+        {
+            _canExecuteWithParam = canExecute;
         }
         /// <summary>
         /// Creates a new command.
@@ -52,8 +60,8 @@ namespace WelroLio.UI.Core
         [System.Diagnostics.DebuggerStepThrough]
         public bool CanExecute(object parameter)
         {
-            // No predicate means always executable; the predicate ignores the command parameter.
-            return _canExecute == null || _canExecute();
+            // No predicate means always executable; only the parameter predicate sees the parameter.
+            return _canExecuteWithParam != null ? _canExecuteWithParam(parameter) : _canExecute == null || _canExecute();
         }
 
         #region ICommand Members
