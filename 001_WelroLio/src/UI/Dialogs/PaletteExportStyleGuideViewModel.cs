@@ -16,8 +16,8 @@ using WelroLio.UI.Command;
 namespace WelroLio.UI.Dialogs
 {
     /// <summary>
-    /// One shared instance, so setting Palette again inserts the default Lab and sRGB lines on top
-    /// of whatever lines the previous palette left in SelectedColorSpaces and PreviewLines.
+    /// One shared instance, so setting Palette again first drops the lines the previous palette
+    /// left in SelectedColorSpaces and PreviewLines, then inserts the default Lab and sRGB lines.
     /// </summary>
     [InjectedSingleton]
     public class PaletteExportStyleGuideViewModel : ViewModelDispatcherBase<IPaletteExportStyleGuideView>,
@@ -87,6 +87,11 @@ namespace WelroLio.UI.Dialogs
                 // Each showing starts undecided, so closing the shared dialog without Continue
                 // does not repeat an earlier export.
                 ProceedWithExport = false;
+                // The lines of the previous palette go, unhooked as in RemoveColorSpace.
+                foreach (var line in SelectedColorSpaces)
+                    line.ColorSpaceUpdated -= OnLineColorSpaceUpdated;
+                SelectedColorSpaces.Clear();
+                PreviewLines.Clear();
 
                 // PreviewColor reads Colors[0], so a palette with no colors fails here; a null
                 // palette fails too, because PreviewColor then returns null.
