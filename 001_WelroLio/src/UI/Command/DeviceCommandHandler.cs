@@ -1,6 +1,9 @@
+using System;
 using System.Windows;
 using System.Windows.Input;
 using WelroLio.Core.StateTrackers;
+using WelroLio.Properties;
+using WelroLio.UI.Core;
 
 namespace WelroLio.UI.Command
 {
@@ -9,12 +12,14 @@ namespace WelroLio.UI.Command
         private readonly Window _targetWindow;
         private readonly IPaletteStateTracker _paletteStateTracker;
         private readonly IDeviceStateTracker _deviceStateTracker;
+        private readonly IDialogShower _dialogShower;
 
-        public DeviceCommandHandler(Window targetWindow, IPaletteStateTracker paletteStateTracker, IDeviceStateTracker deviceStateTracker)
+        public DeviceCommandHandler(Window targetWindow, IPaletteStateTracker paletteStateTracker, IDeviceStateTracker deviceStateTracker, IDialogShower dialogShower)
         {
             _targetWindow = targetWindow;
             _paletteStateTracker = paletteStateTracker;
             _deviceStateTracker = deviceStateTracker;
+            _dialogShower = dialogShower;
 
             RegisterCommandListeners();
         }
@@ -28,8 +33,8 @@ namespace WelroLio.UI.Command
 
         /// <summary>
         /// Calibration runs on a thread-pool thread through the delegate's BeginInvoke, so the UI
-        /// thread is not blocked; any exception from Calibrate stays unobserved because EndInvoke
-        /// is never called.
+        /// thread is not blocked; EndInvoke is never called, so StartCalibration shows its own
+        /// failure.
         /// </summary>
         private void CalibrateDeviceCommand_Executed(object sender, ExecutedRoutedEventArgs e)
         {
@@ -39,8 +44,16 @@ namespace WelroLio.UI.Command
 
         private void StartCalibration()
         {
-            // ActiveDevice is read when the background call runs, not when the command fired.
-            _deviceStateTracker.ActiveDevice.SendCalibrateCommand();
+            try
+            {
+                // ActiveDevice is read when the background call runs, not when the command fired.
+                _deviceStateTracker.ActiveDevice.SendCalibrateCommand();
+            }
+            catch (Exception exc)
+            {
+                // A message box cannot be shown from a thread-pool thread, so it goes to the window's dispatcher.
+                _targetWindow.Dispatcher.SafeDispatch(() => _dialogShower.ShowMessageDialog(Resources.DeviceModeDescription_Calibration, exc.Message, MessageBoxImage.Hand));
+            }
         }
 
         private void ClearMeasurementsCommand_CanExecute(object sender, CanExecuteRoutedEventArgs e)
