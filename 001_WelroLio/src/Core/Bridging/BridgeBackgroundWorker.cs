@@ -139,37 +139,49 @@ namespace WelroLio.Core.Bridging
             // skipped but still advance the index.
             _colorsProcessed = 0;
             _firstIndex = _currentIndex;
-            bool hasBridgeToItem = Palette.HasBridgeToItem;
-            while (_currentIndex < Palette.Colors.Count && _colorsProcessed < _workLoadUnits)
+            // PrepareForRun made the run's key and generator; the palette's item may since have
+            // been set by another thread.
+            bool hasBridgeToItem = _bridgeInfoGenerator != null;
+            try
             {
-                IColor color = Palette.Colors[_currentIndex++];
-                if (!color.HasColorValues) continue;
-                _colorsProcessed++;
-                _displayColorChecker.CheckForDisplayValues(color, _displayGamutConditions);
-                if (!hasBridgeToItem)
+                while (_currentIndex < Palette.Colors.Count && _colorsProcessed < _workLoadUnits)
                 {
-                    color.BridgeInfoKey = null;
-                    continue;
+                    IColor color = Palette.Colors[_currentIndex++];
+                    if (!color.HasColorValues) continue;
+                    _colorsProcessed++;
+                    _displayColorChecker.CheckForDisplayValues(color, _displayGamutConditions);
+                    if (!hasBridgeToItem)
+                    {
+                        color.BridgeInfoKey = null;
+                        continue;
+                    }
+                    BridgeInfo bridgeInfo;
+                    // Existing bridge info is reused; a new one forces display-value checks for the
+                    // rest of this run, not just this color.
+                    if (!color.BridgeInfos.TryGetValue(_bridgeColorKeyToFind, out bridgeInfo))
+                    {
+                        bridgeInfo = _bridgeInfoGenerator.GenerateAndAddBridgeInfo(color, _bridgeColorKeyToFind);
+                        _shouldCheckForDisplayValues = true;
+                    }
+                    if (_shouldCheckForDisplayValues || !bridgeInfo.BridgeColor.DisplayColorValues.HasDisplayGamutInfoKey)
+                    {
+                        _displayColorChecker.CheckForDisplayValues(bridgeInfo.BridgeColor, _displayGamutConditions);
+                    }
+                    // Gamut result is recomputed when unknown or when the tolerance is missing or
+                    // custom.
+                    if (!bridgeInfo.IsBridgeOutOfGamut.HasValue || bridgeInfo.DeltaETolerance == null || bridgeInfo.DeltaETolerance.IsCustomTolerance)
+                    {
+                        bridgeInfo.IsBridgeOutOfGamut = _bridgeGamutUtility.IsBridgeColorOutOfGamut(color, bridgeInfo.BridgeColor, _bridgeConditions);
+                    }
+                    color.BridgeInfoKey = _bridgeColorKeyToFind;
                 }
-                BridgeInfo bridgeInfo;
-                // Existing bridge info is reused; a new one forces display-value checks for the
-                // rest of this run, not just this color.
-                if (!color.BridgeInfos.TryGetValue(_bridgeColorKeyToFind, out bridgeInfo))
-                {
-                    bridgeInfo = _bridgeInfoGenerator.GenerateAndAddBridgeInfo(color, _bridgeColorKeyToFind);
-                    _shouldCheckForDisplayValues = true;
-                }
-                if (_shouldCheckForDisplayValues || !bridgeInfo.BridgeColor.DisplayColorValues.HasDisplayGamutInfoKey)
-                {
-                    _displayColorChecker.CheckForDisplayValues(bridgeInfo.BridgeColor, _displayGamutConditions);
-                }
-                // Gamut result is recomputed when unknown or when the tolerance is missing or
-                // custom.
-                if (!bridgeInfo.IsBridgeOutOfGamut.HasValue || bridgeInfo.DeltaETolerance == null || bridgeInfo.DeltaETolerance.IsCustomTolerance)
-                {
-                    bridgeInfo.IsBridgeOutOfGamut = _bridgeGamutUtility.IsBridgeColorOutOfGamut(color, bridgeInfo.BridgeColor, _bridgeConditions);
-                }
-                color.BridgeInfoKey = _bridgeColorKeyToFind;
+            }
+            catch
+            {
+                // A failed batch ends the run as a cancel would, so quit is resumed and the
+                // profile and generator released; the base logs the error.
+                FinishWork(true);
+                throw;
             }
             // Inclusive end of the range just scanned; with the first index it forms the range
             // published to listeners.
