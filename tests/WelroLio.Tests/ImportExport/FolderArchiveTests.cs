@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using WelroLio.Core.Compression;
 using WelroLio.Core.ImportExport;
@@ -97,6 +99,19 @@ namespace WelroLio.Tests.ImportExport
 
             Assert.True(ended.WaitOne(5000));
             Assert.False(restored);
+        }
+
+        [Fact]
+        public void AnArchiveFileHoldingAnotherKindOfObjectIsRefusedBeforeItIsBuilt()
+        {
+            var notAnArchive = Path.Combine(_root, "version.archive");
+            using (var stream = File.Create(notAnArchive))
+            {
+                new BinaryFormatter().Serialize(stream, new Version(1, 2));
+            }
+            var logger = LogWrapper.CreateLogWrapper();
+
+            Assert.Throws<SerializationException>(() => new BinarySerializerWrapper<FolderRecord>(logger, new FileUtility()).ReadFromFile(notAnArchive));
         }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.Serialization;
 using System.Reflection;
 using System.Xml.Serialization;
@@ -10,10 +12,19 @@ namespace WelroLio.Core.ImportExport
     // used to ensure older assembly versions of our type can be deserialized without error
     public class AllowAllAssemblyVersionsDeserializationBinder : SerializationBinder
     {
+        private static readonly Type[] AllowedGenericTypes =
+        {
+            typeof(List<>), typeof(Dictionary<,>), typeof(KeyValuePair<,>), typeof(Nullable<>),
+            EqualityComparer<string>.Default.GetType().GetGenericTypeDefinition(),
+            EqualityComparer<object>.Default.GetType().GetGenericTypeDefinition(),
+            EqualityComparer<DayOfWeek>.Default.GetType().GetGenericTypeDefinition(),
+        };
+
         /// <summary>
         /// Ignores the assembly named in the stream and resolves the type against the running
-        /// assembly, so data written by another build of the same types still loads; unknown type
-        /// names resolve to null.
+        /// assembly, so data written by another build of the same types still loads. A type from
+        /// elsewhere is taken only if it is a plain value, an array or one of the generic collections
+        /// of such types that the serialized objects hold; any other type is refused.
         /// </summary>
         public override Type BindToType(string assemblyName, string typeName)
         {
@@ -23,7 +34,32 @@ namespace WelroLio.Core.ImportExport
             Type typeToDeserialize =
             Type.GetType(String.Format("{0}, {1}",
             typeName, currentassembly));
+            if (typeToDeserialize == null)
+            {
+                Assembly currentAssembly = Assembly.GetExecutingAssembly();
+                typeToDeserialize = Type.GetType(String.Format("{0}, {1}", typeName, assemblyName),
+                    name => name.Name == currentAssembly.GetName().Name ? currentAssembly : Assembly.Load(name), null);
+                if (typeToDeserialize == null || !IsAllowed(typeToDeserialize, currentAssembly))
+                {
+                    throw new SerializationException(String.Format("Type [{0}] from [{1}] is not allowed in this data.", typeName, assemblyName));
+                }
+            }
             return typeToDeserialize;
+        }
+
+        private static bool IsAllowed(Type type, Assembly currentAssembly)
+        {
+            if (type.Assembly == currentAssembly || type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(object)
+                || type == typeof(decimal) || type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(Guid))
+            {
+                return true;
+            }
+            if (type.IsArray)
+            {
+                return IsAllowed(type.GetElementType(), currentAssembly);
+            }
+            return type.IsGenericType && Array.IndexOf(AllowedGenericTypes, type.GetGenericTypeDefinition()) >= 0
+                && type.GetGenericArguments().All(argument => IsAllowed(argument, currentAssembly));
         }
     }
 

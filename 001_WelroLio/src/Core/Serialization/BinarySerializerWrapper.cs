@@ -20,7 +20,7 @@ namespace WelroLio.Core.Serialization
             _binaryFormatter = new BinaryFormatter
                                 {
                                     AssemblyFormat = FormatterAssemblyStyle.Simple,
-                                    Binder = new AllowAllAssemblyVersionsDeserializationBinder()
+                                    Binder = new ImportExport.AllowAllAssemblyVersionsDeserializationBinder()
                                 };
         }
 
