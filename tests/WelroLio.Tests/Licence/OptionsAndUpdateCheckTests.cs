@@ -97,7 +97,7 @@ namespace WelroLio.Tests.Licence
                 IPortalWSClient client;
                 try
                 {
-                    client = new PortalWSFactory(options, new UrlLogic(new LogWrapper(new ConsoleLogImplementation()), options, null)).CreatePortalWSClient();
+                    client = new PortalWSFactory(options, new UrlLogic(LogWrapper.CreateLogWrapper(), options, null)).CreatePortalWSClient();
                 }
                 finally
                 {

@@ -28,7 +28,7 @@ namespace WelroLio.Tests.Startup
         public void ARunningConflictingAppStopsTheStartOnlyWhenTheConfigSaysSo()
         {
             var loader = new ConfigPluginLoader();
-            var resolver = new ConflictAppResolver(loader, new ProcessUtility(new LogWrapper(new ConsoleLogImplementation())));
+            var resolver = new ConflictAppResolver(loader, new ProcessUtility(LogWrapper.CreateLogWrapper()));
 
             loader.Config.ConfictAppBehavior = ConfictAppBehaviors.DoNotStart;
             Assert.False(resolver.AllowThisInstanceToStart());

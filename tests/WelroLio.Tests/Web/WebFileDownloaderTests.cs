@@ -39,8 +39,9 @@ namespace WelroLio.Tests.Web
                 }
             }) { IsBackground = true }.Start();
 
-            var delegateHelper = new DelegateHelper(new LogWrapper(new ConsoleLogImplementation()));
-            var downloader = new WebFileDownloader(delegateHelper, new RetryCountKeeper<string>(new LogWrapper(new ConsoleLogImplementation()), delegateHelper), new LogWrapper(new ConsoleLogImplementation()));
+            var logger = LogWrapper.CreateLogWrapper();
+            var delegateHelper = new DelegateHelper(logger);
+            var downloader = new WebFileDownloader(delegateHelper, new RetryCountKeeper<string>(logger, delegateHelper), logger);
             var completed = new BlockingCollection<WebFileDownloadCompletedEventArgs>();
             downloader.WebFileDownloadCompleted += completed.Add;
             try
